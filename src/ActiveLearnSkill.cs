@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ActiveLearnSkill
+{
+    public int levelNeed;
+    public int skillId;
+}

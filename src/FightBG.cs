@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FightBG : MonoBehaviour
+{
+    public Texture batholithTex;
+
+    void Awake()
+    {
+        UnifiedChange.ResetShader(transform);
+    }
+}

@@ -1,0 +1,329 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using System.Net;
+using System.Net.Security;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Security.Cryptography.X509Certificates;
+
+public class HttpManager : MonoBehaviour
+{
+    const int BUF_SIZE = 128;
+
+    public static HttpManager Instance { get; private set; }
+
+    void Awake()
+    {
+        Instance = this;
+        ServicePointManager.DefaultConnectionLimit = 512;
+    }
+
+    void OnDestroy()
+    {
+        Instance = null;
+    }
+
+    public void SendRequest(string uri, int timeout, Action<string> fl)
+    {
+        StartCoroutine(SendRequest_Get(uri, timeout, (byte[] data) =>
+        {
+            if (null != fl)
+            {
+                fl(null != data ? Encoding.UTF8.GetString(data) : null);
+            }
+        }));
+    }
+
+    public void SendRequest(string uri, int timeout, Action<byte[]> fl)
+    {
+        StartCoroutine(SendRequest_Get(uri, timeout, fl));
+    }
+
+    IEnumerator SendRequest_Get(string uri, int timeout, Action<byte[]> fl)
+    {
+        HttpWebRequest request = null;
+        HttpWebResponse response = null;
+        bool reqing = true;
+        bool isgoon = true;
+
+        try
+        {
+            request = WebRequest.Create(uri) as HttpWebRequest;
+            request.Method = "GET";
+            if (timeout < 5000)
+            {
+                timeout = 5000;
+            }
+            request.Timeout = timeout;
+            request.Proxy = null;
+            request.KeepAlive = false;
+            response = request.GetResponse() as HttpWebResponse;
+            reqing = false;
+        }
+        catch (Exception error)
+        {
+            Debug.LogWarning("Http请求错误：" + error);
+            isgoon = false;
+            reqing = false;
+            if (null != request)
+            {
+                request.Abort();
+            }
+            if (null != response)
+            {
+                response.Close();
+            }
+        }
+
+        if (isgoon)
+        {
+            while (reqing)
+            {
+                yield return null;
+            }
+
+            if(isgoon)
+            {
+                StartCoroutine(SendReq_Read(response, fl));
+            }
+            else
+            {
+                CallBakeValue(fl, null);
+            }
+        }
+        else
+        {
+            CallBakeValue(fl, null);
+        }
+    }
+
+    IEnumerator SendReq_Read(HttpWebResponse response, Action<byte[]> fl)
+    {
+        byte[] result = null;
+        bool reqing = true;
+        bool isgoon = true;
+
+        try
+        {
+            Stream receiveStream = response.GetResponseStream();
+            HttpRpsNode rpsNode = new HttpRpsNode();
+            rpsNode.response = response;
+            rpsNode.rpsStream = receiveStream;
+            rpsNode.buf = new byte[BUF_SIZE];
+            rpsNode.callback = (byte[] data) =>
+            {
+                result = data;
+                reqing = false;
+            };
+
+            receiveStream.BeginRead(rpsNode.buf, 0, BUF_SIZE, ReceiveAsyncCB, rpsNode);
+        }
+        catch (Exception error)
+        {
+            Debug.LogWarning("Http响应错误：" + error);
+            isgoon = false;
+            reqing = false;
+            if (null != response)
+            {
+                response.Close();
+            }
+        }
+
+        if(isgoon)
+        {
+            while (reqing)
+            {
+                yield return null;
+            }
+
+            CallBakeValue(fl, result);
+        }
+        else
+        {
+            CallBakeValue(fl, result);
+        }
+    }
+
+    void ReceiveAsyncCB(IAsyncResult ar)
+    {
+        HttpRpsNode rpsNode = (HttpRpsNode)ar.AsyncState;
+
+        byte[] result = null;
+        Stream receiveStream = rpsNode.rpsStream;
+        List<byte> arrList = new List<byte>();
+
+        int count = receiveStream.EndRead(ar);
+        AddArrToList(rpsNode.buf, arrList, count);
+
+        while (count >= BUF_SIZE)
+        {
+            count = receiveStream.Read(rpsNode.buf, 0, BUF_SIZE);
+            AddArrToList(rpsNode.buf, arrList, count);
+        }
+
+        rpsNode.rpsStream.Close();
+        rpsNode.response.Close();
+
+        if (arrList.Count > 0)
+        {
+            result = arrList.ToArray();
+        }
+
+        rpsNode.callback(result);
+    }
+
+    static bool CheckValidationResult(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors)
+    {
+        return errors == SslPolicyErrors.None;
+    }
+
+    public void SendRequest(byte[] sendData, string uri, int timeout, Action<byte[]> fl)
+    {
+        StartCoroutine(SendRequest_Post(sendData, uri, timeout, fl));
+    }
+
+    IEnumerator SendRequest_Post(byte[] sendData, string uri, int timeout, Action<byte[]> fl)
+    {
+        if (null == sendData)   // 这句没有的话，则长度为0的空数组无法发送出去
+        {
+            sendData = new byte[0];
+        }
+        bool reqing = true;
+        bool isgoon = true;
+
+        HttpWebRequest request = null;
+        HttpWebResponse response = null;
+
+        try
+        {
+            if (uri.StartsWith("https", StringComparison.OrdinalIgnoreCase))
+            {
+                ServicePointManager.ServerCertificateValidationCallback = CheckValidationResult;
+                request = WebRequest.Create(uri) as HttpWebRequest;
+            }
+            else
+            {
+                request = WebRequest.Create(uri) as HttpWebRequest;
+            }
+            request.Credentials = CredentialCache.DefaultCredentials;
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            request.ContentLength = sendData.Length;
+            if (timeout < 5000)
+            {
+                timeout = 5000;
+            }
+            request.Timeout = timeout;
+            request.Proxy = null;
+
+            Stream writeStream = request.GetRequestStream();
+
+            HttpReqNode reqNode = new HttpReqNode();
+            reqNode.request = request;
+            reqNode.reqStream = writeStream;
+
+            writeStream.BeginWrite(sendData, 0, sendData.Length,
+                (IAsyncResult ar) =>
+                {
+                    try
+                    {
+                        HttpReqNode req = (HttpReqNode)ar.AsyncState;
+                        req.reqStream.EndWrite(ar);
+                        req.reqStream.Close();
+
+                        response = request.GetResponse() as HttpWebResponse;
+                    }
+                    catch (Exception cbError)
+                    {
+                        Debug.LogWarning("Http请求错误：" + cbError);
+                        isgoon = false;
+                    }
+                    reqing = false;
+                }, reqNode);
+        }
+        catch (Exception error)
+        {
+            Debug.LogWarning("Http请求错误：" + error);
+            isgoon = false;
+            reqing = false;
+            if (null != request)
+            {
+                request.Abort();
+            }
+            if (null != response)
+            {
+                response.Close();
+            }
+        }
+
+        if (isgoon)
+        {
+            while (reqing)
+            {
+                yield return null;
+            }
+
+            if (isgoon)
+            {
+                StartCoroutine(SendReq_Read(response, fl));
+            }
+            else
+            {
+                CallBakeValue(fl, null);
+            }
+        }
+        else
+        {
+            CallBakeValue(fl, null);
+        }
+    }
+
+    void CallBakeValue(Action<byte[]> cb, byte[] val)
+    {
+        if (null != cb)
+        {
+            cb(val);
+        }
+    }
+
+    void AddArrToList(byte[] src, List<byte> dst, int count)
+    {
+        if (count <= 0)
+        {
+            return;
+        }
+        if (count < BUF_SIZE)
+        {
+            ArrCpyToList(dst, src, count);
+        }
+        else
+        {
+            dst.AddRange(src);
+        }
+    }
+
+    void ArrCpyToList(List<byte> ls, byte[] arr, int size)
+    {
+        for (int i = 0; i < size; ++i)
+        {
+            ls.Add(arr[i]);
+        }
+    }
+
+    class HttpRpsNode
+    {
+        public HttpWebResponse response;
+        public Stream rpsStream;
+        public byte[] buf;
+        public Action<byte[]> callback;
+    }
+
+    class HttpReqNode
+    {
+        public HttpWebRequest request;
+        public Stream reqStream;
+        public byte[] buf;
+    }
+}

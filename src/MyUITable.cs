@@ -1,0 +1,10 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class MyUITable : UITable
+{
+    protected override void Sort(List<Transform> list)
+    {
+        // nothing to do
+    }
+}

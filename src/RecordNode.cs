@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RecordNode
+{
+    public NetworkPlayer rcPlayer;
+    public ShowObject showObj;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ResetRenderQ : MonoBehaviour
+{
+    public int queueOffset;
+
+    void Start()
+    {
+        GetComponent<Renderer>().material.renderQueue += queueOffset;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ResetShader : MonoBehaviour
+{
+    void OnEnable()
+    {
+        UnifiedChange.ResetShader(transform);
+    }
+}

@@ -1,0 +1,84 @@
+using UnityEngine;
+
+public class UISkillSettingsItem : MonoBehaviour
+{
+    [SerializeField]
+    private UILabel labName;
+    [SerializeField]
+    private UILabel labPower;
+    [SerializeField]
+    private UILabel labPP;
+    [SerializeField]
+    private UISprite spIcon;
+    [SerializeField]
+    private UISprite spBg;
+
+    public int skillId { get; private set; }
+
+    public void SetSelected(bool state)
+    {
+        spBg.gameObject.SetActive(state);
+    }
+
+    /// <summary>
+    /// display the info of skill according to the given skill data
+    /// </summary>
+    public void UpdatePanel(SkillData sd)
+    {
+        if (sd == null)
+        {
+            labName.text = "-";
+            labPower.text = "-";
+            labPP.text = "-";
+            spIcon.alpha = 0f;
+            skillId = 0;
+            return;
+        }
+        SkillDataInDB type = sd.GetDatabase();
+        skillId = type.hashId;
+
+        switch (type.damageType)
+        {
+            case DamageType.Buff:
+                {
+                    labName.text = type.GetName() + "[FFED00]" + Localization.Get("k4048") + "[-]";
+                }
+                break;
+            case DamageType.Physical:
+                {
+                    labName.text = type.GetName() + "[FFED00]" + Localization.Get("k4046") + "[-]";
+                }
+                break;
+            case DamageType.Specific:
+                {
+                    labName.text = type.GetName() + "[FFED00]" + Localization.Get("k4047") + "[-]";
+                }
+                break;
+            default:
+                {
+                    labName.text = type.GetName();
+                }
+                break;
+        }
+
+        if (type.power == 0)
+        {
+            labPower.text = "-";
+        }
+        else
+        {
+            labPower.text = type.power.ToString();
+        }
+        labPP.text = sd.times.ToString() + "/" + type.times.ToString();
+
+        spIcon.alpha = 1f;
+        if (type.attribute > 0)
+        {
+            spIcon.spriteName = BattleAttributeUtil.GetIconName(type.attribute);
+        }
+        else
+        {
+            Debug.LogWarning("[Error] forget to setup skill's attribute ? skill.hashId = " + type.hashId);
+        }
+    }
+}

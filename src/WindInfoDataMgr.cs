@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using UnityEngine;
+public class WindInfoDataMgr : ScriptableObject
+{
+    [SerializeField]
+    private List<FloorLevelInfo> infoList;
+
+    public int GetLevel(int floorNum)
+    {
+        for (int i = 0, max = infoList.Count; i < max; i++)
+        {
+            if (infoList[i].floorNum == floorNum)
+            {
+                return infoList[i].pokeList[Random.Range(0, infoList[i].pokeList.Count)];
+            }
+        }
+        return 0;
+    }
+}
