@@ -53,9 +53,8 @@ public class System_StartSetting :MonoBehaviour
 				if ((openSound == 1 ? true : false) && backGround_Sound != null) {
 					if (!backGround_Sound.isPlaying)
 						backGround_Sound.Play ();
-					else if (backGround_Sound != null)
+				} else if (backGround_Sound != null)
 						backGround_Sound.Pause ();
-				}
 			}
 
 		if (PlayerPrefs.HasKey("BackGround_Music_Switch")) {
@@ -65,9 +64,9 @@ public class System_StartSetting :MonoBehaviour
 					if (backGround_Music != null) {
 						if (!backGround_Music.isPlaying)
 							backGround_Music.Play ();
-					} else if (backGround_Music != null)
+					}
+				} else if (backGround_Music != null)
 						backGround_Music.Pause ();
-				}
 			}
         
     }

@@ -1,0 +1,2 @@
+// LitJson's namespace, which DataHandle imports; the game takes nothing from it.
+namespace LitJson { }

@@ -1,0 +1,68 @@
+// Stand-in for NGUI's helpers: NGUITools.AddChild, NGUIText's colour codes, and Localization,
+// which reads its table from Resources/Localization.json ({"key": "text"}); a missing key
+// returns the key, as NGUI does.
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+
+public static class NGUITools
+{
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        GameObject go = Object.Instantiate(prefab);
+        Transform t = go.transform;
+        t.SetParent(parent.transform, false);
+        t.localPosition = Vector3.zero;
+        t.localRotation = Quaternion.identity;
+        t.localScale = Vector3.one;
+        go.layer = parent.layer;
+        return go;
+    }
+
+    public static GameObject AddChild(GameObject parent)
+    {
+        var go = new GameObject("GameObject");
+        go.transform.SetParent(parent.transform, false);
+        go.layer = parent.layer;
+        return go;
+    }
+}
+
+public static class NGUIText
+{
+    /// <summary>The colour as six hex digits RRGGBB, for [RRGGBB] markup.</summary>
+    public static string EncodeColor24(Color c)
+    {
+        Color32 c32 = c;
+        return c32.r.ToString("X2") + c32.g.ToString("X2") + c32.b.ToString("X2");
+    }
+
+    public static string EncodeColor(Color c) { return EncodeColor24(c); }
+}
+
+public static class Localization
+{
+    static Dictionary<string, string> table;
+
+    public static string language = "Chinese";
+
+    static Dictionary<string, string> Table
+    {
+        get
+        {
+            if (table == null)
+            {
+                string file = Path.Combine(Resources.root, "Localization.json");
+                table = File.Exists(file)
+                    ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file))
+                    : new Dictionary<string, string>();
+            }
+            return table;
+        }
+    }
+
+    public static bool Exists(string key) { return Table.ContainsKey(key); }
+
+    public static string Get(string key) { return key != null && Table.TryGetValue(key, out string v) ? v : key; }
+}

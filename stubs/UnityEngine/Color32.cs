@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.Color32: an RGBA colour with byte channels.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Color32
+    {
+        public byte r, g, b, a;
+
+        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+        public static implicit operator Color32(Color c)
+        {
+            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        }
+
+        static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
+    }
+}

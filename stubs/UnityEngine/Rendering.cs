@@ -1,0 +1,105 @@
+// Stand-ins for the engine's rendering components. Nothing is drawn; they hold their values.
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        Material[] mats = new Material[0];
+
+        public bool enabled = true;
+        public int sortingOrder;
+
+        public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; } }
+        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        public Material[] sharedMaterials { get { return mats; } set { mats = value ?? new Material[0]; } }
+        public Material[] materials { get { return mats; } set { sharedMaterials = value; } }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class TrailRenderer : Renderer { }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float orthographicSize = 5f;
+        public bool orthographic;
+        public int cullingMask = -1;
+        public float depth;
+        public RenderTexture targetTexture;
+        public Color backgroundColor = Color.black;
+
+        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+
+        public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
+        public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
+
+        public void CopyFrom(Camera other)
+        {
+            fieldOfView = other.fieldOfView;
+            orthographicSize = other.orthographicSize;
+            orthographic = other.orthographic;
+            cullingMask = other.cullingMask;
+            depth = other.depth;
+            targetTexture = other.targetTexture;
+            backgroundColor = other.backgroundColor;
+            transform.position = other.transform.position;
+            transform.rotation = other.transform.rotation;
+        }
+
+        /// <summary>World to pixels for an orthographic view centred on the camera, orthographicSize half-heights.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 local = transform.InverseTransformPoint(p);
+            float unit = pixelHeight / (2f * orthographicSize);
+            return new Vector3(pixelWidth / 2f + local.x * unit, pixelHeight / 2f + local.y * unit, local.z);
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        float playedAt = -1f;
+
+        public float duration = 1f;
+        public bool loop;
+
+        public bool isPlaying { get { return playedAt >= 0f && (loop || Time.time - playedAt < duration); } }
+
+        public void Play() { playedAt = Time.time; }
+
+        public void Stop() { playedAt = -1f; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        float playedAt = -1f;
+
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop;
+        public bool mute;
+
+        public bool isPlaying { get { return playedAt >= 0f && clip != null && (loop || Time.time - playedAt < clip.length); } }
+
+        public void Play() { playedAt = Time.time; }
+
+        public void Pause() { playedAt = -1f; }
+
+        public void Stop() { playedAt = -1f; }
+
+        public void PlayOneShot(AudioClip c) { }
+
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+    }
+
+    public static class GUILayout
+    {
+        public static void Label(string text, params object[] options) { }
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-ins for the engine's yield instructions, waited on by Engine's coroutine scheduler.
+using System;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : System.Collections.IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+
+        public override bool keepWaiting { get { return !predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+
+        public override bool keepWaiting { get { return predicate(); } }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public virtual bool isDone { get { return true; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+    }
+}
