@@ -491,7 +491,9 @@ public class Mission
         return false;
     }
 
-    protected void FindNPCInCurrArea(Action<NPCBase> npcSetter, string npcKey, Action callback, Action timeOut)
+    protected void FindNPCInCurrArea<T>(Action<T> npcSetter, string npcKey, Action callback = null, Action timeOut = null) where T : NPCBase { FindNPCInCurrArea(npc => npcSetter(npc as T), npcKey, callback, timeOut); }
+
+    protected void FindNPCInCurrArea(Action<NPCBase> npcSetter, string npcKey, Action callback = null, Action timeOut = null)
     {
         NPCBase result = null;
         LogicHelper.WaitForTimeOut(delegate() {
@@ -541,7 +543,7 @@ public class Mission
     /// </summary>
     /// <returns>The next main mission identifier.</returns>
     /// <param name="mission_id">Mission identifier.</param>
-    protected int GetNextMainMissionId(int mission_id)
+    protected int GetNextMainMissionId(int mission_id = 0)
     {
         switch (mainType)
         {

@@ -54,7 +54,7 @@ public class UIMissionItem : MonoBehaviour
 				return;
 			}
 
-			spBg.spriteName = m.state >= (int)Mission.State.Done ? PICKUPED : UNLOCKED;
+			spBg.spriteName = m.state >= (int)Mission.State.PickUped ? PICKUPED : UNLOCKED;
 		}
 	}
 

@@ -178,8 +178,8 @@ public class UIMissionMenu : UISingleton<UIMissionMenu>
 		for (int i = missions.Count - 1; i >= 0; --i)
 		{
 			m = missions[i];
-			if (m.HasParentMission() || m.state == (int)Mission.State.Complete
-				|| m.state == (int)Mission.State.Start)
+			if (m.HasParentMission() || m.state == (int)Mission.State.Awarded
+				|| m.state == (int)Mission.State.Locked)
 			{
 				missions.RemoveAt(i);
 			}
@@ -187,7 +187,7 @@ public class UIMissionMenu : UISingleton<UIMissionMenu>
 
 		int count = missions.Count;
 
-		ModifyListSize(count, tab.items, tab.tab.gameObject, titlePrefab);
+		ModifyListSize(count, tab.items, tab.tab.gameObject, titlePrefab, null, null, false);
 
 		for (int i = 0; i < count; ++i)
 		{

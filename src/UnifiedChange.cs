@@ -1,13 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class UnifiedChange
+public static class UnifiedChange
 {
     /// <summary>
     /// 重设游戏对象中Renderer组件材质的Shader属性
     /// </summary>
     /// <param name="target">目标游戏对象</param>
-    public static void ResetShader(Transform target)
+    public static void ResetShader(this Transform target)
     {
         Renderer rend = null;
         if (target != null)

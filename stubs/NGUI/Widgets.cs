@@ -14,6 +14,8 @@ public class UIWidget : MonoBehaviour
     public virtual Texture mainTexture { get; set; }
 
     public virtual void MakePixelPerfect() { }
+
+    public void UpdateAnchors() { }
 }
 
 public class UILabel : UIWidget

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which count an achievement reads.
+/// </summary>
+public enum AchiDetailsType
+{
+    pmNum,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// An achievement's group.
+/// </summary>
+public enum AchiType
+{
+    pokemon,
+    mission,
+    fight,
+    eventAchi,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Battle music and battle sound effects.
+/// </summary>
+public enum BattleSound
+{
+    CombatMusic,
+    BattleSucess,
+    SJSS,
+    SkillAttUp,
+    SkillAttDown,
+}

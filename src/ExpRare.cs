@@ -1,0 +1,7 @@
+/// <summary>
+/// An experience curve.
+/// </summary>
+public enum ExpRare
+{
+    A,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// The fight panel's choices.
+/// </summary>
+public enum FSelectType
+{
+    Fight,
+    Elves,
+    Catch,
+    Recover,
+    Runaway,
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// The battle backdrop.
+/// </summary>
+public enum FightSceneType
+{
+    Unknown,
+    Default,
+    Field,
+    Forest,
+    Caves,
+    Water,
+    MountainTop,
+    Snow,
+    Indoor,
+    Fire,
+    FishFight,
+}

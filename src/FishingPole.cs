@@ -1,0 +1,9 @@
+public class FishingPole : Item
+{
+    public enum Enums
+    {
+        Shabby,
+        Nice,
+        Best,
+    }
+}

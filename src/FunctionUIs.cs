@@ -1,0 +1,8 @@
+/// <summary>
+/// Screens an NPC's dialog can open.
+/// </summary>
+public enum FunctionUIs
+{
+    None,
+    PokeStore,
+}

@@ -1,0 +1,38 @@
+/// <summary>
+/// The game's panels; each name is its prefab's name.
+/// </summary>
+public enum GameUIType
+{
+    Backpack_SelectPanel,
+    Panel_Achievement,
+    Panel_Backpack,
+    Panel_CelestialMonstersChallange,
+    Panel_Details,
+    Panel_DigTheChest,
+    Panel_DoorPlateTips,
+    Panel_Fighting,
+    Panel_FiveColorBead,
+    Panel_GetCeleMonsterData,
+    Panel_GetSkill,
+    Panel_Map,
+    Panel_PersonalInformation,
+    Panel_ST_Exchange,
+    Panel_SaveOrLoad,
+    Panel_SlotMachine,
+    Panel_SuperEvolution,
+    Panel_WindCity,
+    Panel_lottery,
+    Panel_pokemonCompositing,
+    Panel_tutorial_Save,
+    panel_Mall,
+    pnl_AddHP_tutorial,
+    pnl_activities,
+    pnl_allotexp_tutorial,
+    pnl_battle_tutorial,
+    pnl_battle_tutorial2,
+    pnl_elves,
+    pnl_help,
+    pnl_store,
+    pnl_timespace,
+    zhiliaoyiqi,
+}

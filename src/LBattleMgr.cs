@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The LAN battles.
+/// </summary>
+public class LBattleMgr : MonoSingleton<LBattleMgr>
+{
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// A pokemon in a LAN battle.
+/// </summary>
+public class LBattlePkm
+{
+    public int health;
+    public int maxHealth;
+    public bool invincibility;
+    public bool skilllapse;
+
+    public void SetHealth(int value)
+    {
+        throw new System.NotImplementedException();
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The lottery boxes.
+/// </summary>
+public enum LotteryBoxType
+{
+    Gold,
+    Diamond,
+}

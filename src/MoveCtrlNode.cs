@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A scripted walk: legs run in order by RoleBase.StartMove.
+/// </summary>
+public class MoveCtrlNode
+{
+    public List<MoveCtrlData> moveDatas = new List<MoveCtrlData>();
+
+    /// <summary>
+    /// Turns the walk round: the legs in reverse order, each the other way.
+    /// </summary>
+    public void Reverse()
+    {
+        throw new System.NotImplementedException();
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// What talking to an NPC leads to.
+/// </summary>
+public enum NPCBattleState
+{
+    Normal,
+    DoNotBattle,
+    BattleAndGetAwards,
+    BattleAndSendMissionParam,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How the player moves.
+/// </summary>
+public enum PlayState
+{
+    idle,
+    swim,
+}

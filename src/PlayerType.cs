@@ -1,0 +1,8 @@
+/// <summary>
+/// The player's character.
+/// </summary>
+public enum PlayerType
+{
+    Boy,
+    Girl,
+}

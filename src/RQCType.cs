@@ -1,0 +1,10 @@
+/// <summary>
+/// What a render-queue node orders.
+/// </summary>
+public enum RQCType
+{
+    Root,
+    UIPanel,
+    UITexture,
+    Effect,
+}

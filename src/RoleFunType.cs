@@ -1,0 +1,8 @@
+/// <summary>
+/// What an NPC is for.
+/// </summary>
+public enum RoleFunType
+{
+    Normal,
+    Fight,
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// The save's progress in the time-space tower.
+/// </summary>
+[Serializable]
+public class TSLayerData
+{
+    public int maxLayer;
+    public int currLayer;
+}

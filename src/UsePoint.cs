@@ -1,0 +1,10 @@
+/// <summary>
+/// A place the player is put: map, area and tile.
+/// </summary>
+public class UsePoint
+{
+    public MapAreaType map;
+    public GameAreaType area;
+    public int x;
+    public int y;
+}
