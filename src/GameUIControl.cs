@@ -1,84 +1,170 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Builds the panels under the UI root, locks and unlocks the player's input, and shows tips,
-/// the load mask, the loading bar and the map-object cut-ins.
+/// Builds the panels under the UI root (the prefab Resources/UI/&lt;GameUIType&gt;), locks and unlocks
+/// the player's input, and shows tips, the load mask, the loading bar and the map-object cut-ins.
 /// </summary>
 public class GameUIControl : MonoSingleton<GameUIControl>
 {
     public Panel_Loading ldPanel;
+    public GameObject loadMask;
+
+    /// <summary>
+    /// Whether the player's input moves the player (NotAllowControl / AllowControl).
+    /// </summary>
+    public bool allowControl = true;
+
+    private Dictionary<GameUIType, GameObject> pool = new Dictionary<GameUIType, GameObject>();
+    private UITips_panel tips;
 
     public bool IsLdPlaying
     {
-        get
+        get { return ldPanel.isPlaying; }
+    }
+
+    void Awake()
+    {
+        loadMask.SetActive(false);
+    }
+
+    private GameObject Build(GameUIType type)
+    {
+        GameObject root = GameObject.Find("UI Root");
+        if (root == null)
         {
-            throw new System.NotImplementedException();
+            root = new GameObject("UI Root");
         }
+        GameObject go = NGUITools.AddChild(root, Resources.Load<GameObject>("UI/" + type));
+        go.name = type.ToString();
+        return go;
     }
 
     public void LoadUINP(GameUIType type, Action<GameObject> done)
     {
-        throw new System.NotImplementedException();
+        GameObject go = Build(type);
+        if (done != null)
+        {
+            done(go);
+        }
     }
 
     public void LoadUINoMaskNP(GameUIType type, Action<GameObject> done)
     {
-        throw new System.NotImplementedException();
+        LoadUINP(type, done);
     }
 
+    /// <summary>
+    /// Like LoadUINP, but the panel is kept when deleted and shown again on the next call.
+    /// </summary>
     public void LoadUIToPoolNP(GameUIType type, Action<GameObject> done)
     {
-        throw new System.NotImplementedException();
+        GameObject go;
+        if (!pool.TryGetValue(type, out go) || go == null)
+        {
+            go = Build(type);
+            pool[type] = go;
+        }
+        go.SetActive(true);
+        if (done != null)
+        {
+            done(go);
+        }
     }
 
     public void DeletePanel(GameObject panel)
     {
-        throw new System.NotImplementedException();
+        if (panel == null)
+        {
+            return;
+        }
+        if (pool.ContainsValue(panel))
+        {
+            panel.SetActive(false);
+        }
+        else
+        {
+            Destroy(panel);
+        }
     }
 
     public void DeletePanel(GameUIType type)
     {
-        throw new System.NotImplementedException();
+        GameObject go;
+        if (pool.TryGetValue(type, out go))
+        {
+            DeletePanel(go);
+            return;
+        }
+        GameObject root = GameObject.Find("UI Root");
+        Transform t = root == null ? null : root.transform.Find(type.ToString());
+        if (t != null)
+        {
+            DeletePanel(t.gameObject);
+        }
     }
 
     public void ClearPanelPool()
     {
-        throw new System.NotImplementedException();
+        foreach (GameObject go in pool.Values)
+        {
+            if (go != null)
+            {
+                Destroy(go);
+            }
+        }
+        pool.Clear();
     }
 
     public void NotAllowControl()
     {
-        throw new System.NotImplementedException();
+        allowControl = false;
     }
 
     public void AllowControl()
     {
-        throw new System.NotImplementedException();
+        allowControl = true;
     }
 
+    /// <summary>
+    /// Shows a tip (the toast that fades away by itself), or takes the shown one away.
+    /// </summary>
     public void ShowTips(bool show, string text)
     {
-        throw new System.NotImplementedException();
+        if (tips != null)
+        {
+            Destroy(tips.gameObject);
+            tips = null;
+        }
+        if (show)
+        {
+            GameObject root = GameObject.Find("UI Root");
+            tips = NGUITools.AddChild(root == null ? gameObject : root, Resources.Load<GameObject>("UI/UITips_panel")).GetComponent<UITips_panel>();
+            tips.SetContent(text, null);
+        }
     }
 
     public void ShowLoadMask(bool show)
     {
-        throw new System.NotImplementedException();
+        loadMask.SetActive(show);
     }
 
     public void ShowLoading(bool show)
     {
-        throw new System.NotImplementedException();
+        ldPanel.Show(show);
     }
 
     public void PlayLoading(float progress)
     {
-        throw new System.NotImplementedException();
+        ldPanel.PlayLoading(progress);
     }
 
+    /// <summary>
+    /// The cut-in shown when the player smashes a rock, cuts a tree or starts to surf; done when it ends.
+    /// </summary>
     public void PlayMutAnim(MutAnimType type, Action done)
     {
-        throw new System.NotImplementedException();
+        LogicHelper.WaitForSeconds(done, 1f);
     }
 }

@@ -31,6 +31,7 @@ public class EventDelegate
         if (list == null) return;
         foreach (EventDelegate d in list.ToArray())
         {
+            if (d == null) continue;
             d.Execute();
             if (d.oneShot) list.Remove(d);
         }
@@ -38,7 +39,7 @@ public class EventDelegate
 
     public static void Set(List<EventDelegate> list, Callback call) { list.Clear(); list.Add(new EventDelegate(call)); }
 
-    public static void Add(List<EventDelegate> list, Callback call) { list.Add(new EventDelegate(call)); }
+    public static void Add(List<EventDelegate> list, Callback call) { if (call != null) list.Add(new EventDelegate(call)); }
 }
 
 public class UIEventListener : MonoBehaviour

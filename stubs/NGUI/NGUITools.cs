@@ -1,6 +1,6 @@
 // Stand-in for NGUI's helpers: NGUITools.AddChild, NGUIText's colour codes, and Localization,
-// which reads its table from Resources/Localization.json ({"key": "text"}); a missing key
-// returns the key, as NGUI does.
+// which reads its table from the files Resources/Localization/*.json ({"key": "text"}, one table
+// kept in parts); a missing key returns the key, as NGUI does.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -53,10 +53,12 @@ public static class Localization
         {
             if (table == null)
             {
-                string file = Path.Combine(Resources.root, "Localization.json");
-                table = File.Exists(file)
-                    ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file))
-                    : new Dictionary<string, string>();
+                table = new Dictionary<string, string>();
+                string dir = Path.Combine(Resources.root, "Localization");
+                if (Directory.Exists(dir))
+                    foreach (string file in Directory.GetFiles(dir, "*.json"))
+                        foreach (var kv in JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)))
+                            table[kv.Key] = kv.Value;
             }
             return table;
         }

@@ -38,7 +38,7 @@ public abstract class UITweener : MonoBehaviour
 
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
-    public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
+    public void AddOnFinished(EventDelegate del) { if (del != null) onFinished.Add(del); }
 
     protected void Begin(float seconds)
     {
