@@ -27,6 +27,14 @@ public class PokemonData
         throw new System.NotImplementedException();
     }
 
+    /// <summary>
+    /// The pokemon's stats now (health is its full health): from its species, level, individual values and effort values.
+    /// </summary>
+    public PokemonAbility GetAbility()
+    {
+        throw new System.NotImplementedException();
+    }
+
     public int GetExp()
     {
         throw new System.NotImplementedException();

@@ -11,6 +11,8 @@ public class PokemonDataInDB
     public string descKey;
     public string icon;
     public string image;
+    public int attribute;
+    public PokemonAbility baseAbility = new PokemonAbility();
 
     public string GetName()
     {
