@@ -153,6 +153,7 @@ public class GameData
 
     public void UpdateItemAmount(int hashId, int delta)
     {
+        if (hashId <= 0) return;
         ItemData d = items.Find(i => i.hashId == hashId);
         if (d == null)
         {
@@ -164,7 +165,19 @@ public class GameData
         if (d.amount <= 0) items.Remove(d);
     }
 
-    public List<ItemData> GetItems(List<int> hashIds) { return items.FindAll(i => hashIds.Contains(i.hashId)); }
+    /// <summary>
+    /// The bag's entries of these ids, in the order of the ids (ids not in the bag are left out).
+    /// </summary>
+    public List<ItemData> GetItems(List<int> hashIds)
+    {
+        List<ItemData> ret = new List<ItemData>();
+        foreach (int id in hashIds)
+        {
+            ItemData d = items.Find(i => i.hashId == id);
+            if (d != null) ret.Add(d);
+        }
+        return ret;
+    }
 
     public List<ItemData> GetTemperItems() { return items.FindAll(i => i.Get() is TemperCard); }
 

@@ -1,27 +1,78 @@
+using UnityEngine;
+
 /// <summary>
 /// An item of the item table, with what using it does.
 /// </summary>
 public class Item
 {
+    public const int GoldId = 4001;
+    public const int ExpId = 4002;
+    public const int DiamondId = 4003;
+
     public ItemDataInDB database;
 
     public string GetName()
     {
-        throw new System.NotImplementedException();
+        return Localization.Get(database.nameKey);
     }
 
     public string GetDesc()
     {
-        throw new System.NotImplementedException();
+        return Localization.Get(database.descKey);
     }
 
+    /// <summary>
+    /// Gives amount of this item as a prize: gold, exp and diamonds go to the purse, others to the bag.
+    /// </summary>
     public void ApplyUsingInLottery(int amount)
     {
-        throw new System.NotImplementedException();
+        GameData gd = DataManager.I.currData;
+        switch (database.hashId)
+        {
+            case GoldId:
+                gd.ChangeGold(amount);
+                break;
+            case ExpId:
+                gd.exp2 += amount;
+                break;
+            case DiamondId:
+                gd.ChangeDiamond(amount);
+                break;
+            default:
+                gd.UpdateItemAmount(database.hashId, amount);
+                break;
+        }
     }
 
-    public void ApplyUsingInPanel()
+    /// <summary>
+    /// Uses the item from the quick-use panel. A farm item works on the field before the player
+    /// (water, or fertilizer), from the next frame: the panel first takes its share from the bag
+    /// by the field's state before the use.
+    /// </summary>
+    public virtual void ApplyUsingInPanel()
     {
-        throw new System.NotImplementedException();
+        if (database.type != "Farm")
+        {
+            Debug.LogWarning("[Error] item " + database.hashId + " cannot be used here");
+            return;
+        }
+        FruitLandData land;
+        FruitLandMgr.FindFruitLandData(out land);
+        if (land == null)
+        {
+            return;
+        }
+        float water = database.param;
+        LogicHelper.WaitOneFrame(() =>
+        {
+            if (water > 0)
+            {
+                land.humidity += (int)water;
+            }
+            else
+            {
+                land.usedFertilizer = true;
+            }
+        });
     }
 }

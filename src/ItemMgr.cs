@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -5,13 +7,42 @@ using UnityEngine;
 /// </summary>
 public class ItemMgr : MonoSingleton<ItemMgr>
 {
+    private Dictionary<int, Item> items;
+
     public void Init()
     {
-        throw new System.NotImplementedException();
+        items = new Dictionary<int, Item>();
+        TextAsset text = Resources.Load<TextAsset>("ItemMgr");
+        foreach (ItemDataInDB db in JObject.Parse(text.text)["database"].ToObject<List<ItemDataInDB>>())
+        {
+            Item item;
+            switch (db.type)
+            {
+                case "TemperCard":
+                    item = new TemperCard();
+                    break;
+                case "FishingPole":
+                    item = new FishingPole();
+                    break;
+                default:
+                    item = new Item();
+                    break;
+            }
+            item.database = db;
+            items[db.hashId] = item;
+        }
     }
 
+    /// <summary>
+    /// The item of this id, or null when the id is no item (a pokemon, say).
+    /// </summary>
     public Item GetItem(int hashId)
     {
-        throw new System.NotImplementedException();
+        if (items == null)
+        {
+            Init();
+        }
+        Item item;
+        return items.TryGetValue(hashId, out item) ? item : null;
     }
 }

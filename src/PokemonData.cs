@@ -7,11 +7,22 @@ using System.Collections.Generic;
 [Serializable]
 public class PokemonData
 {
+    /// <summary>
+    /// Most skills a pokemon takes into battle; the others it knows wait in skillLearned.
+    /// </summary>
+    public const int MaxSkillEquiped = 4;
+    public const int MaxIndividual = 31;
+    public const int TemperCount = 6;
+
     public int hashId;
     public int lv = 1;
+    /// <summary>
+    /// Exp gained in the current level (GetExpNeed more makes the next level).
+    /// </summary>
     public int exp;
     public int hp;
     public int feedExp;
+    public int temper;
     public PokemonAbility individual = new PokemonAbility();
     public PokemonAbility struggling = new PokemonAbility();
     public List<SkillData> skillEquiped = new List<SkillData>();
@@ -24,7 +35,7 @@ public class PokemonData
 
     public string GetTemper()
     {
-        throw new System.NotImplementedException();
+        return Localization.Get("k_data_temper" + temper);
     }
 
     /// <summary>
@@ -32,51 +43,158 @@ public class PokemonData
     /// </summary>
     public PokemonAbility GetAbility()
     {
-        throw new System.NotImplementedException();
+        PokemonAbility b = GetDatabase().baseAbility;
+        PokemonAbility a = new PokemonAbility();
+        a.health = Stat(b.health, individual.health, struggling.health) + lv + 5;
+        a.attack = Stat(b.attack, individual.attack, struggling.attack);
+        a.defence = Stat(b.defence, individual.defence, struggling.defence);
+        a.specificAttack = Stat(b.specificAttack, individual.specificAttack, struggling.specificAttack);
+        a.specificDefence = Stat(b.specificDefence, individual.specificDefence, struggling.specificDefence);
+        a.speed = Stat(b.speed, individual.speed, struggling.speed);
+        return a;
+    }
+
+    private int Stat(int baseValue, int iv, int ev)
+    {
+        return (2 * baseValue + iv + ev / 4) * lv / 100 + 5;
+    }
+
+    private ExpSettings GetExpSettings()
+    {
+        return PokemonMgr.Instance.GetExpSettings(GetDatabase().expRare);
     }
 
     public int GetExp()
     {
-        throw new System.NotImplementedException();
+        return exp;
     }
 
+    /// <summary>
+    /// Exp from this level to the next (at the top level, that of the last level).
+    /// </summary>
     public int GetExpNeed()
     {
-        throw new System.NotImplementedException();
+        ExpSettings es = GetExpSettings();
+        int maxLv = es.data.Count + 1;
+        return lv < maxLv ? es.GetExp(lv, lv + 1) : es.data[es.data.Count - 1];
     }
 
+    /// <summary>
+    /// Adds exp; each level reached raises the stats and restores health and PP.
+    /// </summary>
     public void ApplyExpUp(int value)
     {
-        throw new System.NotImplementedException();
+        int maxLv = GetExpSettings().data.Count + 1;
+        if (lv >= maxLv)
+        {
+            return;
+        }
+        exp += value;
+        bool up = false;
+        while (lv < maxLv && exp >= GetExpNeed())
+        {
+            exp -= GetExpNeed();
+            lv++;
+            up = true;
+        }
+        if (lv >= maxLv)
+        {
+            exp = 0;
+        }
+        if (up)
+        {
+            ResetHpAndPP();
+        }
     }
 
+    /// <summary>
+    /// Exp the pokemon gains walking with the player (kept in feedExp too).
+    /// </summary>
     public void CalFeedExp(int value)
     {
-        throw new System.NotImplementedException();
+        feedExp += value;
+        ApplyExpUp(value);
     }
 
     public void ResetHpAndPP()
     {
-        throw new System.NotImplementedException();
+        hp = GetAbility().health;
+        foreach (SkillData sd in skillEquiped)
+        {
+            sd.times = sd.GetDatabase().times;
+        }
+        foreach (SkillData sd in skillLearned)
+        {
+            sd.times = sd.GetDatabase().times;
+        }
     }
 
     public bool IsFullHpAndPP()
     {
-        throw new System.NotImplementedException();
+        return hp >= GetAbility().health && skillEquiped.TrueForAll(sd => sd.times >= sd.GetDatabase().times);
     }
 
+    /// <summary>
+    /// Puts a learned skill in the place of an equiped one, which goes to the learned skills.
+    /// </summary>
     public void SwapSkill(int equipedId, int learnedId)
     {
-        throw new System.NotImplementedException();
+        int e = skillEquiped.FindIndex(s => s.hashId == equipedId);
+        int l = skillLearned.FindIndex(s => s.hashId == learnedId);
+        if (e < 0 || l < 0)
+        {
+            return;
+        }
+        SkillData sd = skillEquiped[e];
+        skillEquiped[e] = skillLearned[l];
+        skillLearned[l] = sd;
     }
 
+    /// <summary>
+    /// Learns the skills its species learns up to its level that it does not know yet; they are
+    /// equiped while there is room. Returns the new ones.
+    /// </summary>
     public List<SkillData> TryLearnNewSkill()
     {
-        throw new System.NotImplementedException();
+        List<SkillData> ret = new List<SkillData>();
+        foreach (ActiveLearnSkill ls in GetDatabase().skills)
+        {
+            if (ls.levelNeed > lv || skillEquiped.Exists(s => s.hashId == ls.skillId) || skillLearned.Exists(s => s.hashId == ls.skillId))
+            {
+                continue;
+            }
+            SkillDataInDB db = SkillDataMgr.Instance.GetData(ls.skillId);
+            if (db == null)
+            {
+                UnityEngine.Debug.LogWarning("[Error] no skill " + ls.skillId + " for pokemon " + hashId);
+                continue;
+            }
+            SkillData sd = db.GetSkillData();
+            if (skillEquiped.Count < MaxSkillEquiped)
+            {
+                skillEquiped.Add(sd);
+            }
+            else
+            {
+                skillLearned.Add(sd);
+            }
+            ret.Add(sd);
+        }
+        return ret;
     }
 
+    /// <summary>
+    /// Keeps the PP the equiped skills have left after a battle.
+    /// </summary>
     public void SetSkillEquipedPP(List<SkillData> skills)
     {
-        throw new System.NotImplementedException();
+        foreach (SkillData s in skills)
+        {
+            SkillData sd = skillEquiped.Find(k => k.hashId == s.hashId);
+            if (sd != null)
+            {
+                sd.times = s.times;
+            }
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// A pokemon species in the data table.
@@ -13,22 +15,48 @@ public class PokemonDataInDB
     public string image;
     public int attribute;
     public PokemonAbility baseAbility = new PokemonAbility();
+    public ExpRare expRare = ExpRare.A;
+    /// <summary>
+    /// Exp a pokemon of this species gives per level when it is beaten.
+    /// </summary>
+    public int baseExp = 10;
+    /// <summary>
+    /// Effort values a pokemon of this species gives when it is beaten.
+    /// </summary>
+    public PokemonAbility struggling = new PokemonAbility();
+    /// <summary>
+    /// The skills the species learns, each from a level on.
+    /// </summary>
+    public List<ActiveLearnSkill> skills = new List<ActiveLearnSkill>();
 
     public string GetName()
     {
-        throw new System.NotImplementedException();
+        return Localization.Get(nameKey);
     }
 
     public string GetDesc()
     {
-        throw new System.NotImplementedException();
+        return Localization.Get(descKey);
     }
 
     /// <summary>
-    /// A new pokemon of this species at this level.
+    /// A new pokemon of this species at this level: random individual values and temper, the
+    /// skills it learns up to this level, full health and PP.
     /// </summary>
     public PokemonData RandomPokemon(int lv)
     {
-        throw new System.NotImplementedException();
+        PokemonData pd = new PokemonData();
+        pd.hashId = hashId;
+        pd.lv = Mathf.Clamp(lv, 1, PokemonMgr.Instance.GetExpSettings(expRare).data.Count + 1);
+        pd.individual.health = UnityEngine.Random.Range(0, PokemonData.MaxIndividual + 1);
+        pd.individual.attack = UnityEngine.Random.Range(0, PokemonData.MaxIndividual + 1);
+        pd.individual.defence = UnityEngine.Random.Range(0, PokemonData.MaxIndividual + 1);
+        pd.individual.specificAttack = UnityEngine.Random.Range(0, PokemonData.MaxIndividual + 1);
+        pd.individual.specificDefence = UnityEngine.Random.Range(0, PokemonData.MaxIndividual + 1);
+        pd.individual.speed = UnityEngine.Random.Range(0, PokemonData.MaxIndividual + 1);
+        pd.temper = UnityEngine.Random.Range(0, PokemonData.TemperCount);
+        pd.TryLearnNewSkill();
+        pd.ResetHpAndPP();
+        return pd;
     }
 }

@@ -1,12 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Feeding pokemons.
+/// Feeding pokemons: the lead pokemon gains exp as the player walks (PokemonData.CalFeedExp,
+/// from InstanceHolder every 100 steps).
 /// </summary>
 public class PokemonFeedMgr : MonoSingleton<PokemonFeedMgr>
 {
     public void Init()
     {
-        throw new System.NotImplementedException();
+        // Nothing to load: the exp comes with the steps.
     }
 }

@@ -1,5 +1,7 @@
 global using PokemonMgr = Pokemon.PokemonMgr;
 
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Pokemon
@@ -23,39 +25,108 @@ namespace Pokemon
             }
         }
 
+        public List<PokemonDataInDB> database = new List<PokemonDataInDB>();
+        public List<PokemonAISettings> aiSettings = new List<PokemonAISettings>();
+        public List<AreaPokemonSettings> areaSettings = new List<AreaPokemonSettings>();
+        public List<FishingSettings> fishingSettings = new List<FishingSettings>();
+        public List<ExpSettings> expSettings = new List<ExpSettings>();
+
         public PokemonDataInDB GetPokemonDataInDB(int hashId)
         {
-            throw new System.NotImplementedException();
+            return database.Find(p => p.hashId == hashId);
         }
 
-        public string GetPkmName(int aiId)
+        public string GetPkmName(int hashId)
         {
-            throw new System.NotImplementedException();
+            PokemonDataInDB db = GetPokemonDataInDB(hashId);
+            return db == null ? string.Empty : db.GetName();
         }
 
-        public string GetPkmHeadImage(int aiId)
+        /// <summary>
+        /// The head texture of a species (named like moster_head106 for 10106).
+        /// </summary>
+        public string GetPkmHeadImage(int hashId)
         {
-            throw new System.NotImplementedException();
+            return "moster_head" + (hashId - 10000);
         }
 
         public PokemonAISettings GetPokemonAISettings(int aiId)
         {
-            throw new System.NotImplementedException();
+            return aiSettings.Find(a => a.hashId == aiId);
         }
 
+        public ExpSettings GetExpSettings(ExpRare rare)
+        {
+            return expSettings.Find(e => e.expRare == rare) ?? expSettings[0];
+        }
+
+        /// <summary>
+        /// An AI id of the area's wild pokemons for this kind of place (FightCheckType), or of its
+        /// rare ones, picked by their weights; -1 when none comes.
+        /// </summary>
         public int GetPokemonAIInArea(GameAreaType area, bool rare, int fcType)
         {
-            throw new System.NotImplementedException();
+            AreaPokemonSettings settings = areaSettings.Find(s => s.area == area);
+            if (settings == null)
+            {
+                return -1;
+            }
+            List<AIPairOdds> list = rare && settings.rarePokemons.Count > 0 ? settings.rarePokemons : settings.pokemons;
+            int index = list == settings.rarePokemons ? 0 : fcType;
+            int total = 0;
+            foreach (AIPairOdds p in list)
+            {
+                total += index < p.odds.Count ? p.odds[index] : 0;
+            }
+            if (total <= 0)
+            {
+                return -1;
+            }
+            int roll = UnityEngine.Random.Range(0, total);
+            foreach (AIPairOdds p in list)
+            {
+                roll -= index < p.odds.Count ? p.odds[index] : 0;
+                if (roll < 0)
+                {
+                    return p.aiId;
+                }
+            }
+            return -1;
         }
 
+        /// <summary>
+        /// The AI id that bites on this rod in the area, or -1 when nothing bites.
+        /// </summary>
+        public int GetFishingAIInArea(GameAreaType area, FishingPole.Enums pole)
+        {
+            FishingSettings settings = fishingSettings.Find(s => s.areaId == (int)area);
+            return settings == null ? -1 : settings.GetAIId(pole);
+        }
+
+        /// <summary>
+        /// The area's chance of a battle per step (0..1), or with rare, the percent chance of a rare pokemon.
+        /// </summary>
         public float GetOddsInArea(GameAreaType area, bool rare = false)
         {
-            throw new System.NotImplementedException();
+            AreaPokemonSettings settings = areaSettings.Find(s => s.area == area);
+            if (settings == null)
+            {
+                return 0;
+            }
+            return rare ? settings.rareOdds : settings.odds;
         }
 
+        /// <summary>
+        /// Whether the area's rare pokemons come on this day of the week (0 = Sunday; below 0, today).
+        /// </summary>
         public bool IsCurrentWeek(GameAreaType area, int date)
         {
-            throw new System.NotImplementedException();
+            AreaPokemonSettings settings = areaSettings.Find(s => s.area == area);
+            if (settings == null)
+            {
+                return false;
+            }
+            return settings.rareDays.Contains(date >= 0 ? date : (int)DateTime.Now.DayOfWeek);
         }
     }
 }

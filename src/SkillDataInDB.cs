@@ -17,21 +17,24 @@ public class SkillDataInDB
 
     public string GetName()
     {
-        throw new System.NotImplementedException();
+        return Localization.Get(nameKey);
     }
 
     public string GetDesc()
     {
-        throw new System.NotImplementedException();
+        return Localization.Get(descKey);
     }
 
     public bool HasFx()
     {
-        throw new System.NotImplementedException();
+        return !string.IsNullOrEmpty(fxName);
     }
 
+    /// <summary>
+    /// A new skill of this kind with full PP.
+    /// </summary>
     public SkillData GetSkillData()
     {
-        throw new System.NotImplementedException();
+        return new SkillData() { hashId = hashId, times = times };
     }
 }

@@ -1,18 +1,41 @@
+using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Which pokemons can super-evolve.
+/// Which pokemons can super-evolve (Resources/SuperEvolutionDataManager.json): a species, the
+/// species it becomes, the level it needs and the item it takes.
 /// </summary>
 public class SuperEvolutionDataManager : MonoSingleton<SuperEvolutionDataManager>
 {
-    public void Init()
+    [Serializable]
+    public class SuperEvolution
     {
-        throw new System.NotImplementedException();
+        public int pokemonId;
+        public int superId;
+        public int lv;
+        public int itemId;
     }
 
+    public List<SuperEvolution> database;
+
+    public void Init()
+    {
+        TextAsset text = Resources.Load<TextAsset>("SuperEvolutionDataManager");
+        database = JObject.Parse(text.text)["database"].ToObject<List<SuperEvolution>>();
+    }
+
+    /// <summary>
+    /// The party's pokemons that can super-evolve now: of a species that does, at its level, with its item in the bag.
+    /// </summary>
     public static List<PokemonData> GetSuperEvolvablePkms()
     {
-        throw new System.NotImplementedException();
+        if (Instance.database == null)
+        {
+            Instance.Init();
+        }
+        GameData gd = DataManager.I.currData;
+        return gd.GetPokemons().FindAll(p => Instance.database.Exists(s => s.pokemonId == p.hashId && p.lv >= s.lv && gd.HasItem(s.itemId)));
     }
 }
