@@ -197,5 +197,144 @@ namespace Game.Tests
             Assert.Equal(1, got.lv);
             Assert.Equal(new[] { "Gold x200", "Exp x30", "Diamond x7", "Skill Swap Card x2", "Splashfin x1", "Achievement points x15" }, ClickAwaysAll());
         }
+
+        static PokemonData Make(int species, int lv)
+        {
+            PokemonData pd = new PokemonData() { hashId = species, lv = lv };
+            pd.TryLearnNewSkill();
+            pd.ResetHpAndPP();
+            return pd;
+        }
+
+        [Fact]
+        public void StatsComeFromSpeciesLevelIndividualAndEffortValues()
+        {
+            PokemonData pd = Make(10019, 5);
+            PokemonAbility a = pd.GetAbility();
+            Assert.Equal(19, a.health);
+            Assert.Equal(10, a.attack);
+            Assert.Equal(11, a.specificAttack);
+            pd.individual.attack = 31;
+            pd.struggling.attack = 100;
+            Assert.Equal(13, pd.GetAbility().attack);
+            pd.lv = 50;
+            Assert.Equal(105, pd.GetAbility().health);
+            Assert.Equal(88, pd.GetAbility().attack);
+        }
+
+        [Fact]
+        public void ExpLevelsUpAndRestoresHealth()
+        {
+            PokemonData pd = Make(10019, 5);
+            pd.hp = 1;
+            Assert.Equal(85, pd.GetExpNeed());
+            pd.ApplyExpUp(84);
+            Assert.Equal(5, pd.lv);
+            Assert.Equal(84, pd.GetExp());
+            Assert.Equal(1, pd.hp);
+            pd.ApplyExpUp(1 + 118 + 20);
+            Assert.Equal(7, pd.lv);
+            Assert.Equal(20, pd.GetExp());
+            Assert.Equal(pd.GetAbility().health, pd.hp);
+
+            pd.lv = 100;
+            pd.exp = 0;
+            pd.ApplyExpUp(100000);
+            Assert.Equal(100, pd.lv);
+            Assert.Equal(0, pd.GetExp());
+        }
+
+        [Fact]
+        public void SkillsAreLearnedByLevelOnceAndSwapped()
+        {
+            PokemonData pd = Make(10019, 4);
+            Assert.Equal(new[] { 1006, 1002 }, pd.skillEquiped.Select(s => s.hashId));
+            pd.lv = 5;
+            Assert.Equal(1014, pd.TryLearnNewSkill().Single().hashId);
+            Assert.Empty(pd.TryLearnNewSkill());
+            pd.lv = 30;
+            Assert.Equal(new[] { 1055, 1065 }, pd.TryLearnNewSkill().Select(s => s.hashId));
+            Assert.Equal(PokemonData.MaxSkillEquiped, pd.skillEquiped.Count);
+            Assert.Equal(1065, pd.skillLearned.Single().hashId);
+            Assert.Equal(15, pd.skillLearned[0].times);
+
+            pd.SwapSkill(1002, 1065);
+            Assert.Equal(new[] { 1006, 1065, 1014, 1055 }, pd.skillEquiped.Select(s => s.hashId));
+            Assert.Equal(1002, pd.skillLearned.Single().hashId);
+            pd.SwapSkill(1006, 1269);
+            Assert.Equal(1006, pd.skillEquiped[0].hashId);
+        }
+
+        [Fact]
+        public void RandomPokemonIsNewAtItsLevelWithFullHealth()
+        {
+            PokemonData pd = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(60);
+            Assert.Equal(10070, pd.hashId);
+            Assert.Equal(60, pd.lv);
+            Assert.Equal(4, pd.skillEquiped.Count);
+            Assert.InRange(pd.individual.speed, 0, PokemonData.MaxIndividual);
+            Assert.True(pd.IsFullHpAndPP());
+            Assert.Equal(pd.GetAbility().health, pd.hp);
+        }
+
+        [Fact]
+        public void BattlePPIsKeptUntilHealed()
+        {
+            PokemonData pd = gd.GetPokemon(0);
+            List<SkillData> used = pd.skillEquiped.Select(s => s.Clone()).ToList();
+            used[0].times -= 3;
+            pd.SetSkillEquipedPP(used);
+            pd.hp -= 1;
+            Assert.Equal(used[0].times, pd.skillEquiped[0].times);
+            Assert.False(gd.IsFullHpAndPP());
+            gd.ResetAllHpAndPP();
+            Assert.True(gd.IsFullHpAndPP());
+        }
+
+        [Fact]
+        public void TemperCardsChangeTheTemper()
+        {
+            PokemonData pd = gd.GetPokemon(0);
+            pd.temper = 1;
+            Assert.False(((TemperCard)ItemMgr.Instance.GetItem(3202)).UseTemperCard(pd));
+            Assert.True(((TemperCard)ItemMgr.Instance.GetItem(3203)).UseTemperCard(pd));
+            Assert.Equal("Calm", pd.GetTemper());
+            Assert.True(((TemperCard)ItemMgr.Instance.GetItem(3201)).UseTemperCard(pd));
+            Assert.NotEqual(2, pd.temper);
+            Assert.False(((TemperCard)ItemMgr.Instance.GetItem(3201)).UseTemperCard(null));
+        }
+
+        [Fact]
+        public void WildPokemonsComeFromTheAreaTable()
+        {
+            Pokemon.PokemonMgr pm = Pokemon.PokemonMgr.Instance;
+            for (int i = 0; i < 20; i++)
+                Assert.Contains(pm.GetPokemonAIInArea(GameAreaType.TEST_T1, false, FightCheckType.Grass), new[] { 2001, 2002 });
+            Assert.Equal(2003, pm.GetPokemonAIInArea(GameAreaType.TEST_T1, false, FightCheckType.Cave));
+            Assert.Equal(2005, pm.GetPokemonAIInArea(GameAreaType.TEST_T1, true, FightCheckType.Grass));
+            Assert.Equal(-1, pm.GetPokemonAIInArea(GameAreaType.YS_T1, false, FightCheckType.Grass));
+            Assert.Equal(0.1f, pm.GetOddsInArea(GameAreaType.TEST_T1));
+            Assert.Equal(5f, pm.GetOddsInArea(GameAreaType.TEST_T1, true));
+            Assert.Equal(0f, pm.GetOddsInArea(GameAreaType.YS_T1));
+            Assert.True(pm.IsCurrentWeek(GameAreaType.TEST_T1, 6));
+            Assert.False(pm.IsCurrentWeek(GameAreaType.TEST_T1, 3));
+            PokemonAISettings ai = pm.GetPokemonAISettings(2001);
+            Assert.Equal(10020, ai.pokemonId);
+            Assert.Equal(ai.GetSkillEquiped().Count, ai.GetSkillOrder().Count);
+            foreach (int id in new[] { 3001, 3004, 3010, 3011, 3020 })
+                Assert.NotNull(pm.GetPkmName(pm.GetPokemonAISettings(id).pokemonId));
+        }
+
+        [Fact]
+        public void SuperEvolutionNeedsLevelAndItem()
+        {
+            PokemonData pd = Make(10072, 60);
+            gd.CapturePokemon(pd);
+            Assert.Empty(SuperEvolutionDataManager.GetSuperEvolvablePkms());
+            gd.UpdateItemAmount(3116, 1);
+            Assert.Same(pd, SuperEvolutionDataManager.GetSuperEvolvablePkms().Single());
+            pd.lv = 59;
+            Assert.Empty(SuperEvolutionDataManager.GetSuperEvolvablePkms());
+        }
     }
 }
