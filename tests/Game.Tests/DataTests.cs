@@ -84,6 +84,10 @@ namespace Game.Tests
             gd.UpdateItemAmount(3125, -1);
             Assert.False(gd.HasItem(3125));
             Assert.DoesNotContain(gd.items, i => i.hashId == 3125);
+            gd.UpdateItemAmount(3125, -1);
+            gd.UpdateItemAmount(3004, -1000);
+            Assert.Equal(0, gd.GetItemAmount(3125) + gd.GetItemAmount(3004));
+            Assert.DoesNotContain(gd.items, i => i.amount <= 0);
             gd.UpdateItemAmount(3052, 1);
             gd.UpdateItemAmount(3051, 1);
             Assert.Equal(new[] { 3051, 3052 }, gd.GetItems(new List<int>() { 3051, 3052, 3053 }).Select(i => i.hashId));
