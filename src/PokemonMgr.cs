@@ -27,7 +27,7 @@ namespace Pokemon
 
         public List<PokemonDataInDB> database = new List<PokemonDataInDB>();
         public List<PokemonAISettings> aiSettings = new List<PokemonAISettings>();
-        public List<AreaPokemonSettings> areaSettings = new List<AreaPokemonSettings>();
+        public List<PokemonAreaSettings> areaSettings = new List<PokemonAreaSettings>();
         public List<FishingSettings> fishingSettings = new List<FishingSettings>();
         public List<ExpSettings> expSettings = new List<ExpSettings>();
 
@@ -66,7 +66,7 @@ namespace Pokemon
         /// </summary>
         public int GetPokemonAIInArea(GameAreaType area, bool rare, int fcType)
         {
-            AreaPokemonSettings settings = areaSettings.Find(s => s.area == area);
+            PokemonAreaSettings settings = areaSettings.Find(s => s.area == area);
             if (settings == null)
             {
                 return -1;
@@ -108,7 +108,7 @@ namespace Pokemon
         /// </summary>
         public float GetOddsInArea(GameAreaType area, bool rare = false)
         {
-            AreaPokemonSettings settings = areaSettings.Find(s => s.area == area);
+            PokemonAreaSettings settings = areaSettings.Find(s => s.area == area);
             if (settings == null)
             {
                 return 0;
@@ -121,12 +121,12 @@ namespace Pokemon
         /// </summary>
         public bool IsCurrentWeek(GameAreaType area, int date)
         {
-            AreaPokemonSettings settings = areaSettings.Find(s => s.area == area);
+            PokemonAreaSettings settings = areaSettings.Find(s => s.area == area);
             if (settings == null)
             {
                 return false;
             }
-            return settings.rareDays.Contains(date >= 0 ? date : (int)DateTime.Now.DayOfWeek);
+            return settings.rareDays.Contains(date >= 0 ? date : PokemonAreaSettings.Today());
         }
     }
 }
