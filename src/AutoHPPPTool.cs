@@ -7,6 +7,6 @@ public class AutoHPPPTool : MonoSingleton<AutoHPPPTool>
 {
     public void Process()
     {
-        throw new System.NotImplementedException();
+        DataManager.I.currData.ResetAllHpAndPP();
     }
 }

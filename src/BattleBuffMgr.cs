@@ -1,28 +1,55 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Loads and keeps the skills' effect animations.
+/// Loads and keeps the skills' effect animations (prefabs Resources/SkillFx/&lt;fxName&gt;).
 /// </summary>
 public class BattleBuffMgr : MonoSingleton<BattleBuffMgr>
 {
+    private Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+    private List<GameObject> playing = new List<GameObject>();
+
     public void Init()
     {
-        throw new System.NotImplementedException();
+        prefabs.Clear();
     }
 
     public void Load(string fxName, Action done)
     {
-        throw new System.NotImplementedException();
+        if (!prefabs.ContainsKey(fxName))
+        {
+            prefabs[fxName] = Resources.Load<GameObject>("SkillFx/" + fxName);
+        }
+        LogicHelper.ExcuteCB(done);
     }
 
+    /// <summary>
+    /// A new instance of a loaded effect, or null if it was not loaded.
+    /// </summary>
     public SkillFxAnim GetSkillFxAnim(string fxName)
     {
-        throw new System.NotImplementedException();
+        GameObject prefab;
+        if (!prefabs.TryGetValue(fxName, out prefab) || prefab == null)
+        {
+            return null;
+        }
+        GameObject go = Instantiate(prefab);
+        playing.Add(go);
+        SkillFxAnim anim = go.GetComponent<SkillFxAnim>();
+        return anim != null ? anim : go.AddComponent<SkillFxAnim>();
     }
 
     public void UnLoadPrefabs()
     {
-        throw new System.NotImplementedException();
+        foreach (GameObject go in playing)
+        {
+            if (go != null)
+            {
+                Destroy(go);
+            }
+        }
+        playing.Clear();
+        prefabs.Clear();
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,8 +20,87 @@ public class BattleDataMgr : ScriptableObject
         }
     }
 
+    /// <summary>One row per attacking attribute; a missing row or column hits normally (1).</summary>
+    public List<AttributeScale> attributeScales = new List<AttributeScale>();
+    /// <summary>Stat stage → stat scale (ATK, DEF, SATK, SDEF, SPE).</summary>
+    public List<RankPairScale> rankScales = new List<RankPairScale>();
+    /// <summary>CRI stage → chance of a critical hit.</summary>
+    public List<RankPairOdds> criticalOdds = new List<RankPairOdds>();
+    /// <summary>DEX stage → chance to dodge a hit.</summary>
+    public List<RankPairOdds> dodgeOdds = new List<RankPairOdds>();
+    /// <summary>The balls: index is the item id, param the ball's catch rate.</summary>
+    public List<SpecialBallParam> balls = new List<SpecialBallParam>();
+    /// <summary>The recover items: index is the item id, values the health restored, whether 1 if it restores PP too.</summary>
+    public List<TrunsPairValues> recoverItems = new List<TrunsPairValues>();
+    /// <summary>The stat stages of the buff skills.</summary>
+    public List<SkillRanks> skillRanks = new List<SkillRanks>();
+    public float criticalScale = 1.5f;
+    public float sameAttributeScale = 1.5f;
+    public int maxRank = 6;
+
     public void Init()
     {
-        throw new System.NotImplementedException();
+        rankScales.Sort((a, b) => a.rank.CompareTo(b.rank));
+    }
+
+    public float GetAttributeScale(int attack, int defence)
+    {
+        AttributeScale row = attributeScales.Find(a => a.attack == attack);
+        if (row == null || defence < 0 || defence >= row.scales.Count)
+        {
+            return 1f;
+        }
+        return row.scales[defence];
+    }
+
+    public float GetRankScale(int rank)
+    {
+        RankPairScale pair = rankScales.Find(r => r.rank == Mathf.Clamp(rank, -maxRank, maxRank));
+        return pair == null ? 1f : pair.scale;
+    }
+
+    public float GetCriticalOdds(int rank)
+    {
+        return GetOdds(criticalOdds, rank);
+    }
+
+    public float GetDodgeOdds(int rank)
+    {
+        return GetOdds(dodgeOdds, rank);
+    }
+
+    private float GetOdds(List<RankPairOdds> list, int rank)
+    {
+        RankPairOdds pair = list.Find(r => r.rank == Mathf.Clamp(rank, -maxRank, maxRank));
+        return pair == null ? 0f : pair.odds;
+    }
+
+    public bool IsBall(int itemId)
+    {
+        return balls.Exists(b => (int)b.index == itemId);
+    }
+
+    /// <summary>
+    /// The chance that this ball catches a pokemon with this health rate: the ball's rate at no health,
+    /// a third of it at full health.
+    /// </summary>
+    public float GetCatchOdds(int ballId, float healthRate)
+    {
+        SpecialBallParam ball = balls.Find(b => (int)b.index == ballId);
+        if (ball == null)
+        {
+            return 0f;
+        }
+        return Mathf.Clamp01(ball.param * (3f - 2f * Mathf.Clamp01(healthRate)) / 3f);
+    }
+
+    public TrunsPairValues GetRecoverItem(int itemId)
+    {
+        return recoverItems.Find(r => (int)r.index == itemId);
+    }
+
+    public SkillRanks GetSkillRanks(int skillId)
+    {
+        return skillRanks.Find(s => s.skillId == skillId);
     }
 }

@@ -5,13 +5,27 @@ using System;
 /// </summary>
 public static class BattleMsg
 {
+    /// <summary>How long a message stays before done is called.</summary>
+    public const float showTime = 0.6f;
+
+    /// <summary>
+    /// Shows a message of one side's doing (left: the player's).
+    /// </summary>
     public static void Log(bool left, string text, Action done)
     {
-        throw new System.NotImplementedException();
+        Log(text, done);
     }
 
     public static void Log(string text, Action done)
     {
-        throw new System.NotImplementedException();
+        Panel_Fighting panel = Panel_Fighting.Instance;
+        if (panel != null)
+        {
+            panel.ShowMessage(text);
+        }
+        if (done != null)
+        {
+            LogicHelper.WaitForSeconds(done, showTime);
+        }
     }
 }

@@ -1,16 +1,20 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// A pokemon in a battle: its health, stats, skills and the sprite that shows it.
 /// </summary>
 public class BattlePkm
 {
+    private static List<BattlePkm> pkms = new List<BattlePkm>();
+
     public int hashId;
     public int pmAiSettingID;
     public string pkmName;
     public string icon;
     public int level;
+    /// <summary>The exp the winner gains for beating it.</summary>
     public int exp;
     public float health;
     public float maxHealth;
@@ -18,13 +22,62 @@ public class BattlePkm
     public bool deaded;
     public bool actionAble = true;
     public bool playingHPBarAnim;
+    /// <summary>The effort values the winner gains for beating it.</summary>
     public PokemonAbility struggling = new PokemonAbility();
     public List<SkillData> skills = new List<SkillData>();
     public FightElvesControl controller;
 
+    /// <summary>The pokemon it stands for (the party's own, or the wild one made for the battle).</summary>
+    public PokemonData data;
+    /// <summary>Its stats in this battle (health is its full health).</summary>
+    public PokemonAbility ability;
+    public int attribute;
+    public int attribute2;
+    public ModifyRanks ranks = new ModifyRanks();
+    public float statScale = 1f;
+    public int sceneIndex;
+    public int playerId;
+    /// <summary>Whether it came onto the field (only those gain exp).</summary>
+    public bool entered;
+    public bool captured;
+    /// <summary>The AI's skill order (indexes into skills).</summary>
+    public List<int> skillOrder = new List<int>();
+    private int orderIndex;
+
     public static BattlePkm GeneratePokemon(PokemonData data, bool left)
     {
-        throw new System.NotImplementedException();
+        BattlePkm pkm = new BattlePkm();
+        PokemonDataInDB db = data.GetDatabase();
+        pkm.data = data;
+        pkm.hashId = data.hashId;
+        pkm.teamLeft = left;
+        pkm.level = data.lv;
+        pkm.pkmName = db.GetName();
+        pkm.icon = db.icon;
+        pkm.attribute = db.attribute;
+        pkm.ability = data.GetAbility();
+        pkm.maxHealth = pkm.ability.health;
+        pkm.health = Mathf.Clamp(data.hp, 0, pkm.ability.health);
+        pkm.deaded = pkm.health <= 0;
+        foreach (SkillData sk in data.skillEquiped)
+        {
+            pkm.skills.Add(sk.Clone());
+        }
+
+        // What beating it is worth: exp from its species' base stats and level, one effort point in its best stat.
+        PokemonAbility b = db.baseAbility;
+        int baseTotal = b.health + b.attack + b.defence + b.specificAttack + b.specificDefence + b.speed;
+        pkm.exp = Mathf.Max(1, baseTotal * pkm.level / 50);
+        int best = Mathf.Max(Mathf.Max(b.health, b.attack), Mathf.Max(Mathf.Max(b.defence, b.specificAttack), Mathf.Max(b.specificDefence, b.speed)));
+        if (best == b.health) pkm.struggling.health = 1;
+        else if (best == b.attack) pkm.struggling.attack = 1;
+        else if (best == b.defence) pkm.struggling.defence = 1;
+        else if (best == b.specificAttack) pkm.struggling.specificAttack = 1;
+        else if (best == b.specificDefence) pkm.struggling.specificDefence = 1;
+        else pkm.struggling.speed = 1;
+
+        pkms.Add(pkm);
+        return pkm;
     }
 
     /// <summary>
@@ -32,7 +85,7 @@ public class BattlePkm
     /// </summary>
     public static void Clear()
     {
-        throw new System.NotImplementedException();
+        pkms.Clear();
     }
 
     /// <summary>
@@ -40,7 +93,7 @@ public class BattlePkm
     /// </summary>
     public static int GetPkmSize(bool left, bool right, bool aliveOnly)
     {
-        throw new System.NotImplementedException();
+        return pkms.FindAll(p => (p.teamLeft ? left : right) && (!aliveOnly || !p.deaded)).Count;
     }
 
     public float GetHealthRate()
@@ -48,48 +101,176 @@ public class BattlePkm
         return maxHealth <= 0 ? 0f : health / maxHealth;
     }
 
+    /// <summary>
+    /// Scales its stats (the celestial challenge's inspiration).
+    /// </summary>
+    public void ScaleStats(float scale)
+    {
+        statScale = scale;
+        ability.health = Mathf.RoundToInt(ability.health * scale);
+        ability.attack = Mathf.RoundToInt(ability.attack * scale);
+        ability.defence = Mathf.RoundToInt(ability.defence * scale);
+        ability.specificAttack = Mathf.RoundToInt(ability.specificAttack * scale);
+        ability.specificDefence = Mathf.RoundToInt(ability.specificDefence * scale);
+        ability.speed = Mathf.RoundToInt(ability.speed * scale);
+        health = Mathf.Round(health * scale);
+        maxHealth = ability.health;
+    }
+
+    /// <summary>
+    /// Its speed now, with its speed stage.
+    /// </summary>
+    public float GetSpeed()
+    {
+        return ability.speed * BattleDataMgr.Instance.GetRankScale(ranks.SPE);
+    }
+
+    /// <summary>
+    /// The index of the AI's next skill: the next of its skill order that has PP left, else the first with PP.
+    /// </summary>
+    public int NextSkillIndex()
+    {
+        for (int i = 0; i < skillOrder.Count; i++)
+        {
+            int index = skillOrder[orderIndex++ % skillOrder.Count];
+            if (index >= 0 && index < skills.Count && skills[index].times > 0)
+            {
+                return index;
+            }
+        }
+        int any = skills.FindIndex(s => s.times > 0);
+        return any >= 0 ? any : 0;
+    }
+
+    /// <summary>
+    /// Adds stat stages, kept within the table's limits, and shows them.
+    /// </summary>
+    public void AddRanks(ModifyRanks delta)
+    {
+        int max = BattleDataMgr.Instance.maxRank;
+        ranks.AddValue(delta);
+        ranks.ATK = Mathf.Clamp(ranks.ATK, -max, max);
+        ranks.DEF = Mathf.Clamp(ranks.DEF, -max, max);
+        ranks.SATK = Mathf.Clamp(ranks.SATK, -max, max);
+        ranks.SDEF = Mathf.Clamp(ranks.SDEF, -max, max);
+        ranks.SPE = Mathf.Clamp(ranks.SPE, -max, max);
+        ranks.CRI = Mathf.Clamp(ranks.CRI, -max, max);
+        ranks.DEX = Mathf.Clamp(ranks.DEX, -max, max);
+        if (controller != null)
+        {
+            controller.RefreshIcons(string.Empty, ranks.GetIcons());
+        }
+    }
+
     public void ChangeHealth(int delta)
     {
-        throw new System.NotImplementedException();
+        health = Mathf.Clamp(health + delta, 0f, maxHealth);
+        deaded = health <= 0;
+        RefreshHPBar();
     }
 
     public LeftPairTarget GetLeftPairTarget()
     {
-        throw new System.NotImplementedException();
+        return new LeftPairTarget(teamLeft, sceneIndex);
     }
 
     public void SetUpSceneIndex(int index)
     {
-        throw new System.NotImplementedException();
+        sceneIndex = index;
     }
 
     public void SetUpPlayerId(int id)
     {
-        throw new System.NotImplementedException();
+        playerId = id;
+    }
+
+    public UIPkmNotInBag GetUIData()
+    {
+        return new UIPkmNotInBag()
+        {
+            level = level,
+            attribute = attribute,
+            attribute2 = attribute2,
+            hp = Mathf.CeilToInt(health),
+            maxHp = (int)maxHealth,
+            pkmIcon = icon,
+            pkmName = pkmName,
+            teamLeft = teamLeft
+        };
     }
 
     public void ApplyDamage(SkillDmg dmg)
     {
-        throw new System.NotImplementedException();
+        if (dmg.missed)
+        {
+            return;
+        }
+        health = Mathf.Max(0f, health - dmg.damage);
+        deaded = health <= 0;
+        RefreshHPBar();
+    }
+
+    private void RefreshHPBar()
+    {
+        if (controller == null || !controller.isUse)
+        {
+            return;
+        }
+        playingHPBarAnim = true;
+        controller.Refresh(GetUIData(), () => playingHPBarAnim = false);
     }
 
     public void ApplyDead(Action done)
     {
-        throw new System.NotImplementedException();
+        deaded = true;
+        if (controller != null && controller.isUse)
+        {
+            controller.Nonuse(done);
+        }
+        else
+        {
+            LogicHelper.ExcuteCB(done);
+        }
     }
 
-    public void ApplyEnterRoom(Action done, Action hit)
+    /// <summary>
+    /// Brings it onto the field (its back faces the player on the left, its head on the right).
+    /// </summary>
+    public void ApplyEnterRoom(Action done, Action started)
     {
-        throw new System.NotImplementedException();
+        entered = true;
+        Texture tex = Resources.Load<Texture>((teamLeft ? "moster_back" : "moster_head") + hashId);
+        controller = FightScenes.Instance.AddElvesControl(tex, GetUIData(), sceneIndex, teamLeft, done);
+        controller.RefreshIcons(string.Empty, ranks.GetIcons());
+        LogicHelper.ExcuteCB(started);
+    }
+
+    /// <summary>
+    /// Takes it off the field without fainting (switched out).
+    /// </summary>
+    public void ApplyLeaveRoom(Action done)
+    {
+        FightElvesControl ctrl = controller;
+        controller = null;
+        ctrl.Nonuse(done);
     }
 
     public void ApplyCaptured(bool success, Action done)
     {
-        throw new System.NotImplementedException();
+        FightScenes.Instance.CatchElves(controller, success, () =>
+        {
+            if (success)
+            {
+                captured = true;
+                controller.Nonuse(null);
+            }
+            LogicHelper.ExcuteCB(done);
+        });
     }
 
     public void Release()
     {
-        throw new System.NotImplementedException();
+        controller = null;
+        data = null;
     }
 }

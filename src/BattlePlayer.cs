@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// A side of a battle: its pokemons, and whether the player or the AI picks its actions.
@@ -8,23 +9,86 @@ public class BattlePlayer
     public bool isSelf;
     public List<BattlePkm> pokemons = new List<BattlePkm>();
 
+    /// <summary>
+    /// The player's party.
+    /// </summary>
     public static BattlePlayer GenerateSelfPlayer()
     {
-        throw new System.NotImplementedException();
+        BattlePlayer player = new BattlePlayer() { isSelf = true };
+        List<PokemonData> party = DataManager.I.currData.GetPokemons();
+        for (int i = 0; i < party.Count; i++)
+        {
+            BattlePkm pkm = BattlePkm.GeneratePokemon(party[i], true);
+            pkm.SetUpPlayerId(0);
+            player.pokemons.Add(pkm);
+        }
+        return player;
     }
 
+    /// <summary>
+    /// Wild pokemons, one for each AI setting id.
+    /// </summary>
     public static BattlePlayer GenerateAIPlayer(List<int> aiIds, bool rare)
     {
-        throw new System.NotImplementedException();
+        BattlePlayer player = new BattlePlayer();
+        foreach (int aiId in aiIds)
+        {
+            BattlePkm pkm = GenerateAIPokemon(aiId);
+            if (pkm != null)
+            {
+                player.pokemons.Add(pkm);
+            }
+        }
+        return player;
     }
 
+    /// <summary>
+    /// The player's party for a celestial-monster challenge, its stats scaled by the inspiration.
+    /// </summary>
     public static BattlePlayer GenerateCelestialMonsterChallangeSelfPlayer(float statScale, string monsterName)
     {
-        throw new System.NotImplementedException();
+        BattlePlayer player = GenerateSelfPlayer();
+        foreach (BattlePkm pkm in player.pokemons)
+        {
+            pkm.ScaleStats(statScale);
+        }
+        return player;
     }
 
+    /// <summary>
+    /// The celestial monsters of these AI setting ids.
+    /// </summary>
     public static BattlePlayer GenerateCelestialMonsterPlayer(List<int> aiIds, bool rare)
     {
-        throw new System.NotImplementedException();
+        return GenerateAIPlayer(aiIds, rare);
+    }
+
+    /// <summary>
+    /// A pokemon of an AI setting: its species at the setting's level, with the setting's skills and skill order.
+    /// </summary>
+    private static BattlePkm GenerateAIPokemon(int aiId)
+    {
+        PokemonAISettings settings = PokemonMgr.Instance.GetPokemonAISettings(aiId);
+        if (settings == null)
+        {
+            Debug.LogWarning("[Error] no AI settings, aiId = " + aiId);
+            return null;
+        }
+        PokemonData data = PokemonMgr.Instance.GetPokemonDataInDB(settings.pokemonId).RandomPokemon(settings.GetPokemonLv());
+        data.skillEquiped = settings.GetSkillEquiped();
+        BattlePkm pkm = BattlePkm.GeneratePokemon(data, false);
+        pkm.pmAiSettingID = aiId;
+        pkm.attribute2 = settings.attribute2;
+        pkm.skillOrder = settings.GetSkillOrder();
+        pkm.SetUpPlayerId(1);
+        return pkm;
+    }
+
+    /// <summary>
+    /// The first of its pokemons that can still fight (not fainted, not caught), or null.
+    /// </summary>
+    public BattlePkm NextAlive()
+    {
+        return pokemons.Find(p => !p.deaded && !p.captured);
     }
 }

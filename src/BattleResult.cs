@@ -11,9 +11,24 @@ public class BattleResult
     public List<UIInfo> baseInfo = new List<UIInfo>();
     public List<GetNewSkillUIInfo> newSkInfo = new List<GetNewSkillUIInfo>();
 
+    /// <summary>
+    /// Splits each pokemon's exp gain into one bar per level it went through, for the win panel.
+    /// </summary>
     public void CaculateExpInfos()
     {
-        throw new System.NotImplementedException();
+        foreach (UIInfo info in baseInfo)
+        {
+            info.expInfos.Clear();
+            for (int lv = info.oldLevel; lv <= info.newLevel; lv++)
+            {
+                ExpInfo ei = new ExpInfo();
+                ei.level = lv;
+                ei.maxExp = lv == info.oldLevel ? info.expMaxOld : info.expMax;
+                ei.fromExp = lv == info.oldLevel ? info.oldExp : 0;
+                ei.toExp = lv == info.newLevel ? info.curExp : ei.maxExp;
+                info.expInfos.Add(ei);
+            }
+        }
     }
 
     public bool IsGetNewSkill()

@@ -1,11 +1,11 @@
 /// <summary>
-/// The fight panel's choices.
+/// The fight panel's choices (in the order of its buttons, Panel_Fighting.selNodes).
 /// </summary>
 public enum FSelectType
 {
-    Fight,
-    Elves,
     Catch,
     Recover,
     Runaway,
+    Elves,
+    Fight,
 }

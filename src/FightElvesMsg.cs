@@ -1,39 +1,91 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
 /// The HUD over a pokemon in battle: name, level, HP bar and status icons.
 /// </summary>
 public class FightElvesMsg : MonoBehaviour
 {
+    public UILabel nameLab;
+    public UILabel levelLab;
+    public UILabel hpLab;
+    public UISlider hpBar;
+    public UISprite hpBarSprite;
+    public UISprite attribute;
+    public UISprite attribute2;
+    public UISprite abnormal;
+    /// <summary>The stat-stage icons shown (ModifyRanks.GetIcons).</summary>
+    public List<string> iconNames = new List<string>();
+
+    /// <summary>Seconds the HP bar takes to move over its whole length.</summary>
+    public float hpBarTime = 0.5f;
+
+    private bool shown;
+
     public UIWidget GetHpBarWidget()
     {
-        throw new System.NotImplementedException();
+        return hpBarSprite;
     }
 
+    /// <summary>
+    /// Shows the pokemon's name, level and attributes, and moves the HP bar to its health; done after.
+    /// </summary>
     public void Refresh(UIPkmNotInBag pkm, Action done)
     {
-        throw new System.NotImplementedException();
+        nameLab.text = pkm.pkmName;
+        levelLab.text = "Lv" + pkm.level;
+        attribute.spriteName = "icon_" + AttIconName.names[pkm.attribute];
+        attribute2.spriteName = pkm.attribute2 > 0 ? "icon_" + AttIconName.names[pkm.attribute2] : string.Empty;
+        hpLab.text = pkm.hp + "/" + pkm.maxHp;
+        float to = pkm.maxHp > 0 ? (float)pkm.hp / pkm.maxHp : 0f;
+        if (!shown || !gameObject.activeInHierarchy)
+        {
+            shown = true;
+            hpBar.value = to;
+            LogicHelper.ExcuteCB(done);
+            return;
+        }
+        StopAllCoroutines();
+        StartCoroutine(MoveHPBar(to, done));
     }
 
-    public void RefreshIcons(string abnormal, List<string> icons)
+    private IEnumerator MoveHPBar(float to, Action done)
     {
-        throw new System.NotImplementedException();
+        float from = hpBar.value;
+        float time = Mathf.Abs(to - from) * hpBarTime;
+        for (float t = 0f; t < time; t += Time.deltaTime)
+        {
+            hpBar.value = Mathf.Lerp(from, to, t / time);
+            yield return null;
+        }
+        hpBar.value = to;
+        LogicHelper.ExcuteCB(done);
+    }
+
+    public void RefreshIcons(string abnormalName, List<string> icons)
+    {
+        abnormal.spriteName = abnormalName ?? string.Empty;
+        iconNames = icons;
     }
 
     public void ResetPos(Vector3 worldPos)
     {
-        throw new System.NotImplementedException();
+        transform.position = worldPos;
     }
 
+    /// <summary>
+    /// Slides the HUD to the position (x: its screen column, left unused by this HUD).
+    /// </summary>
     public void Move(Vector3 worldPos, float duration, int x = 0)
     {
-        throw new System.NotImplementedException();
+        transform.DOMove(worldPos, duration);
     }
 
     public void Nonuse()
     {
-        throw new System.NotImplementedException();
+        Destroy(gameObject);
     }
 }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// A pokemon in a LAN battle.
 /// </summary>
@@ -10,6 +12,6 @@ public class LBattlePkm
 
     public void SetHealth(int value)
     {
-        throw new System.NotImplementedException();
+        health = Mathf.Clamp(value, 0, maxHealth);
     }
 }

@@ -803,7 +803,7 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 	{
 		this.currentUpAttributeLab.text = string.Format("[b]{0}[/b]", (Panel_CelestialMonstersChallange.inspiredCount * 5).ToString() + "%");
 		this.remainderInpserCountLab.text = string.Format("[b]{0}[/b]", (Panel_CelestialMonstersChallange.inspireTotal - Panel_CelestialMonstersChallange.inspiredCount).ToString());
-		this.haveDiamondLab.text = string.Format("[b]{0}[/b]", Panel_CelestialMonstersChallange.haveDiamond.ToString());
+		this.haveDiamondLab.text = string.Format("[b]{0}[/b]", DataManager.I.currData.GetDiamond().ToString());
 		base.StartCoroutine(this.PlayInspireAnimation(delegate
 		{
 			this.canClick = true;

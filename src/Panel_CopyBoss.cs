@@ -1,17 +1,42 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The copy-boss panel.
+/// The copy-boss panel: the stars won against each boss.
 /// </summary>
 public class Panel_CopyBoss : UISingleton<Panel_CopyBoss>
 {
-    public void IsTheFirstPassToBattle(int index)
+    public UILabel starLab;
+
+    void Awake()
     {
-        throw new System.NotImplementedException();
+        _instance = this;
     }
 
+    /// <summary>
+    /// After a win over boss index: the first win opens the next boss.
+    /// </summary>
+    public void IsTheFirstPassToBattle(int index)
+    {
+        List<int> opened = DataManager.I.currData.kaiqiSuoyinList;
+        if (!opened.Contains(index + 1))
+        {
+            opened.Add(index + 1);
+        }
+    }
+
+    /// <summary>
+    /// Shows the stars of the bosses from..to (1-based).
+    /// </summary>
     public void UpdatePanel(int from, int to)
     {
-        throw new System.NotImplementedException();
+        GameData gd = DataManager.I.currData;
+        List<string> lines = new List<string>();
+        for (int i = from; i <= to; i++)
+        {
+            int stars = i - 1 < gd.starLevels.Count ? gd.starLevels[i - 1] : 0;
+            lines.Add(i + ": " + stars);
+        }
+        starLab.text = string.Join("\n", lines.ToArray());
     }
 }

@@ -5,5 +5,6 @@ public class SkillDmg
 {
     public int damage;
     public bool critical;
+    public bool missed;
     public float typeScale = 1f;
 }

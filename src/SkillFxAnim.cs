@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -6,28 +7,56 @@ using UnityEngine;
 /// </summary>
 public class SkillFxAnim : MonoBehaviour
 {
+    /// <summary>Seconds between the start, each hit and the end.</summary>
+    public float hitInterval = 0.2f;
+
+    private int maxHitTimes = 1;
+    private Action onHitTarget;
+    private Action onFinished;
+    private SkillFxInfo info;
+
     public SkillFxAnim SetMaxHitTimes(int times)
     {
-        throw new System.NotImplementedException();
+        maxHitTimes = times;
+        return this;
     }
 
     public SkillFxAnim SetOnHitTarget(Action onHit)
     {
-        throw new System.NotImplementedException();
+        onHitTarget = onHit;
+        return this;
     }
 
     public SkillFxAnim SetOnFinished(Action onFinished)
     {
-        throw new System.NotImplementedException();
+        this.onFinished = onFinished;
+        return this;
     }
 
     public SkillFxAnim SetInfo(SkillFxInfo info)
     {
-        throw new System.NotImplementedException();
+        this.info = info;
+        return this;
     }
 
     public void Play()
     {
-        throw new System.NotImplementedException();
+        StartCoroutine(PlayIn());
+    }
+
+    private IEnumerator PlayIn()
+    {
+        for (int i = 0; i < maxHitTimes; i++)
+        {
+            yield return new WaitForSeconds(hitInterval);
+            LogicHelper.ExcuteCB(onHitTarget);
+        }
+        yield return new WaitForSeconds(hitInterval);
+        if (info != null)
+        {
+            info.Release();
+        }
+        LogicHelper.ExcuteCB(onFinished);
+        Destroy(gameObject);
     }
 }

@@ -55,7 +55,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
 
-        internal Material() { }
+        internal Material() { shader = Shader.Find("Standard"); }
 
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
 

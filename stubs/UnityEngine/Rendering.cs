@@ -3,13 +3,25 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material[] mats = new Material[0];
+        // Serialized, as the scene or prefab gives them (a view names them).
+        [SerializeField] Material[] mats = new Material[0];
+        bool ownMaterial;
 
         public bool enabled = true;
         public int sortingOrder;
 
         public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; } }
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        /// <summary>The renderer's own copy of its material, made on first use (as Unity does).</summary>
+        public Material material
+        {
+            get
+            {
+                if (!ownMaterial && sharedMaterial != null) sharedMaterial = new Material(sharedMaterial);
+                ownMaterial = true;
+                return sharedMaterial;
+            }
+            set { sharedMaterial = value; ownMaterial = true; }
+        }
         public Material[] sharedMaterials { get { return mats; } set { mats = value ?? new Material[0]; } }
         public Material[] materials { get { return mats; } set { sharedMaterials = value; } }
     }
