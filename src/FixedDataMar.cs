@@ -1,38 +1,50 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The game's fixed data tables (Resources/FixedData.json): transfers, pass lines, task zones,
-/// fast-travel points, map objects, sprite heights and loading tips.
+/// fast-travel points, map objects, battle sprite heights and loading tips.
 /// </summary>
-public class FixedDataMar
+public class FixedDataMar : ScriptableObject
 {
+    public List<TPTwain> tpTwains = new List<TPTwain>();
+    public List<PassCheckNode> checkNodes = new List<PassCheckNode>();
+    public List<MSTwain> msTwains = new List<MSTwain>();
+    public List<TaskEventData> taskEventDatas = new List<TaskEventData>();
+    public List<FastTravelPoint> fastTravelDatas = new List<FastTravelPoint>();
+    public List<MutableObjData> mutObjDatas = new List<MutableObjData>();
+    public List<ElvesHightData> elvesHightDatas = new List<ElvesHightData>();
+    public List<string> loadingTexts = new List<string>();
+
     public void GetTransferData(ref List<TPTwain> tpTwains, ref List<PassCheckNode> checkNodes, ref List<MSTwain> msTwains)
     {
-        throw new System.NotImplementedException();
+        tpTwains = this.tpTwains;
+        checkNodes = this.checkNodes;
+        msTwains = this.msTwains;
     }
 
     public void GetTaskEventData(ref List<TaskEventData> datas)
     {
-        throw new System.NotImplementedException();
+        datas = taskEventDatas;
     }
 
     public void GetFastTravelData(ref List<FastTravelPoint> datas)
     {
-        throw new System.NotImplementedException();
+        datas = fastTravelDatas;
     }
 
     public void GetMutObjData(ref List<MutableObjData> datas)
     {
-        throw new System.NotImplementedException();
+        datas = mutObjDatas;
     }
 
     public void GetElvesHeightData(ref List<ElvesHightData> datas)
     {
-        throw new System.NotImplementedException();
+        datas = elvesHightDatas;
     }
 
     public void GetLoadingTextData(ref List<string> datas)
     {
-        throw new System.NotImplementedException();
+        datas = loadingTexts;
     }
 }

@@ -12,6 +12,10 @@ public class MoveCtrlNode
     /// </summary>
     public void Reverse()
     {
-        throw new System.NotImplementedException();
+        moveDatas.Reverse();
+        foreach (MoveCtrlData data in moveDatas)
+        {
+            data.dir = RoleBase.DirectionReverse(data.dir);
+        }
     }
 }

@@ -1,69 +1,175 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
 /// A map object in the scene: its tiles, what asking at it or stepping on it does, and its saved state.
+/// A disabled object (opened, smashed, picked up) no longer answers and is not placed again.
 /// </summary>
 public class MutableObjControl : MonoBehaviour
 {
+    private const float MoveSeconds = 0.25f;
+
     public MutableObjBase fixedData;
     public ItemLoadData loadData;
     public tk2dSprite mSprite;
     public int tX;
     public int tY;
 
+    private bool inactive;
+    private bool gone;
+
     public void Init(bool fromSave)
     {
-        throw new System.NotImplementedException();
+        tk2dSprite own = GetComponent<tk2dSprite>();
+        if (own != null)
+        {
+            mSprite = own;
+        }
+        mSprite.enabled = !fixedData.Hide;
+        inactive = loadData.loadState == LoadState.LoadAndInactive;
+        SetPoint(fixedData.x, fixedData.y);
+    }
+
+    void OnDestroy()
+    {
+        if (MapManager.Instance != null)
+        {
+            MapManager.Instance.RemoveMutObj(this);
+        }
+    }
+
+    private void SetPoint(int x, int y)
+    {
+        tX = x;
+        tY = y;
+        transform.position = MapManager.Instance.GetMapNodeWorldPos(x, y, 9);
+    }
+
+    private bool InFootprint(int x, int y)
+    {
+        return !inactive && !gone && x >= tX && x < tX + fixedData.width && y >= tY && y < tY + fixedData.height;
     }
 
     public bool CheckAsk(int x, int y)
     {
-        throw new System.NotImplementedException();
+        return InFootprint(x, y);
     }
 
+    /// <summary>
+    /// Whether the object blocks the tile (an event node is stepped on, not blocked by).
+    /// </summary>
     public bool CheckCollision(int x, int y)
     {
-        throw new System.NotImplementedException();
+        return fixedData.mType != MutObjType.EventNode && InFootprint(x, y);
     }
 
     public bool CheckTrigger(int x, int y)
     {
-        throw new System.NotImplementedException();
+        return InFootprint(x, y);
     }
 
+    /// <summary>
+    /// An event node asked: its mission (taskID) gets a param.
+    /// </summary>
     public void AskEvent()
     {
-        throw new System.NotImplementedException();
+        SendToTask();
     }
 
+    /// <summary>
+    /// An event node stepped on: its mission (taskID) gets a param.
+    /// </summary>
     public void TriggerEvent()
     {
-        throw new System.NotImplementedException();
+        SendToTask();
     }
 
+    private void SendToTask()
+    {
+        if (fixedData.taskID > 0)
+        {
+            MissionManager.Instance.SendParam(new MissionParam() { hashId = fixedData.taskID });
+        }
+    }
+
+    /// <summary>
+    /// The object stops answering and is not placed again (the save's record says DoNotLoad).
+    /// </summary>
     public void Disable()
     {
-        throw new System.NotImplementedException();
+        gone = true;
+        SaveData();
     }
 
+    /// <summary>
+    /// Whether the object's mission (taskID) is over, so the object goes.
+    /// </summary>
     public bool IsDisappear()
     {
-        throw new System.NotImplementedException();
+        if (fixedData.taskID <= 0)
+        {
+            return false;
+        }
+        Mission mission = MissionManager.Instance.GetMission(fixedData.taskID);
+        return mission != null && mission.state >= Mission.Finished;
     }
 
+    /// <summary>
+    /// Slides the object by whole tiles (a pushed stone), then calls done.
+    /// </summary>
     public void Move(int dx, int dy, Action done)
     {
-        throw new System.NotImplementedException();
+        StartCoroutine(Slide(tX + dx, tY + dy, done));
     }
 
+    private IEnumerator Slide(int x, int y, Action done)
+    {
+        Vector3 from = transform.position;
+        tX = x;
+        tY = y;
+        Vector3 to = MapManager.Instance.GetMapNodeWorldPos(x, y, 9);
+        for (float t = 0f; t < MoveSeconds; t += Time.deltaTime)
+        {
+            transform.position = Vector3.Lerp(from, to, t / MoveSeconds);
+            yield return null;
+        }
+        transform.position = to;
+        if (done != null)
+        {
+            done();
+        }
+    }
+
+    /// <summary>
+    /// Plays the object's clip named after its kind (a rock breaking, a door opening), then calls done.
+    /// </summary>
     public void PlayAnim(Action done)
     {
-        throw new System.NotImplementedException();
+        tk2dSpriteAnimator anim = GetComponent<tk2dSpriteAnimator>();
+        if (anim == null)
+        {
+            anim = gameObject.AddComponent<tk2dSpriteAnimator>();
+        }
+        anim.AnimationCompleted = (a, clip) =>
+        {
+            a.AnimationCompleted = null;
+            if (done != null)
+            {
+                done();
+            }
+        };
+        anim.Play(fixedData.mType.ToString());
     }
 
+    /// <summary>
+    /// Writes the object's state into its save record.
+    /// </summary>
     public void SaveData()
     {
-        throw new System.NotImplementedException();
+        if (gone)
+        {
+            loadData.loadState = LoadState.DoNotLoad;
+        }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// An NPC in the NPC table: its key, area, place, what it is for, and its extra dialog ids.
+/// An NPC in the NPC table: its key, area, place, what it is for, its dialog, the defaults of its save
+/// record, and for a fighter its pokemons (AI ids) and the award for beating it.
 /// </summary>
 [Serializable]
 public class NPCCData
@@ -15,4 +17,10 @@ public class NPCCData
     public RoleFunType roleFunType;
     public int dialogId;
     public NPCExtendData extendData = new NPCExtendData();
+    public LoadState loadState = LoadState.LoadAndActive;
+    public NPCBattleState battleState = NPCBattleState.Normal;
+    public int missionId;
+    public List<int> aiIds = new List<int>();
+    public int awardId;
+    public int awardAmount;
 }

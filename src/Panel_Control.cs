@@ -1,35 +1,116 @@
 using UnityEngine;
 
 /// <summary>
-/// The movement controls: the bicycle and running-shoes buttons and the quick-use buttons.
+/// The movement controls: the D-pad (a click turns the player that way and steps one tile when the way
+/// is free), the A button (asks what is in front), the bicycle and running-shoes buttons (shown once
+/// the player has them, kept in PlayerPrefs), and the flags of the quick-use panels.
 /// </summary>
 public class Panel_Control : UISingleton<Panel_Control>
 {
+    private const string BicycleKey = "Control_Bicycle";
+    private const string RunShoesKey = "Control_RunShoes";
+
     public bool isInstanceSeed;
     public bool isInstanceFishingRod;
 
+    public GameObject btnUp;
+    public GameObject btnDown;
+    public GameObject btnLeft;
+    public GameObject btnRight;
+    public GameObject btnA;
+    public GameObject btnBicycle;
+    public GameObject btnRun;
+
+    private bool shown = true;
+
+    void Awake()
+    {
+        UIEventListener.Get(btnUp).onClick = go => Move(RoleDir.up);
+        UIEventListener.Get(btnDown).onClick = go => Move(RoleDir.down);
+        UIEventListener.Get(btnLeft).onClick = go => Move(RoleDir.left);
+        UIEventListener.Get(btnRight).onClick = go => Move(RoleDir.right);
+        UIEventListener.Get(btnA).onClick = go =>
+        {
+            if (PlayerControl.Instance != null)
+            {
+                PlayerControl.Instance.Ask();
+            }
+        };
+        UIEventListener.Get(btnBicycle).onClick = go => ResetBicycleBtn(!PlayerControl.Instance.bBicycle);
+        UIEventListener.Get(btnRun).onClick = go => ResetRunBtn(!PlayerControl.Instance.bRun);
+        Refresh();
+    }
+
+    private void Move(RoleDir dir)
+    {
+        if (PlayerControl.Instance != null)
+        {
+            PlayerControl.Instance.Move(dir);
+        }
+    }
+
+    private void Refresh()
+    {
+        foreach (GameObject btn in new[] { btnUp, btnDown, btnLeft, btnRight, btnA })
+        {
+            btn.SetActive(shown);
+        }
+        btnBicycle.SetActive(shown && PlayerPrefs.GetInt(BicycleKey, 0) == 1);
+        btnRun.SetActive(shown && PlayerPrefs.GetInt(RunShoesKey, 0) == 1);
+    }
+
     public void ShowUI(bool show)
     {
-        throw new System.NotImplementedException();
+        shown = show;
+        Refresh();
     }
 
+    /// <summary>
+    /// Gives (or takes) the bicycle button.
+    /// </summary>
     public void ActionBicycle(bool enable)
     {
-        throw new System.NotImplementedException();
+        PlayerPrefs.SetInt(BicycleKey, enable ? 1 : 0);
+        Refresh();
     }
 
+    /// <summary>
+    /// Gives (or takes) the running-shoes button.
+    /// </summary>
     public void ActionRunShoes(bool enable)
     {
-        throw new System.NotImplementedException();
+        PlayerPrefs.SetInt(RunShoesKey, enable ? 1 : 0);
+        Refresh();
     }
 
+    /// <summary>
+    /// Gets on the bicycle (where the area allows it, not in the water) or off it.
+    /// </summary>
     public void ResetBicycleBtn(bool on)
     {
-        throw new System.NotImplementedException();
+        PlayerControl player = PlayerControl.Instance;
+        if (player == null)
+        {
+            return;
+        }
+        if (on && TransferManager.Instance.IsAllowBicycle() && !player.bSwim)
+        {
+            player.bBicycle = true;
+        }
+        else
+        {
+            player.CancelBicycle();
+        }
     }
 
+    /// <summary>
+    /// Starts or stops running.
+    /// </summary>
     public void ResetRunBtn(bool on)
     {
-        throw new System.NotImplementedException();
+        if (PlayerControl.Instance != null)
+        {
+            PlayerControl.Instance.bRun = on;
+        }
     }
 }

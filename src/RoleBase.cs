@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -6,10 +7,23 @@ using UnityEngine;
 /// </summary>
 public class RoleBase : MonoBehaviour
 {
+    /// <summary>
+    /// How high a role's sprite stands above its tile, in world units (a tile is one).
+    /// </summary>
+    private const float RoleHeight = 1.5f;
+
     public int tX;
     public int tY;
     public RoleDir roleDir = RoleDir.down;
     public int inLayer = 9;
+
+    private Coroutine moveRoutine;
+    private GameObject reflection;
+
+    /// <summary>
+    /// True while a step or a scripted walk is under way.
+    /// </summary>
+    public bool moving { get; protected set; }
 
     public static RoleDir DirectionReverse(RoleDir dir)
     {
@@ -23,38 +37,151 @@ public class RoleBase : MonoBehaviour
         return RoleDir.nullDir;
     }
 
+    /// <summary>
+    /// The tile offset of one step in a direction (up is +y, right is +x).
+    /// </summary>
+    public static void DirectionOffset(RoleDir dir, out int dx, out int dy)
+    {
+        dx = dir == RoleDir.right ? 1 : dir == RoleDir.left ? -1 : 0;
+        dy = dir == RoleDir.up ? 1 : dir == RoleDir.down ? -1 : 0;
+    }
+
     public float GetRoleHeight()
     {
-        throw new System.NotImplementedException();
+        return RoleHeight;
     }
 
+    /// <summary>
+    /// Walks the legs of the node over the frame loop (a leg of 0 tiles only turns), then calls done.
+    /// </summary>
     public void StartMove(MoveCtrlNode node, Action done = null)
     {
-        throw new System.NotImplementedException();
+        StopMove();
+        moveRoutine = StartCoroutine(MoveLegs(node, done));
     }
 
-    public void SetDirection(RoleDir dir)
+    private IEnumerator MoveLegs(MoveCtrlNode node, Action done)
     {
-        throw new System.NotImplementedException();
+        moving = true;
+        foreach (MoveCtrlData leg in node.moveDatas)
+        {
+            SetDirection(leg.dir);
+            for (int i = 0; i < leg.tiles; i++)
+            {
+                int dx, dy;
+                DirectionOffset(leg.dir, out dx, out dy);
+                OnScriptedStep(tX + dx, tY + dy, leg.secPerTile);
+                yield return StepTo(tX + dx, tY + dy, leg.secPerTile);
+            }
+        }
+        moving = false;
+        moveRoutine = null;
+        if (done != null)
+        {
+            done();
+        }
     }
 
+    /// <summary>
+    /// Called before each step of a scripted walk, with the tile the role goes to and the step's seconds.
+    /// </summary>
+    protected virtual void OnScriptedStep(int x, int y, float seconds)
+    {
+    }
+
+    /// <summary>
+    /// Moves to the tile over the given seconds; the role holds the new tile from the start of the step.
+    /// </summary>
+    protected IEnumerator StepTo(int x, int y, float seconds)
+    {
+        Vector3 from = transform.position;
+        tX = x;
+        tY = y;
+        Vector3 to = TilePosition(x, y);
+        for (float t = 0f; t < seconds; t += Time.deltaTime)
+        {
+            transform.position = Vector3.Lerp(from, to, t / seconds);
+            yield return null;
+        }
+        transform.position = to;
+    }
+
+    protected void StopMove()
+    {
+        if (moveRoutine != null)
+        {
+            StopCoroutine(moveRoutine);
+            moveRoutine = null;
+        }
+        moving = false;
+    }
+
+    protected Vector3 TilePosition(int x, int y)
+    {
+        MapManager map = MapManager.Instance;
+        return map == null ? new Vector3(x, y, 0f) : map.GetMapNodeWorldPos(x, y, inLayer);
+    }
+
+    public virtual void SetDirection(RoleDir dir)
+    {
+        if (dir != RoleDir.nullDir)
+        {
+            roleDir = dir;
+        }
+    }
+
+    /// <summary>
+    /// Faces the other role.
+    /// </summary>
     public void TowardToRole(RoleBase role)
     {
-        throw new System.NotImplementedException();
+        int dx = role.tX - tX;
+        int dy = role.tY - tY;
+        if (dx == 0 && dy == 0)
+        {
+            return;
+        }
+        if (Mathf.Abs(dx) >= Mathf.Abs(dy))
+        {
+            SetDirection(dx > 0 ? RoleDir.right : RoleDir.left);
+        }
+        else
+        {
+            SetDirection(dy > 0 ? RoleDir.up : RoleDir.down);
+        }
     }
 
+    /// <summary>
+    /// Shows the role's mirror image (on ice and water floors).
+    /// </summary>
     public void AddRoleReflection()
     {
-        throw new System.NotImplementedException();
+        if (reflection == null)
+        {
+            reflection = new GameObject("Reflection");
+            reflection.transform.SetParent(transform, false);
+            reflection.transform.localScale = new Vector3(1f, -1f, 1f);
+            reflection.AddComponent<tk2dSprite>();
+        }
     }
 
     public void RemoveRoleReflection()
     {
-        throw new System.NotImplementedException();
+        if (reflection != null)
+        {
+            Destroy(reflection);
+            reflection = null;
+        }
     }
 
-    public void SetRolePoint(int x, int y)
+    /// <summary>
+    /// Puts the role on the tile at once (a walk under way stops).
+    /// </summary>
+    public virtual void SetRolePoint(int x, int y)
     {
-        throw new System.NotImplementedException();
+        StopMove();
+        tX = x;
+        tY = y;
+        transform.position = TilePosition(x, y);
     }
 }

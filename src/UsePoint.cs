@@ -1,6 +1,9 @@
+using System;
+
 /// <summary>
 /// A place the player is put: map, area and tile.
 /// </summary>
+[Serializable]
 public class UsePoint
 {
     public MapAreaType map;

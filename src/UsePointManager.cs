@@ -1,17 +1,29 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The wind tower's floors and where each floor puts the player.
+/// The wind tower's floors and where each floor puts the player: floor n is points[n - 1]
+/// (Resources/UsePointManager.json).
 /// </summary>
 public class UsePointManager : MonoSingleton<UsePointManager>
 {
+    public List<UsePoint> points = new List<UsePoint>();
+
+    void Awake()
+    {
+        points = Resources.Load<UsePointManager>("UsePointManager").points;
+    }
+
+    /// <summary>
+    /// The floor of the tower that the area is (0: not a floor).
+    /// </summary>
     public int GetFloor(GameAreaType area)
     {
-        throw new System.NotImplementedException();
+        return points.FindIndex(p => p.area == area) + 1;
     }
 
     public UsePoint GetPoint(int floor)
     {
-        throw new System.NotImplementedException();
+        return floor >= 1 && floor <= points.Count ? points[floor - 1] : null;
     }
 }
