@@ -127,8 +127,8 @@ public class AchievementItem : MonoBehaviour
 
         achiLabel.text = Localization.Get(achievement.awardName);
         contentLabel.text = Localization.Get(achievement.content);
-        pointLabel.text = achievement.diamond.ToString();
-        diamondLabel.text = achievement.point.ToString();
+        pointLabel.text = achievement.point.ToString();
+        diamondLabel.text = achievement.diamond.ToString();
         icon.spriteName = achievement.awardIcon;
 
         int curNum = AchievementTool.Instance.ChooseAchievementType(_achievement);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -5,43 +6,111 @@ using UnityEngine;
 /// </summary>
 public class AudioManager : ResourceMgr<AudioClip, AudioManager>
 {
+    /// <summary>
+    /// The music (looping) and the sound effects; the music comes first, as System_StartSetting finds them.
+    /// </summary>
+    private AudioSource music;
+    private AudioSource sound;
+
+    private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
+
+    /// <summary>
+    /// The area music that a battle's music replaces until BattleBGMStop.
+    /// </summary>
+    private AudioClip areaMusic;
+
     public void Init()
     {
-        throw new System.NotImplementedException();
+        if (music == null)
+        {
+            music = new GameObject("Music").AddComponent<AudioSource>();
+            music.transform.SetParent(transform, false);
+            music.loop = true;
+            sound = new GameObject("Sound").AddComponent<AudioSource>();
+            sound.transform.SetParent(transform, false);
+        }
+    }
+
+    /// <summary>
+    /// The clip of the name (Resources/Audio/&lt;name&gt;), kept once loaded.
+    /// </summary>
+    AudioClip GetClip(string name)
+    {
+        AudioClip clip;
+        if (!clips.TryGetValue(name, out clip))
+        {
+            clip = Resources.Load<AudioClip>("Audio/" + name);
+            clips[name] = clip;
+        }
+        return clip;
+    }
+
+    void PlayMusic(AudioClip clip)
+    {
+        Init();
+        if (music.clip == clip && music.isPlaying)
+        {
+            return;
+        }
+        music.clip = clip;
+        music.Play();
+    }
+
+    void PlayEffect(string name)
+    {
+        Init();
+        sound.clip = GetClip(name);
+        sound.Play();
     }
 
     public void PlaySound(SoundType type)
     {
-        throw new System.NotImplementedException();
+        PlayEffect(type.ToString());
     }
 
     public void ClickPlay(SoundType type)
     {
-        throw new System.NotImplementedException();
+        PlayEffect(type.ToString());
     }
 
+    /// <summary>
+    /// The music of an area (a battle's music, if one plays, keeps on until it stops).
+    /// </summary>
     public void BGMAudioPlay(GameAreaType area)
     {
-        throw new System.NotImplementedException();
+        areaMusic = GetClip("BGM_" + area);
+        if (music == null || music.clip == null || !music.clip.name.StartsWith("Battle_"))
+        {
+            PlayMusic(areaMusic);
+        }
     }
 
     public void BattleBGMPlay(BattleSound sound)
     {
-        throw new System.NotImplementedException();
+        PlayMusic(GetClip("Battle_" + sound));
     }
 
+    /// <summary>
+    /// Ends the battle's music and goes back to the area's.
+    /// </summary>
     public void BattleBGMStop()
     {
-        throw new System.NotImplementedException();
+        Init();
+        music.Stop();
+        music.clip = null;
+        if (areaMusic != null)
+        {
+            PlayMusic(areaMusic);
+        }
     }
 
     public void SkillEFPlay(BattleSound sound)
     {
-        throw new System.NotImplementedException();
+        PlayEffect("Skill_" + sound);
     }
 
     public void BattleOtherSoundPlay(BattleSound sound)
     {
-        throw new System.NotImplementedException();
+        PlayEffect("Battle_" + sound);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -6,33 +7,95 @@ using UnityEngine;
 /// </summary>
 public class CustomMotion : MonoSingleton<CustomMotion>
 {
+    /// <summary>
+    /// Moves the target to movePos while it turns to face lookPos, over the duration.
+    /// </summary>
     public void MoveAndLookAt(Transform target, Vector3 movePos, Vector3 lookPos, float duration, Action fl)
     {
-        throw new System.NotImplementedException();
+        Vector3 from = target.position;
+        Quaternion fromRot = target.rotation;
+        Quaternion toRot = Quaternion.LookRotation(lookPos - movePos);
+        StartCoroutine(Over(duration, t =>
+        {
+            target.position = Vector3.Lerp(from, movePos, t);
+            target.rotation = Quaternion.Slerp(fromRot, toRot, t);
+        }, fl));
     }
 
     public void LinearMove(Transform target, Vector3 to, float duration, Action fl)
     {
-        throw new System.NotImplementedException();
+        Vector3 from = target.position;
+        StartCoroutine(Over(duration, t => target.position = Vector3.Lerp(from, to, t), fl));
     }
 
+    /// <summary>
+    /// Turns the target to face the point towards.
+    /// </summary>
     public void LinearLookAt(Transform target, Vector3 towards, float duration, Action fl)
     {
-        throw new System.NotImplementedException();
+        Quaternion from = target.rotation;
+        Quaternion to = Quaternion.LookRotation(towards - target.position);
+        StartCoroutine(Over(duration, t => target.rotation = Quaternion.Slerp(from, to, t), fl));
     }
 
+    /// <summary>
+    /// Calls back when the particle system has stopped playing.
+    /// </summary>
     public void WaitParticle(ParticleSystem target, Action fl)
     {
-        throw new System.NotImplementedException();
+        LogicHelper.WaitUntil(() => target == null || !target.isPlaying, fl);
     }
 
     public void WaitTime(float time, Action fl)
     {
-        throw new System.NotImplementedException();
+        LogicHelper.WaitForSeconds(fl, time);
     }
 
+    /// <summary>
+    /// Moves the target along the path's points at an even speed, facing lookAt at the end.
+    /// </summary>
     public void LinearPathAndLookAt(Transform target, Vector3[] path, Vector3 lookAt, float duration, Action fl)
     {
-        throw new System.NotImplementedException();
+        float length = 0f;
+        for (int i = 1; i < path.Length; i++)
+        {
+            length += (path[i] - path[i - 1]).magnitude;
+        }
+        Quaternion fromRot = target.rotation;
+        Quaternion toRot = Quaternion.LookRotation(lookAt - path[path.Length - 1]);
+        StartCoroutine(Over(duration, t =>
+        {
+            target.position = PointOnPath(path, length * t);
+            target.rotation = Quaternion.Slerp(fromRot, toRot, t);
+        }, fl));
+    }
+
+    static Vector3 PointOnPath(Vector3[] path, float distance)
+    {
+        for (int i = 1; i < path.Length; i++)
+        {
+            float leg = (path[i] - path[i - 1]).magnitude;
+            if (distance <= leg && leg > 0f)
+            {
+                return Vector3.Lerp(path[i - 1], path[i], distance / leg);
+            }
+            distance -= leg;
+        }
+        return path[path.Length - 1];
+    }
+
+    /// <summary>
+    /// Calls step with the time's fraction (0..1) each frame over the duration, then fl.
+    /// </summary>
+    IEnumerator Over(float duration, Action<float> step, Action fl)
+    {
+        float start = Time.time;
+        while (Time.time - start < duration)
+        {
+            step((Time.time - start) / duration);
+            yield return null;
+        }
+        step(1f);
+        LogicHelper.ExcuteCB(fl);
     }
 }

@@ -5,10 +5,13 @@ using UnityEngine;
 /// </summary>
 public class FunctionOpen : MonoSingleton<FunctionOpen>
 {
+    /// <summary>
+    /// The skill settings were opened from the memories screen: their back button only closes them.
+    /// </summary>
     public static bool MemorysBtnBack;
 
     public void Init()
     {
-        throw new System.NotImplementedException();
+        MemorysBtnBack = false;
     }
 }

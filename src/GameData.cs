@@ -86,6 +86,11 @@ public class GameData
     public List<int> GiftID = new List<int>();
     public bool isCanClickTiaoheBtn = true;
 
+    // achievements: the claimed ones and the counts only they read
+    public List<AchievementTool.AchiData> achiDatas = new List<AchievementTool.AchiData>();
+    public int openedBoxCount;
+    public int timeSpaceSkipCount;
+
     public int GetGold() { return gold; }
 
     public void ChangeGold(int amount) { gold = Math.Max(0, gold + amount); }

@@ -1,3 +1,5 @@
+using System;
+using OnePF;
 using UnityEngine;
 
 /// <summary>
@@ -5,4 +7,72 @@ using UnityEngine;
 /// </summary>
 public class OpenIABHandler : MonoSingleton<OpenIABHandler>
 {
+    /// <summary>
+    /// The sku being bought and what to do when the store answers (true: paid).
+    /// </summary>
+    private string pendingSku;
+    private Action<bool> pendingDone;
+
+    void Awake()
+    {
+        OpenIABEventManager.purchaseSucceededEvent += OnPurchaseSucceeded;
+        OpenIABEventManager.purchaseFailedEvent += OnPurchaseFailed;
+    }
+
+    void OnDestroy()
+    {
+        OpenIABEventManager.purchaseSucceededEvent -= OnPurchaseSucceeded;
+        OpenIABEventManager.purchaseFailedEvent -= OnPurchaseFailed;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
+    }
+
+    /// <summary>
+    /// The store's product id of a mall entry.
+    /// </summary>
+    public static string GetSku(Mall mall)
+    {
+        return "mall_" + mall.hashId;
+    }
+
+    /// <summary>
+    /// Asks the store to buy the sku; done(true) once it is paid, done(false) when the store refuses.
+    /// </summary>
+    public void Purchase(string sku, Action<bool> done)
+    {
+        pendingSku = sku;
+        pendingDone = done;
+        GameUIControl.Instance.ShowLoadMask(true);
+        OpenIAB.purchaseProduct(sku);
+    }
+
+    void OnPurchaseSucceeded(Purchase purchase)
+    {
+        if (purchase.Sku != pendingSku)
+        {
+            return;
+        }
+        OpenIAB.consumeProduct(purchase);
+        Finish(true);
+    }
+
+    void OnPurchaseFailed(int code, string error)
+    {
+        Debug.LogWarning("purchase failed: " + code + " " + error);
+        Finish(false);
+    }
+
+    void Finish(bool paid)
+    {
+        Action<bool> done = pendingDone;
+        pendingSku = null;
+        pendingDone = null;
+        GameUIControl.Instance.ShowLoadMask(false);
+        if (done != null)
+        {
+            done(paid);
+        }
+    }
 }

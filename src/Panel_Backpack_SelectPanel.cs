@@ -7,8 +7,106 @@ using UnityEngine;
 /// </summary>
 public class Panel_Backpack_SelectPanel : MonoBehaviour
 {
+    [SerializeField]
+    private UITable table;
+    /// <summary>
+    /// A party slot: a button with a "name" label and a "selected" mark.
+    /// </summary>
+    [SerializeField]
+    private GameObject prefab;
+    [SerializeField]
+    private GameObject btnConfirm;
+    [SerializeField]
+    private GameObject btnCancel;
+
+    private List<GameObject> slots = new List<GameObject>();
+    private List<PokemonData> selected = new List<PokemonData>();
+    private Action<List<PokemonData>, Action> onConfirm;
+    private Action onCancel;
+    private int count;
+
+    void Awake()
+    {
+        prefab.SetActive(false);
+        UIEventListener.Get(btnConfirm).onClick = ClickConfirm;
+        UIEventListener.Get(btnCancel).onClick = go => Close();
+    }
+
+    /// <summary>
+    /// Lists the party; the player picks count pokemons and confirms, or cancels.
+    /// </summary>
     public void ShowUI(Action<List<PokemonData>, Action> onConfirm, int count, Action onCancel)
     {
-        throw new System.NotImplementedException();
+        this.onConfirm = onConfirm;
+        this.onCancel = onCancel;
+        this.count = count;
+        selected.Clear();
+        foreach (GameObject slot in slots)
+        {
+            Destroy(slot);
+        }
+        slots.Clear();
+
+        List<PokemonData> party = DataManager.I.currData.GetPokemons();
+        for (int i = 0; i < party.Count; i++)
+        {
+            PokemonData pd = party[i];
+            GameObject slot = NGUITools.AddChild(table.gameObject, prefab);
+            slot.name = i.ToString();
+            slot.SetActive(true);
+            slot.transform.Find("name").GetComponent<UILabel>().text = pd.GetDatabase().GetName() + " Lv" + pd.lv;
+            slot.transform.Find("selected").gameObject.SetActive(false);
+            UIEventListener.Get(slot).onClick = go => ClickSlot(go, pd);
+            slots.Add(slot);
+        }
+        table.Reposition();
+    }
+
+    /// <summary>
+    /// Picks or unpicks a pokemon; past the count, the first picked one is dropped.
+    /// </summary>
+    void ClickSlot(GameObject slot, PokemonData pd)
+    {
+        if (selected.Remove(pd))
+        {
+            slot.transform.Find("selected").gameObject.SetActive(false);
+            return;
+        }
+        if (selected.Count >= count)
+        {
+            PokemonData first = selected[0];
+            selected.RemoveAt(0);
+            int index = DataManager.I.currData.GetPokemons().IndexOf(first);
+            if (index >= 0 && index < slots.Count)
+            {
+                slots[index].transform.Find("selected").gameObject.SetActive(false);
+            }
+        }
+        selected.Add(pd);
+        slot.transform.Find("selected").gameObject.SetActive(true);
+    }
+
+    void ClickConfirm(GameObject go)
+    {
+        if (selected.Count < count)
+        {
+            return;
+        }
+        if (onConfirm != null)
+        {
+            onConfirm(new List<PokemonData>(selected), Close);
+        }
+    }
+
+    /// <summary>
+    /// Closes the panel; the caller's cancel action runs.
+    /// </summary>
+    void Close()
+    {
+        GameUIControl.Instance.DeletePanel(gameObject);
+        Action cancel = onCancel;
+        onCancel = null;
+        onConfirm = null;
+        LogicHelper.ExcuteCB(cancel);
     }
 }

@@ -5,18 +5,39 @@ using UnityEngine;
 /// </summary>
 public class Panel_Information : UISingleton<Panel_Information>
 {
+    public UILabel labAreaName;
+
     public void SetAreaName(string name)
     {
-        throw new System.NotImplementedException();
+        labAreaName.text = name;
     }
 
+    /// <summary>
+    /// Shows the HUD again: the area name, the main menu and the controls.
+    /// </summary>
     public void Open_RootAll()
     {
-        throw new System.NotImplementedException();
+        SetRoots(true);
     }
 
+    /// <summary>
+    /// Hides the HUD (while a full-screen scene such as the battle tutorial plays).
+    /// </summary>
     public void Close_RootAll()
     {
-        throw new System.NotImplementedException();
+        SetRoots(false);
+    }
+
+    void SetRoots(bool show)
+    {
+        root.SetActive(show);
+        if (Panel_Main.Instance != null)
+        {
+            Panel_Main.Instance.ShowUI(show);
+        }
+        if (Panel_Control.Instance != null)
+        {
+            Panel_Control.Instance.ShowUI(show);
+        }
     }
 }

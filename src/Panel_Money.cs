@@ -5,8 +5,47 @@ using UnityEngine;
 /// </summary>
 public class Panel_Money : UISingleton<Panel_Money>
 {
+    public UILabel labGold;
+    public UILabel labDiamond;
+
+    void Awake()
+    {
+        root.SetActive(false);
+    }
+
+    /// <summary>
+    /// Shows (after the delay) or hides the bar.
+    /// </summary>
     public void Show(bool show = true, float delay = 0f)
     {
-        throw new System.NotImplementedException();
+        if (delay > 0f)
+        {
+            LogicHelper.WaitForSeconds(() => Show(show, 0f), delay);
+            return;
+        }
+        root.SetActive(show);
+        Refresh();
+    }
+
+    /// <summary>
+    /// Shows the save's gold and diamonds.
+    /// </summary>
+    public void Refresh()
+    {
+        GameData data = DataManager.I.currData;
+        if (data == null)
+        {
+            return;
+        }
+        labGold.text = data.GetGold().ToString();
+        labDiamond.text = data.GetDiamond().ToString();
+    }
+
+    void Update()
+    {
+        if (root.activeSelf)
+        {
+            Refresh();
+        }
     }
 }

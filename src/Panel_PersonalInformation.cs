@@ -5,8 +5,35 @@ using UnityEngine;
 /// </summary>
 public class Panel_PersonalInformation : MonoBehaviour
 {
+    [SerializeField]
+    private UILabel labName;
+    [SerializeField]
+    private UILabel labPokemons;
+    [SerializeField]
+    private UILabel labAchiPoint;
+    [SerializeField]
+    private UISprite spPlayer;
+    [SerializeField]
+    private GameObject btnBack;
+
+    void Awake()
+    {
+        UIEventListener.Get(btnBack).onClick = go =>
+        {
+            GameUIControl.Instance.DeletePanel(gameObject);
+            UISingleton<Panel_Money>.Instance.Show(false, 0f);
+        };
+    }
+
+    /// <summary>
+    /// Shows the save's player: name, portrait, pokemons owned and achievement points.
+    /// </summary>
     public void GetData()
     {
-        throw new System.NotImplementedException();
+        GameData data = DataManager.I.currData;
+        labName.text = data.playerName;
+        spPlayer.spriteName = data.GetPlayerIconName();
+        labPokemons.text = (data.pokemons.Count + data.store.Count).ToString();
+        labAchiPoint.text = data.achiPoint.ToString();
     }
 }

@@ -6,10 +6,56 @@ using UnityEngine;
 /// </summary>
 public class Panel_SaveOrLoad : MonoBehaviour
 {
+    /// <summary>
+    /// Runs after a load (the caller clears the scene objects of the old save).
+    /// </summary>
     public Action loadOk;
 
+    [SerializeField]
+    private UILabel labInfo;
+    [SerializeField]
+    private GameObject btnSave;
+    [SerializeField]
+    private GameObject btnLoad;
+    [SerializeField]
+    private GameObject btnBack;
+
+    void Awake()
+    {
+        UIEventListener.Get(btnSave).onClick = ClickSave;
+        UIEventListener.Get(btnLoad).onClick = ClickLoad;
+        UIEventListener.Get(btnBack).onClick = go => GameUIControl.Instance.DeletePanel(gameObject);
+    }
+
+    /// <summary>
+    /// Shows the save in use: the player, the party's size, gold and diamonds.
+    /// </summary>
     public void UpdatePanel()
     {
-        throw new System.NotImplementedException();
+        GameData data = DataManager.I.currData;
+        labInfo.text = string.Format("{0}  {1}  {2}/{3}", data.playerName, data.pokemons.Count, data.GetGold(), data.GetDiamond());
+    }
+
+    void ClickSave(GameObject go)
+    {
+        DataManager.I.TrySaveGameData(() =>
+        {
+            UpdatePanel();
+            GameUIControl.Instance.ShowTips(true, Localization.Get("ui_saved"));
+        });
+    }
+
+    /// <summary>
+    /// Reads the saved game back in place of the one in use.
+    /// </summary>
+    void ClickLoad(GameObject go)
+    {
+        UIConfirmationBox.Instance.Show(Localization.Get("ui_load_ask"), () =>
+        {
+            DataManager.I.Init();
+            UpdatePanel();
+            LogicHelper.ExcuteCB(loadOk);
+            GameUIControl.Instance.DeletePanel(gameObject);
+        });
     }
 }

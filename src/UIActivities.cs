@@ -1,13 +1,77 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The activities panel.
+/// The activities panel: gifts the player takes once each (GameData.GiftID keeps the taken ones).
 /// </summary>
 public class UIActivities : MonoBehaviour
 {
+    /// <summary>
+    /// A button per gift (gift id = its index + 1), with a "got" child shown once taken.
+    /// </summary>
+    [SerializeField]
+    private List<GameObject> btnGifts;
+    /// <summary>
+    /// What each gift gives: an item id (4001 gold, 4003 diamonds) and its amount.
+    /// </summary>
+    [SerializeField]
+    private List<int> giftItemIds;
+    [SerializeField]
+    private List<int> giftAmounts;
+    [SerializeField]
+    private GameObject btnClose;
+
+    private Action onClose;
+
+    void Awake()
+    {
+        for (int i = 0; i < btnGifts.Count; i++)
+        {
+            int index = i;
+            UIEventListener.Get(btnGifts[i]).onClick = go => TakeGift(index);
+        }
+        UIEventListener.Get(btnClose).onClick = go => LogicHelper.ExcuteCB(onClose);
+    }
+
     public void Open(Action onClose)
     {
-        throw new System.NotImplementedException();
+        this.onClose = onClose;
+        UpdatePanel();
+    }
+
+    void UpdatePanel()
+    {
+        List<int> taken = DataManager.I.currData.GiftID;
+        for (int i = 0; i < btnGifts.Count; i++)
+        {
+            btnGifts[i].transform.Find("got").gameObject.SetActive(taken.Contains(i + 1));
+        }
+    }
+
+    void TakeGift(int index)
+    {
+        GameData data = DataManager.I.currData;
+        if (data.GiftID.Contains(index + 1))
+        {
+            return;
+        }
+        data.GiftID.Add(index + 1);
+        int id = giftItemIds[index];
+        int amount = giftAmounts[index];
+        if (id == (int)Mall.TypeForBuy.Gold)
+        {
+            data.ChangeGold(amount);
+        }
+        else if (id == (int)Mall.TypeForBuy.Diamond)
+        {
+            data.ChangeDiamond(amount);
+        }
+        else
+        {
+            data.UpdateItemAmount(id, amount);
+        }
+        DataManager.I.TrySaveGameData(null);
+        UpdatePanel();
     }
 }
