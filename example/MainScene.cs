@@ -5,8 +5,9 @@ using UnityEngine;
 public static class MainScene
 {
     /// <summary>
-    /// The whole scene: the camera, the UI root with its panels, the map's objects, then the
-    /// InstanceHolder under MapManager, whose Awake creates every manager.
+    /// The whole scene: the camera, the UI root with its panels, the map's objects, the InstanceHolder
+    /// under MapManager, whose Awake creates every manager, then the player, whose Start loads the
+    /// saved map, area, NPCs and map objects and stands at the save's place.
     /// </summary>
     public static void Build()
     {
@@ -14,6 +15,7 @@ public static class MainScene
         BuildUIRoot();
         BuildWorld();
         BuildManagers();
+        BuildPlayer();
     }
 
     public static GameObject BuildCamera()
@@ -21,6 +23,7 @@ public static class MainScene
         GameObject cam = new GameObject("Main Camera", typeof(Camera));
         cam.tag = "MainCamera";
         cam.AddComponent<LightMaskCtrl>();
+        cam.AddComponent<MapCameraControl>();
         return cam;
     }
 
@@ -34,22 +37,30 @@ public static class MainScene
         Add<Panel_Money>(root);
         Add<Panel_Information>(root);
         Add<Panel_Control>(root);
-        Add<Panel_Main>(root);
+        NGUITools.AddChild(root, Resources.Load<GameObject>("UI/Panel_Main")).name = "Panel_Main";
         return root;
     }
 
     /// <summary>
-    /// The map's scene objects (without the managers).
+    /// The map's scene objects (without the managers): MapManager with its prefabs (Resources/MapManager),
+    /// the transfer manager, the screen wipe (its quad and its textures), doors, fights.
     /// </summary>
     public static MapManager BuildWorld()
     {
-        MapManager map = new GameObject("MapManager").AddComponent<MapManager>();
+        GameObject mapGo = Object.Instantiate(Resources.Load<GameObject>("MapManager"));
+        mapGo.name = "MapManager";
         new GameObject("TransferManager").AddComponent<TransferManager>();
-        new GameObject("AreaTransition").AddComponent<AreaTransition>();
+        AreaTransition tran = new GameObject("AreaTransition").AddComponent<AreaTransition>();
+        tran.panel.gameObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Custom/AreaTransition"));
+        tran.textures = new Texture2D[3];
+        foreach (TranTexType t in System.Enum.GetValues(typeof(TranTexType)))
+        {
+            tran.textures[(int)t] = Resources.Load<Texture2D>("Transition/" + t);
+        }
         new GameObject("DoorManager").AddComponent<DoorManager>();
         new GameObject("FightManager").AddComponent<FightManager>();
         new GameObject("System_StartSetting").AddComponent<System_StartSetting>();
-        return map;
+        return mapGo.GetComponent<MapManager>();
     }
 
     /// <summary>
@@ -60,6 +71,14 @@ public static class MainScene
         GameObject holder = new GameObject("InstanceHolder");
         holder.transform.SetParent(MapManager.Instance.transform, false);
         return holder.AddComponent<InstanceHolder>();
+    }
+
+    /// <summary>
+    /// The player (its Start puts it where the save says).
+    /// </summary>
+    public static PlayerControl BuildPlayer()
+    {
+        return new GameObject("Player").AddComponent<PlayerControl>();
     }
 
     private static T Add<T>(GameObject root) where T : Component

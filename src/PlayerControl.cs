@@ -20,7 +20,11 @@ public class PlayerControl : RoleBase
     public bool bTransfer;
     public bool bBicycle;
     public Action moveFinish;
-    public NPCBase henchman;
+
+    /// <summary>
+    /// The NPC that follows the player (SetHenchman).
+    /// </summary>
+    public NPCBase henchman { get; private set; }
 
     public PlayState playState { get; private set; }
 
