@@ -5,16 +5,17 @@ using UnityEngine;
 public static class MainScene
 {
     /// <summary>
-    /// The whole scene: the camera, the UI root with its panels, the map's objects, the InstanceHolder
-    /// under MapManager, whose Awake creates every manager, then the player, whose Start loads the
-    /// saved map, area, NPCs and map objects and stands at the save's place.
+    /// The whole scene: the camera, the map's objects, the InstanceHolder under MapManager, whose Awake
+    /// creates every manager, the UI root with its panels (which take the managers when they wake),
+    /// then the player, whose Start loads the saved map, area, NPCs and map objects and stands at the
+    /// save's place.
     /// </summary>
     public static void Build()
     {
         BuildCamera();
-        BuildUIRoot();
         BuildWorld();
         BuildManagers();
+        BuildUIRoot();
         BuildPlayer();
     }
 
@@ -28,11 +29,12 @@ public static class MainScene
     }
 
     /// <summary>
-    /// The UI root and the panels the scene holds.
+    /// The UI root and the panels the scene holds (GameUIControl with its loading screen).
     /// </summary>
     public static GameObject BuildUIRoot()
     {
         GameObject root = new GameObject("UI Root");
+        NGUITools.AddChild(root, Resources.Load<GameObject>("UI/GameUIControl")).name = "GameUIControl";
         Add<UIConfirmationBox>(root);
         Add<Panel_Money>(root);
         Add<Panel_Information>(root);
@@ -43,7 +45,8 @@ public static class MainScene
 
     /// <summary>
     /// The map's scene objects (without the managers): MapManager with its prefabs (Resources/MapManager),
-    /// the transfer manager, the screen wipe (its quad and its textures), doors, fights.
+    /// the transfer manager, the screen wipe (its quad and its textures), doors, and FightManager with
+    /// its pokemons' places (Resources/FightManager).
     /// </summary>
     public static MapManager BuildWorld()
     {
@@ -58,7 +61,7 @@ public static class MainScene
             tran.textures[(int)t] = Resources.Load<Texture2D>("Transition/" + t);
         }
         new GameObject("DoorManager").AddComponent<DoorManager>();
-        new GameObject("FightManager").AddComponent<FightManager>();
+        Object.Instantiate(Resources.Load<GameObject>("FightManager")).name = "FightManager";
         new GameObject("System_StartSetting").AddComponent<System_StartSetting>();
         return mapGo.GetComponent<MapManager>();
     }

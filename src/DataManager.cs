@@ -80,6 +80,8 @@ public class DataManager
         gd.playerName = Localization.Get("k_data_player");
         gd.rivalName = Localization.Get("k_data_rival");
         gd.gold = 3000;
+        gd.x = 134;
+        gd.y = 12;
         gd.CapturePokemon(PokemonMgr.Instance.GetPokemonDataInDB(10019).RandomPokemon(5));
         gd.UpdateItemAmount(3004, 5);
         return gd;

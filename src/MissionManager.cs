@@ -47,7 +47,8 @@ public class MissionManager : MonoSingleton<MissionManager>
     /// </summary>
     public void ApplyAwards(int awardId, int amount)
     {
-        throw new System.NotImplementedException();
+        // an item id (gold 4001, exp 4002, diamonds 4003, other items): into the purse or the bag
+        ItemMgr.Instance.GetItem(awardId).ApplyUsingInLottery(amount);
     }
 
     /// <summary>

@@ -1,0 +1,385 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The world (issue 5): each job from the start, by walking the player on the start map.</summary>
+    public class WorldTests : GameTest
+    {
+        GameData gd;
+        PlayerControl player;
+
+        /// <summary>
+        /// The main scene with the managers the world uses (those InstanceHolder makes), then the player,
+        /// whose Start loads the save; the save is first placed on the given tile.
+        /// </summary>
+        void Start(GameAreaType area = GameAreaType.TEST_T1_H1_L2, int x = 134, int y = 12, RoleDir dir = RoleDir.down, MapAreaType map = MapAreaType.TM_TEST)
+        {
+            DataManager.I.Init();
+            gd = DataManager.I.currData;
+            gd.mapType = map;
+            gd.areaType = area;
+            gd.x = x;
+            gd.y = y;
+            gd.direction = dir;
+            Load();
+        }
+
+        /// <summary>Builds the scene on the current save and runs until the player stands on it.</summary>
+        void Load()
+        {
+            MainScene.BuildCamera();
+            MapManager map = MainScene.BuildWorld();
+            new GameObject("AudioManager").AddComponent<AudioManager>().Init();
+            new GameObject("TextureMgr").AddComponent<TextureMgr>();
+            ItemMgr.Instance.Init();
+            BattleDataMgr.Instance.Init();
+            BornPointMgr.Instance.Init();
+            AreaItemManager.Instance.Init();
+            DoorPlateManager.Instance.Init();
+            map.SetAreaChangeCB(AreaEventMgr.OnChange);
+            MainScene.BuildUIRoot();
+            player = MainScene.BuildPlayer();
+            Assert.True(Engine.RunUntil(() => player.ready, 100));
+        }
+
+        /// <summary>Saves, drops the scene and builds it again from the save file.</summary>
+        void Reload()
+        {
+            DataManager.I.TrySaveGameData(null);
+            Engine.Reset();
+            DataManager.I.Init();
+            gd = DataManager.I.currData;
+            Load();
+        }
+
+        void Press(RoleDir dir, int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Assert.True(Engine.RunUntil(() => !player.moving && GameUIControl.Instance.allowControl && !player.bTransfer, 600));
+                Click(Panel_Control.Instance.transform.Find("btn" + dir.ToString().Substring(0, 1).ToUpper() + dir.ToString().Substring(1)).gameObject);
+            }
+            Engine.RunUntil(() => !player.moving, 100);
+        }
+
+        void PressA()
+        {
+            Click(Panel_Control.Instance.btnA);
+        }
+
+        static void Click(GameObject go)
+        {
+            go.SendMessage("OnClick");
+            Engine.Run(1);
+        }
+
+        static UIConfirmationBox Box { get { return UISingleton<UIConfirmationBox>.Instance; } }
+
+        /// <summary>Waits for the yes/no box, checks its text (a key's, formatted with the args) and accepts it.</summary>
+        static void Accept(string key, params object[] args)
+        {
+            Assert.True(Engine.RunUntil(() => Box.opening, 300));
+            Assert.Equal(string.Format(Localization.Get(key), args), Box.labContent.text);
+            Click(Box.btnAccept);
+        }
+
+        void At(GameAreaType area, int x, int y)
+        {
+            Assert.Equal(area, TransferManager.Instance.currGameArea);
+            Assert.Equal((x, y), (player.tX, player.tY));
+        }
+
+        static void NoErrors()
+        {
+            Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+        }
+
+        [Fact]
+        public void WalkingStopsAtAWall()
+        {
+            Start();
+            Press(RoleDir.up, 3);
+            At(GameAreaType.TEST_T1_H1_L2, 134, 15);
+            Press(RoleDir.up);
+            At(GameAreaType.TEST_T1_H1_L2, 134, 15);
+            Assert.Equal(RoleDir.up, player.roleDir);
+            Press(RoleDir.left);
+            Assert.Equal((133, 15, RoleDir.left), (gd.x, gd.y, gd.direction));
+            GameUIControl.Instance.NotAllowControl();
+            Click(Panel_Control.Instance.btnDown);
+            Engine.Run(10);
+            At(GameAreaType.TEST_T1_H1_L2, 133, 15);
+            Assert.Equal(RoleDir.left, player.roleDir);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ADoorLeadsToTheLinkedAreaWithItsNPCsAndObjects()
+        {
+            Start();
+            Assert.Null(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
+            Press(RoleDir.down, 2);
+            At(GameAreaType.TEST_T1_H1_L2, 134, 10);
+            Press(RoleDir.down);
+            Assert.True(Engine.RunUntil(() => !player.bTransfer, 600));
+            At(GameAreaType.TEST_T1, 134, 20);
+            Assert.Equal(RoleDir.up, player.roleDir);
+            Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
+            Assert.NotNull(MapManager.Instance.GetMutObjCtrlInPoint(124, 22));
+            Assert.True(Engine.RunUntil(() => Panel_Information.Instance.labAreaName.text == "Dawn Town", 300));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ACrossMapTransferSavesBeforeItLoadsTheOtherMap()
+        {
+            Start(GameAreaType.TEST_T1, 135, 43);
+            gd.gold = 1234;
+            Press(RoleDir.up, 2);
+            Assert.True(Engine.RunUntil(() => !player.bTransfer, 900));
+            Assert.Equal(MapAreaType.TM_Yanshi, MapManager.Instance.currMap.mapArea);
+            At(GameAreaType.YS_T1, 10, 6);
+            Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_sailor"));
+            Assert.Null(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
+            // the file was written on the way, before the new map: the old map, the new gold
+            string saved = DataHandle.Instance.DecryptString(DataHandle.Instance.LoadFile(DataManager.SavePath));
+            GameData onDisk = Newtonsoft.Json.JsonConvert.DeserializeObject<GameData>(saved);
+            Assert.Equal((MapAreaType.TM_TEST, GameAreaType.TEST_T1, 1234), (onDisk.mapType, onDisk.areaType, onDisk.gold));
+            Press(RoleDir.up);
+            Assert.Equal((MapAreaType.TM_Yanshi, GameAreaType.YS_T1, 10, 7), (gd.mapType, gd.areaType, gd.x, gd.y));
+            NoErrors();
+        }
+
+        [Fact]
+        public void CrossingThePassLineChangesTheArea()
+        {
+            Start(GameAreaType.TEST_T1, 149, 26);
+            Press(RoleDir.right, 2);
+            At(GameAreaType.TEST_T2, 151, 26);
+            Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_hiker"));
+            Assert.Null(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
+            Assert.True(TransferManager.Instance.CheckAreaAction(MapAreaType.TM_TEST, GameAreaType.TEST_T2));
+            Press(RoleDir.right);
+            Press(RoleDir.left);
+            At(GameAreaType.TEST_T1, 151, 26);
+            Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ATreasureGivesItsAwardAndIsGoneAfterAReload()
+        {
+            Start(GameAreaType.TEST_T1, 125, 22, RoleDir.left);
+            int gold = gd.gold;
+            PressA();
+            Accept("k111007", "Gold", 500);
+            Assert.Equal(gold + 500, gd.gold);
+            Engine.Run(2);
+            Assert.Null(MapManager.Instance.GetMutObjCtrlInPoint(124, 22));
+            Assert.True(GameUIControl.Instance.allowControl);
+            Reload();
+            Assert.Equal(gold + 500, gd.gold);
+            Assert.Null(MapManager.Instance.GetMutObjCtrlInPoint(124, 22));
+            Assert.NotNull(MapManager.Instance.GetMutObjCtrlInPoint(130, 30));
+            Press(RoleDir.left);
+            At(GameAreaType.TEST_T1, 124, 22);
+            NoErrors();
+        }
+
+        [Fact]
+        public void AKeyDoorOpensWithItsKeyAndSpendsIt()
+        {
+            Start(GameAreaType.TEST_T1, 123, 30, RoleDir.left);
+            PressA();
+            Accept("k111021");
+            Press(RoleDir.left);
+            At(GameAreaType.TEST_T1, 123, 30);
+
+            gd.UpdateItemAmount(3913, 1);
+            PressA();
+            Accept("k111020");
+            Assert.True(Engine.RunUntil(() => gd.GetItemAmount(3913) == 0, 100));
+            Engine.Run(2);
+            Assert.Null(MapManager.Instance.GetMutObjCtrlInPoint(122, 31));
+            Press(RoleDir.left);
+            At(GameAreaType.TEST_T1, 122, 30);
+            NoErrors();
+        }
+
+        [Fact]
+        public void AStoneIsPushedOnlyWithThePushItem()
+        {
+            Start(GameAreaType.TEST_T1, 129, 30, RoleDir.right);
+            Press(RoleDir.right);
+            Accept("k111032");
+            Assert.NotNull(MapManager.Instance.GetMutObjCtrlInPoint(130, 30));
+
+            gd.UpdateItemAmount(3916, 1);
+            Press(RoleDir.right);
+            Assert.True(Engine.RunUntil(() => !player.bPushing, 100));
+            Assert.NotNull(MapManager.Instance.GetMutObjCtrlInPoint(131, 30));
+            At(GameAreaType.TEST_T1, 129, 30);
+            Press(RoleDir.right);
+            At(GameAreaType.TEST_T1, 130, 30);
+            NoErrors();
+        }
+
+        [Fact]
+        public void SurfingNeedsItsItem()
+        {
+            Start(GameAreaType.TEST_T1, 125, 40, RoleDir.left);
+            Press(RoleDir.left);
+            Accept("k111013");
+            At(GameAreaType.TEST_T1, 125, 40);
+            PressA();
+            Accept("k111013");
+
+            gd.UpdateItemAmount(3048, 1);
+            PressA();
+            Accept("k111003");
+            Assert.True(Engine.RunUntil(() => player.playState == PlayState.swim && GameUIControl.Instance.allowControl, 200));
+            At(GameAreaType.TEST_T1, 124, 40);
+            Assert.True(player.bSwim);
+            Press(RoleDir.up, 5);
+            At(GameAreaType.TEST_T1, 124, 44);
+            Press(RoleDir.down, 4);
+            Press(RoleDir.right);
+            At(GameAreaType.TEST_T1, 125, 40);
+            Assert.False(player.bSwim);
+            Assert.Equal(PlayState.idle, player.playState);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheHealerHealsTheParty()
+        {
+            Start(GameAreaType.TEST_T1_H1_L2, 131, 14, RoleDir.up);
+            PokemonData pkm = gd.GetPokemon(0);
+            pkm.hp = 1;
+            PressA();
+            Accept("k8296");
+            Assert.True(gd.IsFullHpAndPP());
+            Accept("k8012");
+            Assert.True(GameUIControl.Instance.allowControl);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TalkingToAnNPCShowsItsDialog()
+        {
+            Start(GameAreaType.TEST_T1, 128, 21, RoleDir.up);
+            NPCBase guide = RoleManager.Instance.GetNPCByNameKey("k_world_guide");
+            PressA();
+            UIDialogMenu dialog = UIDialogMenu.Instance;
+            Assert.True(dialog.IsOpen);
+            Assert.Equal("Welcome to Dawn Town!", dialog.labContent.text);
+            Assert.Equal(RoleDir.down, guide.roleDir);
+            Assert.False(GameUIControl.Instance.allowControl);
+            Click(Panel_Control.Instance.btnLeft);
+            Engine.Run(10);
+            At(GameAreaType.TEST_T1, 128, 21);
+            Assert.Equal(RoleDir.up, player.roleDir);
+            Click(dialog.btnNext);
+            Assert.False(dialog.IsOpen);
+            Assert.True(GameUIControl.Instance.allowControl);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ALedgeIsJumpedDownAndBlocksTheWayUp()
+        {
+            Start(GameAreaType.TEST_T1, 130, 37);
+            Press(RoleDir.down);
+            At(GameAreaType.TEST_T1, 130, 35);
+            Press(RoleDir.up);
+            At(GameAreaType.TEST_T1, 130, 35);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ARepelKeepsWildPokemonsAwayForItsSteps()
+        {
+            Start(GameAreaType.TEST_T1, 140, 32, RoleDir.right);
+            gd.noEncountCount = 40;
+            for (int i = 0; i < 30; i++)
+            {
+                Press(i % 8 < 4 ? RoleDir.right : RoleDir.left);
+            }
+            Assert.False(BattleMgr.Instance.battling);
+            Assert.Equal(10, gd.noEncountCount);
+            NoErrors();
+        }
+
+        [Fact]
+        public void NPCsArePlacedByTheirSaveRecords()
+        {
+            DataManager.I.Init();
+            gd = DataManager.I.currData;
+            // the guide stands where its record says, facing its way; the hiker's story record moved it
+            // into town, hidden; the trainer is not placed
+            NPCLoadData guide = gd.GetNPCLoadData("k_world_guide", GameAreaType.TEST_T1);
+            guide.usePositionSettings = true;
+            guide.x = 126;
+            guide.y = 25;
+            guide.dir = RoleDir.left;
+            NPCLoadData hiker = gd.GetTaskNPCLoadData("k_world_hiker");
+            Assert.Equal((GameAreaType.TEST_T2, 160, 28), (hiker.areaType, hiker.x, hiker.y));
+            hiker.areaType = GameAreaType.TEST_T1;
+            hiker.usePositionSettings = true;
+            hiker.x = 127;
+            hiker.y = 21;
+            hiker.loadState = LoadState.LoadAndInactive;
+            gd.GetNPCLoadData("k_world_trainer", GameAreaType.TEST_T1).loadState = LoadState.DoNotLoad;
+            gd.mapType = MapAreaType.TM_TEST;
+            gd.areaType = GameAreaType.TEST_T1;
+            gd.x = 126;
+            gd.y = 21;
+            Load();
+
+            RoleManager roles = RoleManager.Instance;
+            NPCBase npc = roles.GetNPCByNameKey("k_world_guide");
+            Assert.Equal((126, 25, RoleDir.left), (npc.tX, npc.tY, npc.roleDir));
+            Assert.Null(roles.GetNPCByNameKey("k_world_trainer"));
+            npc = roles.GetNPCByNameKey("k_world_hiker");
+            Assert.False(npc.gameObject.activeSelf);
+            Press(RoleDir.right);
+            At(GameAreaType.TEST_T1, 127, 21);
+            npc.gameObject.SetActive(true);
+            Assert.True(roles.CheckRoleCollision(127, 21));
+            player.SetRolePoint(126, 21);
+            Press(RoleDir.right);
+            At(GameAreaType.TEST_T1, 126, 21);
+
+            // the hiker is no longer in its own area
+            player.SetRolePoint(149, 26);
+            Press(RoleDir.right, 2);
+            At(GameAreaType.TEST_T2, 151, 26);
+            Assert.Null(roles.GetNPCByNameKey("k_world_hiker"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void AScriptedWalkTurnsWalksAndComesBackReversed()
+        {
+            Start(GameAreaType.TEST_T1, 130, 25);
+            MoveCtrlNode node = new MoveCtrlNode();
+            node.moveDatas.Add(new MoveCtrlData(RoleDir.right, 2, 0.1f));
+            node.moveDatas.Add(new MoveCtrlData(RoleDir.left, 0));
+            node.moveDatas.Add(new MoveCtrlData(RoleDir.up, 1, 0.1f));
+            bool done = false;
+            player.StartMove(node, () => done = true);
+            Assert.True(Engine.RunUntil(() => done, 100));
+            At(GameAreaType.TEST_T1, 132, 26);
+            node.Reverse();
+            Assert.Equal(new[] { RoleDir.down, RoleDir.right, RoleDir.left }, node.moveDatas.Select(d => d.dir));
+            done = false;
+            player.StartMove(node, () => done = true);
+            Assert.True(Engine.RunUntil(() => done, 100));
+            At(GameAreaType.TEST_T1, 130, 25);
+            Assert.Equal(RoleDir.left, player.roleDir);
+            NoErrors();
+        }
+    }
+}
