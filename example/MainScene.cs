@@ -5,15 +5,18 @@ using UnityEngine;
 public static class MainScene
 {
     /// <summary>
-    /// The whole scene: the camera, the UI root with its panels, the map's objects, then the
-    /// InstanceHolder under MapManager, whose Awake creates every manager.
+    /// The whole scene: the camera, the map's objects, the InstanceHolder under MapManager, whose Awake
+    /// creates every manager, the UI root with its panels (which take the managers when they wake),
+    /// then the player, whose Start loads the saved map, area, NPCs and map objects and stands at the
+    /// save's place.
     /// </summary>
     public static void Build()
     {
         BuildCamera();
-        BuildUIRoot();
         BuildWorld();
         BuildManagers();
+        BuildUIRoot();
+        BuildPlayer();
     }
 
     public static GameObject BuildCamera()
@@ -21,35 +24,46 @@ public static class MainScene
         GameObject cam = new GameObject("Main Camera", typeof(Camera));
         cam.tag = "MainCamera";
         cam.AddComponent<LightMaskCtrl>();
+        cam.AddComponent<MapCameraControl>();
         return cam;
     }
 
     /// <summary>
-    /// The UI root and the panels the scene holds.
+    /// The UI root and the panels the scene holds (GameUIControl with its loading screen).
     /// </summary>
     public static GameObject BuildUIRoot()
     {
         GameObject root = new GameObject("UI Root");
+        NGUITools.AddChild(root, Resources.Load<GameObject>("UI/GameUIControl")).name = "GameUIControl";
         Add<UIConfirmationBox>(root);
         Add<Panel_Money>(root);
         Add<Panel_Information>(root);
         Add<Panel_Control>(root);
-        Add<Panel_Main>(root);
+        NGUITools.AddChild(root, Resources.Load<GameObject>("UI/Panel_Main")).name = "Panel_Main";
         return root;
     }
 
     /// <summary>
-    /// The map's scene objects (without the managers).
+    /// The map's scene objects (without the managers): MapManager with its prefabs (Resources/MapManager),
+    /// the transfer manager, the screen wipe (its quad and its textures), doors, and FightManager with
+    /// its pokemons' places (Resources/FightManager).
     /// </summary>
     public static MapManager BuildWorld()
     {
-        MapManager map = new GameObject("MapManager").AddComponent<MapManager>();
+        GameObject mapGo = Object.Instantiate(Resources.Load<GameObject>("MapManager"));
+        mapGo.name = "MapManager";
         new GameObject("TransferManager").AddComponent<TransferManager>();
-        new GameObject("AreaTransition").AddComponent<AreaTransition>();
+        AreaTransition tran = new GameObject("AreaTransition").AddComponent<AreaTransition>();
+        tran.panel.gameObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Custom/AreaTransition"));
+        tran.textures = new Texture2D[3];
+        foreach (TranTexType t in System.Enum.GetValues(typeof(TranTexType)))
+        {
+            tran.textures[(int)t] = Resources.Load<Texture2D>("Transition/" + t);
+        }
         new GameObject("DoorManager").AddComponent<DoorManager>();
-        new GameObject("FightManager").AddComponent<FightManager>();
+        Object.Instantiate(Resources.Load<GameObject>("FightManager")).name = "FightManager";
         new GameObject("System_StartSetting").AddComponent<System_StartSetting>();
-        return map;
+        return mapGo.GetComponent<MapManager>();
     }
 
     /// <summary>
@@ -60,6 +74,14 @@ public static class MainScene
         GameObject holder = new GameObject("InstanceHolder");
         holder.transform.SetParent(MapManager.Instance.transform, false);
         return holder.AddComponent<InstanceHolder>();
+    }
+
+    /// <summary>
+    /// The player (its Start puts it where the save says).
+    /// </summary>
+    public static PlayerControl BuildPlayer()
+    {
+        return new GameObject("Player").AddComponent<PlayerControl>();
     }
 
     private static T Add<T>(GameObject root) where T : Component
