@@ -159,25 +159,13 @@ public class Panel_Mall : UISingleton<Panel_Mall>
     }
 
     /// <summary>
-    /// Puts the bought entry in the save (gold and diamonds are items 4001 and 4003) and saves.
+    /// Puts the bought entry in the save (gold and diamonds go to the purse) and saves.
     /// </summary>
     void Give(Mall mall)
     {
-        GameData data = DataManager.I.currData;
-        int amount = (int)mall.amount;
-        switch (mall.itemId)
-        {
-            case (int)Mall.TypeForBuy.Gold:
-                data.ChangeGold(amount);
-                break;
-            case (int)Mall.TypeForBuy.Diamond:
-                data.ChangeDiamond(amount);
-                break;
-            default:
-                data.UpdateItemAmount(mall.itemId, amount);
-                break;
-        }
+        Item item = mall.GetItem();
+        item.ApplyUsingInLottery((int)mall.amount);
         DataManager.I.TrySaveGameData(null);
-        GetAwardsManager.Instance.SetMallTips(string.Format(Localization.Get("ui_mall_bought"), mall.GetItem().GetName(), amount));
+        GetAwardsManager.Instance.SetMallTips(string.Format(Localization.Get("ui_mall_bought"), item.GetName(), (int)mall.amount));
     }
 }

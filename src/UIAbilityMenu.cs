@@ -12,7 +12,7 @@ public class UIAbilityMenu : UISingleton<UIAbilityMenu>
     /// <summary>
     /// The ability fruit: a mall entry sells it for diamonds, one individual value point each.
     /// </summary>
-    public static int abilityFruitId = 3134;
+    public static int abilityFruitId = 3124;
 
     [SerializeField]
     private UILabel labName;

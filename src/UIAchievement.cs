@@ -95,20 +95,13 @@ public class UIAchievement : UISingleton<UIAchievement>
             {
                 continue;
             }
-            switch (id)
+            if (id == PointId)
             {
-                case PointId:
-                    data.achiPoint += amount;
-                    break;
-                case (int)Mall.TypeForBuy.Gold:
-                    data.ChangeGold(amount);
-                    break;
-                case (int)Mall.TypeForBuy.Diamond:
-                    data.ChangeDiamond(amount);
-                    break;
-                default:
-                    data.UpdateItemAmount(id, amount);
-                    break;
+                data.achiPoint += amount;
+            }
+            else
+            {
+                ItemMgr.Instance.GetItem(id).ApplyUsingInLottery(amount);
             }
         }
         labPoint.text = data.achiPoint.ToString();

@@ -13,7 +13,7 @@ public class UIActivities : MonoBehaviour
     [SerializeField]
     private List<GameObject> btnGifts;
     /// <summary>
-    /// What each gift gives: an item id (4001 gold, 4003 diamonds) and its amount.
+    /// What each gift gives: an item id (4001 gold, 4003 diamonds...) and its amount.
     /// </summary>
     [SerializeField]
     private List<int> giftItemIds;
@@ -57,20 +57,7 @@ public class UIActivities : MonoBehaviour
             return;
         }
         data.GiftID.Add(index + 1);
-        int id = giftItemIds[index];
-        int amount = giftAmounts[index];
-        if (id == (int)Mall.TypeForBuy.Gold)
-        {
-            data.ChangeGold(amount);
-        }
-        else if (id == (int)Mall.TypeForBuy.Diamond)
-        {
-            data.ChangeDiamond(amount);
-        }
-        else
-        {
-            data.UpdateItemAmount(id, amount);
-        }
+        ItemMgr.Instance.GetItem(giftItemIds[index]).ApplyUsingInLottery(giftAmounts[index]);
         DataManager.I.TrySaveGameData(null);
         UpdatePanel();
     }
