@@ -5,16 +5,17 @@ using UnityEngine;
 public static class MainScene
 {
     /// <summary>
-    /// The whole scene: the camera, the UI root with its panels, the map's objects, the InstanceHolder
-    /// under MapManager, whose Awake creates every manager, then the player, whose Start loads the
-    /// saved map, area, NPCs and map objects and stands at the save's place.
+    /// The whole scene: the camera, the map's objects, the InstanceHolder under MapManager, whose Awake
+    /// creates every manager, the UI root with its panels (they take managers such as AudioManager when
+    /// they wake), then the player, whose Start loads the saved map, area, NPCs and map objects and
+    /// stands at the save's place.
     /// </summary>
     public static void Build()
     {
         BuildCamera();
-        BuildUIRoot();
         BuildWorld();
         BuildManagers();
+        BuildUIRoot();
         BuildPlayer();
     }
 

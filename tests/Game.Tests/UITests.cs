@@ -36,7 +36,12 @@ namespace Game.Tests
 
         static void Click(Component c, string path)
         {
-            Click(c.transform.Find(path).gameObject);
+            Click(c.gameObject, path);
+        }
+
+        static void Click(GameObject go, string path)
+        {
+            Click(go.transform.Find(path).gameObject);
         }
 
         /// <summary>Unfolds the main menu and clicks its button.</summary>
@@ -237,6 +242,180 @@ namespace Game.Tests
             Assert.Equal(12, pd.individual.attack);
             Assert.Equal(5, gd.GetDiamond());
             Assert.Equal("12", menu.transform.Find("stats/attack/value").GetComponent<UILabel>().text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void QuickUsePickerPlantsFertilizesAndFishes()
+        {
+            // the world: the start map and the player standing on it
+            MapManager map = MainScene.BuildWorld();
+            BornPointMgr.Instance.Init();
+            AreaItemManager.Instance.Init();
+            DoorPlateManager.Instance.Init();
+            FruitLandMgr.Instance.Init();
+            map.SetAreaChangeCB(AreaEventMgr.OnChange);
+            PlayerControl player = MainScene.BuildPlayer();
+            Assert.True(Engine.RunUntil(() => player.ready, 100));
+            gd.UpdateItemAmount(3133, 2);
+            gd.UpdateItemAmount(3127, 1);
+            gd.UpdateItemAmount(3131, 1);
+
+            // the A button at an empty fruit field opens the seed picker
+            FruitLandMgr.TryClickFruitLand();
+            Panel_UseItems picker = Panel_UseItems.Instance;
+            Transform tab = picker.transform.Find("tab");
+            Assert.Equal(2, tab.childCount);
+            Click(tab.GetChild(0).gameObject);
+            FruitLandData land;
+            FruitLandMgr.FindFruitLandData(out land);
+            Assert.Equal(3133, land.seedId);
+            Assert.Equal(1, gd.GetItemAmount(3133));
+            Assert.True(picker == null);
+
+            // fertilizer and water: one button each; the fertilizer is spent on an unfertilized field
+            NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/Panel_UseItems")).GetComponent<Panel_UseItems>().UseFertilizer();
+            tab = Panel_UseItems.Instance.transform.Find("tab");
+            Assert.Equal(2, tab.childCount);
+            Click(tab.GetChild(0).gameObject);
+            Assert.True(land.usedFertilizer);
+            Assert.Equal(0, gd.GetItemAmount(3127));
+
+            // a rod fishes where the player stands (nothing bites indoors)
+            gd.UpdateItemAmount(3051, 1);
+            NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/Panel_UseItems")).GetComponent<Panel_UseItems>().UseFishingRod();
+            Click(Panel_UseItems.Instance.transform.Find("tab").GetChild(0).gameObject);
+            Assert.Equal(Localization.Get("k_data_nofish"), Tip());
+            Assert.True(Panel_UseItems.Instance == null);
+            NoErrors();
+        }
+
+        // ---- the rules the jobs rest on ----
+
+        [Fact]
+        public void LotteryFreeDrawIsUsedOnceAndTicketDrawsTakeThree()
+        {
+            gd.gold = 0;
+            gd.CoinLotteryForFree = true;
+            MenuClick(main.verList[4]);
+            Panel_lottery lottery = Panel_lottery.Instance;
+            Assert.True(lottery.transform.Find("gold_one_free").gameObject.activeSelf);
+            Click(lottery, "btn_gold_one");
+            Assert.False(gd.CoinLotteryForFree);
+            Assert.Contains(gd.GetGold(), new[] { 0, 1000 });
+            int gold = gd.GetGold();
+            Click(lottery, "btn_gold_one");
+            Assert.Equal(gold, gd.GetGold());
+            Assert.Equal("Not enough gold to draw.", Tip());
+            gd.gold = 17999;
+            Click(lottery, "btn_gold_ten");
+            Assert.Equal(17999, gd.GetGold());
+
+            gd.UpdateItemAmount(3910, 2);
+            Click(lottery, "btn_ticket_diamond");
+            Assert.Equal("You need 3 diamond tickets.", Tip());
+            Assert.Equal(2, gd.GetItemAmount(3910));
+            gd.UpdateItemAmount(3910, 2);
+            Click(lottery, "btn_ticket_diamond");
+            Assert.Contains(gd.GetItemAmount(3910), new[] { 1, 2 });
+            NoErrors();
+        }
+
+        [Fact]
+        public void MallRefusesShortMoneyAndGivesMoneyEntriesOnlyWhenPaid()
+        {
+            gd.gold = 100;
+            gd.diamond = 0;
+            int balls = gd.GetItemAmount(3004);
+            MenuClick(main.verList[0]);
+            Panel_Mall mall = Panel_Mall.Instance;
+            Click(mall, "tabs/Boutique");
+            Click(mall, "Scroll/Table/000/btn_buy");
+            Assert.Equal("Not enough gold.", Tip());
+            Click(mall, "Scroll/Table/001/btn_buy");
+            Assert.Equal("Not enough diamonds.", Tip());
+            Assert.Equal(100, gd.GetGold());
+            Assert.Equal(balls, gd.GetItemAmount(3004));
+
+            // only the store's own message (here the test's) makes a money entry paid
+            Click(mall, "tabs/DiamondRecharge");
+            mall.transform.Find("Scroll/Table/000/btn_BuyDiamond").gameObject.SendMessage("OnClick");
+            Object.FindObjectOfType<OpenIABEventManager>().gameObject.SendMessage("OnPurchaseSucceeded", "mall_4100");
+            Engine.Run(2);
+            Assert.Equal(60, gd.GetDiamond());
+            Assert.EndsWith("x60.", Tip());
+            NoErrors();
+        }
+
+        [Fact]
+        public void AbilityFruitStopsAtTheMaximumAndNeedsDiamonds()
+        {
+            PokemonData pd = gd.GetPokemon(0);
+            pd.individual.speed = 30;
+            gd.diamond = 5;
+            UIAbilityMenu menu = OpenDetails(pd);
+            Click(menu, "stats/speed/add");
+            UIBuyPanel buy = UIBuyPanel.Instance;
+            Click(buy, "btn_add");
+            Click(buy, "btn_add");
+            Assert.Equal("That stat is at its maximum.", Tip());
+            Assert.Equal("1", buy.transform.Find("lab_buyCount").GetComponent<UILabel>().text);
+            Click(buy, "btn_confirm");
+            Assert.Equal("Not enough diamonds.", Tip());
+            Assert.Equal(30, pd.individual.speed);
+            Assert.Equal(5, gd.GetDiamond());
+            NoErrors();
+        }
+
+        [Fact]
+        public void AchievementProgressIsCountedFromTheSave()
+        {
+            AchievementTool tool = AchievementTool.Instance;
+            AchievementMan table = AchievementMan.Instance;
+            for (int i = 0; i < 4; i++)
+            {
+                tool.GetBox();
+            }
+            Assert.False(tool.CheckAchievementState(table.eventList));
+            tool.GetBox();
+            Assert.True(tool.CheckAchievementState(table.eventList));
+            tool.CatchTimeSpace();
+            gd.tsLayerData.maxLayer = 12;
+            gd.missions.Add(new MissionData { hashId = 1, state = (int)Mission.State.Awarded });
+            gd.missions.Add(new MissionData { hashId = 2, state = (int)Mission.State.PickUped });
+
+            DataManager.I.TrySaveGameData(null);
+            DataManager.I.Init();
+            Assert.Equal(5, tool.ChooseAchievementType(table.eventList[0][0]));
+            Assert.Equal(1, tool.ChooseAchievementType(table.fightList[0][0]));
+            Assert.Equal(12, tool.ChooseAchievementType(table.fightList[0][1]));
+            Assert.Equal(1, tool.ChooseAchievementType(table.missionList[0][0]));
+            main.SetAchiMarkState();
+            Assert.True(main.transform.Find("achiMark").gameObject.activeSelf);
+            NoErrors();
+        }
+
+        [Fact]
+        public void SelectPanelHandsOverThePickedPokemonAndCloses()
+        {
+            gd.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5));
+            System.Collections.Generic.List<PokemonData> got = null;
+            bool closed = false;
+            GameObject panel = null;
+            GameUIControl.Instance.LoadUINoMaskNP(GameUIType.Backpack_SelectPanel, go =>
+            {
+                panel = go;
+                go.GetComponent<Panel_Backpack_SelectPanel>().ShowUI((list, close) => { got = list; close(); }, 1, () => closed = true);
+            });
+            Click(panel, "btnConfirm");
+            Assert.Null(got);
+            Click(panel, "Table/1");
+            Click(panel, "Table/0");
+            Assert.False(panel.transform.Find("Table/1/selected").gameObject.activeSelf);
+            Click(panel, "btnConfirm");
+            Assert.Equal(new[] { gd.GetPokemon(0) }, got);
+            Assert.True(closed);
+            Assert.True(panel == null);
             NoErrors();
         }
     }
