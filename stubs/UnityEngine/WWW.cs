@@ -23,7 +23,8 @@ namespace UnityEngine
 
         public string url { get; }
 
-        public bool isDone { get { return task.IsCompleted; } }
+        /// <summary>Asked while the request is pending, it waits up to a frame's time: frames pass in real time then, as in the engine.</summary>
+        public bool isDone { get { return task.IsCompleted || task.Wait(TimeSpan.FromSeconds(Engine.deltaTime)); } }
 
         public float progress { get { return isDone ? 1f : 0f; } }
 

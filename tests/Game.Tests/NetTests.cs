@@ -1,0 +1,392 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// LAN play and network time: a game instance here; the other peer is the test's own socket,
+    /// speaking the network stand-in's lines (stubs/UnityEngine/Network.cs).
+    /// </summary>
+    public class NetTests : GameTest
+    {
+        /// <summary>Every request to the game's fixed time URL goes to the time stand-in.</summary>
+        [ModuleInitializer]
+        internal static void PointTimeUrlAtStandIn()
+        {
+            Environment.SetEnvironmentVariable("HTTP_PROXY", TimeServer.Start());
+            Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
+        }
+
+        readonly List<string> events = new List<string>();
+
+        public NetTests()
+        {
+            ForgetNetListeners();
+            foreach (EventTypeEnum t in Enum.GetValues(typeof(EventTypeEnum)))
+                EventManager.AddEventListener(t, (s, e) => events.Add(t + ":" + e.datas[0]));
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            ForgetNetListeners();
+        }
+
+        // The game never removes these listeners (its ConnectManager lives as long as the game).
+        static void ForgetNetListeners()
+        {
+            var nodes = (List<EventNode>)typeof(EventManager).GetField("nodeList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            nodes.RemoveAll(n => n.eventType is EventTypeEnum || Equals(n.eventType, GameEvent.ItemSync));
+        }
+
+        static bool Until(Func<bool> condition)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition() && clock.ElapsedMilliseconds < 10000) Engine.Step();
+            return condition();
+        }
+
+        static ConnectManager NewNet(ObjPreNode[] prefabs = null)
+        {
+            var cm = new GameObject("Net").AddComponent<ConnectManager>();
+            cm.GetComponent<SyncManager>().objPreArr = prefabs;
+            Engine.Step();
+            return cm;
+        }
+
+        ConnectManager Host(string password, int connections = 3, ObjPreNode[] prefabs = null)
+        {
+            ConnectManager cm = NewNet(prefabs);
+            cm.SetGameRoomMsg("Room " + Guid.NewGuid().ToString("N"), "Bring potions");
+            Assert.True(cm.InitializeServer(password, connections, false));
+            Assert.True(Until(() => events.Contains("LaunchServer:False")));
+            return cm;
+        }
+
+        static int[] PlayerIds(ConnectManager cm)
+        {
+            var nodes = (System.Collections.IEnumerable)typeof(ConnectManager).GetField("nodesList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cm);
+            return nodes.Cast<object>().Select(n => (int)n.GetType().GetProperty("playerID").GetValue(n)).ToArray();
+        }
+
+        /// <summary>The test's end of a connection: lines out, lines in.</summary>
+        sealed class Peer : IDisposable
+        {
+            public readonly TcpClient tcp;
+            readonly StreamReader reader;
+
+            public Peer(TcpClient tcp)
+            {
+                this.tcp = tcp;
+                tcp.ReceiveTimeout = 10000;
+                reader = new StreamReader(tcp.GetStream());
+            }
+
+            public Peer(string password) : this(new TcpClient("127.0.0.1", Network.player.port))
+            {
+                Send("CONNECT\t" + password);
+            }
+
+            public void Send(string line)
+            {
+                byte[] b = Encoding.UTF8.GetBytes(line + "\n");
+                tcp.GetStream().Write(b, 0, b.Length);
+            }
+
+            public string Read() { return reader.ReadLine(); }
+
+            public void Dispose() { tcp.Close(); }
+        }
+
+        [Fact]
+        public void HostedRoomIsFoundByASearchingGame()
+        {
+            ConnectManager host = Host("secret");
+            host.GetComponent<UDPSearch>().extraMsg = "v2";
+            var finder = new GameObject("Finder").AddComponent<UDPSearch>();
+            Engine.Step();
+
+            finder.SearchOfGame();
+            SearchNode room = null;
+            Assert.True(Until(() => (room = finder.searchNodeArr.FirstOrDefault(n => n.roomName == host.roomName)) != null));
+            Assert.Equal(("127.0.0.1", Network.player.port, "Bring potions", true, 4, 1, "v2"),
+                (room.IP, room.port, room.roomDescribe, room.bUsePW, room.maxNum, room.currNum, room.extraMsg));
+            Assert.Empty(Engine.errors);
+        }
+
+        [Fact]
+        public void JoiningPlayerGetsThePlayerListAndLeavingUpdatesTheHost()
+        {
+            ConnectManager host = Host("secret");
+            int port = Network.player.port;
+            using (var peer = new Peer("secret"))
+            {
+                Assert.True(Until(() => host.currPlayerNum == 2));
+                Assert.Equal(new[] { 0, 1 }, PlayerIds(host));
+                Assert.Contains("ConnectClient:1", events);
+
+                // The client's side: its id, every known player, then the room.
+                Assert.Equal("ACCEPT\t1", peer.Read());
+                Assert.Equal("RPC\t1\tNet\tAddPlayerToList\ti0\ti" + port + "\ts127.0.0.1", peer.Read());
+                Assert.StartsWith("RPC\tA\tNet\tAddPlayerToList\ti1\ti", peer.Read());
+                Assert.Equal("RPC\t1\tNet\tSyncSomeMsg\ti2\ti4\tbFalse\ts" + host.roomName + "\tsBring potions", peer.Read());
+
+                peer.Send("BYE");
+            }
+            Assert.True(Until(() => host.currPlayerNum == 1));
+            Assert.Equal(new[] { 0 }, PlayerIds(host));
+            Assert.Contains("DisconnectClient:1", events);
+            Assert.Empty(Engine.errors);
+        }
+
+        [Fact]
+        public void GameClientJoinsAHostAndNoticesItsLoss()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            ConnectManager client = NewNet();
+            client.Connect("127.0.0.1", port, "secret");
+            using (var host = new Peer(listener.AcceptTcpClient()))
+            {
+                listener.Stop();
+                Assert.Equal("CONNECT\tsecret", host.Read());
+                host.Send("ACCEPT\t2");
+                host.Send("RPC\t2\tNet\tAddPlayerToList\ti0\ti" + port + "\ts127.0.0.1");
+                host.Send("RPC\tA\tNet\tAddPlayerToList\ti2\ti5000\ts127.0.0.1");
+                host.Send("RPC\t2\tNet\tSyncSomeMsg\ti2\ti4\tbTrue\tsTab\\there\tsLine\\nand # mark");
+                Assert.True(Until(() => client.currPlayerNum == 2));
+                Assert.Equal(("2", "Tab\there", "Line\nand # mark", 4), (Network.player.ToString(), client.roomName, client.roomDescribe, client.maxPlayerNum));
+                Assert.Equal(new[] { 0, 2 }, PlayerIds(client));
+                Assert.Contains("ConnectServer:False", events);
+            }
+            // The host went away without a goodbye.
+            Assert.True(Until(() => client.isLostConnection));
+            Assert.Contains("DisconnectServer:LostConnection", events);
+            Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+            Assert.Empty(Engine.errors);
+        }
+
+        ObjPreNode[] BallPrefab()
+        {
+            var ball = new GameObject("Ball").AddComponent<SyncObject>();
+            var show = new GameObject("BallShow").AddComponent<ShowObject>();
+            return new[] { new ObjPreNode { syncObject = ball.transform, showObject = show.transform, ctrlType = SyncCtrlType.CtrlByOwner, autoDelete = true, isItemize = true } };
+        }
+
+        [Fact]
+        public void SyncedObjectReachesClientsAndLateJoiners()
+        {
+            Host("", 3, BallPrefab());
+            var shown = new List<ShowObject>();
+            EventManager.AddEventListener(GameEvent.ItemSync, (s, e) => shown.Add((ShowObject)e.datas[0]));
+            using (var early = new Peer(""))
+            {
+                Assert.True(Until(() => Network.connections.Length == 1));
+                SyncManager.Instance.SyncCreate(0, 7, new Vector3(1.5f, 2f, -3f));
+
+                Assert.Single(shown);
+                Assert.Equal(2, GameObject.Find("AllSyncObject/AllBallShow").transform.childCount);
+                Assert.True(shown[0].isOwn);
+                string create = "RPC\tA\tNet\tSyncCreateObject\ti0\ti7\tv1.5,2,-3\tp0,127.0.0.1," + Network.player.port + "\tn1";
+                Assert.Equal(create, Enumerable.Range(0, 5).Select(i => early.Read()).ToArray()[4]);
+
+                using (var late = new Peer(""))
+                {
+                    Assert.True(Until(() => Network.connections.Length == 2));
+                    string[] lines = Enumerable.Range(0, 6).Select(i => late.Read()).ToArray();
+                    // The replay carries the live object's id, owner and view (its position is where its ShowObject is).
+                    Assert.Equal("RPC\t2\tNet\tSyncCreateObject\ti0\ti7\tv0,0,0\tp0,127.0.0.1," + Network.player.port + "\tn1", lines[5]);
+                }
+            }
+            Assert.Single(shown);
+            Assert.Empty(Engine.errors);
+        }
+
+        [Fact]
+        public void ClientsObjectIsOwnedByItAndGoesWhenItLeaves()
+        {
+            Host("", 3, BallPrefab());
+            SyncManager.Instance.SyncCreate(0, 1, Vector3.zero);
+            using (var peer = new Peer(""))
+            {
+                Assert.True(Until(() => Network.connections.Length == 1));
+                peer.Send("RPC\tS\tNet\tDistributeViewID\ti0\ti2\tv0,0,0\tp1,127.0.0.1,40000");
+                Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<SyncObject>().Length == 3));
+                SyncObject theirs = UnityEngine.Object.FindObjectsOfType<SyncObject>().Single(o => o.identifer == 2);
+                Assert.Equal(("1", false), (theirs.owner.ToString(), theirs.isOwn));
+            }
+            Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<SyncObject>().Length == 2));
+            Assert.Equal(1, UnityEngine.Object.FindObjectsOfType<SyncObject>().Single(o => o.transform.parent != null).identifer);
+            Assert.Empty(Engine.errors);
+        }
+
+        [Fact]
+        public void HostRefusesAWrongPasswordAndAFullRoom()
+        {
+            Host("secret", 1);
+            using (var wrong = new Peer("guess"))
+            {
+                Assert.True(Until(() => wrong.tcp.Available > 0));
+                Assert.Equal("REFUSE\tInvalidPassword", wrong.Read());
+            }
+            using (var first = new Peer("secret"))
+            {
+                Assert.True(Until(() => Network.connections.Length == 1));
+                using (var second = new Peer("secret"))
+                {
+                    Assert.True(Until(() => second.tcp.Available > 0));
+                    Assert.Equal("REFUSE\tTooManyConnectedPlayers", second.Read());
+                }
+            }
+            Assert.Equal(1, Network.connections.Length);
+            Assert.Empty(Engine.errors);
+        }
+
+        [Fact]
+        public void UnreachableHostFailsTheConnection()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            ConnectManager client = NewNet();
+            client.Connect("127.0.0.1", port, "");
+            Assert.True(Until(() => events.Contains("FailedConnectServer:ConnectionFailed")));
+            Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+            Assert.Empty(Engine.errors);
+        }
+
+        /// <summary>A TCP peer answering "Echo" requests with [type][payload reversed]; other requests stay unanswered.</summary>
+        static int EchoPeer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (TcpClient c = listener.AcceptTcpClient())
+                {
+                    listener.Stop();
+                    Stream s = c.GetStream();
+                    while (true)
+                    {
+                        byte[] type = Field(s), payload = Field(s);
+                        if (type == null) return;
+                        if (Encoding.UTF8.GetString(type) != "Echo") continue;
+                        byte[] reply = ByteTool.PushBytesToByteArr(type, payload.Reverse().ToArray());
+                        s.Write(reply, 0, reply.Length);
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            return ((IPEndPoint)listener.LocalEndpoint).Port;
+        }
+
+        static byte[] Field(Stream s)
+        {
+            var r = new BinaryReader(s);
+            try
+            {
+                byte[] len = r.ReadBytes(4);
+                return len.Length < 4 ? null : r.ReadBytes(len[0] << 24 | len[1] << 16 | len[2] << 8 | len[3]);
+            }
+            catch (IOException)
+            {
+                return null;
+            }
+        }
+
+        static byte[] Request(string type, string payload)
+        {
+            return ByteTool.PushBytesToByteArr(Encoding.UTF8.GetBytes(type), Encoding.UTF8.GetBytes(payload));
+        }
+
+        [Fact]
+        public void TcpRequestsReplyReachesItsCallbackAndEvent()
+        {
+            var tcp = new GameObject("Tcp").AddComponent<TCPManager>();
+            tcp.ConnectToServer("127.0.0.1", EchoPeer());
+            string answer = null, evented = null;
+            EventManager.AddEventListener("Echo", (s, e) => evented = Encoding.UTF8.GetString((byte[])e.datas[0]));
+
+            tcp.SendMsg("Echo", Request("Echo", "pikachu"), data => answer = Encoding.UTF8.GetString(data));
+            Assert.True(Until(() => answer != null));
+            Assert.Equal("uhcakip", answer);
+
+            tcp.SendMsg("Echo", Request("Echo", "eevee!"), true);
+            Assert.True(Until(() => evented != null));
+            Assert.Equal("!eevee", evented);
+            Assert.Empty(Engine.errors);
+        }
+
+        [Fact]
+        public void UnansweredTcpRequestTimesOutWhenTheNextReplyComes()
+        {
+            var tcp = new GameObject("Tcp").AddComponent<TCPManager>();
+            tcp.ConnectToServer("127.0.0.1", EchoPeer());
+            bool lostCalled = false;
+            byte[] lost = new byte[1];
+            string echo = null;
+            tcp.SendMsg("Lost", Request("Lost", "?"), data => { lostCalled = true; lost = data; });
+            Engine.RunSeconds(11f);
+            Assert.False(lostCalled);
+
+            tcp.SendMsg("Echo", Request("Echo", "ab"), data => echo = Encoding.UTF8.GetString(data));
+            Assert.True(Until(() => echo != null));
+            Assert.Equal("ba", echo);
+            Assert.True(lostCalled);
+            Assert.Null(lost);
+            Assert.Empty(Engine.errors);
+        }
+
+        [Fact]
+        public void FieldsRoundTripAndBrokenOnesAreRefused()
+        {
+            byte[] packed = ByteTool.PushBytesToByteArr(Encoding.UTF8.GetBytes("Bag"), null, new byte[] { 0, 255 });
+            Assert.Equal(new byte[] { 0, 0, 0, 3, 66, 97, 103, 0, 0, 0, 0, 0, 0, 0, 2, 0, 255 }, packed);
+            int at = ByteTool.PullBytesFromByteArr(packed, 0, out byte[] type);
+            at = ByteTool.PullBytesFromByteArr(packed, at, out byte[] empty);
+            at = ByteTool.PullBytesFromByteArr(packed, at, out byte[] data);
+            Assert.Equal(("Bag", 0, packed.Length), (Encoding.UTF8.GetString(type), empty.Length, at));
+            Assert.Equal(new byte[] { 0, 255 }, data);
+
+            Assert.Throws<ArgumentException>(() => ByteTool.PullBytesFromByteArr(packed, packed.Length, out _));
+            Assert.Throws<ArgumentException>(() => ByteTool.PullBytesFromByteArr(packed.Take(16).ToArray(), 11, out _));
+            Assert.Throws<ArgumentException>(() => ByteTool.PullBytesFromByteArr(new byte[] { 255, 0, 0, 0, 1 }, 0, out _));
+        }
+
+        [Fact]
+        public void NetworkTimeComesFromTheStandIn()
+        {
+            long before = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            string stamp = null;
+            DateTimeHelper.GetTimeStamp(s => stamp = s ?? "failed");
+            Assert.True(Until(() => stamp != null));
+
+            string fixedStamp = null;
+            var done = new ManualResetEventSlim();
+            MyHttpHandler handler = MyHttpHandler.GetInstance;
+            handler.httpRecMsg = s => { fixedStamp = s; done.Set(); };
+            handler.HttpGetRequest_fix();
+            Assert.True(done.Wait(10000));
+
+            long after = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            foreach (string s in new[] { stamp, fixedStamp })
+            {
+                Assert.Matches("^0=[0-9]{13}$", s);
+                Assert.InRange(long.Parse(s.Substring(2)), before, after);
+            }
+            Assert.Empty(Engine.errors);
+        }
+    }
+}
