@@ -250,7 +250,7 @@ namespace Game.Tests
                     Assert.Equal("REFUSE\tTooManyConnectedPlayers", second.Read());
                 }
             }
-            Assert.Equal(1, Network.connections.Length);
+            Assert.Single(Network.connections);
             Assert.Empty(Engine.errors);
         }
 
