@@ -1,0 +1,422 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The UI frame and the screens: the jobs of issue 4, each from the main menu's button.</summary>
+    public class UITests : GameTest
+    {
+        readonly GameData gd;
+        readonly Panel_Main main;
+
+        public UITests()
+        {
+            DataManager.I.Init();
+            gd = DataManager.I.currData;
+            gd.CoinLotteryForFree = false;
+            gd.DiamondLotteryForFree = false;
+            // the managers InstanceHolder makes, then the scene's UI root
+            new GameObject("AudioManager").AddComponent<AudioManager>().Init();
+            new GameObject("TextureMgr").AddComponent<TextureMgr>();
+            new GameObject("OpenIABEventManager").AddComponent<OpenIABEventManager>();
+            new GameObject("OpenIABHandler").AddComponent<OpenIABHandler>();
+            MallManager.Instance.Init();
+            LotteryManager.Instance.Init();
+            MainScene.BuildUIRoot();
+            main = Panel_Main.Instance;
+            Engine.Run(2);
+        }
+
+        static void Click(GameObject go)
+        {
+            go.SendMessage("OnClick");
+            Engine.Run(2);
+        }
+
+        static void Click(Component c, string path)
+        {
+            Click(c.gameObject, path);
+        }
+
+        static void Click(GameObject go, string path)
+        {
+            Click(go.transform.Find(path).gameObject);
+        }
+
+        /// <summary>Unfolds the main menu and clicks its button.</summary>
+        void MenuClick(GameObject button)
+        {
+            if (main.IsFolding())
+            {
+                Click(main.btnShow);
+                Assert.True(Engine.RunUntil(() => !main.PlayingFoldingAnim(), 100));
+            }
+            Click(button);
+        }
+
+        static void NoErrors()
+        {
+            Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+        }
+
+        static string Tip()
+        {
+            UITips_panel tips = Object.FindObjectOfType<UITips_panel>();
+            return tips == null ? null : tips.lab_content.text;
+        }
+
+        int Owned()
+        {
+            return gd.items.Sum(i => i.amount) + gd.pokemons.Count + gd.store.Count;
+        }
+
+        [Fact]
+        public void MainMenuFoldsAndUnfolds()
+        {
+            Assert.True(main.IsFolding());
+            Click(main.btnShow);
+            Engine.RunSeconds(1f);
+            Assert.False(main.IsFolding());
+            Assert.Equal(new Vector3(0, 100, 0), main.verList[0].transform.localPosition);
+            Assert.Equal(1f, main.horList[3].GetComponent<UISprite>().alpha);
+            Assert.False(Panel_Control.Instance.btnUp.activeSelf);
+            Assert.Equal("Minus", main.showIcon.spriteName);
+
+            Click(main.btnShow);
+            Engine.RunSeconds(1f);
+            Assert.True(main.IsFolding());
+            Assert.Equal(main.btnShow.transform.localPosition, main.verList[6].transform.localPosition);
+            Assert.Equal(0f, main.verList[6].GetComponent<UISprite>().alpha);
+            Assert.True(Panel_Control.Instance.btnUp.activeSelf);
+            NoErrors();
+        }
+
+        [Fact]
+        public void LotteryDrawsWithGoldAndDiamondsAndTipsWithoutMoney()
+        {
+            gd.gold = 5000;
+            gd.diamond = 300;
+            MenuClick(main.verList[4]);
+            Panel_lottery lottery = Panel_lottery.Instance;
+            Assert.True(Panel_Money.Instance.root.activeSelf);
+
+            int owned = Owned();
+            Click(lottery, "btn_gold_one");
+            Assert.Contains(gd.GetGold(), new[] { 3000, 4000 });
+            Assert.True(Owned() > owned || gd.GetGold() == 4000);
+
+            owned = Owned();
+            Click(lottery, "btn_diamond_ten");
+            LotteryItem[] prizes = lottery.transform.Find("root2/pan2").GetComponentsInChildren<LotteryItem>();
+            Assert.Equal(10, prizes.Length);
+            Assert.True(Engine.RunUntil(() => prizes.All(p => p.transform.Find("lab_name").GetComponent<UILabel>().text != ""), 600));
+            Assert.Equal(0, (gd.GetDiamond() - 30) % 10);
+            Assert.True(Owned() > owned || gd.GetDiamond() > 30);
+
+            gd.gold = 100;
+            Click(lottery, "btn_gold_one");
+            Assert.Equal(100, gd.GetGold());
+            Assert.Equal("Not enough gold to draw.", Tip());
+            NoErrors();
+        }
+
+        [Fact]
+        public void MallBuysWithGoldAndDiamondsAndMoneyStaysUnpaid()
+        {
+            gd.gold = 1000;
+            gd.diamond = 10;
+            int balls = gd.GetItemAmount(3004);
+            MenuClick(main.verList[0]);
+            Panel_Mall mall = Panel_Mall.Instance;
+            Click(mall, "tabs/Boutique");
+            Click(mall, "Scroll/Table/000/btn_buy");
+            Assert.Equal(800, gd.GetGold());
+            Assert.Equal(balls + 1, gd.GetItemAmount(3004));
+            Click(mall, "Scroll/Table/001/btn_buy");
+            Assert.Equal(5, gd.GetDiamond());
+            Assert.Equal(1, gd.GetItemAmount(3140));
+
+            Click(mall, "tabs/DiamondRecharge");
+            Assert.Equal("$0.99", mall.transform.Find("Scroll/Table/000/lab_payCount").GetComponent<UILabel>().text);
+            Click(mall, "Scroll/Table/000/btn_BuyDiamond");
+            Assert.Equal(5, gd.GetDiamond());
+            Assert.Equal("The purchase was not paid.", Tip());
+            NoErrors();
+        }
+
+        [Fact]
+        public void AchievementRewardIsClaimedOnce()
+        {
+            gd.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5));
+            int diamonds = gd.GetDiamond();
+            MenuClick(main.verList[2]);
+            UIAchievement ui = UIAchievement.Instance;
+            Assert.True(ui.transform.Find("tabs/pm/mark").gameObject.activeSelf);
+            GameObject get = ui.transform.Find("Scroll/Table/000/getBtn").gameObject;
+            Assert.True(get.activeSelf);
+            Assert.False(ui.transform.Find("Scroll/Table/001/getBtn").gameObject.activeSelf);
+            Click(get);
+            Assert.Equal(diamonds + 20, gd.GetDiamond());
+            Assert.Equal(10, gd.achiPoint);
+            Assert.False(get.activeSelf);
+            Assert.False(ui.transform.Find("tabs/pm/mark").gameObject.activeSelf);
+
+            // the claim is in the save: after a load and a new panel, the row stays claimed
+            DataManager.I.Init();
+            Click(ui, "btnBack");
+            MenuClick(main.verList[2]);
+            Assert.False(UIAchievement.Instance.transform.Find("Scroll/Table/000/getBtn").gameObject.activeSelf);
+            Assert.True(UIAchievement.Instance.transform.Find("Scroll/Table/000/complete").gameObject.activeSelf);
+            Assert.Equal(diamonds + 20, DataManager.I.currData.GetDiamond());
+            NoErrors();
+        }
+
+        /// <summary>Shows a pokemon's stats panel (Panel_Details), as the pokemon menu does.</summary>
+        UIAbilityMenu OpenDetails(PokemonData pd)
+        {
+            UIAbilityMenu.current = pd;
+            GameUIControl.Instance.LoadUINP(GameUIType.Panel_Details, null);
+            Engine.Run(2);
+            return UIAbilityMenu.Instance;
+        }
+
+        [Fact]
+        public void SkillSwapNeedsTheSwapItem()
+        {
+            PokemonData pd = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10019).RandomPokemon(50);
+            int left = pd.skillEquiped[0].hashId, right = pd.skillLearned[0].hashId;
+            Click(OpenDetails(pd), "btnSkill");
+            UISkillSettings ui = UISkillSettings.Instance;
+            Click(ui, "tabLeft/" + ui.transform.Find("tabLeft").GetChild(0).name);
+            Click(ui, "tabRight/" + ui.transform.Find("tabRight").GetChild(0).name);
+            Click(ui, "btnSwap");
+            Assert.Equal("You need a skill swap item.", UIConfirmationBox.Instance.labContent.text);
+            Assert.Equal(left, pd.skillEquiped[0].hashId);
+
+            Click(UIConfirmationBox.Instance.btnAccept);
+            gd.UpdateItemAmount(3125, 1);
+            ui.UpdatePanel();
+            Engine.Run(2);
+            Click(ui.transform.Find("tabLeft").GetChild(0).gameObject);
+            Click(ui.transform.Find("tabRight").GetChild(0).gameObject);
+            Click(ui, "btnSwap");
+            Assert.Equal(right, pd.skillEquiped[0].hashId);
+            Assert.Equal(left, pd.skillLearned[0].hashId);
+            Assert.Equal(0, gd.GetItemAmount(3125));
+            NoErrors();
+        }
+
+        [Fact]
+        public void TemperCardChangesTheTemper()
+        {
+            PokemonData pd = gd.GetPokemon(0);
+            pd.temper = 0;
+            gd.UpdateItemAmount(3202, 1);
+            UIAbilityMenu menu = OpenDetails(pd);
+            Click(menu, "btnTemper");
+            UITemperBlock block = UITemperBlock.Instance;
+            Engine.Run(5);
+            Click(block.transform.Find("table").GetChild(0).Find("accept").gameObject);
+            Assert.Equal("Use this temper card?", UIConfirmationBox.Instance.labContent.text);
+            Click(UIConfirmationBox.Instance.btnAccept);
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(1, pd.temper);
+            Assert.Equal(0, gd.GetItemAmount(3202));
+            Assert.Contains(pd.GetTemper(), UIConfirmationBox.Instance.labContent.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void AbilityFruitsRaiseAnIndividualValueForDiamonds()
+        {
+            PokemonData pd = gd.GetPokemon(0);
+            pd.individual.attack = 10;
+            gd.diamond = 25;
+            UIAbilityMenu menu = OpenDetails(pd);
+            Click(menu, "stats/attack/add");
+            UIBuyPanel buy = UIBuyPanel.Instance;
+            Click(buy, "btn_add");
+            Click(buy, "btn_add");
+            Click(buy, "btn_confirm");
+            Assert.Equal(12, pd.individual.attack);
+            Assert.Equal(5, gd.GetDiamond());
+            Assert.Equal("12", menu.transform.Find("stats/attack/value").GetComponent<UILabel>().text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void QuickUsePickerPlantsFertilizesAndFishes()
+        {
+            // the world: the start map and the player standing on it
+            MapManager map = MainScene.BuildWorld();
+            BornPointMgr.Instance.Init();
+            AreaItemManager.Instance.Init();
+            DoorPlateManager.Instance.Init();
+            FruitLandMgr.Instance.Init();
+            map.SetAreaChangeCB(AreaEventMgr.OnChange);
+            PlayerControl player = MainScene.BuildPlayer();
+            Assert.True(Engine.RunUntil(() => player.ready, 100));
+            gd.UpdateItemAmount(3133, 2);
+            gd.UpdateItemAmount(3127, 1);
+            gd.UpdateItemAmount(3131, 1);
+
+            // the A button at an empty fruit field opens the seed picker
+            FruitLandMgr.TryClickFruitLand();
+            Panel_UseItems picker = Panel_UseItems.Instance;
+            Transform tab = picker.transform.Find("tab");
+            Assert.Equal(2, tab.childCount);
+            Click(tab.GetChild(0).gameObject);
+            FruitLandData land;
+            FruitLandMgr.FindFruitLandData(out land);
+            Assert.Equal(3133, land.seedId);
+            Assert.Equal(1, gd.GetItemAmount(3133));
+            Assert.True(picker == null);
+
+            // fertilizer and water: one button each; the fertilizer is spent on an unfertilized field
+            NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/Panel_UseItems")).GetComponent<Panel_UseItems>().UseFertilizer();
+            tab = Panel_UseItems.Instance.transform.Find("tab");
+            Assert.Equal(2, tab.childCount);
+            Click(tab.GetChild(0).gameObject);
+            Assert.True(land.usedFertilizer);
+            Assert.Equal(0, gd.GetItemAmount(3127));
+
+            // a rod fishes where the player stands (nothing bites indoors)
+            gd.UpdateItemAmount(3051, 1);
+            NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/Panel_UseItems")).GetComponent<Panel_UseItems>().UseFishingRod();
+            Click(Panel_UseItems.Instance.transform.Find("tab").GetChild(0).gameObject);
+            Assert.Equal(Localization.Get("k_data_nofish"), Tip());
+            Assert.True(Panel_UseItems.Instance == null);
+            NoErrors();
+        }
+
+        // ---- the rules the jobs rest on ----
+
+        [Fact]
+        public void LotteryFreeDrawIsUsedOnceAndTicketDrawsTakeThree()
+        {
+            gd.gold = 0;
+            gd.CoinLotteryForFree = true;
+            MenuClick(main.verList[4]);
+            Panel_lottery lottery = Panel_lottery.Instance;
+            Assert.True(lottery.transform.Find("gold_one_free").gameObject.activeSelf);
+            Click(lottery, "btn_gold_one");
+            Assert.False(gd.CoinLotteryForFree);
+            Assert.Contains(gd.GetGold(), new[] { 0, 1000 });
+            int gold = gd.GetGold();
+            Click(lottery, "btn_gold_one");
+            Assert.Equal(gold, gd.GetGold());
+            Assert.Equal("Not enough gold to draw.", Tip());
+            gd.gold = 17999;
+            Click(lottery, "btn_gold_ten");
+            Assert.Equal(17999, gd.GetGold());
+
+            gd.UpdateItemAmount(3910, 2);
+            Click(lottery, "btn_ticket_diamond");
+            Assert.Equal("You need 3 diamond tickets.", Tip());
+            Assert.Equal(2, gd.GetItemAmount(3910));
+            gd.UpdateItemAmount(3910, 2);
+            Click(lottery, "btn_ticket_diamond");
+            Assert.Contains(gd.GetItemAmount(3910), new[] { 1, 2 });
+            NoErrors();
+        }
+
+        [Fact]
+        public void MallRefusesShortMoneyAndGivesMoneyEntriesOnlyWhenPaid()
+        {
+            gd.gold = 100;
+            gd.diamond = 0;
+            int balls = gd.GetItemAmount(3004);
+            MenuClick(main.verList[0]);
+            Panel_Mall mall = Panel_Mall.Instance;
+            Click(mall, "tabs/Boutique");
+            Click(mall, "Scroll/Table/000/btn_buy");
+            Assert.Equal("Not enough gold.", Tip());
+            Click(mall, "Scroll/Table/001/btn_buy");
+            Assert.Equal("Not enough diamonds.", Tip());
+            Assert.Equal(100, gd.GetGold());
+            Assert.Equal(balls, gd.GetItemAmount(3004));
+
+            // only the store's own message (here the test's) makes a money entry paid
+            Click(mall, "tabs/DiamondRecharge");
+            mall.transform.Find("Scroll/Table/000/btn_BuyDiamond").gameObject.SendMessage("OnClick");
+            Object.FindObjectOfType<OpenIABEventManager>().gameObject.SendMessage("OnPurchaseSucceeded", "mall_4100");
+            Engine.Run(2);
+            Assert.Equal(60, gd.GetDiamond());
+            Assert.EndsWith("x60.", Tip());
+            NoErrors();
+        }
+
+        [Fact]
+        public void AbilityFruitStopsAtTheMaximumAndNeedsDiamonds()
+        {
+            PokemonData pd = gd.GetPokemon(0);
+            pd.individual.speed = 30;
+            gd.diamond = 5;
+            UIAbilityMenu menu = OpenDetails(pd);
+            Click(menu, "stats/speed/add");
+            UIBuyPanel buy = UIBuyPanel.Instance;
+            Click(buy, "btn_add");
+            Click(buy, "btn_add");
+            Assert.Equal("That stat is at its maximum.", Tip());
+            Assert.Equal("1", buy.transform.Find("lab_buyCount").GetComponent<UILabel>().text);
+            Click(buy, "btn_confirm");
+            Assert.Equal("Not enough diamonds.", Tip());
+            Assert.Equal(30, pd.individual.speed);
+            Assert.Equal(5, gd.GetDiamond());
+            NoErrors();
+        }
+
+        [Fact]
+        public void AchievementProgressIsCountedFromTheSave()
+        {
+            AchievementTool tool = AchievementTool.Instance;
+            AchievementMan table = AchievementMan.Instance;
+            for (int i = 0; i < 4; i++)
+            {
+                tool.GetBox();
+            }
+            Assert.False(tool.CheckAchievementState(table.eventList));
+            tool.GetBox();
+            Assert.True(tool.CheckAchievementState(table.eventList));
+            tool.CatchTimeSpace();
+            gd.tsLayerData.maxLayer = 12;
+            gd.missions.Add(new MissionData { hashId = 1, state = (int)Mission.State.Awarded });
+            gd.missions.Add(new MissionData { hashId = 2, state = (int)Mission.State.PickUped });
+
+            DataManager.I.TrySaveGameData(null);
+            DataManager.I.Init();
+            Assert.Equal(5, tool.ChooseAchievementType(table.eventList[0][0]));
+            Assert.Equal(1, tool.ChooseAchievementType(table.fightList[0][0]));
+            Assert.Equal(12, tool.ChooseAchievementType(table.fightList[0][1]));
+            Assert.Equal(1, tool.ChooseAchievementType(table.missionList[0][0]));
+            main.SetAchiMarkState();
+            Assert.True(main.transform.Find("achiMark").gameObject.activeSelf);
+            NoErrors();
+        }
+
+        [Fact]
+        public void SelectPanelHandsOverThePickedPokemonAndCloses()
+        {
+            gd.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5));
+            System.Collections.Generic.List<PokemonData> got = null;
+            bool closed = false;
+            GameObject panel = null;
+            GameUIControl.Instance.LoadUINoMaskNP(GameUIType.Backpack_SelectPanel, go =>
+            {
+                panel = go;
+                go.GetComponent<Panel_Backpack_SelectPanel>().ShowUI((list, close) => { got = list; close(); }, 1, () => closed = true);
+            });
+            Click(panel, "btnConfirm");
+            Assert.Null(got);
+            Click(panel, "Table/1");
+            Click(panel, "Table/0");
+            Assert.False(panel.transform.Find("Table/1/selected").gameObject.activeSelf);
+            Click(panel, "btnConfirm");
+            Assert.Equal(new[] { gd.GetPokemon(0) }, got);
+            Assert.True(closed);
+            Assert.True(panel == null);
+            NoErrors();
+        }
+    }
+}
