@@ -28,10 +28,6 @@ public class BattleDataMgr : ScriptableObject
     public List<RankPairOdds> criticalOdds = new List<RankPairOdds>();
     /// <summary>DEX stage → chance to dodge a hit.</summary>
     public List<RankPairOdds> dodgeOdds = new List<RankPairOdds>();
-    /// <summary>The balls: index is the item id, param the ball's catch rate.</summary>
-    public List<SpecialBallParam> balls = new List<SpecialBallParam>();
-    /// <summary>The recover items: index is the item id, values the health restored, whether 1 if it restores PP too.</summary>
-    public List<TrunsPairValues> recoverItems = new List<TrunsPairValues>();
     /// <summary>The stat stages of the buff skills.</summary>
     public List<SkillRanks> skillRanks = new List<SkillRanks>();
     public float criticalScale = 1.5f;
@@ -75,28 +71,13 @@ public class BattleDataMgr : ScriptableObject
         return pair == null ? 0f : pair.odds;
     }
 
-    public bool IsBall(int itemId)
-    {
-        return balls.Exists(b => (int)b.index == itemId);
-    }
-
     /// <summary>
-    /// The chance that this ball catches a pokemon with this health rate: the ball's rate at no health,
-    /// a third of it at full health.
+    /// The chance that a ball of this catch rate (its item's param) catches a pokemon with this health
+    /// rate: the ball's rate at no health, a third of it at full health.
     /// </summary>
-    public float GetCatchOdds(int ballId, float healthRate)
+    public float GetCatchOdds(float ballRate, float healthRate)
     {
-        SpecialBallParam ball = balls.Find(b => (int)b.index == ballId);
-        if (ball == null)
-        {
-            return 0f;
-        }
-        return Mathf.Clamp01(ball.param * (3f - 2f * Mathf.Clamp01(healthRate)) / 3f);
-    }
-
-    public TrunsPairValues GetRecoverItem(int itemId)
-    {
-        return recoverItems.Find(r => (int)r.index == itemId);
+        return Mathf.Clamp01(ballRate * (3f - 2f * Mathf.Clamp01(healthRate)) / 3f);
     }
 
     public SkillRanks GetSkillRanks(int skillId)

@@ -206,9 +206,8 @@ public class BattleMgr : MonoSingleton<BattleMgr>
     private void SetUpPanel()
     {
         GameData gd = DataManager.I.currData;
-        BattleDataMgr bd = BattleDataMgr.Instance;
-        List<ItemData> balls = gd.items.FindAll(i => i.amount > 0 && bd.IsBall(i.hashId));
-        List<ItemData> recovers = gd.items.FindAll(i => i.amount > 0 && bd.GetRecoverItem(i.hashId) != null);
+        List<ItemData> balls = gd.items.FindAll(i => i.amount > 0 && IsItemType(i.hashId, BallType));
+        List<ItemData> recovers = gd.items.FindAll(i => i.amount > 0 && IsItemType(i.hashId, RecoverType));
         panel.UpdateSkillList(leftActive, leftActive.skills);
         panel.UpdateCatchList(balls, balls.ConvertAll(i => i.GetItemIconName()));
         panel.UpdateRecoverList(recovers, recovers.ConvertAll(i => i.GetItemIconName()));
@@ -218,6 +217,16 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         panel.SetSelectBtnState(FSelectType.Runaway, mode == BattleMode.FieldMonster || mode == BattleMode.GodMonster, false);
         panel.SetSelectBtnState(FSelectType.Elves, left.pokemons.Exists(p => p != leftActive && !p.deaded), false);
         panel.SetSelectBtnState(FSelectType.Fight, true, true);
+    }
+
+    /// <summary>The item type of the balls (their param is the catch rate) and of the recover items (the health restored).</summary>
+    private const string BallType = "Ball";
+    private const string RecoverType = "Recover";
+
+    private static bool IsItemType(int itemId, string type)
+    {
+        Item item = ItemMgr.Instance.GetItem(itemId);
+        return item != null && item.database.type == type;
     }
 
     private void Choose(BattleAction action)
@@ -378,7 +387,7 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         gd.UpdateItemAmount(a.itemId, -1);
         panel.currEBallTex = Resources.Load<Texture>(ball.database.icon);
         yield return Log(Format("battle_throw", ball.GetName()));
-        float odds = BattleDataMgr.Instance.GetCatchOdds(a.itemId, target.GetHealthRate());
+        float odds = BattleDataMgr.Instance.GetCatchOdds(ball.database.param, target.GetHealthRate());
         bool success = mode == BattleMode.FieldMonster && UnityEngine.Random.value < odds;
         yield return Await(cb => target.ApplyCaptured(success, cb));
         if (!success)
@@ -400,17 +409,10 @@ public class BattleMgr : MonoSingleton<BattleMgr>
 
     private IEnumerator Recover(BattleAction a, BattlePkm user)
     {
-        TrunsPairValues item = BattleDataMgr.Instance.GetRecoverItem(a.itemId);
+        Item item = ItemMgr.Instance.GetItem(a.itemId);
         DataManager.I.currData.UpdateItemAmount(a.itemId, -1);
         int before = Mathf.CeilToInt(user.health);
-        user.ChangeHealth((int)item.values);
-        if (item.whether >= 1f)
-        {
-            foreach (SkillData sk in user.skills)
-            {
-                sk.times = sk.GetDatabase().times;
-            }
-        }
+        user.ChangeHealth((int)item.database.param);
         while (user.playingHPBarAnim)
         {
             yield return null;

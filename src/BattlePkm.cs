@@ -64,17 +64,9 @@ public class BattlePkm
             pkm.skills.Add(sk.Clone());
         }
 
-        // What beating it is worth: exp from its species' base stats and level, one effort point in its best stat.
-        PokemonAbility b = db.baseAbility;
-        int baseTotal = b.health + b.attack + b.defence + b.specificAttack + b.specificDefence + b.speed;
-        pkm.exp = Mathf.Max(1, baseTotal * pkm.level / 50);
-        int best = Mathf.Max(Mathf.Max(b.health, b.attack), Mathf.Max(Mathf.Max(b.defence, b.specificAttack), Mathf.Max(b.specificDefence, b.speed)));
-        if (best == b.health) pkm.struggling.health = 1;
-        else if (best == b.attack) pkm.struggling.attack = 1;
-        else if (best == b.defence) pkm.struggling.defence = 1;
-        else if (best == b.specificAttack) pkm.struggling.specificAttack = 1;
-        else if (best == b.specificDefence) pkm.struggling.specificDefence = 1;
-        else pkm.struggling.speed = 1;
+        // What beating it is worth: its species' exp per level, and its species' effort values.
+        pkm.exp = db.baseExp * pkm.level;
+        pkm.struggling = db.struggling.Clone();
 
         pkms.Add(pkm);
         return pkm;

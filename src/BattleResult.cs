@@ -19,11 +19,12 @@ public class BattleResult
         foreach (UIInfo info in baseInfo)
         {
             info.expInfos.Clear();
+            ExpSettings es = PokemonMgr.Instance.GetExpSettings(PokemonMgr.Instance.GetPokemonDataInDB(info.pkmId).expRare);
             for (int lv = info.oldLevel; lv <= info.newLevel; lv++)
             {
                 ExpInfo ei = new ExpInfo();
                 ei.level = lv;
-                ei.maxExp = lv == info.oldLevel ? info.expMaxOld : info.expMax;
+                ei.maxExp = lv == info.oldLevel ? info.expMaxOld : (lv == info.newLevel ? info.expMax : es.GetExp(lv, lv + 1));
                 ei.fromExp = lv == info.oldLevel ? info.oldExp : 0;
                 ei.toExp = lv == info.newLevel ? info.curExp : ei.maxExp;
                 info.expInfos.Add(ei);

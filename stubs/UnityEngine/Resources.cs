@@ -2,7 +2,7 @@
 // A ScriptableObject is filled from <path>.json; a GameObject prefab is built from its view
 // <path>.json, else carries the MonoBehaviour named like the path's last part, else is blank;
 // a TextAsset is the file's text; textures, sprites, clips, materials, shaders and fonts are
-// blank placeholders named after the path.
+// blank placeholders named after the path (a material with a placeholder texture of its name).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,6 +67,7 @@ namespace UnityEngine
             if (type.IsAbstract) return null;
             var asset = (Object)Activator.CreateInstance(type, true);
             asset.name = last;
+            if (asset is Material material) material.mainTexture = new Texture2D { name = last };
             return asset;
         }
 
