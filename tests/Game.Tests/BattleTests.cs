@@ -239,5 +239,170 @@ namespace Game.Tests
             Assert.False(UIConfirmationBox.Instance.opening);
             NoErrors();
         }
+
+        /// <summary>The scene's InstanceHolder, for its version only (its Awake's managers are made by Start).</summary>
+        class Holder : MonoSingleton<InstanceHolder>
+        {
+            public static void Stand()
+            {
+                GameObject go = new GameObject("InstanceHolder");
+                go.SetActive(false);
+                _instance = go.AddComponent<InstanceHolder>();
+            }
+        }
+
+        [Fact]
+        public void TheCelestialChallengeInspiresForDiamondsAndAWinSetsItsFlag()
+        {
+            Start();
+            Holder.Stand();
+            gd.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100);
+            gd.diamond = 45;
+            MapManager.LoadCelestialMonsterChallangeUI("Wood");
+            Panel_CelestialMonstersChallange cm = null;
+            Assert.True(Engine.RunUntil(() => (cm = Panel_CelestialMonstersChallange.Instance) != null, 30));
+            Engine.Run(2);
+            System.Func<string, GameObject> child = name => cm.transform.Find(name).gameObject;
+            System.Action inspire = () =>
+            {
+                Click(child("inspireBtn"));
+                Engine.RunSeconds(0.2f);
+            };
+            inspire();
+            inspire();
+            Assert.Equal(5, gd.GetDiamond());
+            Assert.Equal("[b]5[/b]", child("haveDiamondLab").GetComponent<UILabel>().text);
+            Assert.Equal("[b]10%[/b]", child("currentUpAttributeLab").GetComponent<UILabel>().text);
+            // too few diamonds: the box offers the mall instead
+            inspire();
+            Assert.True(UIConfirmationBox.Instance.opening);
+            Assert.Equal(Localization.Get("k8009"), UIConfirmationBox.Instance.labContent.text);
+            Click(UIConfirmationBox.Instance.btnCancel);
+            Assert.Equal(2, gd.woodInspire);
+            gd.diamond = 1000;
+            for (int i = 0; i < 9; i++)
+            {
+                inspire();
+            }
+            Assert.Equal(10, gd.woodInspire);
+            Assert.Equal(840, gd.GetDiamond());
+            Assert.True(child("inspireMask").activeSelf);
+
+            Click(child("beginChallange"));
+            Assert.True(WaitTurn());
+            // the party fights with its stats raised by half
+            int health = Mathf.RoundToInt(gd.GetPokemon(0).GetAbility().health * 1.5f);
+            Assert.Contains(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text == health + "/" + health);
+            while (WaitTurn())
+            {
+                Click(Panel.skillNodes[1]);
+            }
+            Click(Panel.winBtn);
+            Assert.True(Engine.RunUntil(() => !Battling, 3000));
+            Assert.True(gd.isChallangeWoodCelestialMonster);
+            Assert.Equal(1, gd.challangeCelestialMonsterCount);
+            Assert.Equal(7, gd.GetItemAmount(3150));
+            Assert.True(gd.IsFullHpAndPP());
+            NoErrors();
+        }
+
+        static BattlePkm Pkm(int id, int lv, bool left)
+        {
+            return BattlePkm.GeneratePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(id).RandomPokemon(lv), left);
+        }
+
+        /// <summary>The skill's hit, each time with the same random draws (none critical).</summary>
+        static SkillDmg Hit(BattlePkm user, BattlePkm target, int skillId)
+        {
+            Random.InitState(3);
+            BattleAction a = new BattleAction() { skillId = skillId, target = target.GetLeftPairTarget() };
+            a.CaculateSkill(user, target);
+            if (a.dmgTargets.Count == 0)
+            {
+                return null;
+            }
+            Assert.False(a.dmgTargets[0].skDmgs[0].critical);
+            return a.dmgTargets[0].skDmgs[0];
+        }
+
+        [Fact]
+        public void DamageComesFromTheSkillsTypeTheStatsTheAttributesAndTheStages()
+        {
+            BattlePkm fire = Pkm(10019, 20, true);
+            BattlePkm wood = Pkm(10043, 20, false);
+            BattlePkm water = Pkm(10046, 20, false);
+            // physical (1006): attack against defence, special stats do nothing
+            int tackle = Hit(fire, wood, 1006).damage;
+            Assert.True(tackle > 0);
+            fire.ability.specificAttack *= 3;
+            Assert.Equal(tackle, Hit(fire, wood, 1006).damage);
+            fire.ability.attack *= 2;
+            int strong = Hit(fire, wood, 1006).damage;
+            Assert.InRange(strong, tackle * 2 - 4, tackle * 2);
+            wood.ability.defence *= 2;
+            Assert.Equal(tackle, Hit(fire, wood, 1006).damage);
+            // an attack stage of +2 doubles the attack as well
+            wood.ability.defence /= 2;
+            fire.ability.attack /= 2;
+            fire.ranks.ATK = 2;
+            Assert.Equal(strong, Hit(fire, wood, 1006).damage);
+            // specific (1014, fire): special attack against special defence; fire burns wood, water puts it out
+            SkillDmg onWood = Hit(fire, wood, 1014);
+            SkillDmg onWater = Hit(fire, water, 1014);
+            Assert.Equal(2f, onWood.typeScale);
+            Assert.Equal(0.5f, onWater.typeScale);
+            Assert.True(onWood.damage > 2 * onWater.damage);
+            wood.ability.specificDefence *= 4;
+            Assert.True(Hit(fire, wood, 1014).damage < onWood.damage);
+            // a buff skill (1002, Growl) hurts nothing; stages stop at 6
+            Assert.Null(Hit(fire, wood, 1002));
+            for (int i = 0; i < 8; i++)
+            {
+                wood.AddRanks(BattleDataMgr.Instance.GetSkillRanks(1002).target);
+            }
+            Assert.Equal(-6, wood.ranks.ATK);
+        }
+
+        [Fact]
+        public void CatchingNeedsAWildPokemonAndGetsLikelierAsItsHealthFalls()
+        {
+            BattleDataMgr bd = BattleDataMgr.Instance;
+            Assert.Equal(1f / 3f, bd.GetCatchOdds(1f, 1f), 3);
+            Assert.Equal(2f / 3f, bd.GetCatchOdds(1f, 0.5f), 3);
+            Assert.Equal(1f, bd.GetCatchOdds(1f, 0f), 3);
+            Assert.Equal(2f / 3f, bd.GetCatchOdds(2f, 1f), 3);
+            Assert.Equal(1f, bd.GetCatchOdds(255f, 1f), 3);
+
+            // a trainer's pokemon cannot be caught: the catch button stays off
+            Start();
+            gd.UpdateItemAmount(3142, 1);
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 2001 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field);
+            Assert.True(WaitTurn());
+            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Catch));
+            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Runaway));
+            Click(Panel.selNodes[(int)FSelectType.Catch]);
+            Assert.False(Panel.catchPanel.activeSelf);
+            Assert.Equal(1, gd.GetItemAmount(3142));
+            NoErrors();
+        }
+
+        [Fact]
+        public void HyperBeamMakesItsUserRestTheNextTurn()
+        {
+            Start();
+            PokemonData pd = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100);
+            pd.skillEquiped.RemoveAll(sk => sk.hashId != 1269);
+            gd.pokemons[0] = pd;
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 3004 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field);
+            Assert.True(WaitTurn());
+            Click(Panel.skillNodes[0]);
+            Assert.True(WaitTurn());
+            Assert.Equal(3, BattleMgr.Instance.turns);
+            NoErrors();
+        }
     }
 }
