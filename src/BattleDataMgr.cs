@@ -34,9 +34,11 @@ public class BattleDataMgr : ScriptableObject
     public float sameAttributeScale = 1.5f;
     public int maxRank = 6;
 
+    /// <summary>
+    /// The tables are ready once loaded (Instance); nothing more to prepare.
+    /// </summary>
     public void Init()
     {
-        rankScales.Sort((a, b) => a.rank.CompareTo(b.rank));
     }
 
     public float GetAttributeScale(int attack, int defence)

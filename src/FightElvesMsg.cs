@@ -77,7 +77,7 @@ public class FightElvesMsg : MonoBehaviour
     }
 
     /// <summary>
-    /// Slides the HUD to the position (x: its screen column, left unused by this HUD).
+    /// Slides the HUD to the position over the duration (x, its column in the game's screen layout, is not needed here).
     /// </summary>
     public void Move(Vector3 worldPos, float duration, int x = 0)
     {

@@ -404,5 +404,34 @@ namespace Game.Tests
             Assert.Equal(3, BattleMgr.Instance.turns);
             NoErrors();
         }
+
+        [Fact]
+        public void ARecoverItemAndASwitchEachTakeTheTurn()
+        {
+            Start();
+            PokemonData first = gd.GetPokemon(0);
+            first.hp = 5;
+            PokemonData second = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10030).RandomPokemon(30);
+            gd.CapturePokemon(second);
+            gd.UpdateItemAmount(3031, 1);
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 2004 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.FieldMonster, FightSceneType.Field);
+            Assert.True(WaitTurn());
+            Click(Panel.selNodes[(int)FSelectType.Recover]);
+            Click(Panel.recoverList[0]);
+            Assert.True(WaitTurn());
+            Assert.Equal(2, BattleMgr.Instance.turns);
+            Assert.Equal(0, gd.GetItemAmount(3031));
+            Assert.DoesNotContain(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text.StartsWith("5/"));
+            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Recover));
+            Click(Panel.selNodes[(int)FSelectType.Elves]);
+            Click(Panel.elvesList[1]);
+            Assert.True(WaitTurn());
+            Assert.Equal(3, BattleMgr.Instance.turns);
+            Assert.Equal(second.skillEquiped.Count, Panel.skillNodes.Count(n => n.activeSelf));
+            Assert.Contains(Object.FindObjectsOfType<FightElvesMsg>(), m => m.nameLab.text == second.GetDatabase().GetName());
+            NoErrors();
+        }
     }
 }
