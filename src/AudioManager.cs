@@ -18,6 +18,7 @@ public class AudioManager : ResourceMgr<AudioClip, AudioManager>
     /// The area music that a battle's music replaces until BattleBGMStop.
     /// </summary>
     private AudioClip areaMusic;
+    private bool battleMusic;
 
     public void Init()
     {
@@ -79,7 +80,7 @@ public class AudioManager : ResourceMgr<AudioClip, AudioManager>
     public void BGMAudioPlay(GameAreaType area)
     {
         areaMusic = GetClip("BGM_" + area);
-        if (music == null || music.clip == null || !music.clip.name.StartsWith("Battle_"))
+        if (!battleMusic)
         {
             PlayMusic(areaMusic);
         }
@@ -87,6 +88,7 @@ public class AudioManager : ResourceMgr<AudioClip, AudioManager>
 
     public void BattleBGMPlay(BattleSound sound)
     {
+        battleMusic = true;
         PlayMusic(GetClip("Battle_" + sound));
     }
 
@@ -96,6 +98,7 @@ public class AudioManager : ResourceMgr<AudioClip, AudioManager>
     public void BattleBGMStop()
     {
         Init();
+        battleMusic = false;
         music.Stop();
         music.clip = null;
         if (areaMusic != null)

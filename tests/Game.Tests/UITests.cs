@@ -418,5 +418,20 @@ namespace Game.Tests
             Assert.True(panel == null);
             NoErrors();
         }
+
+        [Fact]
+        public void BattleMusicReplacesTheAreaMusicUntilItStops()
+        {
+            AudioManager audio = ResourceMgr<AudioClip, AudioManager>.Instance;
+            AudioSource music = Object.FindObjectsOfType<AudioSource>()[0];
+            audio.BGMAudioPlay(GameAreaType.TEST_T1);
+            Assert.Equal("BGM_TEST_T1", music.clip.name);
+            audio.BattleBGMPlay(BattleSound.CombatMusic);
+            audio.BGMAudioPlay(GameAreaType.TEST_T2);
+            Assert.Equal("Battle_CombatMusic", music.clip.name);
+            audio.BattleBGMStop();
+            Assert.Equal("BGM_TEST_T2", music.clip.name);
+            Assert.True(music.isPlaying);
+        }
     }
 }
