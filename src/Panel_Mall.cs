@@ -8,7 +8,7 @@ using UnityEngine;
 public class Panel_Mall : UISingleton<Panel_Mall>
 {
     /// <summary>
-    /// Whether the mall's backdrop shows (the personal card clears it before opening).
+    /// A flag of the callers (the main menu clears it before the personal card); nothing here reads it.
     /// </summary>
     public static bool openbg;
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class UILanSystem : UISingleton<UILanSystem>
 {
     /// <summary>
-    /// Uses one of the node's item: it leaves the bag and the node shows what is left.
+    /// Spends one of the node's item: it leaves the bag and the node shows what is left.
     /// </summary>
     public void UseItem(UIItemNode node)
     {
@@ -16,8 +16,8 @@ public class UILanSystem : UISingleton<UILanSystem>
             return;
         }
         Item item = ItemMgr.Instance.GetItem(node.id);
-        item.ApplyUsingInPanel();
         data.UpdateItemAmount(node.id, -1);
-        node.UpdatePanel(node.id, null, item.GetName(), data.GetItemAmount(node.id), item.GetDesc());
+        Texture icon = node.GetComponentInChildren<UITexture>(true).mainTexture;
+        node.UpdatePanel(node.id, icon, item.GetName(), data.GetItemAmount(node.id), item.GetDesc());
     }
 }
