@@ -126,6 +126,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => !player.bTransfer, 600));
             At(GameAreaType.TEST_T1, 134, 20);
             Assert.Equal(RoleDir.up, player.roleDir);
+            Assert.Equal("close", DoorManager.Instance.GetDoorCtrlInPoint(134, 19).GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
             Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
             Assert.NotNull(MapManager.Instance.GetMutObjCtrlInPoint(124, 22));
             Assert.True(Engine.RunUntil(() => Panel_Information.Instance.labAreaName.text == "Dawn Town", 300));
