@@ -382,5 +382,31 @@ namespace Game.Tests
             Assert.Equal(RoleDir.left, player.roleDir);
             NoErrors();
         }
+
+        [Fact]
+        public void TheTownMapFliesToAVisitedTown()
+        {
+            Start(GameAreaType.YS_T1, 10, 10, RoleDir.down, MapAreaType.TM_Yanshi);
+            gd.UpdateItemAmount(3915, 1);
+            gd.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_TEST, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.TEST_T1 } });
+            Panel_Main main = Panel_Main.Instance;
+            if (main.IsFolding())
+            {
+                Click(main.btnShow);
+                Assert.True(Engine.RunUntil(() => !main.PlayingFoldingAnim(), 100));
+            }
+            Click(main.horList[3]);
+            Panel_Map map = Object.FindObjectOfType<Panel_Map>();
+            Assert.Equal(new[] { "Dawn Town", "Yanshi City" }, map.GetComponentsInChildren<UILabel>().Where(l => l.gameObject.activeSelf).Select(l => l.text).OrderBy(t => t));
+            Click(map.transform.Find("TEST_T1").gameObject);
+            Assert.True(Engine.RunUntil(() => GameUIControl.Instance.allowControl && TransferManager.Instance.currGameArea == GameAreaType.TEST_T1, 300));
+            Assert.Equal(MapAreaType.TM_TEST, MapManager.Instance.currMap.mapArea);
+            At(GameAreaType.TEST_T1, 134, 22);
+            Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
+            Assert.Null(RoleManager.Instance.GetNPCByNameKey("k_world_sailor"));
+            NoErrors();
+        }
+
+
     }
 }
