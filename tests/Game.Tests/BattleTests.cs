@@ -288,6 +288,14 @@ namespace Game.Tests
             Assert.Equal(840, gd.GetDiamond());
             Assert.True(child("inspireMask").activeSelf);
 
+            // the party panel opens from it and comes back to it
+            Click(child("pokeBackpackBtn"));
+            UIPokemonMenu menu = UIPokemonMenu.Instance;
+            Assert.False(cm.gameObject.activeSelf);
+            Assert.StartsWith(gd.GetPokemon(0).GetDatabase().GetName() + " Lv100", menu.listLab.text);
+            Click(menu.returnBtn);
+            Assert.True(cm.gameObject.activeSelf);
+
             Click(child("beginChallange"));
             Assert.True(WaitTurn());
             // the party fights with its stats raised by half
