@@ -5,8 +5,19 @@ using UnityEngine;
 /// </summary>
 public class UILanSystem : UISingleton<UILanSystem>
 {
+    /// <summary>
+    /// Spends one of the node's item: it leaves the bag and the node shows what is left.
+    /// </summary>
     public void UseItem(UIItemNode node)
     {
-        throw new System.NotImplementedException();
+        GameData data = DataManager.I.currData;
+        if (data.GetItemAmount(node.id) <= 0)
+        {
+            return;
+        }
+        Item item = ItemMgr.Instance.GetItem(node.id);
+        data.UpdateItemAmount(node.id, -1);
+        Texture icon = node.GetComponentInChildren<UITexture>(true).mainTexture;
+        node.UpdatePanel(node.id, icon, item.GetName(), data.GetItemAmount(node.id), item.GetDesc());
     }
 }

@@ -1,0 +1,445 @@
+using System.Linq;
+using Newbie;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Battles (issue 7): each job through the fight panel's buttons, then the rules they rest on.</summary>
+    public class BattleTests : GameTest
+    {
+        GameData gd;
+        PlayerControl player;
+
+        /// <summary>The main scene with the managers battles use, the save placed on the start map's grass.</summary>
+        void Start(GameAreaType area = GameAreaType.TEST_T1, int x = 140, int y = 32)
+        {
+            DataManager.I.Init();
+            gd = DataManager.I.currData;
+            gd.mapType = MapAreaType.TM_TEST;
+            gd.areaType = area;
+            gd.x = x;
+            gd.y = y;
+            gd.direction = RoleDir.right;
+            MainScene.BuildCamera();
+            MapManager map = MainScene.BuildWorld();
+            new GameObject("AudioManager").AddComponent<AudioManager>().Init();
+            new GameObject("TextureMgr").AddComponent<TextureMgr>();
+            ItemMgr.Instance.Init();
+            BattleDataMgr.Instance.Init();
+            BornPointMgr.Instance.Init();
+            AreaItemManager.Instance.Init();
+            DoorPlateManager.Instance.Init();
+            map.SetAreaChangeCB(AreaEventMgr.OnChange);
+            MainScene.BuildUIRoot();
+            player = MainScene.BuildPlayer();
+            Assert.True(Engine.RunUntil(() => player.ready, 100));
+        }
+
+        static Panel_Fighting Panel { get { return Panel_Fighting.Instance; } }
+
+        static bool Battling { get { return BattleMgr.Instance.battling; } }
+
+        static void Click(GameObject go)
+        {
+            go.SendMessage("OnClick");
+            Engine.Run(1);
+        }
+
+        /// <summary>Walks to and fro in the grass until a wild pokemon appears.</summary>
+        void WalkInGrass()
+        {
+            for (int i = 0; i < 200 && !Battling; i++)
+            {
+                Engine.RunUntil(() => !player.moving && GameUIControl.Instance.allowControl || Battling, 300);
+                if (Battling) break;
+                Click(Panel_Control.Instance.transform.Find(i % 4 < 2 ? "btnRight" : "btnLeft").gameObject);
+            }
+            Assert.True(Battling);
+        }
+
+        /// <summary>Runs until the panel asks for the turn's choice (true), or the battle shows its end.</summary>
+        static bool WaitTurn()
+        {
+            Engine.RunUntil(() => !Battling || Panel != null && (Panel.selectPanel.activeSelf || Panel.winPanel.activeSelf) || Tip != null, 5000);
+            return Battling && Panel != null && Panel.selectPanel.activeSelf;
+        }
+
+        static UICapturedTip Tip { get { return Object.FindObjectOfType<UICapturedTip>(); } }
+
+        static void NoErrors()
+        {
+            Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+        }
+
+        [Fact]
+        public void AWildBattleWonByAttackingGivesExpAndDrops()
+        {
+            Start();
+            PokemonData pd = gd.GetPokemon(0);
+            pd.lv = 30;
+            pd.ResetHpAndPP();
+            int gold = gd.GetGold();
+            WalkInGrass();
+            while (WaitTurn())
+            {
+                Click(Panel.skillNodes[0]);
+            }
+            Assert.True(Panel.winPanel.activeSelf);
+            Click(Panel.winBtn);
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<Panel_GetNewSkill>() != null, 100));
+            Panel_GetNewSkill skills = Object.FindObjectOfType<Panel_GetNewSkill>();
+            Assert.Contains("learned", skills.skillLab.text);
+            Click(skills.okBtn);
+            Assert.True(Engine.RunUntil(() => !Battling, 3000));
+            Assert.True(pd.exp > 0);
+            Assert.True(gd.GetGold() > gold);
+            Assert.True(GameUIControl.Instance.allowControl);
+            NoErrors();
+        }
+
+        [Fact]
+        public void RunningAwayFromAWildBattleEndsItWithNoGain()
+        {
+            Start();
+            PokemonData pd = gd.GetPokemon(0);
+            int gold = gd.GetGold();
+            WalkInGrass();
+            Assert.True(WaitTurn());
+            Click(Panel.selNodes[(int)FSelectType.Runaway]);
+            Assert.True(Engine.RunUntil(() => !Battling, 3000));
+            Assert.True(BattleMgr.Instance.isEscape);
+            Assert.Equal(0, pd.exp);
+            Assert.Equal(gold, gd.GetGold());
+            Assert.Null(Panel_Fighting.Instance);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ACaughtWildPokemonJoinsTheParty()
+        {
+            Start();
+            gd.UpdateItemAmount(3142, 1);
+            WalkInGrass();
+            Assert.True(WaitTurn());
+            Click(Panel.selNodes[(int)FSelectType.Catch]);
+            Assert.True(Panel.catchPanel.activeSelf);
+            Click(Panel.catchList[1]);
+            Assert.True(Engine.RunUntil(() => Tip != null, 3000));
+            Assert.Equal(Localization.Get("battle_captured_title"), Tip.titleLab.text);
+            Click(Tip.closeBtn);
+            Assert.True(Engine.RunUntil(() => !Battling, 3000));
+            Assert.Equal(2, gd.GetPokemons().Count);
+            Assert.Equal(0, gd.GetItemAmount(3142));
+            Assert.Equal(5, gd.GetItemAmount(3004));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ALostBattleEndsWithTheLoserAndHealsNothing()
+        {
+            Start();
+            PokemonData pd = gd.GetPokemon(0);
+            BattleResult result = null;
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 3004 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field, r => result = r);
+            while (WaitTurn())
+            {
+                Click(Panel.skillNodes[0]);
+            }
+            Assert.True(Engine.RunUntil(() => result != null, 3000));
+            Assert.False(result.leftWinner);
+            Assert.Equal(0, pd.hp);
+            Assert.False(Battling);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheBattleTutorialWinsInTwoHits()
+        {
+            Start(GameAreaType.TEST_T1_H1_L2, 134, 12);
+            PokemonData pd = gd.GetPokemon(0);
+            bool done = false;
+            BattleTutorial.Instance.Play(BattleTutorial.Mode.Normal, () => done = true);
+            for (int hit = 0; hit < 2; hit++)
+            {
+                Assert.True(Engine.RunUntil(() => UIBattleTutorial.Instance != null && UIBattleTutorial.Instance.tips.activeSelf, 3000));
+                Assert.True(UIBattleTutorial.Instance.IsInputEnabled);
+                Click(Panel.skillNodes[0]);
+            }
+            Assert.True(Engine.RunUntil(() => Panel.winPanel.activeSelf, 3000));
+            Click(Panel.winBtn);
+            Assert.True(Engine.RunUntil(() => done, 3000));
+            // the rival's 10046 at level 2: 12 exp a level
+            Assert.Equal(24, pd.exp);
+            Assert.Null(UIBattleTutorial.Instance);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheCatchingTutorialWeakensThenCatches()
+        {
+            Start(GameAreaType.TEST_T1_H1_L2, 134, 12);
+            bool done = false;
+            BattleTutorial.Instance.Play(BattleTutorial.Mode.Capture, () => done = true);
+            UIBattleTutorial2 tUI = null;
+            for (int hit = 0; hit < 2; hit++)
+            {
+                Assert.True(Engine.RunUntil(() => (tUI = UIBattleTutorial2.Instance) != null && tUI.tips.activeSelf && tUI.IsInputEnabled, 3000));
+                Assert.Equal(Localization.Get("battle_tut2_tip0"), tUI.tipLab.text);
+                Click(Panel.skillNodes[0]);
+            }
+            // the wild one is left with 3 HP; the tip asks for a tap, then for the ball button, then a ball
+            Assert.True(Engine.RunUntil(() => tUI.container.activeSelf, 3000));
+            Assert.Contains(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text.StartsWith("3/"));
+            Click(tUI.container);
+            Click(Panel.selNodes[(int)FSelectType.Catch]);
+            Assert.True(Panel.catchPanel.activeSelf);
+            Click(Panel.catchList[0]);
+            Assert.True(Engine.RunUntil(() => Tip != null, 3000));
+            Click(Tip.closeBtn);
+            Assert.True(Engine.RunUntil(() => done, 3000));
+            Assert.Null(Panel_Fighting.Instance);
+            NoErrors();
+        }
+
+        static bool namiEvent;
+
+        [Fact]
+        public void NamiCaveTrainersFightAgainAfterTheDailyResetByNetworkTime()
+        {
+            Start();
+            if (!namiEvent)
+            {
+                NamiCaveDailyBattle.Init();
+                namiEvent = true;
+            }
+            gd.event_k10098 = true;
+            NPCLoadData trainer = gd.GetNPCLoadData("k10099", GameAreaType.TC_naimeidongxue_dating);
+            trainer.battleState = NPCBattleState.Normal;
+            trainer.ignoreBlock = true;
+            // last refreshed yesterday: a reset time (08:00 or 18:00) has passed since
+            gd.nami_cd = System.DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeMilliseconds().ToString();
+            bool done = false;
+            AreaEventMgr.OnChange(GameAreaType.TEST_T1, GameAreaType.TC_naimeidongxue_dating, () => done = true);
+            Assert.True(Engine.RunUntil(() => done, 600));
+            Assert.Equal(NPCBattleState.BattleAndGetAwards, trainer.battleState);
+            Assert.False(trainer.ignoreBlock);
+            long stamp = long.Parse(gd.nami_cd);
+            Assert.InRange(System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - stamp, 0, 60000);
+
+            // beaten again, and back before the next reset time: no refresh
+            trainer.battleState = NPCBattleState.Normal;
+            done = false;
+            AreaEventMgr.OnChange(GameAreaType.TEST_T1, GameAreaType.TC_naimeidongxue_dating, () => done = true);
+            Assert.True(Engine.RunUntil(() => done, 600));
+            Assert.Equal(NPCBattleState.Normal, trainer.battleState);
+            Assert.Equal(stamp.ToString(), gd.nami_cd);
+            Assert.False(UIConfirmationBox.Instance.opening);
+            NoErrors();
+        }
+
+        /// <summary>The scene's InstanceHolder, for its version only (its Awake's managers are made by Start).</summary>
+        class Holder : MonoSingleton<InstanceHolder>
+        {
+            public static void Stand()
+            {
+                GameObject go = new GameObject("InstanceHolder");
+                go.SetActive(false);
+                _instance = go.AddComponent<InstanceHolder>();
+            }
+        }
+
+        [Fact]
+        public void TheCelestialChallengeInspiresForDiamondsAndAWinSetsItsFlag()
+        {
+            Start();
+            Holder.Stand();
+            gd.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100);
+            gd.diamond = 45;
+            MapManager.LoadCelestialMonsterChallangeUI("Wood");
+            Panel_CelestialMonstersChallange cm = null;
+            Assert.True(Engine.RunUntil(() => (cm = Panel_CelestialMonstersChallange.Instance) != null, 30));
+            Engine.Run(2);
+            System.Func<string, GameObject> child = name => cm.transform.Find(name).gameObject;
+            System.Action inspire = () =>
+            {
+                Click(child("inspireBtn"));
+                Engine.RunSeconds(0.2f);
+            };
+            inspire();
+            inspire();
+            Assert.Equal(5, gd.GetDiamond());
+            Assert.Equal("[b]5[/b]", child("haveDiamondLab").GetComponent<UILabel>().text);
+            Assert.Equal("[b]10%[/b]", child("currentUpAttributeLab").GetComponent<UILabel>().text);
+            // too few diamonds: the box offers the mall instead
+            inspire();
+            Assert.True(UIConfirmationBox.Instance.opening);
+            Assert.Equal(Localization.Get("k8009"), UIConfirmationBox.Instance.labContent.text);
+            Click(UIConfirmationBox.Instance.btnCancel);
+            Assert.Equal(2, gd.woodInspire);
+            gd.diamond = 1000;
+            for (int i = 0; i < 9; i++)
+            {
+                inspire();
+            }
+            Assert.Equal(10, gd.woodInspire);
+            Assert.Equal(840, gd.GetDiamond());
+            Assert.True(child("inspireMask").activeSelf);
+
+            // the party panel opens from it and comes back to it
+            Click(child("pokeBackpackBtn"));
+            UIPokemonMenu menu = UIPokemonMenu.Instance;
+            Assert.False(cm.gameObject.activeSelf);
+            Assert.StartsWith(gd.GetPokemon(0).GetDatabase().GetName() + " Lv100", menu.listLab.text);
+            Click(menu.returnBtn);
+            Assert.True(cm.gameObject.activeSelf);
+
+            Click(child("beginChallange"));
+            Assert.True(WaitTurn());
+            // the party fights with its stats raised by half
+            int health = Mathf.RoundToInt(gd.GetPokemon(0).GetAbility().health * 1.5f);
+            Assert.Contains(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text == health + "/" + health);
+            while (WaitTurn())
+            {
+                Click(Panel.skillNodes[1]);
+            }
+            Click(Panel.winBtn);
+            Assert.True(Engine.RunUntil(() => !Battling, 3000));
+            Assert.True(gd.isChallangeWoodCelestialMonster);
+            Assert.Equal(1, gd.challangeCelestialMonsterCount);
+            Assert.Equal(7, gd.GetItemAmount(3150));
+            Assert.True(gd.IsFullHpAndPP());
+            NoErrors();
+        }
+
+        static BattlePkm Pkm(int id, int lv, bool left)
+        {
+            return BattlePkm.GeneratePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(id).RandomPokemon(lv), left);
+        }
+
+        /// <summary>The skill's hit, each time with the same random draws (none critical).</summary>
+        static SkillDmg Hit(BattlePkm user, BattlePkm target, int skillId)
+        {
+            Random.InitState(3);
+            BattleAction a = new BattleAction() { skillId = skillId, target = target.GetLeftPairTarget() };
+            a.CaculateSkill(user, target);
+            if (a.dmgTargets.Count == 0)
+            {
+                return null;
+            }
+            Assert.False(a.dmgTargets[0].skDmgs[0].critical);
+            return a.dmgTargets[0].skDmgs[0];
+        }
+
+        [Fact]
+        public void DamageComesFromTheSkillsTypeTheStatsTheAttributesAndTheStages()
+        {
+            BattlePkm fire = Pkm(10019, 20, true);
+            BattlePkm wood = Pkm(10043, 20, false);
+            BattlePkm water = Pkm(10046, 20, false);
+            // physical (1006): attack against defence, special stats do nothing
+            int tackle = Hit(fire, wood, 1006).damage;
+            Assert.True(tackle > 0);
+            fire.ability.specificAttack *= 3;
+            Assert.Equal(tackle, Hit(fire, wood, 1006).damage);
+            fire.ability.attack *= 2;
+            int strong = Hit(fire, wood, 1006).damage;
+            Assert.InRange(strong, tackle * 2 - 4, tackle * 2);
+            wood.ability.defence *= 2;
+            Assert.Equal(tackle, Hit(fire, wood, 1006).damage);
+            // an attack stage of +2 doubles the attack as well
+            wood.ability.defence /= 2;
+            fire.ability.attack /= 2;
+            fire.ranks.ATK = 2;
+            Assert.Equal(strong, Hit(fire, wood, 1006).damage);
+            // specific (1014, fire): special attack against special defence; fire burns wood, water puts it out
+            SkillDmg onWood = Hit(fire, wood, 1014);
+            SkillDmg onWater = Hit(fire, water, 1014);
+            Assert.Equal(2f, onWood.typeScale);
+            Assert.Equal(0.5f, onWater.typeScale);
+            Assert.True(onWood.damage > 2 * onWater.damage);
+            wood.ability.specificDefence *= 4;
+            Assert.True(Hit(fire, wood, 1014).damage < onWood.damage);
+            // a buff skill (1002, Growl) hurts nothing; stages stop at 6
+            Assert.Null(Hit(fire, wood, 1002));
+            for (int i = 0; i < 8; i++)
+            {
+                wood.AddRanks(BattleDataMgr.Instance.GetSkillRanks(1002).target);
+            }
+            Assert.Equal(-6, wood.ranks.ATK);
+        }
+
+        [Fact]
+        public void CatchingNeedsAWildPokemonAndGetsLikelierAsItsHealthFalls()
+        {
+            BattleDataMgr bd = BattleDataMgr.Instance;
+            Assert.Equal(1f / 3f, bd.GetCatchOdds(1f, 1f), 3);
+            Assert.Equal(2f / 3f, bd.GetCatchOdds(1f, 0.5f), 3);
+            Assert.Equal(1f, bd.GetCatchOdds(1f, 0f), 3);
+            Assert.Equal(2f / 3f, bd.GetCatchOdds(2f, 1f), 3);
+            Assert.Equal(1f, bd.GetCatchOdds(255f, 1f), 3);
+
+            // a trainer's pokemon cannot be caught: the catch button stays off
+            Start();
+            gd.UpdateItemAmount(3142, 1);
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 2001 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field);
+            Assert.True(WaitTurn());
+            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Catch));
+            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Runaway));
+            Click(Panel.selNodes[(int)FSelectType.Catch]);
+            Assert.False(Panel.catchPanel.activeSelf);
+            Assert.Equal(1, gd.GetItemAmount(3142));
+            NoErrors();
+        }
+
+        [Fact]
+        public void HyperBeamMakesItsUserRestTheNextTurn()
+        {
+            Start();
+            PokemonData pd = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100);
+            pd.skillEquiped.RemoveAll(sk => sk.hashId != 1269);
+            gd.pokemons[0] = pd;
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 3004 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field);
+            Assert.True(WaitTurn());
+            Click(Panel.skillNodes[0]);
+            Assert.True(WaitTurn());
+            Assert.Equal(3, BattleMgr.Instance.turns);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ARecoverItemAndASwitchEachTakeTheTurn()
+        {
+            Start();
+            PokemonData first = gd.GetPokemon(0);
+            first.hp = 5;
+            PokemonData second = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10030).RandomPokemon(30);
+            gd.CapturePokemon(second);
+            gd.UpdateItemAmount(3031, 1);
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 2004 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.FieldMonster, FightSceneType.Field);
+            Assert.True(WaitTurn());
+            Click(Panel.selNodes[(int)FSelectType.Recover]);
+            Click(Panel.recoverList[0]);
+            Assert.True(WaitTurn());
+            Assert.Equal(2, BattleMgr.Instance.turns);
+            Assert.Equal(0, gd.GetItemAmount(3031));
+            Assert.DoesNotContain(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text.StartsWith("5/"));
+            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Recover));
+            Click(Panel.selNodes[(int)FSelectType.Elves]);
+            Click(Panel.elvesList[1]);
+            Assert.True(WaitTurn());
+            Assert.Equal(3, BattleMgr.Instance.turns);
+            Assert.Equal(second.skillEquiped.Count, Panel.skillNodes.Count(n => n.activeSelf));
+            Assert.Contains(Object.FindObjectsOfType<FightElvesMsg>(), m => m.nameLab.text == second.GetDatabase().GetName());
+            NoErrors();
+        }
+    }
+}
