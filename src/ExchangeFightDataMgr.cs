@@ -1,12 +1,16 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
-/// The exchange battles.
+/// The exchange battles: the AI of each (Resources/ExchangeFightDataMgr.json).
 /// </summary>
 public class ExchangeFightDataMgr : MonoSingleton<ExchangeFightDataMgr>
 {
+    public List<int> aiIds = new List<int>();
+
     public void Init()
     {
-        throw new System.NotImplementedException();
+        JsonConvert.PopulateObject(Resources.Load<TextAsset>("ExchangeFightDataMgr").text, this);
     }
 }

@@ -125,6 +125,7 @@ public class Panel_Main : MonoBehaviour {
 			audioMgr.ClickPlay( SoundType.Click );
 			//ヘルプ
 			GameUIControl.Instance.LoadUINP( GameUIType.pnl_help, (GameObject gxxx)=>{
+				gxxx.GetComponent<UIUpdateNotice>().Open(() => GameUIControl.Instance.DeletePanel(gxxx));
 				if( UISingleton<Panel_Money>.Instance != null )
 				{
 					UISingleton<Panel_Money>.Instance.Show( true, 0.0f );

@@ -12,13 +12,6 @@ public class UIActivities : MonoBehaviour
     /// </summary>
     [SerializeField]
     private List<GameObject> btnGifts;
-    /// <summary>
-    /// What each gift gives: an item id (4001 gold, 4003 diamonds...) and its amount.
-    /// </summary>
-    [SerializeField]
-    private List<int> giftItemIds;
-    [SerializeField]
-    private List<int> giftAmounts;
     [SerializeField]
     private GameObject btnClose;
 
@@ -57,7 +50,8 @@ public class UIActivities : MonoBehaviour
             return;
         }
         data.GiftID.Add(index + 1);
-        ItemMgr.Instance.GetItem(giftItemIds[index]).ApplyUsingInLottery(giftAmounts[index]);
+        ActivityManager activities = ActivityManager.Instance;
+        ItemMgr.Instance.GetItem(activities.giftItemIds[index]).ApplyUsingInLottery(activities.giftAmounts[index]);
         DataManager.I.TrySaveGameData(null);
         UpdatePanel();
     }

@@ -1,37 +1,33 @@
 using UnityEngine;
 
 /// <summary>
-/// The pokemon-composition table: level brackets and, per bracket, weight, odds, gold and stones.
+/// The pokemon-composition table: per level bracket [comLv1, comLv2], the weight, the odds in
+/// percent, the gold and the most stones.
 /// </summary>
 public class pokemonCompositionDatamgr : MonoBehaviour
 {
-    public int[] GetPokemonComLv1()
-    {
-        throw new System.NotImplementedException();
-    }
+    [SerializeField]
+    private int[] comLv1 = { 1, 30, 60 };
+    [SerializeField]
+    private int[] comLv2 = { 30, 60, 100 };
+    [SerializeField]
+    private float[] lvWeightedFactor = { 1f, 1.5f, 2f };
+    [SerializeField]
+    private int[] upComProbability = { 30, 20, 10 };
+    [SerializeField]
+    private int[] goldConsume = { 1000, 3000, 6000 };
+    [SerializeField]
+    private int[] upComStoneMax = { 3, 5, 8 };
 
-    public int[] GetPokemonComLv2()
-    {
-        throw new System.NotImplementedException();
-    }
+    public int[] GetPokemonComLv1() { return comLv1; }
 
-    public float[] GetLvWeightedFactor()
-    {
-        throw new System.NotImplementedException();
-    }
+    public int[] GetPokemonComLv2() { return comLv2; }
 
-    public int[] GetUpComProbability()
-    {
-        throw new System.NotImplementedException();
-    }
+    public float[] GetLvWeightedFactor() { return lvWeightedFactor; }
 
-    public int[] GetGoldConsume()
-    {
-        throw new System.NotImplementedException();
-    }
+    public int[] GetUpComProbability() { return upComProbability; }
 
-    public int[] GetUpComStoneMax()
-    {
-        throw new System.NotImplementedException();
-    }
+    public int[] GetGoldConsume() { return goldConsume; }
+
+    public int[] GetUpComStoneMax() { return upComStoneMax; }
 }
