@@ -408,5 +408,72 @@ namespace Game.Tests
         }
 
 
+
+        /// <summary>Plays the battle with the first skill each turn until it is over.</summary>
+        static void FightToTheEnd()
+        {
+            Assert.True(Engine.RunUntil(() => Panel_Fighting.Instance != null, 300));
+            Panel_Fighting panel = Panel_Fighting.Instance;
+            Assert.True(Engine.RunUntil(() =>
+            {
+                if (!BattleMgr.Instance.battling)
+                {
+                    return true;
+                }
+                if (panel != null && panel.selectPanel.activeSelf)
+                {
+                    Click(panel.selNodes[(int)FSelectType.Fight]);
+                    Click(panel.skillNodes[0]);
+                }
+                if (panel != null && panel.winPanel.activeSelf)
+                {
+                    Click(panel.winBtn);
+                }
+                return false;
+            }, 5000));
+        }
+
+
+
+        [Fact]
+        public void AnEncounterInGrassStartsAWildBattle()
+        {
+            Start(GameAreaType.TEST_T1, 140, 32, RoleDir.right);
+            for (int i = 0; i < 60 && !BattleMgr.Instance.battling; i++)
+            {
+                Press(i % 8 < 4 ? RoleDir.right : RoleDir.left);
+            }
+            Assert.True(BattleMgr.Instance.battling);
+            Assert.Equal(BattleMode.FieldMonster, BattleMgr.Instance.mode);
+            Assert.True(Engine.RunUntil(() => Panel_Fighting.Instance != null && Panel_Fighting.Instance.selectPanel.activeSelf, 600));
+            Click(Panel_Fighting.Instance.selNodes[(int)FSelectType.Runaway]);
+            Assert.True(Engine.RunUntil(() => !BattleMgr.Instance.battling && GameUIControl.Instance.allowControl, 900));
+            Assert.Equal(GameAreaType.TEST_T1, TransferManager.Instance.currGameArea);
+            NoErrors();
+        }
+
+
+
+        [Fact]
+        public void LosingToATrainerWakesAtTheNearestBornPointHealed()
+        {
+            Start(GameAreaType.TEST_T1, 139, 22, RoleDir.right);
+            gd.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_Yanshi, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.YS_T1 } });
+            gd.GetPokemon(0).hp = 1;
+            int gold = gd.gold;
+            PressA();
+            Assert.Equal("Let's battle!", UIDialogMenu.Instance.labContent.text);
+            Click(UIDialogMenu.Instance.btnNext);
+            Assert.True(BattleMgr.Instance.battling);
+            Assert.Equal(BattleMode.Story, BattleMgr.Instance.mode);
+            FightToTheEnd();
+            Assert.True(Engine.RunUntil(() => !MapManager.goingToBornPoint && GameUIControl.Instance.allowControl, 600));
+            At(GameAreaType.TEST_T1, 134, 22);
+            Assert.Equal(RoleDir.down, player.roleDir);
+            Assert.True(gd.IsFullHpAndPP());
+            Assert.Equal(gold, gd.gold);
+            Assert.Equal(NPCBattleState.BattleAndGetAwards, RoleManager.Instance.GetNPCByNameKey("k_world_trainer").loadData.battleState);
+            NoErrors();
+        }
     }
 }
