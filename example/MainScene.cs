@@ -39,6 +39,7 @@ public static class MainScene
         Add<Panel_Money>(root);
         Add<Panel_Information>(root);
         Add<Panel_Control>(root);
+        Add<UITimeSpaceLayer>(root);
         NGUITools.AddChild(root, Resources.Load<GameObject>("UI/Panel_Main")).name = "Panel_Main";
         return root;
     }

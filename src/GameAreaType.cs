@@ -53,4 +53,6 @@ public enum GameAreaType
     GD_T2_H7_L3 = 71,
     GD_T2_DX_L2 = 72,
     TC_naimeidongxue_dating = 100,
+    TS_Layer = 575,
+    TS_GodRoom = 599,
 }

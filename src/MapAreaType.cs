@@ -11,4 +11,5 @@ public enum MapAreaType
     TM_Fire,
     TM_Gedou,
     TM_naimei,
+    TM_TimeSpace,
 }

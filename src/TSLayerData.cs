@@ -6,6 +6,6 @@ using System;
 [Serializable]
 public class TSLayerData
 {
-    public int maxLayer;
+    public int maxLayer = 1;
     public int currLayer;
 }
