@@ -9,8 +9,20 @@ public class AddHPTutorial : MonoSingleton<AddHPTutorial>
     public bool isOpen;
     public Action callback;
 
+    /// <summary>
+    /// The player used the healer: the party is healed, the tips close and the tutorial's callback goes on.
+    /// </summary>
     public void ClickOne()
     {
-        throw new System.NotImplementedException();
+        isOpen = false;
+        DataManager.I.currData.ResetAllHpAndPP();
+        UIAddHPTutorial tips = UISingleton<UIAddHPTutorial>.Instance;
+        if (tips != null)
+        {
+            GameUIControl.Instance.DeletePanel(tips.gameObject);
+        }
+        Action cb = callback;
+        callback = null;
+        LogicHelper.ExcuteCB(cb);
     }
 }

@@ -56,6 +56,7 @@ public class DataManager
     /// </summary>
     public void TrySaveGameData(Action done)
     {
+        MissionManager.UpdateSaveRecords();
         try
         {
             string json = JsonConvert.SerializeObject(currData, settings);

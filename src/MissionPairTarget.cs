@@ -12,6 +12,13 @@ public class MissionPairTarget
 
     public static void SetTargetInPanel(List<MissionPairTarget> targets)
     {
-        throw new System.NotImplementedException();
+        foreach (MissionPairTarget pair in targets)
+        {
+            Mission m = MissionManager.Instance.GetMission(pair.missionId);
+            if (m != null)
+            {
+                m.target = pair.targetId;
+            }
+        }
     }
 }

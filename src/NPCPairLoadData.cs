@@ -18,8 +18,32 @@ public class NPCPairLoadData
     public int y;
     public RoleDir dir;
 
+    /// <summary>
+    /// Writes the records into the save (a task NPC's one record, else its record in the area); an NPC
+    /// placed now is shown or hidden as its record says.
+    /// </summary>
     public static void SetLoadDatas(List<NPCPairLoadData> datas)
     {
-        throw new System.NotImplementedException();
+        GameData gd = DataManager.I.currData;
+        foreach (NPCPairLoadData data in datas)
+        {
+            NPCLoadData ld = data.taskNPC ? gd.GetTaskNPCLoadData(data.npcKey) : gd.GetNPCLoadData(data.npcKey, data.areaType);
+            ld.areaType = data.areaType;
+            ld.loadState = data.loadState;
+            ld.battleState = data.battleState;
+            ld.missionId = data.missionId;
+            ld.usePositionSettings = data.usePositionSettings;
+            if (data.usePositionSettings)
+            {
+                ld.x = data.x;
+                ld.y = data.y;
+                ld.dir = data.dir;
+            }
+            NPCBase npc = RoleManager.Instance.GetNPCByNameKey(data.npcKey);
+            if (npc != null && npc.loadData == ld)
+            {
+                npc.gameObject.SetActive(ld.loadState == LoadState.LoadAndActive && ld.areaType == TransferManager.Instance.currGameArea);
+            }
+        }
     }
 }

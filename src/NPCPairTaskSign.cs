@@ -12,6 +12,9 @@ public class NPCPairTaskSign
 
     public static void SetSigns(List<NPCPairTaskSign> signs)
     {
-        throw new System.NotImplementedException();
+        foreach (NPCPairTaskSign pair in signs)
+        {
+            MissionManager.Instance.SetSign(pair.npcKey, pair.sign);
+        }
     }
 }

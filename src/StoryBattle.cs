@@ -12,13 +12,34 @@ public class StoryBattle
     public System.Collections.Generic.List<int> aiIds = new System.Collections.Generic.List<int>();
     public FightSceneType sceneType = FightSceneType.Unknown;
 
+    /// <summary>
+    /// A story battle against this row's pokemons (AI ids); end gets whether the player won.
+    /// </summary>
     public void StartBattle(Action<bool> end)
     {
-        throw new System.NotImplementedException();
+        Fight(aiIds, end);
     }
 
+    /// <summary>
+    /// A battle against the NPC's own pokemons (its row in the NPC table), else this row's.
+    /// </summary>
     public void StartSoloBattle(string npcKey, Action<bool> end)
     {
-        throw new System.NotImplementedException();
+        NPCCData npc = RoleManager.Instance.GetNPCDataInCurrArea(npcKey);
+        Fight(npc != null && npc.aiIds.Count > 0 ? npc.aiIds : aiIds, end);
+    }
+
+    private void Fight(System.Collections.Generic.List<int> ids, Action<bool> end)
+    {
+        BattleMgr mgr = BattleMgr.Instance;
+        mgr.AddPlayer(BattlePlayer.GenerateSelfPlayer());
+        mgr.AddPlayer(BattlePlayer.GenerateAIPlayer(ids, false));
+        mgr.StartBattle(BattleMode.Story, sceneType, result =>
+        {
+            if (end != null)
+            {
+                end(result.leftWinner);
+            }
+        });
     }
 }

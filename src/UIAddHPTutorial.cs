@@ -5,8 +5,15 @@ using UnityEngine;
 /// </summary>
 public class UIAddHPTutorial : UISingleton<UIAddHPTutorial>
 {
+    public UILabel tipLab;
+
+    void Awake()
+    {
+        _instance = this;
+    }
+
     public void ShowTip(int step)
     {
-        throw new System.NotImplementedException();
+        tipLab.text = Localization.Get("k_m_tut_hp" + step);
     }
 }
