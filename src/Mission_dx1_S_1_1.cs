@@ -69,7 +69,7 @@ public class Mission_dx1_S_1_1 : Mission
         }
         else if (temp > 0)
         {
-            node.moveDatas.Add(new MoveCtrlData(RoleDir.left, temp, 0.1f));
+            node.moveDatas.Add(new MoveCtrlData(RoleDir.right, temp, 0.1f));
         }
         int temp4 = 110 - player.tY + 1;
         node.moveDatas.Add(new MoveCtrlData(RoleDir.up, temp4, 0.1f));

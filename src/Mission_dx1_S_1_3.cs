@@ -52,7 +52,6 @@ public class Mission_dx1_S_1_3 : Mission
         SetState(3);
         if (immediately)
         {
-            ApplyAwards();
             SetState(4);
         }
         gameData = DataManager.I.currData;

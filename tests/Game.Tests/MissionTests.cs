@@ -1,0 +1,204 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Story missions and side quests (issue 6), each started as the game starts it: a zone stepped on, an NPC talked to.</summary>
+    public class MissionTests : GameTest
+    {
+        GameData gd;
+        PlayerControl player;
+
+        static MissionManager Missions { get { return MissionManager.Instance; } }
+
+        static UIDialogMenu Dialog { get { return UIDialogMenu.Instance; } }
+
+        /// <summary>
+        /// The scene on the save (a new game, or one placed where the test says), with the managers the
+        /// missions use, until the player stands on it.
+        /// </summary>
+        void Start(MapAreaType map = MapAreaType.TM_TEST, GameAreaType area = GameAreaType.TEST_T1_H1_L2, int x = 134, int y = 12, RoleDir dir = RoleDir.down, System.Action<GameData> save = null)
+        {
+            DataManager.I.Init();
+            gd = DataManager.I.currData;
+            if (save != null)
+            {
+                gd.mapType = map;
+                gd.areaType = area;
+                gd.x = x;
+                gd.y = y;
+                gd.direction = dir;
+                save(gd);
+            }
+            MainScene.BuildCamera();
+            MapManager mapMgr = MainScene.BuildWorld();
+            new GameObject("AudioManager").AddComponent<AudioManager>().Init();
+            new GameObject("TextureMgr").AddComponent<TextureMgr>();
+            ItemMgr.Instance.Init();
+            BattleDataMgr.Instance.Init();
+            BornPointMgr.Instance.Init();
+            AreaItemManager.Instance.Init();
+            DoorPlateManager.Instance.Init();
+            new GameObject("MissionManager").AddComponent<MissionManager>().Init();
+            mapMgr.SetAreaChangeCB(AreaEventMgr.OnChange);
+            MainScene.BuildUIRoot();
+            player = MainScene.BuildPlayer();
+            Assert.True(Engine.RunUntil(() => player.ready, 100));
+        }
+
+        /// <summary>A save in the story: the main missions before this one done, this one and its chapter open.</summary>
+        static void StoryAt(GameData gd, int missionId)
+        {
+            MissionDataMgr table = Resources.Load<MissionDataMgr>("MissionDataMgr");
+            foreach (MissionDataInDB chapter in table.database.Where(m => m.childs.Count > 0 && m.mainType == MainType.Main))
+            {
+                int done = chapter.childs.Count(c => c < missionId);
+                bool open = chapter.childs.Contains(missionId);
+                if (done > 0 || open)
+                {
+                    gd.missions.Add(new MissionData() { hashId = chapter.hashId, state = open ? Mission.UnLocked : Mission.Awarded, step = done });
+                }
+            }
+            for (int id = 2101; id < missionId; id++)
+            {
+                gd.missions.Add(new MissionData() { hashId = id, state = Mission.Awarded, step = 1 });
+            }
+            gd.missions.Add(new MissionData() { hashId = missionId, state = Mission.UnLocked });
+        }
+
+        static NPCLoadData Story(GameData gd, string key, GameAreaType area, NPCBattleState battle = NPCBattleState.Normal, int missionId = 0)
+        {
+            NPCLoadData ld = gd.GetTaskNPCLoadData(key);
+            ld.areaType = area;
+            ld.loadState = LoadState.LoadAndActive;
+            ld.battleState = battle;
+            ld.missionId = missionId;
+            return ld;
+        }
+
+        static void Click(GameObject go)
+        {
+            go.SendMessage("OnClick");
+            Engine.Run(1);
+        }
+
+        void Press(RoleDir dir, int times = 1)
+        {
+            GameObject btn = dir == RoleDir.up ? Panel_Control.Instance.btnUp : dir == RoleDir.down ? Panel_Control.Instance.btnDown
+                : dir == RoleDir.left ? Panel_Control.Instance.btnLeft : Panel_Control.Instance.btnRight;
+            for (int i = 0; i < times; i++)
+            {
+                Idle();
+                Click(btn);
+            }
+            Engine.RunUntil(() => !player.moving && !player.bTransfer, 600);
+        }
+
+        void Idle()
+        {
+            Assert.True(Engine.RunUntil(() => !player.moving && !player.bTransfer && GameUIControl.Instance.allowControl, 1200), "the player stays locked");
+        }
+
+        void PressA()
+        {
+            Idle();
+            Click(Panel_Control.Instance.btnA);
+        }
+
+        /// <summary>Waits for each dialog line in turn (a part of its text) and clicks it away.</summary>
+        static void Says(params string[] lines)
+        {
+            foreach (string line in lines)
+            {
+                Assert.True(Engine.RunUntil(() => Dialog.IsOpen, 1200), "no dialog: " + line);
+                Assert.Contains(line, Dialog.labContent.text);
+                Click(Dialog.btnNext);
+            }
+        }
+
+        static int State(int missionId)
+        {
+            return Missions.GetMission(missionId).state;
+        }
+
+        void At(GameAreaType area, int x, int y)
+        {
+            Assert.Equal(area, TransferManager.Instance.currGameArea);
+            Assert.Equal((x, y), (player.tX, player.tY));
+        }
+
+        static void NoErrors()
+        {
+            Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+        }
+
+        [Fact]
+        public void ChapterOneRunsInOrderFromANewGame()
+        {
+            Start();
+            Assert.Equal(Mission.UnLocked, State(2101));
+            Assert.Equal(Mission.Locked, State(2102));
+            // out of the house, into the sister's house next door
+            Press(RoleDir.down, 3);
+            At(GameAreaType.TEST_T1, 134, 20);
+            Press(RoleDir.left, 8);
+            At(GameAreaType.TEST_T1_H4_L1, 105, 5);
+            NPCBase sister = RoleManager.Instance.GetNPCByNameKey("k10001");
+            Engine.Run(2);
+            Assert.Equal("TaskSign_AcceptM", sister.transform.Cast<Transform>().Single(t => t.name.StartsWith("TaskSign_")).name);
+            // her zone up the room: she comes over and talks, then again on the way out
+            Press(RoleDir.up, 4);
+            Says("Good morning! Did you sleep well?");
+            Press(RoleDir.down, 2);
+            Says("was looking for you");
+            Idle();
+            Assert.Equal(Mission.Awarded, State(2101));
+            Assert.Equal(3300, gd.GetGold());
+            Assert.Equal(GameAreaType.TEST_T1_H1_L2, gd.GetTaskNPCLoadData("k10004").areaType);
+            Assert.Equal(Mission.UnLocked, State(2102));
+            // home again: the rival waits in the room
+            Press(RoleDir.down, 3);
+            Press(RoleDir.right, 8);
+            At(GameAreaType.TEST_T1_H1_L2, 134, 10);
+            Says("There you are! Meet me north of town, slowpoke!");
+            Idle();
+            Assert.Equal(Mission.Awarded, State(2102));
+            Assert.Equal(10, gd.GetItemAmount(3004));
+            Assert.Equal(GameAreaType.TEST_T1, gd.GetTaskNPCLoadData("k10004").areaType);
+            // north through town: the farmer steps aside, the rival comes down, then the route
+            Press(RoleDir.down);
+            Press(RoleDir.up, 14);
+            Assert.True(gd.GetNPCLoadData("k12113", GameAreaType.TEST_T1).ignoreBlock);
+            Press(RoleDir.up);
+            Says("The Assistant is waiting on Route 1. Let's go!");
+            Idle();
+            Assert.Equal(GameAreaType.TEST_F1_A1, gd.GetTaskNPCLoadData("k10003").areaType);
+            Press(RoleDir.up, 9);
+            Press(RoleDir.left, 4);
+            Press(RoleDir.up, 2);
+            Says("You came! The professor asked me to give you something.", "Talk to me when you are ready.");
+            Assert.Equal(Mission.Awarded, State(2103));
+            Assert.Equal(3, gd.GetItemAmount(3031));
+            At(GameAreaType.TEST_F1_A1, 128, 49);
+            // talking to the assistant starts the next one
+            PressA();
+            Says("Talk to me when you are ready.", "Take good care of your pokemon.", "Hey! Let our pokemons battle!", "Our first battle is coming!");
+            Idle();
+            Assert.Equal(Mission.Awarded, State(2104));
+            Assert.Equal(100, gd.exp2);
+            NPCLoadData rival = gd.GetTaskNPCLoadData("k10004");
+            Assert.Equal((NPCBattleState.BattleAndSendMissionParam, 2105), (rival.battleState, rival.missionId));
+            Mission chapter = Missions.GetMission(2171);
+            Assert.Equal((Mission.UnLocked, 4), (chapter.state, chapter.GetData().step));
+            // saved, and read back by a new start
+            DataManager.I.TrySaveGameData(null);
+            Engine.Reset();
+            Start();
+            Assert.Equal(Mission.Awarded, State(2104));
+            Assert.Equal(Mission.UnLocked, State(2105));
+            Assert.Equal(2105, gd.GetTaskNPCLoadData("k10004").missionId);
+            NoErrors();
+        }
+    }
+}
