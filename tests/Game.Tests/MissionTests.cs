@@ -200,5 +200,93 @@ namespace Game.Tests
             Assert.Equal(2105, gd.GetTaskNPCLoadData("k10004").missionId);
             NoErrors();
         }
+
+        /// <summary>The old man (armed by M_15_1) in his house, the player facing him with a Pidgee in the party.</summary>
+        void StartAtTheOldMan()
+        {
+            Start(MapAreaType.TM_TEST, GameAreaType.TEST_T3_H10_L1, 60, 9, RoleDir.up, g =>
+            {
+                StoryAt(g, 2120);
+                Story(g, "k10019", GameAreaType.TEST_T3_H10_L1, NPCBattleState.BattleAndSendMissionParam, 30001);
+                g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10020).RandomPokemon(3));
+            });
+        }
+
+        static string Tip()
+        {
+            UITips_panel tips = Object.FindObjectOfType<UITips_panel>();
+            return tips == null ? null : tips.lab_content.text;
+        }
+
+        [Fact]
+        public void APokemonTradeTakesTheAskedPokemonOnlyAndGivesOneBack()
+        {
+            StartAtTheOldMan();
+            NPCBase oldMan = RoleManager.Instance.GetNPCByNameKey("k10019");
+            Engine.Run(2);
+            Assert.NotNull(oldMan.transform.Find("TaskSign_AcceptS"));
+            PressA();
+            Says("Hello there, young one.", "Could you bring me a Pidgee?");
+            Idle();
+            Assert.Equal(Mission.PickUped, State(30001));
+            Assert.Equal(Mission.PickUped, State(30000));
+            Engine.Run(2);
+            Assert.NotNull(oldMan.transform.Find("TaskSign_ContinueS"));
+            PressA();
+            Says("Hello there, young one.", "A Pidgee! May I have it?");
+            Panel_Backpack_SelectPanel select = null;
+            Assert.True(Engine.RunUntil(() => (select = Object.FindObjectOfType<Panel_Backpack_SelectPanel>()) != null, 100));
+            Transform slots = select.transform.Cast<Transform>().First(t => t.Find("0") != null);
+            // the starter is not the Pidgee: refused, the panel stays
+            Click(slots.Find("0").gameObject);
+            Click(select.transform.Find("btnConfirm").gameObject);
+            Assert.Equal("That is not the pokemon asked for.", Tip());
+            Assert.Equal(2, gd.GetPokemons().Count);
+            Assert.Equal(Mission.Locked, State(30002));
+            Click(slots.Find("1").gameObject);
+            Click(select.transform.Find("btnConfirm").gameObject);
+            Says("Thank you. Please take this pokemon.");
+            UICapturedTip tip = null;
+            Assert.True(Engine.RunUntil(() => (tip = Object.FindObjectOfType<UICapturedTip>()) != null, 300));
+            Assert.Equal(Localization.Get("k_pkm_10070"), tip.nameLab.text);
+            Click(tip.closeBtn);
+            Assert.Equal(new[] { 10019, 10070 }, gd.GetPokemons().Select(p => p.hashId));
+            Assert.Equal((Mission.Awarded, Mission.Awarded, Mission.Awarded), (State(30002), State(30003), State(30000)));
+            Assert.Equal(3000 + 1000, gd.GetGold());
+            Assert.Equal(10, gd.GetItemAmount(4003) + gd.GetDiamond());
+            Assert.Equal(NPCBattleState.DoNotBattle, gd.GetTaskNPCLoadData("k10019").battleState);
+            Assert.True(GameUIControl.Instance.allowControl);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheMissionLogListsTheOpenMissionsWithTargetsAndAwards()
+        {
+            StartAtTheOldMan();
+            PressA();
+            Says("Hello there, young one.", "Could you bring me a Pidgee?");
+            Idle();
+            // the log, as its caller opens it
+            GameObject log = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/UIMissionMenu"));
+            UIMissionMenu menu = log.GetComponent<UIMissionMenu>();
+            menu.UpdateAllPanel();
+            Transform main = log.transform.Find("Scroll/Missions/Main/Table"), side = log.transform.Find("Scroll/Missions/Side/Table");
+            UIMissionItem chapter = main.GetChild(0).GetComponent<UIMissionItem>();
+            Assert.Equal((1, 2171), (main.childCount, chapter.missionId));
+            Assert.Contains("Chapter 1: Dawn Town", chapter.transform.Find("labTitle").GetComponent<UILabel>().text);
+            UILabel target = log.transform.Find("labTarget").GetComponent<UILabel>();
+            Assert.Contains("Talk to Zoe.", target.text);
+            Transform awards = log.transform.Find("Awards");
+            Assert.Equal(("icon_Resource_zuanshi", "20"), (awards.GetChild(0).Find("spIcon").GetComponent<UISprite>().spriteName, awards.GetChild(0).Find("labAmount").GetComponent<UILabel>().text));
+            UIMissionItem quest = side.GetChild(0).GetComponent<UIMissionItem>();
+            Assert.Equal((1, 30000), (side.childCount, quest.missionId));
+            Assert.Contains("(Accepted)", quest.transform.Find("labTitle").GetComponent<UILabel>().text);
+            Click(quest.gameObject);
+            Engine.Run(1);
+            Assert.Contains("Bring the old man a Pidgee.", target.text);
+            Assert.Contains("Old Man", log.transform.Find("labPickUpNPC").GetComponent<UILabel>().text);
+            Assert.Equal("10", awards.Cast<Transform>().Last().Find("labAmount").GetComponent<UILabel>().text);
+            NoErrors();
+        }
     }
 }
