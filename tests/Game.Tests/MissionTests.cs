@@ -288,5 +288,79 @@ namespace Game.Tests
             Assert.Equal("10", awards.Cast<Transform>().Last().Find("labAmount").GetComponent<UILabel>().text);
             NoErrors();
         }
+
+        /// <summary>Chapter 5: Darkelu waits beyond the cave's zone; the party's first pokemon at the level given.</summary>
+        void StartBeforeDarkelu(int level)
+        {
+            Start(MapAreaType.TM_TEST, GameAreaType.TEST_DX1_L1, 65, 30, RoleDir.up, g =>
+            {
+                StoryAt(g, 2155);
+                Story(g, "k10007", GameAreaType.TEST_DX1_L1);
+                g.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_TEST, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.TEST_T1 } });
+                PokemonData pd = g.GetPokemon(0);
+                pd.lv = level;
+                pd.ResetHpAndPP();
+            });
+        }
+
+        /// <summary>Clicks the first skill each turn until the battle shows its end.</summary>
+        static void Fight()
+        {
+            Assert.True(Engine.RunUntil(() => BattleMgr.Instance.battling, 600));
+            while (true)
+            {
+                Engine.RunUntil(() => !BattleMgr.Instance.battling || Panel_Fighting.Instance != null && (Panel_Fighting.Instance.selectPanel.activeSelf || Panel_Fighting.Instance.winPanel.activeSelf), 5000);
+                if (!BattleMgr.Instance.battling || !Panel_Fighting.Instance.selectPanel.activeSelf)
+                {
+                    break;
+                }
+                Click(Panel_Fighting.Instance.skillNodes[0]);
+            }
+            if (Panel_Fighting.Instance != null && Panel_Fighting.Instance.winPanel.activeSelf)
+            {
+                Click(Panel_Fighting.Instance.winBtn);
+            }
+            for (int i = 0; i < 5 && Engine.RunUntil(() => !BattleMgr.Instance.battling || Object.FindObjectOfType<Panel_GetNewSkill>() != null, 3000) && BattleMgr.Instance.battling; i++)
+            {
+                Click(Object.FindObjectOfType<Panel_GetNewSkill>().okBtn);
+            }
+            Assert.False(BattleMgr.Instance.battling);
+        }
+
+        [Fact]
+        public void AStoryBattleWonEndsTheMission()
+        {
+            StartBeforeDarkelu(30);
+            Press(RoleDir.up);
+            Says("You will not pass!");
+            Fight();
+            Assert.True(Engine.RunUntil(() => State(2155) == Mission.Awarded, 600));
+            At(GameAreaType.TEST_DX1_L1, 65, 33);
+            Assert.Equal(Mission.UnLocked, State(2156));
+            NPCLoadData darkelu = gd.GetTaskNPCLoadData("k10007");
+            Assert.Equal((LoadState.DoNotLoad, 2156), (darkelu.loadState, darkelu.missionId));
+            Assert.False(RoleManager.Instance.GetNPCByNameKey("k10007").gameObject.activeSelf);
+            Assert.True(gd.GetGold() >= 3000 + 2000);
+            Assert.Equal(500, gd.exp2);
+            NoErrors();
+        }
+
+        [Fact]
+        public void AStoryBattleLostWakesAtTheBornPointAndTheMissionWaits()
+        {
+            StartBeforeDarkelu(2);
+            gd.GetPokemon(0).hp = 1;
+            Press(RoleDir.up);
+            Says("You will not pass!");
+            Fight();
+            Says("I lost... I need to get stronger.");
+            Assert.True(Engine.RunUntil(() => !MapManager.goingToBornPoint && GameUIControl.Instance.allowControl, 600));
+            At(GameAreaType.TEST_T1, 134, 22);
+            Assert.True(gd.IsFullHpAndPP());
+            Assert.Equal(Mission.UnLocked, State(2155));
+            Assert.Equal(LoadState.LoadAndActive, gd.GetTaskNPCLoadData("k10007").loadState);
+            Assert.Equal(0, gd.exp2);
+            NoErrors();
+        }
     }
 }
