@@ -362,5 +362,149 @@ namespace Game.Tests
             Assert.Equal(0, gd.exp2);
             NoErrors();
         }
+
+        [Fact]
+        public void ChapterTwoStartsOnYanshisZone()
+        {
+            Start(MapAreaType.TM_Yanshi, GameAreaType.YS_T1, 10, 8, RoleDir.down, g =>
+            {
+                StoryAt(g, 2131);
+                Story(g, "k10040", GameAreaType.YS_T1);
+                Story(g, "k10003", GameAreaType.YS_T1);
+            });
+            Press(RoleDir.down);
+            Says("Welcome to Yanshi City!");
+            Assert.True(Engine.RunUntil(() => State(2131) == Mission.Awarded, 600));
+            Idle();
+            NPCBase teddy = RoleManager.Instance.GetNPCByNameKey("k10040");
+            Assert.Equal((11, 8, RoleDir.down), (teddy.tX, teddy.tY, teddy.roleDir));
+            Assert.Equal(2132, gd.GetTaskNPCLoadData("k10003").missionId);
+            Assert.Equal((Mission.UnLocked, 1), (State(2172), Missions.GetMission(2172).GetData().step));
+            Assert.Equal(Mission.UnLocked, State(2132));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ChapterThreesGymLeaderBattlesThenSendsThePlayerOn()
+        {
+            Start(MapAreaType.TM_Gedou, GameAreaType.GD_T2_H7_L3, 20, 20, RoleDir.up, g =>
+            {
+                StoryAt(g, 2146);
+                Story(g, "k16004", GameAreaType.GD_T2_H7_L3, NPCBattleState.BattleAndSendMissionParam, 2146);
+                g.GetPokemon(0).lv = 30;
+                g.GetPokemon(0).ResetHpAndPP();
+            });
+            PressA();
+            Says("Welcome, challenger.", "Show me your fighting spirit!");
+            Fight();
+            Says("You win the third badge!");
+            Assert.True(Engine.RunUntil(() => State(2146) == Mission.Awarded, 900));
+            Idle();
+            Assert.Equal((MapAreaType.TM_Yanshi, GameAreaType.YS_T4), (TransferManager.Instance.currMapArea, TransferManager.Instance.currGameArea));
+            Assert.Equal((163, 91), (player.tX, player.tY));
+            Assert.Equal(NPCBattleState.DoNotBattle, gd.GetTaskNPCLoadData("k16004").battleState);
+            NPCLoadData assistant = gd.GetTaskNPCLoadData("k10003");
+            Assert.Equal((GameAreaType.Road2_T1, 2147), (assistant.areaType, assistant.missionId));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ChapterFoursAssistantMeetsThePlayerInTheFireTown()
+        {
+            Start(MapAreaType.TM_Fire, GameAreaType.Huo_T1, 31, 29, RoleDir.up, g =>
+            {
+                StoryAt(g, 2148);
+                Story(g, "k10003", GameAreaType.Huo_T1, NPCBattleState.Normal, 2148);
+            });
+            NPCBase assistant = RoleManager.Instance.GetNPCByNameKey("k10003");
+            Press(RoleDir.up);
+            Says("Cline and Martha are in trouble.");
+            Assert.True(Engine.RunUntil(() => State(2148) == Mission.Awarded, 600));
+            Assert.False(assistant.gameObject.activeSelf);
+            NPCLoadData ld = gd.GetTaskNPCLoadData("k10003");
+            Assert.Equal((GameAreaType.Huo_T2, LoadState.LoadAndInactive, 2149), (ld.areaType, ld.loadState, ld.missionId));
+            Assert.Equal(GameAreaType.Huo_T2, gd.GetTaskNPCLoadData("k10007").areaType);
+            Assert.Equal(LoadState.LoadAndActive, gd.GetTaskNPCLoadData("k10006").loadState);
+            NoErrors();
+        }
+
+        [Fact]
+        public void FollowingAmyRunsHerChainAndArmsTheTreeMan()
+        {
+            Start(MapAreaType.TM_TEST, GameAreaType.DX1_T1, 74, 104, RoleDir.up, g =>
+            {
+                StoryAt(g, 2129);
+                Story(g, "k10038", GameAreaType.DX1_T1, NPCBattleState.BattleAndSendMissionParam, 30050);
+            });
+            PressA();
+            Says("Have you seen my bag?", "Follow me!", "This way!", "Here it is! Thank you.");
+            Idle();
+            // walked right to x=79 and up, then on with her
+            Assert.Equal((89, 119), (player.tX, player.tY));
+            Assert.Equal((Mission.Awarded, Mission.Awarded, Mission.Awarded), (State(30050), State(30052), State(30049)));
+            Assert.Equal(3, gd.GetItemAmount(3140));
+            NPCLoadData treeMan = gd.GetTaskNPCLoadData("k10105");
+            Assert.Equal((GameAreaType.DX1_T2, NPCBattleState.BattleAndSendMissionParam, 30055), (treeMan.areaType, treeMan.battleState, treeMan.missionId));
+            Assert.Equal(Mission.UnLocked, State(30055));
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheTowerQuestWaitsForFloorFive()
+        {
+            Start(MapAreaType.TM_Water, GameAreaType.Gang_T2_H5_L1, 40, 39, RoleDir.up, g =>
+            {
+                StoryAt(g, 2158);
+                g.missions.Add(new MissionData() { hashId = 30500, state = Mission.UnLocked });
+                Story(g, "k10060", GameAreaType.Gang_T2_H5_L1, NPCBattleState.BattleAndSendMissionParam, 30500);
+                g.tsLayerData.maxLayer = 3;
+            });
+            PressA();
+            Says("The tower awaits.", "Reach floor 5 of the tower.");
+            Assert.Equal(Mission.PickUped, State(30500));
+            PressA();
+            Says("The tower awaits.", "Floor 5 is still ahead of you.");
+            Assert.Equal(Mission.PickUped, State(30500));
+            gd.tsLayerData.maxLayer = 5;
+            PressA();
+            Says("The tower awaits.", "You reached floor 5!");
+            Idle();
+            Assert.Equal(Mission.Awarded, State(30500));
+            Assert.Equal(30, gd.GetDiamond());
+            Assert.Equal(NPCBattleState.DoNotBattle, gd.GetTaskNPCLoadData("k10060").battleState);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheBicycleTradeWantsItsLevelAndGivesTheBicycle()
+        {
+            PokemonData growlit = null;
+            Start(MapAreaType.TM_Gedou, GameAreaType.GD_T2_H3_L1, 50, 49, RoleDir.up, g =>
+            {
+                StoryAt(g, 2145);
+                Story(g, "k10042", GameAreaType.GD_T2_H3_L1, NPCBattleState.BattleAndSendMissionParam, 30105);
+                growlit = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10040).RandomPokemon(7);
+                g.CapturePokemon(growlit);
+            });
+            Assert.False(Panel_Control.Instance.btnBicycle.activeSelf);
+            PressA();
+            Says("Bicycles! Fine bicycles!", "Bring me a level 8 Growlit");
+            PressA();
+            Says("Bicycles! Fine bicycles!", "No Growlit of level 8 yet?");
+            Assert.Equal(Mission.PickUped, State(30105));
+            growlit.lv = 8;
+            PressA();
+            Says("Bicycles! Fine bicycles!", "That is the one!");
+            Panel_Backpack_SelectPanel select = null;
+            Assert.True(Engine.RunUntil(() => (select = Object.FindObjectOfType<Panel_Backpack_SelectPanel>()) != null, 100));
+            Click(select.transform.Cast<Transform>().First(t => t.Find("1") != null).Find("1").gameObject);
+            Click(select.transform.Find("btnConfirm").gameObject);
+            Says("Here is your bicycle!");
+            Idle();
+            Assert.DoesNotContain(growlit, gd.GetPokemons());
+            Assert.Equal(Mission.Awarded, State(30104));
+            Assert.True(Panel_Control.Instance.btnBicycle.activeSelf);
+            NoErrors();
+        }
     }
 }
