@@ -10,11 +10,12 @@ public class AddHPTutorial : MonoSingleton<AddHPTutorial>
     public Action callback;
 
     /// <summary>
-    /// The player used the healer: the party is healed, the tips close and the tutorial's callback goes on.
+    /// The player used the healer: the party is healed, the tips close and the tutorial's scene goes on.
     /// </summary>
     public void ClickOne()
     {
         isOpen = false;
+        GameUIControl.Instance.NotAllowControl();
         DataManager.I.currData.ResetAllHpAndPP();
         UIAddHPTutorial tips = UISingleton<UIAddHPTutorial>.Instance;
         if (tips != null)

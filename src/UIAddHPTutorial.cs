@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The healing tutorial's tips.
+/// The healing tutorial's tips; while one shows, the player may move and press A (at the healer).
 /// </summary>
 public class UIAddHPTutorial : UISingleton<UIAddHPTutorial>
 {
@@ -15,5 +15,6 @@ public class UIAddHPTutorial : UISingleton<UIAddHPTutorial>
     public void ShowTip(int step)
     {
         tipLab.text = Localization.Get("k_m_tut_hp" + step);
+        GameUIControl.Instance.AllowControl();
     }
 }

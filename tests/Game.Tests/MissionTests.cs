@@ -506,5 +506,60 @@ namespace Game.Tests
             Assert.True(Panel_Control.Instance.btnBicycle.activeSelf);
             NoErrors();
         }
+
+        [Fact]
+        public void TheHealTutorialWaitsForTheHealerThenGoesOn()
+        {
+            Start(MapAreaType.TM_TEST, GameAreaType.TEST_T2, 154, 25, RoleDir.right, g =>
+            {
+                StoryAt(g, 2111);
+                Story(g, "k10003", GameAreaType.TEST_T2);
+                g.GetPokemon(0).hp = 1;
+            });
+            Press(RoleDir.right);
+            Says("Your pokemons look tired.", "Follow me.", "This machine heals pokemons. Try it.");
+            Assert.True(Engine.RunUntil(() => UIAddHPTutorial.Instance != null, 100));
+            Assert.Equal("Face the healing machine and press A.", UIAddHPTutorial.Instance.tipLab.text);
+            Assert.False(gd.IsFullHpAndPP());
+            PressA();
+            Assert.True(gd.IsFullHpAndPP());
+            Says("All better!", "Here is the road to the next town.", "Good luck out there.");
+            Assert.True(Engine.RunUntil(() => State(2111) == Mission.Awarded, 900));
+            Assert.Null(UIAddHPTutorial.Instance);
+            Assert.False(AddHPTutorial.Instance.isOpen);
+            NPCLoadData sister = gd.GetTaskNPCLoadData("k10001");
+            Assert.Equal((NPCBattleState.BattleAndSendMissionParam, 2112), (sister.battleState, sister.missionId));
+            Assert.Equal(LoadState.DoNotLoad, gd.GetTaskNPCLoadData("k10003").loadState);
+            Idle();
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheExpTutorialPlaysItsTipsAtDanils()
+        {
+            Start(MapAreaType.TM_TEST, GameAreaType.TEST_T3_H1_L1, 70, 9, RoleDir.up, g =>
+            {
+                StoryAt(g, 2115);
+                NPCLoadData danil = g.GetTaskNPCLoadData("k10104");
+                danil.areaType = GameAreaType.TEST_T3_H1_L1;
+                danil.loadState = LoadState.LoadAndActive;
+                danil.missionId = 2115;
+            });
+            PressA();
+            Says("I am Danil. I teach trainers.", "Let me show you how to share exp.");
+            UIAllotExpTutorial tutorial = null;
+            Assert.True(Engine.RunUntil(() => (tutorial = Object.FindObjectOfType<UIAllotExpTutorial>()) != null, 300));
+            foreach (string tip in new[] { "Exp from battles can be shared out.", "Open a pokemon and give it exp.", "Now you know how to share exp!" })
+            {
+                Assert.Equal(tip, tutorial.tipLab.text);
+                Assert.Equal(Mission.UnLocked, State(2115));
+                Click(tutorial.btnNext);
+            }
+            Assert.True(Engine.RunUntil(() => State(2115) == Mission.Awarded, 300));
+            Assert.Null(Object.FindObjectOfType<UIAllotExpTutorial>());
+            Assert.Equal(GameAreaType.TEST_T3, gd.GetTaskNPCLoadData("k12112").areaType);
+            Idle();
+            NoErrors();
+        }
     }
 }
