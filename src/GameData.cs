@@ -72,7 +72,7 @@ public class GameData
     public List<int> battledMonsters = new List<int>();
 
     public TSLayerData tsLayerData = new TSLayerData();
-    public string timeSpaceCDTime = "";
+    public string timeSpaceCDTime = "0";
     public int timeSpaceInCount;
 
     public string nami_cd = "";

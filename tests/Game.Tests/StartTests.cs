@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The start (issue 8): the main scene with every manager, the save across starts, the tower's entry, the update notice.</summary>
+    public class StartTests : GameTest
+    {
+        [Fact]
+        public void TheStartCreatesEveryManagerAndLoadsTheStartArea()
+        {
+            StartGame();
+            Engine.Step();
+            Type[] managers =
+            {
+                typeof(BattleBuffMgr), typeof(AreaItemManager), typeof(PokemonFeedMgr), typeof(SuperEvolutionDataManager),
+                typeof(BornPointMgr), typeof(AudioManager), typeof(MissionManager), typeof(ItemMgr), typeof(TimeSpaceMgr),
+                typeof(MallManager), typeof(LotteryManager), typeof(WindLevelInfo), typeof(ActivityManager), typeof(DoorPlateManager),
+                typeof(ST_ExchangeManager), typeof(ExchangeFightDataMgr), typeof(FightClubDataMgr), typeof(FunctionOpen),
+                typeof(TextureMgr), typeof(BattleMgr), typeof(LBattleMgr), typeof(AutoHPPPTool), typeof(FruitLandMgr),
+                typeof(OpenIABEventManager), typeof(OpenIABHandler), typeof(GameCenterHandler)
+            };
+            Assert.DoesNotContain(managers, t => UnityEngine.Object.FindObjectOfType(t) == null);
+            Assert.Equal(GameAreaType.TEST_T1_H1_L2, TransferManager.Instance.currGameArea);
+            Assert.Equal((gd.x, gd.y), (player.tX, player.tY));
+            string name = AreaItemManager.Instance.GetAreaName(GameAreaType.TEST_T1_H1_L2);
+            Assert.True(Engine.RunUntil(() => Panel_Information.Instance.labAreaName.text == name, 100), name + " / " + Panel_Information.Instance.labAreaName.text);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(saveDir, "GameData.sav")));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ASaveMadeInTheGameIsThereOnTheNextStart()
+        {
+            StartGame();
+            Press(RoleDir.up, 2);
+            int y = player.tY;
+            Click(Panel_Main.Instance.btnShow);
+            Engine.RunSeconds(1f);
+            Click(Panel_Main.Instance.verList[3]);
+            Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnSave"));
+            Restart();
+            StartGame();
+            Assert.Equal((134, y), (player.tX, player.tY));
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheTowerIsEnteredThenItsCooldownIsRefusedOrPaidWithGold()
+        {
+            StartGame(g =>
+            {
+                g.mapType = MapAreaType.TM_TEST;
+                g.areaType = GameAreaType.TEST_T1;
+                g.x = 145;
+                g.y = 26;
+                g.direction = RoleDir.up;
+            });
+            UITimeSpace menu = OpenTowerMenu();
+            Click(menu.GetComponentsInChildren<UITimeSpaceLvBtn>()[0].gameObject);
+            Assert.True(Engine.RunUntil(() => TransferManager.Instance.currGameArea == GameAreaType.TS_Layer && GameUIControl.Instance.allowControl, 600));
+            Assert.Equal((1, 1), (gd.tsLayerData.currLayer, gd.timeSpaceInCount));
+            Assert.Equal(string.Format(Localization.Get("k5042"), 1), UITimeSpaceLayer.Instance.GetComponentInChildren<UILabel>(true).text);
+
+            Press(RoleDir.right, 2);
+            Press(RoleDir.up, 7);
+            PressA();
+            Assert.True(Engine.RunUntil(() => TransferManager.Instance.currGameArea == GameAreaType.TEST_T1 && GameUIControl.Instance.allowControl, 600));
+
+            menu = OpenTowerMenu();
+            Click(menu.GetComponentsInChildren<UITimeSpaceLvBtn>()[0].gameObject);
+            GameObject tip = menu.transform.Find("cdTip").gameObject;
+            Assert.True(tip.activeSelf);
+            Assert.Equal(string.Format(Localization.Get("k900023"), 200), menu.transform.Find("tipLabel").GetComponent<UILabel>().text);
+            gd.gold = 150;
+            Click(menu.transform.Find("tipClick").gameObject);
+            Assert.Equal(GameAreaType.TEST_T1, TransferManager.Instance.currGameArea);
+            Assert.Equal(150, gd.GetGold());
+            gd.gold = 1000;
+            Click(menu.transform.Find("tipClick").gameObject);
+            Assert.True(Engine.RunUntil(() => TransferManager.Instance.currGameArea == GameAreaType.TS_Layer, 600));
+            Assert.Equal((800, 2), (gd.GetGold(), gd.timeSpaceInCount));
+            NoErrors();
+        }
+
+        /// <summary>Asks at the town's terminal and waits until the menu has read the network time.</summary>
+        UITimeSpace OpenTowerMenu()
+        {
+            Idle();
+            PressA();
+            UITimeSpace menu = UITimeSpace.Instance;
+            Assert.NotNull(menu);
+            Assert.True(Engine.RunUntil(() => !menu.transform.Find("connectOBJ").gameObject.activeSelf, 600), "no network time");
+            return menu;
+        }
+
+        [Fact]
+        public void TheUpdateNoticeOpensFromHelpAndItsTabsSwitch()
+        {
+            StartGame();
+            PokemonAreaSettings.stampTime = 0;
+            Click(Panel_Main.Instance.btnShow);
+            Engine.RunSeconds(1f);
+            Click(Panel_Main.Instance.verList[1]);
+            Transform notice = GameObject.Find("UI Root/pnl_help").transform;
+            Click(notice.Find("tabs/tab2").gameObject);
+            Assert.False(notice.Find("pages/page1").gameObject.activeSelf);
+            Assert.True(notice.Find("pages/page2").gameObject.activeSelf);
+            Click(notice.Find("tabs/tab1").gameObject);
+            Assert.True(notice.Find("pages/page1").gameObject.activeSelf);
+            Assert.True(Engine.RunUntil(() => PokemonAreaSettings.stampTime > 0, 600), "the notice read no network time");
+            Click(notice.Find("btnBack").gameObject);
+            Engine.Step();
+            Assert.Null(GameObject.Find("UI Root/pnl_help"));
+            NoErrors();
+        }
+    }
+}
