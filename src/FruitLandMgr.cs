@@ -42,7 +42,7 @@ public class FruitLandMgr : MonoSingleton<FruitLandMgr>
 
     /// <summary>
     /// The A button at a fruit field: an empty field opens the seed picker (Panel_UseItems); a sown one
-    /// tells how it grows.
+    /// tells how it grows and opens the fertilizer picker.
     /// </summary>
     public static bool TryClickFruitLand()
     {
@@ -51,13 +51,15 @@ public class FruitLandMgr : MonoSingleton<FruitLandMgr>
         if (land.seedId == 0)
         {
             Panel_Control.Instance.isInstanceSeed = true;
-            GameObject panel = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/Panel_UseItems"));
-            panel.GetComponent<Panel_UseItems>().UseSeed(Localization.Get("k_fruit_planted"), land);
+            GameUIControl.Instance.LoadUI("Panel_UseItems").GetComponent<Panel_UseItems>().UseSeed(Localization.Get("k_fruit_planted"), land);
         }
         else
         {
             string state = Localization.Get(land.humidity < 4000 ? "k_fruit_dry" : "k_fruit_growing");
-            UISingleton<UIConfirmationBox>.Instance.Show(state);
+            UISingleton<UIConfirmationBox>.Instance.Show(state, () =>
+            {
+                GameUIControl.Instance.LoadUI("Panel_UseItems").GetComponent<Panel_UseItems>().UseFertilizer();
+            });
         }
         return true;
     }

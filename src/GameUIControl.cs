@@ -31,13 +31,21 @@ public class GameUIControl : MonoSingleton<GameUIControl>
 
     private GameObject Build(GameUIType type)
     {
+        return LoadUI(type.ToString());
+    }
+
+    /// <summary>
+    /// Builds the panel Resources/UI/&lt;name&gt; under the UI root.
+    /// </summary>
+    public GameObject LoadUI(string name)
+    {
         GameObject root = GameObject.Find("UI Root");
         if (root == null)
         {
             root = new GameObject("UI Root");
         }
-        GameObject go = NGUITools.AddChild(root, Resources.Load<GameObject>("UI/" + type));
-        go.name = type.ToString();
+        GameObject go = NGUITools.AddChild(root, Resources.Load<GameObject>("UI/" + name));
+        go.name = name;
         return go;
     }
 

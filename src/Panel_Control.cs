@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The movement controls: the D-pad (a click turns the player that way and steps one tile when the way
 /// is free), the A button (asks what is in front), the bicycle and running-shoes buttons (shown once
-/// the player has them, kept in PlayerPrefs), and the flags of the quick-use panels.
+/// the player has them, kept in PlayerPrefs), the fishing button, and the flags of the quick-use panels.
 /// </summary>
 public class Panel_Control : UISingleton<Panel_Control>
 {
@@ -20,6 +20,7 @@ public class Panel_Control : UISingleton<Panel_Control>
     public GameObject btnA;
     public GameObject btnBicycle;
     public GameObject btnRun;
+    public GameObject btnFishing;
 
     private bool shown = true;
 
@@ -38,6 +39,7 @@ public class Panel_Control : UISingleton<Panel_Control>
         };
         UIEventListener.Get(btnBicycle).onClick = go => ResetBicycleBtn(!PlayerControl.Instance.bBicycle);
         UIEventListener.Get(btnRun).onClick = go => ResetRunBtn(!PlayerControl.Instance.bRun);
+        UIEventListener.Get(btnFishing).onClick = go => Fish();
         Refresh();
     }
 
@@ -49,9 +51,22 @@ public class Panel_Control : UISingleton<Panel_Control>
         }
     }
 
+    /// <summary>
+    /// On the shore facing deep water, opens the fishing-rod picker.
+    /// </summary>
+    private void Fish()
+    {
+        if (PlayerControl.Instance == null || isInstanceFishingRod || !MapManager.Instance.AllowFishingAction())
+        {
+            return;
+        }
+        isInstanceFishingRod = true;
+        GameUIControl.Instance.LoadUI("Panel_UseItems").GetComponent<Panel_UseItems>().UseFishingRod();
+    }
+
     private void Refresh()
     {
-        foreach (GameObject btn in new[] { btnUp, btnDown, btnLeft, btnRight, btnA })
+        foreach (GameObject btn in new[] { btnUp, btnDown, btnLeft, btnRight, btnA, btnFishing })
         {
             btn.SetActive(shown);
         }

@@ -1,11 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// The HUD: the area name and the roots of the main panels.
+/// The HUD: the area name, the mission log's button and the roots of the main panels.
 /// </summary>
 public class Panel_Information : UISingleton<Panel_Information>
 {
     public UILabel labAreaName;
+    public GameObject btnMission;
+
+    void Awake()
+    {
+        UIEventListener.Get(btnMission).onClick = go =>
+        {
+            UISingleton<Panel_Money>.Instance.Show(true, 0f);
+            GameUIControl.Instance.LoadUI("UIMissionMenu").GetComponent<UIMissionMenu>().UpdateAllPanel();
+        };
+    }
 
     public void SetAreaName(string name)
     {

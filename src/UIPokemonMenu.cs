@@ -1,13 +1,13 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The party panel: a line per pokemon of the party; its return button closes it.
+/// The party panel: a row per pokemon of the party (clicking one shows its stats panel,
+/// Panel_Details); its return button closes it.
 /// </summary>
 public class UIPokemonMenu : UISingleton<UIPokemonMenu>
 {
-    public UILabel listLab;
+    public UITable list;
     public GameObject returnBtn;
 
     private Action back;
@@ -24,12 +24,23 @@ public class UIPokemonMenu : UISingleton<UIPokemonMenu>
 
     public void OpenMenu()
     {
-        List<string> lines = new List<string>();
+        foreach (Transform row in list.transform)
+        {
+            Destroy(row.gameObject);
+        }
         foreach (PokemonData pd in DataManager.I.currData.GetPokemons())
         {
-            lines.Add(string.Format("{0} Lv{1} {2}/{3}", pd.GetDatabase().GetName(), pd.lv, pd.hp, pd.GetAbility().health));
+            PokemonData pokemon = pd;
+            GameObject row = NGUITools.AddChild(list.gameObject);
+            row.name = "row" + list.transform.childCount;
+            row.AddComponent<UILabel>().text = string.Format("{0} Lv{1} {2}/{3}", pd.GetDatabase().GetName(), pd.lv, pd.hp, pd.GetAbility().health);
+            UIEventListener.Get(row).onClick = go =>
+            {
+                UIAbilityMenu.current = pokemon;
+                GameUIControl.Instance.LoadUINP(GameUIType.Panel_Details, null);
+            };
         }
-        listLab.text = string.Join("\n", lines.ToArray());
+        list.Reposition();
     }
 
     public void SetReturnBtnCallBack(Action back)

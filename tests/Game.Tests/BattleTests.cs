@@ -292,7 +292,7 @@ namespace Game.Tests
             Click(child("pokeBackpackBtn"));
             UIPokemonMenu menu = UIPokemonMenu.Instance;
             Assert.False(cm.gameObject.activeSelf);
-            Assert.StartsWith(gd.GetPokemon(0).GetDatabase().GetName() + " Lv100", menu.listLab.text);
+            Assert.StartsWith(gd.GetPokemon(0).GetDatabase().GetName() + " Lv100", menu.list.transform.GetChild(0).GetComponent<UILabel>().text);
             Click(menu.returnBtn);
             Assert.True(cm.gameObject.activeSelf);
 
