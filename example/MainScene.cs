@@ -34,13 +34,14 @@ public static class MainScene
     public static GameObject BuildUIRoot()
     {
         GameObject root = new GameObject("UI Root");
-        NGUITools.AddChild(root, Resources.Load<GameObject>("UI/GameUIControl")).name = "GameUIControl";
-        Add<UIConfirmationBox>(root);
+        AddView(root, "GameUIControl");
+        AddView(root, "UIConfirmationBox");
+        AddView(root, "UIDialogMenu");
         Add<Panel_Money>(root);
         Add<Panel_Information>(root);
         Add<Panel_Control>(root);
         Add<UITimeSpaceLayer>(root);
-        NGUITools.AddChild(root, Resources.Load<GameObject>("UI/Panel_Main")).name = "Panel_Main";
+        AddView(root, "Panel_Main");
         return root;
     }
 
@@ -83,6 +84,14 @@ public static class MainScene
     public static PlayerControl BuildPlayer()
     {
         return new GameObject("Player").AddComponent<PlayerControl>();
+    }
+
+    /// <summary>
+    /// A panel of the scene, built from its view Resources/UI/&lt;name&gt;.
+    /// </summary>
+    private static void AddView(GameObject root, string name)
+    {
+        NGUITools.AddChild(root, Resources.Load<GameObject>("UI/" + name)).name = name;
     }
 
     private static T Add<T>(GameObject root) where T : Component

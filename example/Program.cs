@@ -3,7 +3,7 @@
 // frames and ends; else it reads the player's input from the console, as the screen would take it:
 //   click <object>   the player clicks the named object (a button) of the scene
 //   run <seconds>    the game runs on
-//   screen           prints the text the screen shows (the active labels of the UI)
+//   screen           prints what the screen shows: the active labels' text, then the buttons
 //   quit
 using System;
 using System.Linq;
@@ -42,6 +42,7 @@ public static class Program
                 {
                     Console.WriteLine(Path(label.transform) + ": " + label.text);
                 }
+                Console.WriteLine("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<UIEventListener>().Select(b => b.name)));
             }
             else
             {
