@@ -8,42 +8,10 @@ namespace Game.Tests
     /// <summary>Battles (issue 7): each job through the fight panel's buttons, then the rules they rest on.</summary>
     public class BattleTests : GameTest
     {
-        GameData gd;
-        PlayerControl player;
-
-        /// <summary>The main scene with the managers battles use, the save placed on the start map's grass.</summary>
-        void Start(GameAreaType area = GameAreaType.TEST_T1, int x = 140, int y = 32)
+        /// <summary>Starts the game in the town's grass, facing right (setUp changes the save further).</summary>
+        void StartInGrass(System.Action<GameData> setUp = null)
         {
-            DataManager.I.Init();
-            gd = DataManager.I.currData;
-            gd.mapType = MapAreaType.TM_TEST;
-            gd.areaType = area;
-            gd.x = x;
-            gd.y = y;
-            gd.direction = RoleDir.right;
-            MainScene.BuildCamera();
-            MapManager map = MainScene.BuildWorld();
-            new GameObject("AudioManager").AddComponent<AudioManager>().Init();
-            new GameObject("TextureMgr").AddComponent<TextureMgr>();
-            ItemMgr.Instance.Init();
-            BattleDataMgr.Instance.Init();
-            BornPointMgr.Instance.Init();
-            AreaItemManager.Instance.Init();
-            DoorPlateManager.Instance.Init();
-            map.SetAreaChangeCB(AreaEventMgr.OnChange);
-            MainScene.BuildUIRoot();
-            player = MainScene.BuildPlayer();
-            Assert.True(Engine.RunUntil(() => player.ready, 100));
-        }
-
-        static Panel_Fighting Panel { get { return Panel_Fighting.Instance; } }
-
-        static bool Battling { get { return BattleMgr.Instance.battling; } }
-
-        static void Click(GameObject go)
-        {
-            go.SendMessage("OnClick");
-            Engine.Run(1);
+            StartAt(GameAreaType.TEST_T1, 140, 32, RoleDir.right, setUp);
         }
 
         /// <summary>Walks to and fro in the grass until a wild pokemon appears.</summary>
@@ -58,35 +26,25 @@ namespace Game.Tests
             Assert.True(Battling);
         }
 
-        /// <summary>Runs until the panel asks for the turn's choice (true), or the battle shows its end.</summary>
-        static bool WaitTurn()
-        {
-            Engine.RunUntil(() => !Battling || Panel != null && (Panel.selectPanel.activeSelf || Panel.winPanel.activeSelf) || Tip != null, 5000);
-            return Battling && Panel != null && Panel.selectPanel.activeSelf;
-        }
-
-        static UICapturedTip Tip { get { return Object.FindObjectOfType<UICapturedTip>(); } }
-
-        static void NoErrors()
-        {
-            Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
-        }
+        static UICapturedTip Captured { get { return Object.FindObjectOfType<UICapturedTip>(); } }
 
         [Fact]
         public void AWildBattleWonByAttackingGivesExpAndDrops()
         {
-            Start();
+            StartInGrass(g =>
+            {
+                g.GetPokemon(0).lv = 30;
+                g.GetPokemon(0).ResetHpAndPP();
+            });
             PokemonData pd = gd.GetPokemon(0);
-            pd.lv = 30;
-            pd.ResetHpAndPP();
             int gold = gd.GetGold();
             WalkInGrass();
             while (WaitTurn())
             {
-                Click(Panel.skillNodes[0]);
+                Click(Fighting.skillNodes[0]);
             }
-            Assert.True(Panel.winPanel.activeSelf);
-            Click(Panel.winBtn);
+            Assert.True(Fighting.winPanel.activeSelf);
+            Click(Fighting.winBtn);
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<Panel_GetNewSkill>() != null, 100));
             Panel_GetNewSkill skills = Object.FindObjectOfType<Panel_GetNewSkill>();
             Assert.Contains("learned", skills.skillLab.text);
@@ -101,13 +59,15 @@ namespace Game.Tests
         [Fact]
         public void RunningAwayFromAWildBattleEndsItWithNoGain()
         {
-            Start();
+            StartInGrass();
             PokemonData pd = gd.GetPokemon(0);
             int gold = gd.GetGold();
             WalkInGrass();
+            Assert.Equal(BattleMode.FieldMonster, BattleMgr.Instance.mode);
             Assert.True(WaitTurn());
-            Click(Panel.selNodes[(int)FSelectType.Runaway]);
-            Assert.True(Engine.RunUntil(() => !Battling, 3000));
+            Click(Fighting.selNodes[(int)FSelectType.Runaway]);
+            Assert.True(Engine.RunUntil(() => !Battling && GameUIControl.Instance.allowControl, 3000));
+            Assert.Equal(GameAreaType.TEST_T1, TransferManager.Instance.currGameArea);
             Assert.True(BattleMgr.Instance.isEscape);
             Assert.Equal(0, pd.exp);
             Assert.Equal(gold, gd.GetGold());
@@ -118,16 +78,15 @@ namespace Game.Tests
         [Fact]
         public void ACaughtWildPokemonJoinsTheParty()
         {
-            Start();
-            gd.UpdateItemAmount(3142, 1);
+            StartInGrass(g => g.UpdateItemAmount(3142, 1));
             WalkInGrass();
             Assert.True(WaitTurn());
-            Click(Panel.selNodes[(int)FSelectType.Catch]);
-            Assert.True(Panel.catchPanel.activeSelf);
-            Click(Panel.catchList[1]);
-            Assert.True(Engine.RunUntil(() => Tip != null, 3000));
-            Assert.Equal(Localization.Get("battle_captured_title"), Tip.titleLab.text);
-            Click(Tip.closeBtn);
+            Click(Fighting.selNodes[(int)FSelectType.Catch]);
+            Assert.True(Fighting.catchPanel.activeSelf);
+            Click(Fighting.catchList[1]);
+            Assert.True(Engine.RunUntil(() => Captured != null, 3000));
+            Assert.Equal(Localization.Get("battle_captured_title"), Captured.titleLab.text);
+            Click(Captured.closeBtn);
             Assert.True(Engine.RunUntil(() => !Battling, 3000));
             Assert.Equal(2, gd.GetPokemons().Count);
             Assert.Equal(0, gd.GetItemAmount(3142));
@@ -138,7 +97,7 @@ namespace Game.Tests
         [Fact]
         public void ALostBattleEndsWithTheLoserAndHealsNothing()
         {
-            Start();
+            StartInGrass();
             PokemonData pd = gd.GetPokemon(0);
             BattleResult result = null;
             BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
@@ -146,7 +105,7 @@ namespace Game.Tests
             BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field, r => result = r);
             while (WaitTurn())
             {
-                Click(Panel.skillNodes[0]);
+                Click(Fighting.skillNodes[0]);
             }
             Assert.True(Engine.RunUntil(() => result != null, 3000));
             Assert.False(result.leftWinner);
@@ -158,19 +117,27 @@ namespace Game.Tests
         [Fact]
         public void TheBattleTutorialWinsInTwoHits()
         {
-            Start(GameAreaType.TEST_T1_H1_L2, 134, 12);
+            // the rival waits on Route 1 to battle in mission 2105
+            StartAt(GameAreaType.TEST_F1_A1, 131, 52, RoleDir.right, g =>
+            {
+                StoryAt(g, 2105);
+                Story(g, "k10004", GameAreaType.TEST_F1_A1, NPCBattleState.BattleAndSendMissionParam, 2105);
+                Story(g, "k10003", GameAreaType.TEST_F1_A1);
+            });
             PokemonData pd = gd.GetPokemon(0);
-            bool done = false;
-            BattleTutorial.Instance.Play(BattleTutorial.Mode.Normal, () => done = true);
+            PressA();
+            Says("Our first battle is coming!", "Ready?", "Both of you", "Here I come!");
             for (int hit = 0; hit < 2; hit++)
             {
                 Assert.True(Engine.RunUntil(() => UIBattleTutorial.Instance != null && UIBattleTutorial.Instance.tips.activeSelf, 3000));
                 Assert.True(UIBattleTutorial.Instance.IsInputEnabled);
-                Click(Panel.skillNodes[0]);
+                Click(Fighting.skillNodes[0]);
             }
-            Assert.True(Engine.RunUntil(() => Panel.winPanel.activeSelf, 3000));
-            Click(Panel.winBtn);
-            Assert.True(Engine.RunUntil(() => done, 3000));
+            Assert.True(Engine.RunUntil(() => Fighting.winPanel.activeSelf, 3000));
+            Click(Fighting.winBtn);
+            Says("Not bad at all.", "Well fought", "Our first battle is coming!");
+            Idle();
+            Assert.Equal(Mission.Awarded, MissionManager.Instance.GetMission(2105).state);
             // the rival's 10046 at level 2: 12 exp a level
             Assert.Equal(24, pd.exp);
             Assert.Null(UIBattleTutorial.Instance);
@@ -180,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void TheCatchingTutorialWeakensThenCatches()
         {
-            Start(GameAreaType.TEST_T1_H1_L2, 134, 12);
+            StartGame();
             bool done = false;
             BattleTutorial.Instance.Play(BattleTutorial.Mode.Capture, () => done = true);
             UIBattleTutorial2 tUI = null;
@@ -188,33 +155,26 @@ namespace Game.Tests
             {
                 Assert.True(Engine.RunUntil(() => (tUI = UIBattleTutorial2.Instance) != null && tUI.tips.activeSelf && tUI.IsInputEnabled, 3000));
                 Assert.Equal(Localization.Get("battle_tut2_tip0"), tUI.tipLab.text);
-                Click(Panel.skillNodes[0]);
+                Click(Fighting.skillNodes[0]);
             }
             // the wild one is left with 3 HP; the tip asks for a tap, then for the ball button, then a ball
             Assert.True(Engine.RunUntil(() => tUI.container.activeSelf, 3000));
             Assert.Contains(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text.StartsWith("3/"));
             Click(tUI.container);
-            Click(Panel.selNodes[(int)FSelectType.Catch]);
-            Assert.True(Panel.catchPanel.activeSelf);
-            Click(Panel.catchList[0]);
-            Assert.True(Engine.RunUntil(() => Tip != null, 3000));
-            Click(Tip.closeBtn);
+            Click(Fighting.selNodes[(int)FSelectType.Catch]);
+            Assert.True(Fighting.catchPanel.activeSelf);
+            Click(Fighting.catchList[0]);
+            Assert.True(Engine.RunUntil(() => Captured != null, 3000));
+            Click(Captured.closeBtn);
             Assert.True(Engine.RunUntil(() => done, 3000));
             Assert.Null(Panel_Fighting.Instance);
             NoErrors();
         }
 
-        static bool namiEvent;
-
         [Fact]
         public void NamiCaveTrainersFightAgainAfterTheDailyResetByNetworkTime()
         {
-            Start();
-            if (!namiEvent)
-            {
-                NamiCaveDailyBattle.Init();
-                namiEvent = true;
-            }
+            StartGame();
             gd.event_k10098 = true;
             NPCLoadData trainer = gd.GetNPCLoadData("k10099", GameAreaType.TC_naimeidongxue_dating);
             trainer.battleState = NPCBattleState.Normal;
@@ -240,25 +200,16 @@ namespace Game.Tests
             NoErrors();
         }
 
-        /// <summary>The scene's InstanceHolder, for its version only (its Awake's managers are made by Start).</summary>
-        class Holder : MonoSingleton<InstanceHolder>
-        {
-            public static void Stand()
-            {
-                GameObject go = new GameObject("InstanceHolder");
-                go.SetActive(false);
-                _instance = go.AddComponent<InstanceHolder>();
-            }
-        }
-
         [Fact]
         public void TheCelestialChallengeInspiresForDiamondsAndAWinSetsItsFlag()
         {
-            Start();
-            Holder.Stand();
-            gd.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100);
-            gd.diamond = 45;
-            MapManager.LoadCelestialMonsterChallangeUI("Wood");
+            // the wood altar beside the town's fruit field
+            StartAt(GameAreaType.TEST_T1, 136, 26, RoleDir.right, g =>
+            {
+                g.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100);
+                g.diamond = 45;
+            });
+            PressA();
             Panel_CelestialMonstersChallange cm = null;
             Assert.True(Engine.RunUntil(() => (cm = Panel_CelestialMonstersChallange.Instance) != null, 30));
             Engine.Run(2);
@@ -303,9 +254,9 @@ namespace Game.Tests
             Assert.Contains(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text == health + "/" + health);
             while (WaitTurn())
             {
-                Click(Panel.skillNodes[1]);
+                Click(Fighting.skillNodes[1]);
             }
-            Click(Panel.winBtn);
+            Click(Fighting.winBtn);
             Assert.True(Engine.RunUntil(() => !Battling, 3000));
             Assert.True(gd.isChallangeWoodCelestialMonster);
             Assert.Equal(1, gd.challangeCelestialMonsterCount);
@@ -382,16 +333,16 @@ namespace Game.Tests
             Assert.Equal(1f, bd.GetCatchOdds(255f, 1f), 3);
 
             // a trainer's pokemon cannot be caught: the catch button stays off
-            Start();
+            StartInGrass();
             gd.UpdateItemAmount(3142, 1);
             BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateSelfPlayer());
             BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 2001 }, false));
             BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field);
             Assert.True(WaitTurn());
-            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Catch));
-            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Runaway));
-            Click(Panel.selNodes[(int)FSelectType.Catch]);
-            Assert.False(Panel.catchPanel.activeSelf);
+            Assert.False(Fighting.IsSelectBtnEnabled(FSelectType.Catch));
+            Assert.False(Fighting.IsSelectBtnEnabled(FSelectType.Runaway));
+            Click(Fighting.selNodes[(int)FSelectType.Catch]);
+            Assert.False(Fighting.catchPanel.activeSelf);
             Assert.Equal(1, gd.GetItemAmount(3142));
             NoErrors();
         }
@@ -399,7 +350,7 @@ namespace Game.Tests
         [Fact]
         public void HyperBeamMakesItsUserRestTheNextTurn()
         {
-            Start();
+            StartInGrass();
             PokemonData pd = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100);
             pd.skillEquiped.RemoveAll(sk => sk.hashId != 1269);
             gd.pokemons[0] = pd;
@@ -407,7 +358,7 @@ namespace Game.Tests
             BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 3004 }, false));
             BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field);
             Assert.True(WaitTurn());
-            Click(Panel.skillNodes[0]);
+            Click(Fighting.skillNodes[0]);
             Assert.True(WaitTurn());
             Assert.Equal(3, BattleMgr.Instance.turns);
             NoErrors();
@@ -416,7 +367,7 @@ namespace Game.Tests
         [Fact]
         public void ARecoverItemAndASwitchEachTakeTheTurn()
         {
-            Start();
+            StartInGrass();
             PokemonData first = gd.GetPokemon(0);
             first.hp = 5;
             PokemonData second = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10030).RandomPokemon(30);
@@ -426,18 +377,18 @@ namespace Game.Tests
             BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 2004 }, false));
             BattleMgr.Instance.StartBattle(BattleMode.FieldMonster, FightSceneType.Field);
             Assert.True(WaitTurn());
-            Click(Panel.selNodes[(int)FSelectType.Recover]);
-            Click(Panel.recoverList[0]);
+            Click(Fighting.selNodes[(int)FSelectType.Recover]);
+            Click(Fighting.recoverList[0]);
             Assert.True(WaitTurn());
             Assert.Equal(2, BattleMgr.Instance.turns);
             Assert.Equal(0, gd.GetItemAmount(3031));
             Assert.DoesNotContain(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text.StartsWith("5/"));
-            Assert.False(Panel.IsSelectBtnEnabled(FSelectType.Recover));
-            Click(Panel.selNodes[(int)FSelectType.Elves]);
-            Click(Panel.elvesList[1]);
+            Assert.False(Fighting.IsSelectBtnEnabled(FSelectType.Recover));
+            Click(Fighting.selNodes[(int)FSelectType.Elves]);
+            Click(Fighting.elvesList[1]);
             Assert.True(WaitTurn());
             Assert.Equal(3, BattleMgr.Instance.turns);
-            Assert.Equal(second.skillEquiped.Count, Panel.skillNodes.Count(n => n.activeSelf));
+            Assert.Equal(second.skillEquiped.Count, Fighting.skillNodes.Count(n => n.activeSelf));
             Assert.Contains(Object.FindObjectsOfType<FightElvesMsg>(), m => m.nameLab.text == second.GetDatabase().GetName());
             NoErrors();
         }

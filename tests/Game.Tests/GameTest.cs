@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -63,9 +64,55 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => player.ready, 300));
         }
 
+        /// <summary>Starts the game with the save's player on the given tile; setUp then changes the save further.</summary>
+        protected void StartAt(GameAreaType area, int x, int y, RoleDir dir, Action<GameData> setUp = null, MapAreaType map = MapAreaType.TM_TEST)
+        {
+            StartGame(g =>
+            {
+                g.mapType = map;
+                g.areaType = area;
+                g.x = x;
+                g.y = y;
+                g.direction = dir;
+                setUp?.Invoke(g);
+            });
+        }
+
+        /// <summary>Saves, ends the game and starts it again from the save.</summary>
+        protected void Reload()
+        {
+            DataManager.I.TrySaveGameData(null);
+            Restart();
+            StartGame();
+        }
+
+        protected void At(GameAreaType area, int x, int y)
+        {
+            Assert.Equal(area, TransferManager.Instance.currGameArea);
+            Assert.Equal((x, y), (player.tX, player.tY));
+        }
+
         protected static void Click(GameObject go)
         {
             go.SendMessage("OnClick");
+            Engine.Run(1);
+        }
+
+        protected static void Click(Component c, string path)
+        {
+            Click(c.transform.Find(path).gameObject);
+        }
+
+        /// <summary>Unfolds the main menu (when folded) and clicks its button.</summary>
+        protected static void MenuClick(GameObject button)
+        {
+            Panel_Main main = Panel_Main.Instance;
+            if (main.IsFolding())
+            {
+                Click(main.btnShow);
+                Assert.True(Engine.RunUntil(() => !main.PlayingFoldingAnim(), 100));
+            }
+            Click(button);
             Engine.Run(1);
         }
 
@@ -88,8 +135,9 @@ namespace Game.Tests
             Engine.RunUntil(() => !player.moving && !player.bTransfer, 600);
         }
 
-        protected static void PressA()
+        protected void PressA()
         {
+            Idle();
             Click(Panel_Control.Instance.btnA);
         }
 
@@ -103,7 +151,95 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Waits for each dialog line in turn (a part of its text) and clicks it away.</summary>
+        protected static void Says(params string[] lines)
+        {
+            foreach (string line in lines)
+            {
+                Assert.True(Engine.RunUntil(() => UIDialogMenu.Instance.IsOpen, 1200), "no dialog: " + line);
+                Assert.Contains(line, UIDialogMenu.Instance.labContent.text);
+                Click(UIDialogMenu.Instance.btnNext);
+            }
+        }
+
         protected static UIConfirmationBox Box { get { return UISingleton<UIConfirmationBox>.Instance; } }
+
+        /// <summary>Waits for the yes/no box, checks its text (a key's, formatted with the args) and accepts it.</summary>
+        protected static void Accept(string key, params object[] args)
+        {
+            Assert.True(Engine.RunUntil(() => Box.opening, 300));
+            Assert.Equal(string.Format(Localization.Get(key), args), Box.labContent.text);
+            Click(Box.btnAccept);
+        }
+
+        /// <summary>The toast's text, or null when none shows.</summary>
+        protected static string Tip()
+        {
+            UITips_panel tips = UnityEngine.Object.FindObjectOfType<UITips_panel>();
+            return tips == null ? null : tips.lab_content.text;
+        }
+
+        protected static Panel_Fighting Fighting { get { return Panel_Fighting.Instance; } }
+
+        protected static bool Battling { get { return BattleMgr.Instance.battling; } }
+
+        /// <summary>Runs until the fight panel asks for the turn's choice (true), or the battle shows its end.</summary>
+        protected static bool WaitTurn()
+        {
+            Engine.RunUntil(() => !Battling || Fighting != null && (Fighting.selectPanel.activeSelf || Fighting.winPanel.activeSelf)
+                || UnityEngine.Object.FindObjectOfType<UICapturedTip>() != null, 5000);
+            return Battling && Fighting != null && Fighting.selectPanel.activeSelf;
+        }
+
+        /// <summary>Clicks the first skill each turn, then through the win and the new skills, until the battle is over.</summary>
+        protected static void Fight()
+        {
+            Assert.True(Engine.RunUntil(() => Battling, 600));
+            while (WaitTurn())
+            {
+                Click(Fighting.skillNodes[0]);
+            }
+            if (Fighting != null && Fighting.winPanel.activeSelf)
+            {
+                Click(Fighting.winBtn);
+            }
+            for (int i = 0; i < 5 && Engine.RunUntil(() => !Battling || UnityEngine.Object.FindObjectOfType<Panel_GetNewSkill>() != null, 3000) && Battling; i++)
+            {
+                Click(UnityEngine.Object.FindObjectOfType<Panel_GetNewSkill>().okBtn);
+            }
+            Assert.False(Battling);
+        }
+
+        /// <summary>A save in the story: the main missions before this one done, this one and its chapter open.</summary>
+        protected static void StoryAt(GameData g, int missionId)
+        {
+            MissionDataMgr table = Resources.Load<MissionDataMgr>("MissionDataMgr");
+            foreach (MissionDataInDB chapter in table.database.Where(m => m.childs.Count > 0 && m.mainType == MainType.Main))
+            {
+                int done = chapter.childs.Count(c => c < missionId);
+                bool open = chapter.childs.Contains(missionId);
+                if (done > 0 || open)
+                {
+                    g.missions.Add(new MissionData() { hashId = chapter.hashId, state = open ? Mission.UnLocked : Mission.Awarded, step = done });
+                }
+            }
+            for (int id = 2101; id < missionId; id++)
+            {
+                g.missions.Add(new MissionData() { hashId = id, state = Mission.Awarded, step = 1 });
+            }
+            g.missions.Add(new MissionData() { hashId = missionId, state = Mission.UnLocked });
+        }
+
+        /// <summary>The story NPC's record: shown in the area, with its battle state and mission.</summary>
+        protected static NPCLoadData Story(GameData g, string key, GameAreaType area, NPCBattleState battle = NPCBattleState.Normal, int missionId = 0)
+        {
+            NPCLoadData ld = g.GetTaskNPCLoadData(key);
+            ld.areaType = area;
+            ld.loadState = LoadState.LoadAndActive;
+            ld.battleState = battle;
+            ld.missionId = missionId;
+            return ld;
+        }
 
         protected static void NoErrors()
         {

@@ -7,136 +7,15 @@ namespace Game.Tests
     /// <summary>Story missions and side quests (issue 6), each started as the game starts it: a zone stepped on, an NPC talked to.</summary>
     public class MissionTests : GameTest
     {
-        GameData gd;
-        PlayerControl player;
-
-        static MissionManager Missions { get { return MissionManager.Instance; } }
-
-        static UIDialogMenu Dialog { get { return UIDialogMenu.Instance; } }
-
-        /// <summary>
-        /// The scene on the save (a new game, or one placed where the test says), with the managers the
-        /// missions use, until the player stands on it.
-        /// </summary>
-        void Start(MapAreaType map = MapAreaType.TM_TEST, GameAreaType area = GameAreaType.TEST_T1_H1_L2, int x = 134, int y = 12, RoleDir dir = RoleDir.down, System.Action<GameData> save = null)
-        {
-            DataManager.I.Init();
-            gd = DataManager.I.currData;
-            if (save != null)
-            {
-                gd.mapType = map;
-                gd.areaType = area;
-                gd.x = x;
-                gd.y = y;
-                gd.direction = dir;
-                save(gd);
-            }
-            MainScene.BuildCamera();
-            MapManager mapMgr = MainScene.BuildWorld();
-            new GameObject("AudioManager").AddComponent<AudioManager>().Init();
-            new GameObject("TextureMgr").AddComponent<TextureMgr>();
-            ItemMgr.Instance.Init();
-            BattleDataMgr.Instance.Init();
-            BornPointMgr.Instance.Init();
-            AreaItemManager.Instance.Init();
-            DoorPlateManager.Instance.Init();
-            new GameObject("MissionManager").AddComponent<MissionManager>().Init();
-            mapMgr.SetAreaChangeCB(AreaEventMgr.OnChange);
-            MainScene.BuildUIRoot();
-            player = MainScene.BuildPlayer();
-            Assert.True(Engine.RunUntil(() => player.ready, 100));
-        }
-
-        /// <summary>A save in the story: the main missions before this one done, this one and its chapter open.</summary>
-        static void StoryAt(GameData gd, int missionId)
-        {
-            MissionDataMgr table = Resources.Load<MissionDataMgr>("MissionDataMgr");
-            foreach (MissionDataInDB chapter in table.database.Where(m => m.childs.Count > 0 && m.mainType == MainType.Main))
-            {
-                int done = chapter.childs.Count(c => c < missionId);
-                bool open = chapter.childs.Contains(missionId);
-                if (done > 0 || open)
-                {
-                    gd.missions.Add(new MissionData() { hashId = chapter.hashId, state = open ? Mission.UnLocked : Mission.Awarded, step = done });
-                }
-            }
-            for (int id = 2101; id < missionId; id++)
-            {
-                gd.missions.Add(new MissionData() { hashId = id, state = Mission.Awarded, step = 1 });
-            }
-            gd.missions.Add(new MissionData() { hashId = missionId, state = Mission.UnLocked });
-        }
-
-        static NPCLoadData Story(GameData gd, string key, GameAreaType area, NPCBattleState battle = NPCBattleState.Normal, int missionId = 0)
-        {
-            NPCLoadData ld = gd.GetTaskNPCLoadData(key);
-            ld.areaType = area;
-            ld.loadState = LoadState.LoadAndActive;
-            ld.battleState = battle;
-            ld.missionId = missionId;
-            return ld;
-        }
-
-        static void Click(GameObject go)
-        {
-            go.SendMessage("OnClick");
-            Engine.Run(1);
-        }
-
-        void Press(RoleDir dir, int times = 1)
-        {
-            GameObject btn = dir == RoleDir.up ? Panel_Control.Instance.btnUp : dir == RoleDir.down ? Panel_Control.Instance.btnDown
-                : dir == RoleDir.left ? Panel_Control.Instance.btnLeft : Panel_Control.Instance.btnRight;
-            for (int i = 0; i < times; i++)
-            {
-                Idle();
-                Click(btn);
-            }
-            Engine.RunUntil(() => !player.moving && !player.bTransfer, 600);
-        }
-
-        void Idle()
-        {
-            Assert.True(Engine.RunUntil(() => !player.moving && !player.bTransfer && GameUIControl.Instance.allowControl, 1200), "the player stays locked");
-        }
-
-        void PressA()
-        {
-            Idle();
-            Click(Panel_Control.Instance.btnA);
-        }
-
-        /// <summary>Waits for each dialog line in turn (a part of its text) and clicks it away.</summary>
-        static void Says(params string[] lines)
-        {
-            foreach (string line in lines)
-            {
-                Assert.True(Engine.RunUntil(() => Dialog.IsOpen, 1200), "no dialog: " + line);
-                Assert.Contains(line, Dialog.labContent.text);
-                Click(Dialog.btnNext);
-            }
-        }
-
         static int State(int missionId)
         {
-            return Missions.GetMission(missionId).state;
-        }
-
-        void At(GameAreaType area, int x, int y)
-        {
-            Assert.Equal(area, TransferManager.Instance.currGameArea);
-            Assert.Equal((x, y), (player.tX, player.tY));
-        }
-
-        static void NoErrors()
-        {
-            Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+            return MissionManager.Instance.GetMission(missionId).state;
         }
 
         [Fact]
         public void ChapterOneRunsInOrderFromANewGame()
         {
-            Start();
+            StartGame();
             Assert.Equal(Mission.UnLocked, State(2101));
             Assert.Equal(Mission.Locked, State(2102));
             // out of the house, into the sister's house next door
@@ -189,12 +68,10 @@ namespace Game.Tests
             Assert.Equal(100, gd.exp2);
             NPCLoadData rival = gd.GetTaskNPCLoadData("k10004");
             Assert.Equal((NPCBattleState.BattleAndSendMissionParam, 2105), (rival.battleState, rival.missionId));
-            Mission chapter = Missions.GetMission(2171);
+            Mission chapter = MissionManager.Instance.GetMission(2171);
             Assert.Equal((Mission.UnLocked, 4), (chapter.state, chapter.GetData().step));
             // saved, and read back by a new start
-            DataManager.I.TrySaveGameData(null);
-            Engine.Reset();
-            Start();
+            Reload();
             Assert.Equal(Mission.Awarded, State(2104));
             Assert.Equal(Mission.UnLocked, State(2105));
             Assert.Equal(2105, gd.GetTaskNPCLoadData("k10004").missionId);
@@ -204,18 +81,12 @@ namespace Game.Tests
         /// <summary>The old man (armed by M_15_1) in his house, the player facing him with a Pidgee in the party.</summary>
         void StartAtTheOldMan()
         {
-            Start(MapAreaType.TM_TEST, GameAreaType.TEST_T3_H10_L1, 60, 9, RoleDir.up, g =>
+            StartAt(GameAreaType.TEST_T3_H10_L1, 60, 9, RoleDir.up, g =>
             {
                 StoryAt(g, 2120);
                 Story(g, "k10019", GameAreaType.TEST_T3_H10_L1, NPCBattleState.BattleAndSendMissionParam, 30001);
                 g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10020).RandomPokemon(3));
             });
-        }
-
-        static string Tip()
-        {
-            UITips_panel tips = Object.FindObjectOfType<UITips_panel>();
-            return tips == null ? null : tips.lab_content.text;
         }
 
         [Fact]
@@ -266,10 +137,8 @@ namespace Game.Tests
             PressA();
             Says("Hello there, young one.", "Could you bring me a Pidgee?");
             Idle();
-            // the log, as its caller opens it
-            GameObject log = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/UIMissionMenu"));
-            UIMissionMenu menu = log.GetComponent<UIMissionMenu>();
-            menu.UpdateAllPanel();
+            Click(Panel_Information.Instance.btnMission);
+            GameObject log = Object.FindObjectOfType<UIMissionMenu>().gameObject;
             Transform main = log.transform.Find("Scroll/Missions/Main/Table"), side = log.transform.Find("Scroll/Missions/Side/Table");
             UIMissionItem chapter = main.GetChild(0).GetComponent<UIMissionItem>();
             Assert.Equal((1, 2171), (main.childCount, chapter.missionId));
@@ -292,7 +161,7 @@ namespace Game.Tests
         /// <summary>Chapter 5: Darkelu waits beyond the cave's zone; the party's first pokemon at the level given.</summary>
         void StartBeforeDarkelu(int level)
         {
-            Start(MapAreaType.TM_TEST, GameAreaType.TEST_DX1_L1, 65, 30, RoleDir.up, g =>
+            StartAt(GameAreaType.TEST_DX1_L1, 65, 30, RoleDir.up, g =>
             {
                 StoryAt(g, 2155);
                 Story(g, "k10007", GameAreaType.TEST_DX1_L1);
@@ -301,30 +170,6 @@ namespace Game.Tests
                 pd.lv = level;
                 pd.ResetHpAndPP();
             });
-        }
-
-        /// <summary>Clicks the first skill each turn until the battle shows its end.</summary>
-        static void Fight()
-        {
-            Assert.True(Engine.RunUntil(() => BattleMgr.Instance.battling, 600));
-            while (true)
-            {
-                Engine.RunUntil(() => !BattleMgr.Instance.battling || Panel_Fighting.Instance != null && (Panel_Fighting.Instance.selectPanel.activeSelf || Panel_Fighting.Instance.winPanel.activeSelf), 5000);
-                if (!BattleMgr.Instance.battling || !Panel_Fighting.Instance.selectPanel.activeSelf)
-                {
-                    break;
-                }
-                Click(Panel_Fighting.Instance.skillNodes[0]);
-            }
-            if (Panel_Fighting.Instance != null && Panel_Fighting.Instance.winPanel.activeSelf)
-            {
-                Click(Panel_Fighting.Instance.winBtn);
-            }
-            for (int i = 0; i < 5 && Engine.RunUntil(() => !BattleMgr.Instance.battling || Object.FindObjectOfType<Panel_GetNewSkill>() != null, 3000) && BattleMgr.Instance.battling; i++)
-            {
-                Click(Object.FindObjectOfType<Panel_GetNewSkill>().okBtn);
-            }
-            Assert.False(BattleMgr.Instance.battling);
         }
 
         [Fact]
@@ -366,12 +211,12 @@ namespace Game.Tests
         [Fact]
         public void ChapterTwoStartsOnYanshisZone()
         {
-            Start(MapAreaType.TM_Yanshi, GameAreaType.YS_T1, 10, 8, RoleDir.down, g =>
+            StartAt(GameAreaType.YS_T1, 10, 8, RoleDir.down, g =>
             {
                 StoryAt(g, 2131);
                 Story(g, "k10040", GameAreaType.YS_T1);
                 Story(g, "k10003", GameAreaType.YS_T1);
-            });
+            }, MapAreaType.TM_Yanshi);
             Press(RoleDir.down);
             Says("Welcome to Yanshi City!");
             Assert.True(Engine.RunUntil(() => State(2131) == Mission.Awarded, 600));
@@ -379,7 +224,7 @@ namespace Game.Tests
             NPCBase teddy = RoleManager.Instance.GetNPCByNameKey("k10040");
             Assert.Equal((11, 8, RoleDir.down), (teddy.tX, teddy.tY, teddy.roleDir));
             Assert.Equal(2132, gd.GetTaskNPCLoadData("k10003").missionId);
-            Assert.Equal((Mission.UnLocked, 1), (State(2172), Missions.GetMission(2172).GetData().step));
+            Assert.Equal((Mission.UnLocked, 1), (State(2172), MissionManager.Instance.GetMission(2172).GetData().step));
             Assert.Equal(Mission.UnLocked, State(2132));
             NoErrors();
         }
@@ -387,13 +232,13 @@ namespace Game.Tests
         [Fact]
         public void ChapterThreesGymLeaderBattlesThenSendsThePlayerOn()
         {
-            Start(MapAreaType.TM_Gedou, GameAreaType.GD_T2_H7_L3, 20, 20, RoleDir.up, g =>
+            StartAt(GameAreaType.GD_T2_H7_L3, 20, 20, RoleDir.up, g =>
             {
                 StoryAt(g, 2146);
                 Story(g, "k16004", GameAreaType.GD_T2_H7_L3, NPCBattleState.BattleAndSendMissionParam, 2146);
                 g.GetPokemon(0).lv = 30;
                 g.GetPokemon(0).ResetHpAndPP();
-            });
+            }, MapAreaType.TM_Gedou);
             PressA();
             Says("Welcome, challenger.", "Show me your fighting spirit!");
             Fight();
@@ -411,11 +256,11 @@ namespace Game.Tests
         [Fact]
         public void ChapterFoursAssistantMeetsThePlayerInTheFireTown()
         {
-            Start(MapAreaType.TM_Fire, GameAreaType.Huo_T1, 31, 29, RoleDir.up, g =>
+            StartAt(GameAreaType.Huo_T1, 31, 29, RoleDir.up, g =>
             {
                 StoryAt(g, 2148);
                 Story(g, "k10003", GameAreaType.Huo_T1, NPCBattleState.Normal, 2148);
-            });
+            }, MapAreaType.TM_Fire);
             NPCBase assistant = RoleManager.Instance.GetNPCByNameKey("k10003");
             Press(RoleDir.up);
             Says("Cline and Martha are in trouble.");
@@ -431,7 +276,7 @@ namespace Game.Tests
         [Fact]
         public void FollowingAmyRunsHerChainAndArmsTheTreeMan()
         {
-            Start(MapAreaType.TM_TEST, GameAreaType.DX1_T1, 74, 104, RoleDir.up, g =>
+            StartAt(GameAreaType.DX1_T1, 74, 104, RoleDir.up, g =>
             {
                 StoryAt(g, 2129);
                 Story(g, "k10038", GameAreaType.DX1_T1, NPCBattleState.BattleAndSendMissionParam, 30050);
@@ -452,13 +297,13 @@ namespace Game.Tests
         [Fact]
         public void TheTowerQuestWaitsForFloorFive()
         {
-            Start(MapAreaType.TM_Water, GameAreaType.Gang_T2_H5_L1, 40, 39, RoleDir.up, g =>
+            StartAt(GameAreaType.Gang_T2_H5_L1, 40, 39, RoleDir.up, g =>
             {
                 StoryAt(g, 2158);
                 g.missions.Add(new MissionData() { hashId = 30500, state = Mission.UnLocked });
                 Story(g, "k10060", GameAreaType.Gang_T2_H5_L1, NPCBattleState.BattleAndSendMissionParam, 30500);
                 g.tsLayerData.maxLayer = 3;
-            });
+            }, MapAreaType.TM_Water);
             PressA();
             Says("The tower awaits.", "Reach floor 5 of the tower.");
             Assert.Equal(Mission.PickUped, State(30500));
@@ -478,14 +323,13 @@ namespace Game.Tests
         [Fact]
         public void TheBicycleTradeWantsItsLevelAndGivesTheBicycle()
         {
-            PokemonData growlit = null;
-            Start(MapAreaType.TM_Gedou, GameAreaType.GD_T2_H3_L1, 50, 49, RoleDir.up, g =>
+            StartAt(GameAreaType.GD_T2_H3_L1, 50, 49, RoleDir.up, g =>
             {
                 StoryAt(g, 2145);
                 Story(g, "k10042", GameAreaType.GD_T2_H3_L1, NPCBattleState.BattleAndSendMissionParam, 30105);
-                growlit = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10040).RandomPokemon(7);
-                g.CapturePokemon(growlit);
-            });
+                g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10040).RandomPokemon(7));
+            }, MapAreaType.TM_Gedou);
+            PokemonData growlit = gd.GetPokemon(1);
             Assert.False(Panel_Control.Instance.btnBicycle.activeSelf);
             PressA();
             Says("Bicycles! Fine bicycles!", "Bring me a level 8 Growlit");
@@ -510,7 +354,7 @@ namespace Game.Tests
         [Fact]
         public void TheHealTutorialWaitsForTheHealerThenGoesOn()
         {
-            Start(MapAreaType.TM_TEST, GameAreaType.TEST_T2, 154, 25, RoleDir.right, g =>
+            StartAt(GameAreaType.TEST_T2, 154, 25, RoleDir.right, g =>
             {
                 StoryAt(g, 2111);
                 Story(g, "k10003", GameAreaType.TEST_T2);
@@ -537,7 +381,7 @@ namespace Game.Tests
         [Fact]
         public void TheExpTutorialPlaysItsTipsAtDanils()
         {
-            Start(MapAreaType.TM_TEST, GameAreaType.TEST_T3_H1_L1, 70, 9, RoleDir.up, g =>
+            StartAt(GameAreaType.TEST_T3_H1_L1, 70, 9, RoleDir.up, g =>
             {
                 StoryAt(g, 2115);
                 NPCLoadData danil = g.GetTaskNPCLoadData("k10104");

@@ -37,9 +37,7 @@ namespace Game.Tests
             StartGame();
             Press(RoleDir.up, 2);
             int y = player.tY;
-            Click(Panel_Main.Instance.btnShow);
-            Engine.RunSeconds(1f);
-            Click(Panel_Main.Instance.verList[3]);
+            MenuClick(Panel_Main.Instance.verList[3]);
             Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnSave"));
             Restart();
             StartGame();
@@ -50,14 +48,7 @@ namespace Game.Tests
         [Fact]
         public void TheTowerIsEnteredThenItsCooldownIsRefusedOrPaidWithGold()
         {
-            StartGame(g =>
-            {
-                g.mapType = MapAreaType.TM_TEST;
-                g.areaType = GameAreaType.TEST_T1;
-                g.x = 145;
-                g.y = 26;
-                g.direction = RoleDir.up;
-            });
+            StartAt(GameAreaType.TEST_T1, 145, 26, RoleDir.up);
             UITimeSpace menu = OpenTowerMenu();
             Click(menu.GetComponentsInChildren<UITimeSpaceLvBtn>()[0].gameObject);
             Assert.True(Engine.RunUntil(() => TransferManager.Instance.currGameArea == GameAreaType.TS_Layer && GameUIControl.Instance.allowControl, 600));
@@ -75,11 +66,11 @@ namespace Game.Tests
             Assert.True(tip.activeSelf);
             Assert.Equal(string.Format(Localization.Get("k900023"), 200), menu.transform.Find("tipLabel").GetComponent<UILabel>().text);
             gd.gold = 150;
-            Click(menu.transform.Find("tipClick").gameObject);
+            Click(menu, "tipClick");
             Assert.Equal(GameAreaType.TEST_T1, TransferManager.Instance.currGameArea);
             Assert.Equal(150, gd.GetGold());
             gd.gold = 1000;
-            Click(menu.transform.Find("tipClick").gameObject);
+            Click(menu, "tipClick");
             Assert.True(Engine.RunUntil(() => TransferManager.Instance.currGameArea == GameAreaType.TS_Layer, 600));
             Assert.Equal((800, 2), (gd.GetGold(), gd.timeSpaceInCount));
             NoErrors();
@@ -101,17 +92,16 @@ namespace Game.Tests
         {
             StartGame();
             PokemonAreaSettings.stampTime = 0;
-            Click(Panel_Main.Instance.btnShow);
-            Engine.RunSeconds(1f);
-            Click(Panel_Main.Instance.verList[1]);
+            MenuClick(Panel_Main.Instance.verList[1]);
             Transform notice = GameObject.Find("UI Root/pnl_help").transform;
-            Click(notice.Find("tabs/tab2").gameObject);
+            Click(notice, "tabs/tab2");
             Assert.False(notice.Find("pages/page1").gameObject.activeSelf);
             Assert.True(notice.Find("pages/page2").gameObject.activeSelf);
-            Click(notice.Find("tabs/tab1").gameObject);
+            Click(notice, "tabs/tab1");
             Assert.True(notice.Find("pages/page1").gameObject.activeSelf);
-            Assert.True(Engine.RunUntil(() => PokemonAreaSettings.stampTime > 0, 600), "the notice read no network time");
-            Click(notice.Find("btnBack").gameObject);
+            // the reply comes on the HTTP client's own thread
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => PokemonAreaSettings.stampTime > 0, 10000), "the notice read no network time");
+            Click(notice, "btnBack");
             Engine.Step();
             Assert.Null(GameObject.Find("UI Root/pnl_help"));
             NoErrors();

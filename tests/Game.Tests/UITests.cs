@@ -7,64 +7,18 @@ namespace Game.Tests
     /// <summary>The UI frame and the screens: the jobs of issue 4, each from the main menu's button.</summary>
     public class UITests : GameTest
     {
-        readonly GameData gd;
-        readonly Panel_Main main;
-
-        public UITests()
+        /// <summary>Starts the game with no free lottery draw left; setUp changes the save further.</summary>
+        void Start(System.Action<GameData> setUp = null)
         {
-            DataManager.I.Init();
-            gd = DataManager.I.currData;
-            gd.CoinLotteryForFree = false;
-            gd.DiamondLotteryForFree = false;
-            // the managers InstanceHolder makes, then the scene's UI root
-            new GameObject("AudioManager").AddComponent<AudioManager>().Init();
-            new GameObject("TextureMgr").AddComponent<TextureMgr>();
-            new GameObject("OpenIABEventManager").AddComponent<OpenIABEventManager>();
-            new GameObject("OpenIABHandler").AddComponent<OpenIABHandler>();
-            MallManager.Instance.Init();
-            LotteryManager.Instance.Init();
-            MainScene.BuildUIRoot();
-            main = Panel_Main.Instance;
-            Engine.Run(2);
-        }
-
-        static void Click(GameObject go)
-        {
-            go.SendMessage("OnClick");
-            Engine.Run(2);
-        }
-
-        static void Click(Component c, string path)
-        {
-            Click(c.gameObject, path);
-        }
-
-        static void Click(GameObject go, string path)
-        {
-            Click(go.transform.Find(path).gameObject);
-        }
-
-        /// <summary>Unfolds the main menu and clicks its button.</summary>
-        void MenuClick(GameObject button)
-        {
-            if (main.IsFolding())
+            StartGame(g =>
             {
-                Click(main.btnShow);
-                Assert.True(Engine.RunUntil(() => !main.PlayingFoldingAnim(), 100));
-            }
-            Click(button);
+                g.CoinLotteryForFree = false;
+                g.DiamondLotteryForFree = false;
+                setUp?.Invoke(g);
+            });
         }
 
-        static void NoErrors()
-        {
-            Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
-        }
-
-        static string Tip()
-        {
-            UITips_panel tips = Object.FindObjectOfType<UITips_panel>();
-            return tips == null ? null : tips.lab_content.text;
-        }
+        static Panel_Main main { get { return Panel_Main.Instance; } }
 
         int Owned()
         {
@@ -74,6 +28,7 @@ namespace Game.Tests
         [Fact]
         public void MainMenuFoldsAndUnfolds()
         {
+            Start();
             Assert.True(main.IsFolding());
             Click(main.btnShow);
             Engine.RunSeconds(1f);
@@ -93,14 +48,38 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LotteryDrawsWithGoldAndDiamondsAndTipsWithoutMoney()
+        public void LotteryDrawsFreeOnceThenWithGoldDiamondsAndTickets()
         {
-            gd.gold = 5000;
-            gd.diamond = 300;
+            Start(g =>
+            {
+                g.gold = 0;
+                g.diamond = 300;
+                g.CoinLotteryForFree = true;
+            });
             MenuClick(main.verList[4]);
             Panel_lottery lottery = Panel_lottery.Instance;
             Assert.True(Panel_Money.Instance.root.activeSelf);
+            Assert.True(lottery.transform.Find("gold_one_free").gameObject.activeSelf);
+            Click(lottery, "btn_gold_one");
+            Assert.False(gd.CoinLotteryForFree);
+            Assert.Contains(gd.GetGold(), new[] { 0, 1000 });
+            int gold = gd.GetGold();
+            Click(lottery, "btn_gold_one");
+            Assert.Equal(gold, gd.GetGold());
+            Assert.Equal("Not enough gold to draw.", Tip());
+            gd.gold = 17999;
+            Click(lottery, "btn_gold_ten");
+            Assert.Equal(17999, gd.GetGold());
+            // ticket draws take three tickets
+            gd.UpdateItemAmount(3910, 2);
+            Click(lottery, "btn_ticket_diamond");
+            Assert.Equal("You need 3 diamond tickets.", Tip());
+            Assert.Equal(2, gd.GetItemAmount(3910));
+            gd.UpdateItemAmount(3910, 2);
+            Click(lottery, "btn_ticket_diamond");
+            Assert.Contains(gd.GetItemAmount(3910), new[] { 1, 2 });
 
+            gd.gold = 5000;
             int owned = Owned();
             Click(lottery, "btn_gold_one");
             Assert.Contains(gd.GetGold(), new[] { 3000, 4000 });
@@ -114,18 +93,17 @@ namespace Game.Tests
             Assert.Equal(0, (gd.GetDiamond() - 30) % 10);
             Assert.True(Owned() > owned || gd.GetDiamond() > 30);
 
-            gd.gold = 100;
-            Click(lottery, "btn_gold_one");
-            Assert.Equal(100, gd.GetGold());
-            Assert.Equal("Not enough gold to draw.", Tip());
             NoErrors();
         }
 
         [Fact]
-        public void MallBuysWithGoldAndDiamondsAndMoneyStaysUnpaid()
+        public void MallBuysWithGoldAndDiamondsRefusesShortMoneyAndGivesMoneyEntriesOnlyWhenPaid()
         {
-            gd.gold = 1000;
-            gd.diamond = 10;
+            Start(g =>
+            {
+                g.gold = 1000;
+                g.diamond = 10;
+            });
             int balls = gd.GetItemAmount(3004);
             MenuClick(main.verList[0]);
             Panel_Mall mall = Panel_Mall.Instance;
@@ -137,18 +115,33 @@ namespace Game.Tests
             Assert.Equal(5, gd.GetDiamond());
             Assert.Equal(1, gd.GetItemAmount(3140));
 
+            gd.gold = 100;
+            gd.diamond = 0;
+            Click(mall, "Scroll/Table/000/btn_buy");
+            Assert.Equal("Not enough gold.", Tip());
+            Click(mall, "Scroll/Table/001/btn_buy");
+            Assert.Equal("Not enough diamonds.", Tip());
+            Assert.Equal(100, gd.GetGold());
+            Assert.Equal(balls + 1, gd.GetItemAmount(3004));
+
+            // money entries stay unpaid; only the store's own message (here the test's) makes one paid
             Click(mall, "tabs/DiamondRecharge");
             Assert.Equal("$0.99", mall.transform.Find("Scroll/Table/000/lab_payCount").GetComponent<UILabel>().text);
             Click(mall, "Scroll/Table/000/btn_BuyDiamond");
-            Assert.Equal(5, gd.GetDiamond());
+            Assert.Equal(0, gd.GetDiamond());
             Assert.Equal("The purchase was not paid.", Tip());
+            mall.transform.Find("Scroll/Table/000/btn_BuyDiamond").gameObject.SendMessage("OnClick");
+            Object.FindObjectOfType<OpenIABEventManager>().gameObject.SendMessage("OnPurchaseSucceeded", "mall_4100");
+            Engine.Run(2);
+            Assert.Equal(60, gd.GetDiamond());
+            Assert.EndsWith("x60.", Tip());
             NoErrors();
         }
 
         [Fact]
         public void AchievementRewardIsClaimedOnce()
         {
-            gd.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5));
+            Start(g => g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5)));
             int diamonds = gd.GetDiamond();
             MenuClick(main.verList[2]);
             UIAchievement ui = UIAchievement.Instance;
@@ -172,21 +165,22 @@ namespace Game.Tests
             NoErrors();
         }
 
-        /// <summary>Shows a pokemon's stats panel (Panel_Details), as the pokemon menu does.</summary>
-        UIAbilityMenu OpenDetails(PokemonData pd)
+        /// <summary>Opens the party panel from the main menu and the first pokemon's stats panel (Panel_Details) from its row.</summary>
+        static UIAbilityMenu OpenDetails()
         {
-            UIAbilityMenu.current = pd;
-            GameUIControl.Instance.LoadUINP(GameUIType.Panel_Details, null);
-            Engine.Run(2);
+            MenuClick(main.horList[1]);
+            Click(UIPokemonMenu.Instance.list.transform.GetChild(0).gameObject);
+            Engine.Run(1);
             return UIAbilityMenu.Instance;
         }
 
         [Fact]
         public void SkillSwapNeedsTheSwapItem()
         {
-            PokemonData pd = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10019).RandomPokemon(50);
+            Start(g => g.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10019).RandomPokemon(50));
+            PokemonData pd = gd.GetPokemon(0);
             int left = pd.skillEquiped[0].hashId, right = pd.skillLearned[0].hashId;
-            Click(OpenDetails(pd), "btnSkill");
+            Click(OpenDetails(), "btnSkill");
             UISkillSettings ui = UISkillSettings.Instance;
             Click(ui, "tabLeft/" + ui.transform.Find("tabLeft").GetChild(0).name);
             Click(ui, "tabRight/" + ui.transform.Find("tabRight").GetChild(0).name);
@@ -196,10 +190,6 @@ namespace Game.Tests
 
             Click(UIConfirmationBox.Instance.btnAccept);
             gd.UpdateItemAmount(3125, 1);
-            ui.UpdatePanel();
-            Engine.Run(2);
-            Click(ui.transform.Find("tabLeft").GetChild(0).gameObject);
-            Click(ui.transform.Find("tabRight").GetChild(0).gameObject);
             Click(ui, "btnSwap");
             Assert.Equal(right, pd.skillEquiped[0].hashId);
             Assert.Equal(left, pd.skillLearned[0].hashId);
@@ -210,10 +200,13 @@ namespace Game.Tests
         [Fact]
         public void TemperCardChangesTheTemper()
         {
+            Start(g =>
+            {
+                g.GetPokemon(0).temper = 0;
+                g.UpdateItemAmount(3202, 1);
+            });
             PokemonData pd = gd.GetPokemon(0);
-            pd.temper = 0;
-            gd.UpdateItemAmount(3202, 1);
-            UIAbilityMenu menu = OpenDetails(pd);
+            UIAbilityMenu menu = OpenDetails();
             Click(menu, "btnTemper");
             UITemperBlock block = UITemperBlock.Instance;
             Engine.Run(5);
@@ -228,12 +221,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AbilityFruitsRaiseAnIndividualValueForDiamonds()
+        public void AbilityFruitsRaiseAnIndividualValueForDiamondsUpToTheMaximum()
         {
+            Start(g =>
+            {
+                g.GetPokemon(0).individual.attack = 10;
+                g.GetPokemon(0).individual.speed = 30;
+                g.diamond = 25;
+            });
             PokemonData pd = gd.GetPokemon(0);
-            pd.individual.attack = 10;
-            gd.diamond = 25;
-            UIAbilityMenu menu = OpenDetails(pd);
+            UIAbilityMenu menu = OpenDetails();
             Click(menu, "stats/attack/add");
             UIBuyPanel buy = UIBuyPanel.Instance;
             Click(buy, "btn_add");
@@ -242,120 +239,10 @@ namespace Game.Tests
             Assert.Equal(12, pd.individual.attack);
             Assert.Equal(5, gd.GetDiamond());
             Assert.Equal("12", menu.transform.Find("stats/attack/value").GetComponent<UILabel>().text);
-            NoErrors();
-        }
 
-        [Fact]
-        public void QuickUsePickerPlantsFertilizesAndFishes()
-        {
-            // the world: the start map and the player standing on it
-            MapManager map = MainScene.BuildWorld();
-            BornPointMgr.Instance.Init();
-            AreaItemManager.Instance.Init();
-            DoorPlateManager.Instance.Init();
-            FruitLandMgr.Instance.Init();
-            map.SetAreaChangeCB(AreaEventMgr.OnChange);
-            PlayerControl player = MainScene.BuildPlayer();
-            Assert.True(Engine.RunUntil(() => player.ready, 100));
-            gd.UpdateItemAmount(3133, 2);
-            gd.UpdateItemAmount(3127, 1);
-            gd.UpdateItemAmount(3131, 1);
-
-            // the A button at an empty fruit field opens the seed picker
-            FruitLandMgr.TryClickFruitLand();
-            Panel_UseItems picker = Panel_UseItems.Instance;
-            Transform tab = picker.transform.Find("tab");
-            Assert.Equal(2, tab.childCount);
-            Click(tab.GetChild(0).gameObject);
-            FruitLandData land;
-            FruitLandMgr.FindFruitLandData(out land);
-            Assert.Equal(3133, land.seedId);
-            Assert.Equal(1, gd.GetItemAmount(3133));
-            Assert.True(picker == null);
-
-            // fertilizer and water: one button each; the fertilizer is spent on an unfertilized field
-            NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/Panel_UseItems")).GetComponent<Panel_UseItems>().UseFertilizer();
-            tab = Panel_UseItems.Instance.transform.Find("tab");
-            Assert.Equal(2, tab.childCount);
-            Click(tab.GetChild(0).gameObject);
-            Assert.True(land.usedFertilizer);
-            Assert.Equal(0, gd.GetItemAmount(3127));
-
-            // a rod fishes where the player stands (nothing bites indoors)
-            gd.UpdateItemAmount(3051, 1);
-            NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/Panel_UseItems")).GetComponent<Panel_UseItems>().UseFishingRod();
-            Click(Panel_UseItems.Instance.transform.Find("tab").GetChild(0).gameObject);
-            Assert.Equal(Localization.Get("k_data_nofish"), Tip());
-            Assert.True(Panel_UseItems.Instance == null);
-            NoErrors();
-        }
-
-        // ---- the rules the jobs rest on ----
-
-        [Fact]
-        public void LotteryFreeDrawIsUsedOnceAndTicketDrawsTakeThree()
-        {
-            gd.gold = 0;
-            gd.CoinLotteryForFree = true;
-            MenuClick(main.verList[4]);
-            Panel_lottery lottery = Panel_lottery.Instance;
-            Assert.True(lottery.transform.Find("gold_one_free").gameObject.activeSelf);
-            Click(lottery, "btn_gold_one");
-            Assert.False(gd.CoinLotteryForFree);
-            Assert.Contains(gd.GetGold(), new[] { 0, 1000 });
-            int gold = gd.GetGold();
-            Click(lottery, "btn_gold_one");
-            Assert.Equal(gold, gd.GetGold());
-            Assert.Equal("Not enough gold to draw.", Tip());
-            gd.gold = 17999;
-            Click(lottery, "btn_gold_ten");
-            Assert.Equal(17999, gd.GetGold());
-
-            gd.UpdateItemAmount(3910, 2);
-            Click(lottery, "btn_ticket_diamond");
-            Assert.Equal("You need 3 diamond tickets.", Tip());
-            Assert.Equal(2, gd.GetItemAmount(3910));
-            gd.UpdateItemAmount(3910, 2);
-            Click(lottery, "btn_ticket_diamond");
-            Assert.Contains(gd.GetItemAmount(3910), new[] { 1, 2 });
-            NoErrors();
-        }
-
-        [Fact]
-        public void MallRefusesShortMoneyAndGivesMoneyEntriesOnlyWhenPaid()
-        {
-            gd.gold = 100;
-            gd.diamond = 0;
-            int balls = gd.GetItemAmount(3004);
-            MenuClick(main.verList[0]);
-            Panel_Mall mall = Panel_Mall.Instance;
-            Click(mall, "tabs/Boutique");
-            Click(mall, "Scroll/Table/000/btn_buy");
-            Assert.Equal("Not enough gold.", Tip());
-            Click(mall, "Scroll/Table/001/btn_buy");
-            Assert.Equal("Not enough diamonds.", Tip());
-            Assert.Equal(100, gd.GetGold());
-            Assert.Equal(balls, gd.GetItemAmount(3004));
-
-            // only the store's own message (here the test's) makes a money entry paid
-            Click(mall, "tabs/DiamondRecharge");
-            mall.transform.Find("Scroll/Table/000/btn_BuyDiamond").gameObject.SendMessage("OnClick");
-            Object.FindObjectOfType<OpenIABEventManager>().gameObject.SendMessage("OnPurchaseSucceeded", "mall_4100");
-            Engine.Run(2);
-            Assert.Equal(60, gd.GetDiamond());
-            Assert.EndsWith("x60.", Tip());
-            NoErrors();
-        }
-
-        [Fact]
-        public void AbilityFruitStopsAtTheMaximumAndNeedsDiamonds()
-        {
-            PokemonData pd = gd.GetPokemon(0);
-            pd.individual.speed = 30;
-            gd.diamond = 5;
-            UIAbilityMenu menu = OpenDetails(pd);
+            // one short of the maximum: a second fruit is refused; then too few diamonds for one
             Click(menu, "stats/speed/add");
-            UIBuyPanel buy = UIBuyPanel.Instance;
+            buy = UIBuyPanel.Instance;
             Click(buy, "btn_add");
             Click(buy, "btn_add");
             Assert.Equal("That stat is at its maximum.", Tip());
@@ -368,8 +255,55 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFruitFieldTakesASeedThenFertilizer()
+        {
+            StartAt(GameAreaType.TEST_T1, 136, 24, RoleDir.right, g =>
+            {
+                g.UpdateItemAmount(3133, 2);
+                g.UpdateItemAmount(3127, 1);
+                g.UpdateItemAmount(3131, 1);
+            });
+            // A at the empty field opens the seed picker
+            PressA();
+            Panel_UseItems picker = Panel_UseItems.Instance;
+            Transform tab = picker.transform.Find("tab");
+            Assert.Equal(2, tab.childCount);
+            Click(tab.GetChild(0).gameObject);
+            FruitLandData land;
+            FruitLandMgr.FindFruitLandData(out land);
+            Assert.Equal(3133, land.seedId);
+            Assert.Equal(1, gd.GetItemAmount(3133));
+            Assert.True(picker == null);
+
+            // A at the sown field tells it is dry, then offers fertilizer and water: one button each
+            PressA();
+            Accept("k_fruit_dry");
+            tab = Panel_UseItems.Instance.transform.Find("tab");
+            Assert.Equal(2, tab.childCount);
+            Click(tab.GetChild(0).gameObject);
+            Assert.True(land.usedFertilizer);
+            Assert.Equal(0, gd.GetItemAmount(3127));
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheFishingButtonCastsTheRodAtThePond()
+        {
+            StartAt(GameAreaType.TEST_T1, 125, 40, RoleDir.left, g => g.UpdateItemAmount(3051, 1));
+            Click(Panel_Control.Instance.btnFishing);
+            Click(Panel_UseItems.Instance.transform.Find("tab").GetChild(0).gameObject);
+            Assert.Equal(Localization.Get("k_data_nofish"), Tip());
+            Assert.True(Panel_UseItems.Instance == null);
+            NoErrors();
+        }
+
+        // ---- the rules the jobs rest on ----
+
+        [Fact]
         public void AchievementProgressIsCountedFromTheSave()
         {
+            // the first mission done, the next and the chapter open
+            Start(g => StoryAt(g, 2102));
             AchievementTool tool = AchievementTool.Instance;
             AchievementMan table = AchievementMan.Instance;
             for (int i = 0; i < 4; i++)
@@ -381,8 +315,6 @@ namespace Game.Tests
             Assert.True(tool.CheckAchievementState(table.eventList));
             tool.CatchTimeSpace();
             gd.tsLayerData.maxLayer = 12;
-            gd.missions.Add(new MissionData { hashId = 1, state = (int)Mission.State.Awarded });
-            gd.missions.Add(new MissionData { hashId = 2, state = (int)Mission.State.PickUped });
 
             DataManager.I.TrySaveGameData(null);
             DataManager.I.Init();
@@ -398,7 +330,7 @@ namespace Game.Tests
         [Fact]
         public void SelectPanelHandsOverThePickedPokemonAndCloses()
         {
-            gd.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5));
+            Start(g => g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5)));
             System.Collections.Generic.List<PokemonData> got = null;
             bool closed = false;
             GameObject panel = null;
@@ -407,12 +339,12 @@ namespace Game.Tests
                 panel = go;
                 go.GetComponent<Panel_Backpack_SelectPanel>().ShowUI((list, close) => { got = list; close(); }, 1, () => closed = true);
             });
-            Click(panel, "btnConfirm");
+            Click(panel.transform, "btnConfirm");
             Assert.Null(got);
-            Click(panel, "Table/1");
-            Click(panel, "Table/0");
+            Click(panel.transform, "Table/1");
+            Click(panel.transform, "Table/0");
             Assert.False(panel.transform.Find("Table/1/selected").gameObject.activeSelf);
-            Click(panel, "btnConfirm");
+            Click(panel.transform, "btnConfirm");
             Assert.Equal(new[] { gd.GetPokemon(0) }, got);
             Assert.True(closed);
             Assert.True(panel == null);
@@ -422,6 +354,7 @@ namespace Game.Tests
         [Fact]
         public void BattleMusicReplacesTheAreaMusicUntilItStops()
         {
+            Start();
             AudioManager audio = ResourceMgr<AudioClip, AudioManager>.Instance;
             AudioSource music = Object.FindObjectsOfType<AudioSource>()[0];
             audio.BGMAudioPlay(GameAreaType.TEST_T1);

@@ -7,99 +7,10 @@ namespace Game.Tests
     /// <summary>The world (issue 5): each job from the start, by walking the player on the start map.</summary>
     public class WorldTests : GameTest
     {
-        GameData gd;
-        PlayerControl player;
-
-        /// <summary>
-        /// The main scene with the managers the world uses (those InstanceHolder makes), then the player,
-        /// whose Start loads the save; the save is first placed on the given tile.
-        /// </summary>
-        void Start(GameAreaType area = GameAreaType.TEST_T1_H1_L2, int x = 134, int y = 12, RoleDir dir = RoleDir.down, MapAreaType map = MapAreaType.TM_TEST)
-        {
-            DataManager.I.Init();
-            gd = DataManager.I.currData;
-            gd.mapType = map;
-            gd.areaType = area;
-            gd.x = x;
-            gd.y = y;
-            gd.direction = dir;
-            Load();
-        }
-
-        /// <summary>Builds the scene on the current save and runs until the player stands on it.</summary>
-        void Load()
-        {
-            MainScene.BuildCamera();
-            MapManager map = MainScene.BuildWorld();
-            new GameObject("AudioManager").AddComponent<AudioManager>().Init();
-            new GameObject("TextureMgr").AddComponent<TextureMgr>();
-            ItemMgr.Instance.Init();
-            BattleDataMgr.Instance.Init();
-            BornPointMgr.Instance.Init();
-            AreaItemManager.Instance.Init();
-            DoorPlateManager.Instance.Init();
-            map.SetAreaChangeCB(AreaEventMgr.OnChange);
-            MainScene.BuildUIRoot();
-            player = MainScene.BuildPlayer();
-            Assert.True(Engine.RunUntil(() => player.ready, 100));
-        }
-
-        /// <summary>Saves, drops the scene and builds it again from the save file.</summary>
-        void Reload()
-        {
-            DataManager.I.TrySaveGameData(null);
-            Engine.Reset();
-            DataManager.I.Init();
-            gd = DataManager.I.currData;
-            Load();
-        }
-
-        void Press(RoleDir dir, int times = 1)
-        {
-            for (int i = 0; i < times; i++)
-            {
-                Assert.True(Engine.RunUntil(() => !player.moving && GameUIControl.Instance.allowControl && !player.bTransfer, 600));
-                Click(Panel_Control.Instance.transform.Find("btn" + dir.ToString().Substring(0, 1).ToUpper() + dir.ToString().Substring(1)).gameObject);
-            }
-            Engine.RunUntil(() => !player.moving, 100);
-        }
-
-        void PressA()
-        {
-            Click(Panel_Control.Instance.btnA);
-        }
-
-        static void Click(GameObject go)
-        {
-            go.SendMessage("OnClick");
-            Engine.Run(1);
-        }
-
-        static UIConfirmationBox Box { get { return UISingleton<UIConfirmationBox>.Instance; } }
-
-        /// <summary>Waits for the yes/no box, checks its text (a key's, formatted with the args) and accepts it.</summary>
-        static void Accept(string key, params object[] args)
-        {
-            Assert.True(Engine.RunUntil(() => Box.opening, 300));
-            Assert.Equal(string.Format(Localization.Get(key), args), Box.labContent.text);
-            Click(Box.btnAccept);
-        }
-
-        void At(GameAreaType area, int x, int y)
-        {
-            Assert.Equal(area, TransferManager.Instance.currGameArea);
-            Assert.Equal((x, y), (player.tX, player.tY));
-        }
-
-        static void NoErrors()
-        {
-            Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
-        }
-
         [Fact]
         public void WalkingStopsAtAWall()
         {
-            Start();
+            StartGame();
             Press(RoleDir.up, 3);
             At(GameAreaType.TEST_T1_H1_L2, 134, 15);
             Press(RoleDir.up);
@@ -118,7 +29,7 @@ namespace Game.Tests
         [Fact]
         public void ADoorLeadsToTheLinkedAreaWithItsNPCsAndObjects()
         {
-            Start();
+            StartGame();
             Assert.Null(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
             Press(RoleDir.down, 2);
             At(GameAreaType.TEST_T1_H1_L2, 134, 10);
@@ -136,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void ACrossMapTransferSavesBeforeItLoadsTheOtherMap()
         {
-            Start(GameAreaType.TEST_T1, 135, 43);
+            StartAt(GameAreaType.TEST_T1, 135, 43, RoleDir.down);
             gd.gold = 1234;
             Press(RoleDir.up, 2);
             Assert.True(Engine.RunUntil(() => !player.bTransfer, 900));
@@ -156,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void CrossingThePassLineChangesTheArea()
         {
-            Start(GameAreaType.TEST_T1, 149, 26);
+            StartAt(GameAreaType.TEST_T1, 149, 26, RoleDir.down);
             Press(RoleDir.right, 2);
             At(GameAreaType.TEST_T2, 151, 26);
             Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_hiker"));
@@ -172,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void ATreasureGivesItsAwardAndIsGoneAfterAReload()
         {
-            Start(GameAreaType.TEST_T1, 125, 22, RoleDir.left);
+            StartAt(GameAreaType.TEST_T1, 125, 22, RoleDir.left);
             int gold = gd.gold;
             PressA();
             Accept("k111007", "Gold", 500);
@@ -192,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void AKeyDoorOpensWithItsKeyAndSpendsIt()
         {
-            Start(GameAreaType.TEST_T1, 123, 30, RoleDir.left);
+            StartAt(GameAreaType.TEST_T1, 123, 30, RoleDir.left);
             PressA();
             Accept("k111021");
             Press(RoleDir.left);
@@ -212,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void AStoneIsPushedOnlyWithThePushItem()
         {
-            Start(GameAreaType.TEST_T1, 129, 30, RoleDir.right);
+            StartAt(GameAreaType.TEST_T1, 129, 30, RoleDir.right);
             Press(RoleDir.right);
             Accept("k111032");
             Assert.NotNull(MapManager.Instance.GetMutObjCtrlInPoint(130, 30));
@@ -230,7 +141,7 @@ namespace Game.Tests
         [Fact]
         public void SurfingNeedsItsItem()
         {
-            Start(GameAreaType.TEST_T1, 125, 40, RoleDir.left);
+            StartAt(GameAreaType.TEST_T1, 125, 40, RoleDir.left);
             Press(RoleDir.left);
             Accept("k111013");
             At(GameAreaType.TEST_T1, 125, 40);
@@ -256,9 +167,8 @@ namespace Game.Tests
         [Fact]
         public void TheHealerHealsTheParty()
         {
-            Start(GameAreaType.TEST_T1_H1_L2, 131, 14, RoleDir.up);
-            PokemonData pkm = gd.GetPokemon(0);
-            pkm.hp = 1;
+            StartAt(GameAreaType.TEST_T1_H1_L2, 131, 14, RoleDir.up, g => g.GetPokemon(0).hp = 1);
+            Assert.False(gd.IsFullHpAndPP());
             PressA();
             Accept("k8296");
             Assert.True(gd.IsFullHpAndPP());
@@ -270,7 +180,7 @@ namespace Game.Tests
         [Fact]
         public void TalkingToAnNPCShowsItsDialog()
         {
-            Start(GameAreaType.TEST_T1, 128, 21, RoleDir.up);
+            StartAt(GameAreaType.TEST_T1, 128, 21, RoleDir.up);
             NPCBase guide = RoleManager.Instance.GetNPCByNameKey("k_world_guide");
             PressA();
             UIDialogMenu dialog = UIDialogMenu.Instance;
@@ -291,7 +201,7 @@ namespace Game.Tests
         [Fact]
         public void ALedgeIsJumpedDownAndBlocksTheWayUp()
         {
-            Start(GameAreaType.TEST_T1, 130, 37);
+            StartAt(GameAreaType.TEST_T1, 130, 37, RoleDir.down);
             Press(RoleDir.down);
             At(GameAreaType.TEST_T1, 130, 35);
             Press(RoleDir.up);
@@ -302,8 +212,7 @@ namespace Game.Tests
         [Fact]
         public void ARepelKeepsWildPokemonsAwayForItsSteps()
         {
-            Start(GameAreaType.TEST_T1, 140, 32, RoleDir.right);
-            gd.noEncountCount = 40;
+            StartAt(GameAreaType.TEST_T1, 140, 32, RoleDir.right, g => g.noEncountCount = 40);
             for (int i = 0; i < 30; i++)
             {
                 Press(i % 8 < 4 ? RoleDir.right : RoleDir.left);
@@ -316,28 +225,24 @@ namespace Game.Tests
         [Fact]
         public void NPCsArePlacedByTheirSaveRecords()
         {
-            DataManager.I.Init();
-            gd = DataManager.I.currData;
             // the guide stands where its record says, facing its way; the hiker's story record moved it
             // into town, hidden; the trainer is not placed
-            NPCLoadData guide = gd.GetNPCLoadData("k_world_guide", GameAreaType.TEST_T1);
-            guide.usePositionSettings = true;
-            guide.x = 126;
-            guide.y = 25;
-            guide.dir = RoleDir.left;
-            NPCLoadData hiker = gd.GetTaskNPCLoadData("k_world_hiker");
-            Assert.Equal((GameAreaType.TEST_T2, 160, 28), (hiker.areaType, hiker.x, hiker.y));
-            hiker.areaType = GameAreaType.TEST_T1;
-            hiker.usePositionSettings = true;
-            hiker.x = 127;
-            hiker.y = 21;
-            hiker.loadState = LoadState.LoadAndInactive;
-            gd.GetNPCLoadData("k_world_trainer", GameAreaType.TEST_T1).loadState = LoadState.DoNotLoad;
-            gd.mapType = MapAreaType.TM_TEST;
-            gd.areaType = GameAreaType.TEST_T1;
-            gd.x = 126;
-            gd.y = 21;
-            Load();
+            StartAt(GameAreaType.TEST_T1, 126, 21, RoleDir.down, g =>
+            {
+                NPCLoadData guide = g.GetNPCLoadData("k_world_guide", GameAreaType.TEST_T1);
+                guide.usePositionSettings = true;
+                guide.x = 126;
+                guide.y = 25;
+                guide.dir = RoleDir.left;
+                NPCLoadData hiker = g.GetTaskNPCLoadData("k_world_hiker");
+                Assert.Equal((GameAreaType.TEST_T2, 160, 28), (hiker.areaType, hiker.x, hiker.y));
+                hiker.areaType = GameAreaType.TEST_T1;
+                hiker.usePositionSettings = true;
+                hiker.x = 127;
+                hiker.y = 21;
+                hiker.loadState = LoadState.LoadAndInactive;
+                g.GetNPCLoadData("k_world_trainer", GameAreaType.TEST_T1).loadState = LoadState.DoNotLoad;
+            });
 
             RoleManager roles = RoleManager.Instance;
             NPCBase npc = roles.GetNPCByNameKey("k_world_guide");
@@ -364,7 +269,7 @@ namespace Game.Tests
         [Fact]
         public void AScriptedWalkTurnsWalksAndComesBackReversed()
         {
-            Start(GameAreaType.TEST_T1, 130, 25);
+            StartAt(GameAreaType.TEST_T1, 130, 25, RoleDir.down);
             MoveCtrlNode node = new MoveCtrlNode();
             node.moveDatas.Add(new MoveCtrlData(RoleDir.right, 2, 0.1f));
             node.moveDatas.Add(new MoveCtrlData(RoleDir.left, 0));
@@ -386,16 +291,12 @@ namespace Game.Tests
         [Fact]
         public void TheTownMapFliesToAVisitedTown()
         {
-            Start(GameAreaType.YS_T1, 10, 10, RoleDir.down, MapAreaType.TM_Yanshi);
-            gd.UpdateItemAmount(3915, 1);
-            gd.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_TEST, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.TEST_T1 } });
-            Panel_Main main = Panel_Main.Instance;
-            if (main.IsFolding())
+            StartAt(GameAreaType.YS_T1, 10, 10, RoleDir.down, g =>
             {
-                Click(main.btnShow);
-                Assert.True(Engine.RunUntil(() => !main.PlayingFoldingAnim(), 100));
-            }
-            Click(main.horList[3]);
+                g.UpdateItemAmount(3915, 1);
+                g.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_TEST, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.TEST_T1 } });
+            }, MapAreaType.TM_Yanshi);
+            MenuClick(Panel_Main.Instance.horList[3]);
             Panel_Map map = Object.FindObjectOfType<Panel_Map>();
             Assert.Equal(new[] { "Dawn Town", "Yanshi City" }, map.GetComponentsInChildren<UILabel>().Where(l => l.gameObject.activeSelf).Select(l => l.text).OrderBy(t => t));
             Click(map.transform.Find("TEST_T1").gameObject);
@@ -407,66 +308,21 @@ namespace Game.Tests
             NoErrors();
         }
 
-
-
-        /// <summary>Plays the battle with the first skill each turn until it is over.</summary>
-        static void FightToTheEnd()
-        {
-            Assert.True(Engine.RunUntil(() => Panel_Fighting.Instance != null, 300));
-            Panel_Fighting panel = Panel_Fighting.Instance;
-            Assert.True(Engine.RunUntil(() =>
-            {
-                if (!BattleMgr.Instance.battling)
-                {
-                    return true;
-                }
-                if (panel != null && panel.selectPanel.activeSelf)
-                {
-                    Click(panel.selNodes[(int)FSelectType.Fight]);
-                    Click(panel.skillNodes[0]);
-                }
-                if (panel != null && panel.winPanel.activeSelf)
-                {
-                    Click(panel.winBtn);
-                }
-                return false;
-            }, 5000));
-        }
-
-
-
-        [Fact]
-        public void AnEncounterInGrassStartsAWildBattle()
-        {
-            Start(GameAreaType.TEST_T1, 140, 32, RoleDir.right);
-            for (int i = 0; i < 60 && !BattleMgr.Instance.battling; i++)
-            {
-                Press(i % 8 < 4 ? RoleDir.right : RoleDir.left);
-            }
-            Assert.True(BattleMgr.Instance.battling);
-            Assert.Equal(BattleMode.FieldMonster, BattleMgr.Instance.mode);
-            Assert.True(Engine.RunUntil(() => Panel_Fighting.Instance != null && Panel_Fighting.Instance.selectPanel.activeSelf, 600));
-            Click(Panel_Fighting.Instance.selNodes[(int)FSelectType.Runaway]);
-            Assert.True(Engine.RunUntil(() => !BattleMgr.Instance.battling && GameUIControl.Instance.allowControl, 900));
-            Assert.Equal(GameAreaType.TEST_T1, TransferManager.Instance.currGameArea);
-            NoErrors();
-        }
-
-
-
         [Fact]
         public void LosingToATrainerWakesAtTheNearestBornPointHealed()
         {
-            Start(GameAreaType.TEST_T1, 139, 22, RoleDir.right);
-            gd.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_Yanshi, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.YS_T1 } });
-            gd.GetPokemon(0).hp = 1;
+            StartAt(GameAreaType.TEST_T1, 139, 22, RoleDir.right, g =>
+            {
+                g.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_Yanshi, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.YS_T1 } });
+                g.GetPokemon(0).hp = 1;
+            });
             int gold = gd.gold;
             PressA();
             Assert.Equal("Let's battle!", UIDialogMenu.Instance.labContent.text);
             Click(UIDialogMenu.Instance.btnNext);
             Assert.True(BattleMgr.Instance.battling);
             Assert.Equal(BattleMode.Story, BattleMgr.Instance.mode);
-            FightToTheEnd();
+            Fight();
             Assert.True(Engine.RunUntil(() => !MapManager.goingToBornPoint && GameUIControl.Instance.allowControl, 600));
             At(GameAreaType.TEST_T1, 134, 22);
             Assert.Equal(RoleDir.down, player.roleDir);
