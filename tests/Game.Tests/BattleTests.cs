@@ -174,13 +174,16 @@ namespace Game.Tests
         [Fact]
         public void NamiCaveTrainersFightAgainAfterTheDailyResetByNetworkTime()
         {
-            StartGame();
-            gd.event_k10098 = true;
+            StartGame(g =>
+            {
+                g.event_k10098 = true;
+                NPCLoadData ld = g.GetNPCLoadData("k10099", GameAreaType.TC_naimeidongxue_dating);
+                ld.battleState = NPCBattleState.Normal;
+                ld.ignoreBlock = true;
+                // last refreshed yesterday: a reset time (08:00 or 18:00) has passed since
+                g.nami_cd = System.DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeMilliseconds().ToString();
+            });
             NPCLoadData trainer = gd.GetNPCLoadData("k10099", GameAreaType.TC_naimeidongxue_dating);
-            trainer.battleState = NPCBattleState.Normal;
-            trainer.ignoreBlock = true;
-            // last refreshed yesterday: a reset time (08:00 or 18:00) has passed since
-            gd.nami_cd = System.DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeMilliseconds().ToString();
             bool done = false;
             AreaEventMgr.OnChange(GameAreaType.TEST_T1, GameAreaType.TC_naimeidongxue_dating, () => done = true);
             Assert.True(Engine.RunUntil(() => done, 600));

@@ -31,18 +31,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NewGameStartsWithASave()
-        {
-            Assert.True(File.Exists(DataManager.SavePath));
-            Assert.NotEmpty(gd.GetPokemons());
-            Assert.True(gd.GetPokemon(0).hp > 0);
-            Assert.NotEmpty(gd.GetPokemon(0).skillEquiped);
-            Assert.True(gd.GetGold() > 0);
-            Assert.Equal(MapAreaType.TM_TEST, gd.mapType);
-            Assert.Equal(GameAreaType.TEST_T1_H1_L2, gd.areaType);
-        }
-
-        [Fact]
         public void SavedValuesComeBackOnLoadFromCipherText()
         {
             gd.ChangeGold(1234);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,14 @@ namespace Game.Tests
     {
         protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         protected PlayerControl player;
+
+        /// <summary>Every request to the game's fixed time URL goes to the time stand-in.</summary>
+        [ModuleInitializer]
+        internal static void PointTimeUrlAtStandIn()
+        {
+            Environment.SetEnvironmentVariable("HTTP_PROXY", TimeServer.Start());
+            Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
+        }
 
         protected GameTest()
         {
@@ -113,7 +122,6 @@ namespace Game.Tests
                 Assert.True(Engine.RunUntil(() => !main.PlayingFoldingAnim(), 100));
             }
             Click(button);
-            Engine.Run(1);
         }
 
         /// <summary>Waits until the player may move again.</summary>
@@ -139,16 +147,6 @@ namespace Game.Tests
         {
             Idle();
             Click(Panel_Control.Instance.btnA);
-        }
-
-        /// <summary>Clicks through the dialog shown (waiting for it), to its end.</summary>
-        protected static void ClickThroughDialog()
-        {
-            Assert.True(Engine.RunUntil(() => UIDialogMenu.Instance.IsOpen, 600), "no dialog shows");
-            while (UIDialogMenu.Instance.IsOpen)
-            {
-                Click(UIDialogMenu.Instance.btnNext);
-            }
         }
 
         /// <summary>Waits for each dialog line in turn (a part of its text) and clicks it away.</summary>

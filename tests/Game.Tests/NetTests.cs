@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -20,34 +19,12 @@ namespace Game.Tests
     /// </summary>
     public class NetTests : GameTest
     {
-        /// <summary>Every request to the game's fixed time URL goes to the time stand-in.</summary>
-        [ModuleInitializer]
-        internal static void PointTimeUrlAtStandIn()
-        {
-            Environment.SetEnvironmentVariable("HTTP_PROXY", TimeServer.Start());
-            Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
-        }
-
         readonly List<string> events = new List<string>();
 
         public NetTests()
         {
-            ForgetNetListeners();
             foreach (EventTypeEnum t in Enum.GetValues(typeof(EventTypeEnum)))
                 EventManager.AddEventListener(t, (s, e) => events.Add(t + ":" + e.datas[0]));
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            ForgetNetListeners();
-        }
-
-        // The game never removes these listeners (its ConnectManager lives as long as the game).
-        static void ForgetNetListeners()
-        {
-            var nodes = (List<EventNode>)typeof(EventManager).GetField("nodeList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            nodes.RemoveAll(n => n.eventType is EventTypeEnum || Equals(n.eventType, GameEvent.ItemSync));
         }
 
         static bool Until(Func<bool> condition)

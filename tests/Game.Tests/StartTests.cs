@@ -9,7 +9,7 @@ namespace Game.Tests
     public class StartTests : GameTest
     {
         [Fact]
-        public void TheStartCreatesEveryManagerAndLoadsTheStartArea()
+        public void TheStartCreatesEveryManagerAndANewGameInTheStartArea()
         {
             StartGame();
             Engine.Step();
@@ -28,6 +28,11 @@ namespace Game.Tests
             string name = AreaItemManager.Instance.GetAreaName(GameAreaType.TEST_T1_H1_L2);
             Assert.True(Engine.RunUntil(() => Panel_Information.Instance.labAreaName.text == name, 100), name + " / " + Panel_Information.Instance.labAreaName.text);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(saveDir, "GameData.sav")));
+            // a new game: the starter pokemon with its skills, and gold
+            Assert.True(gd.GetPokemon(0).hp > 0);
+            Assert.NotEmpty(gd.GetPokemon(0).skillEquiped);
+            Assert.True(gd.GetGold() > 0);
+            Assert.Equal((MapAreaType.TM_TEST, GameAreaType.TEST_T1_H1_L2), (gd.mapType, gd.areaType));
             NoErrors();
         }
 

@@ -7,17 +7,6 @@ namespace Game.Tests
     /// <summary>The UI frame and the screens: the jobs of issue 4, each from the main menu's button.</summary>
     public class UITests : GameTest
     {
-        /// <summary>Starts the game with no free lottery draw left; setUp changes the save further.</summary>
-        void Start(System.Action<GameData> setUp = null)
-        {
-            StartGame(g =>
-            {
-                g.CoinLotteryForFree = false;
-                g.DiamondLotteryForFree = false;
-                setUp?.Invoke(g);
-            });
-        }
-
         static Panel_Main main { get { return Panel_Main.Instance; } }
 
         int Owned()
@@ -28,7 +17,7 @@ namespace Game.Tests
         [Fact]
         public void MainMenuFoldsAndUnfolds()
         {
-            Start();
+            StartGame();
             Assert.True(main.IsFolding());
             Click(main.btnShow);
             Engine.RunSeconds(1f);
@@ -50,11 +39,12 @@ namespace Game.Tests
         [Fact]
         public void LotteryDrawsFreeOnceThenWithGoldDiamondsAndTickets()
         {
-            Start(g =>
+            StartGame(g =>
             {
                 g.gold = 0;
                 g.diamond = 300;
                 g.CoinLotteryForFree = true;
+                g.DiamondLotteryForFree = false;
             });
             MenuClick(main.verList[4]);
             Panel_lottery lottery = Panel_lottery.Instance;
@@ -99,7 +89,7 @@ namespace Game.Tests
         [Fact]
         public void MallBuysWithGoldAndDiamondsRefusesShortMoneyAndGivesMoneyEntriesOnlyWhenPaid()
         {
-            Start(g =>
+            StartGame(g =>
             {
                 g.gold = 1000;
                 g.diamond = 10;
@@ -141,7 +131,7 @@ namespace Game.Tests
         [Fact]
         public void AchievementRewardIsClaimedOnce()
         {
-            Start(g => g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5)));
+            StartGame(g => g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5)));
             int diamonds = gd.GetDiamond();
             MenuClick(main.verList[2]);
             UIAchievement ui = UIAchievement.Instance;
@@ -155,13 +145,13 @@ namespace Game.Tests
             Assert.False(get.activeSelf);
             Assert.False(ui.transform.Find("tabs/pm/mark").gameObject.activeSelf);
 
-            // the claim is in the save: after a load and a new panel, the row stays claimed
-            DataManager.I.Init();
-            Click(ui, "btnBack");
+            // the claim is in the save: on the next start, the row stays claimed
+            Restart();
+            StartGame();
             MenuClick(main.verList[2]);
             Assert.False(UIAchievement.Instance.transform.Find("Scroll/Table/000/getBtn").gameObject.activeSelf);
             Assert.True(UIAchievement.Instance.transform.Find("Scroll/Table/000/complete").gameObject.activeSelf);
-            Assert.Equal(diamonds + 20, DataManager.I.currData.GetDiamond());
+            Assert.Equal(diamonds + 20, gd.GetDiamond());
             NoErrors();
         }
 
@@ -170,20 +160,19 @@ namespace Game.Tests
         {
             MenuClick(main.horList[1]);
             Click(UIPokemonMenu.Instance.list.transform.GetChild(0).gameObject);
-            Engine.Run(1);
             return UIAbilityMenu.Instance;
         }
 
         [Fact]
         public void SkillSwapNeedsTheSwapItem()
         {
-            Start(g => g.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10019).RandomPokemon(50));
+            StartGame(g => g.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10019).RandomPokemon(50));
             PokemonData pd = gd.GetPokemon(0);
             int left = pd.skillEquiped[0].hashId, right = pd.skillLearned[0].hashId;
             Click(OpenDetails(), "btnSkill");
             UISkillSettings ui = UISkillSettings.Instance;
-            Click(ui, "tabLeft/" + ui.transform.Find("tabLeft").GetChild(0).name);
-            Click(ui, "tabRight/" + ui.transform.Find("tabRight").GetChild(0).name);
+            Click(ui.transform.Find("tabLeft").GetChild(0).gameObject);
+            Click(ui.transform.Find("tabRight").GetChild(0).gameObject);
             Click(ui, "btnSwap");
             Assert.Equal("You need a skill swap item.", UIConfirmationBox.Instance.labContent.text);
             Assert.Equal(left, pd.skillEquiped[0].hashId);
@@ -200,7 +189,7 @@ namespace Game.Tests
         [Fact]
         public void TemperCardChangesTheTemper()
         {
-            Start(g =>
+            StartGame(g =>
             {
                 g.GetPokemon(0).temper = 0;
                 g.UpdateItemAmount(3202, 1);
@@ -223,7 +212,7 @@ namespace Game.Tests
         [Fact]
         public void AbilityFruitsRaiseAnIndividualValueForDiamondsUpToTheMaximum()
         {
-            Start(g =>
+            StartGame(g =>
             {
                 g.GetPokemon(0).individual.attack = 10;
                 g.GetPokemon(0).individual.speed = 30;
@@ -303,7 +292,7 @@ namespace Game.Tests
         public void AchievementProgressIsCountedFromTheSave()
         {
             // the first mission done, the next and the chapter open
-            Start(g => StoryAt(g, 2102));
+            StartGame(g => StoryAt(g, 2102));
             AchievementTool tool = AchievementTool.Instance;
             AchievementMan table = AchievementMan.Instance;
             for (int i = 0; i < 4; i++)
@@ -330,7 +319,7 @@ namespace Game.Tests
         [Fact]
         public void SelectPanelHandsOverThePickedPokemonAndCloses()
         {
-            Start(g => g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5)));
+            StartGame(g => g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10043).RandomPokemon(5)));
             System.Collections.Generic.List<PokemonData> got = null;
             bool closed = false;
             GameObject panel = null;
@@ -354,7 +343,7 @@ namespace Game.Tests
         [Fact]
         public void BattleMusicReplacesTheAreaMusicUntilItStops()
         {
-            Start();
+            StartGame();
             AudioManager audio = ResourceMgr<AudioClip, AudioManager>.Instance;
             AudioSource music = Object.FindObjectsOfType<AudioSource>()[0];
             audio.BGMAudioPlay(GameAreaType.TEST_T1);
