@@ -128,8 +128,10 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
+        /// <summary>Calls the method on every script of the object; an inactive object gets no messages, as in Unity.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
+            if (!activeInHierarchy) return;
             bool received = false;
             foreach (Component c in components.ToArray())
             {
