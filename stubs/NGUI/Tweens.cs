@@ -10,7 +10,7 @@ public abstract class UITweener : MonoBehaviour
 
     float factor;
     bool forward = true;
-    bool started;
+    bool begun;
     float startTime;
 
     public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); Sample(factor); } }
@@ -27,7 +27,7 @@ public abstract class UITweener : MonoBehaviour
 
     public void ResetToBeginning()
     {
-        started = false;
+        begun = false;
         factor = forward ? 0f : 1f;
         Sample(factor);
     }
@@ -44,7 +44,7 @@ public abstract class UITweener : MonoBehaviour
     {
         duration = seconds;
         forward = true;
-        started = false;
+        begun = false;
         factor = 0f;
         enabled = true;
         if (seconds <= 0f) Finish();
@@ -53,9 +53,9 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>As in NGUI, an enabled tween plays: from its start after its delay, to its end, then disables itself.</summary>
     void Update()
     {
-        if (!started)
+        if (!begun)
         {
-            started = true;
+            begun = true;
             startTime = Time.time + delay;
         }
         if (Time.time < startTime) return;

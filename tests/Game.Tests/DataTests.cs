@@ -9,12 +9,9 @@ namespace Game.Tests
     /// <summary>The save and the game's data: the jobs of issue 3.</summary>
     public class DataTests : GameTest
     {
-        GameData gd;
-
         public DataTests()
         {
             DataManager.I.Init();
-            gd = DataManager.I.currData;
         }
 
         /// <summary>Clicks the award popup away until it is gone; returns the names it showed.</summary>
