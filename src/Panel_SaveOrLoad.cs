@@ -55,6 +55,8 @@ public class Panel_SaveOrLoad : MonoBehaviour
             DataManager.I.Init();
             UpdatePanel();
             LogicHelper.ExcuteCB(loadOk);
+            PlayerControl.Instance.LoadSave();
+            UISingleton<Panel_Money>.Instance.Show(true, 0f);
             GameUIControl.Instance.DeletePanel(gameObject);
         });
     }

@@ -52,7 +52,15 @@ public class PlayerControl : RoleBase
     {
         // the scene's managers start first
         yield return null;
+        LoadSave();
+    }
 
+    /// <summary>
+    /// Loads the save's map, area, NPCs and map objects and stands at the save's place (at start and after a load).
+    /// </summary>
+    public void LoadSave()
+    {
+        ready = false;
         GameData gd = DataManager.I.currData;
         GameUIControl.Instance.NotAllowControl();
         LoadResourceManager.Instance.LoadMapByAName(gd.mapType, () =>

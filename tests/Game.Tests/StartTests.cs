@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The start (issue 8): the main scene with every manager, the save across starts, the tower's entry, the update notice.</summary>
+    /// <summary>The start (issue 8): the main scene with every manager, the save across starts, the tower's entry, the update notice, a load (issue 16).</summary>
     public class StartTests : GameTest
     {
         [Fact]
@@ -109,6 +109,29 @@ namespace Game.Tests
             Click(notice, "btnBack");
             Engine.Step();
             Assert.Null(GameObject.Find("UI Root/pnl_help"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ALoadPutsThePlayerBackOnTheSavesPlaceWithItsAreasNPCsAndObjects()
+        {
+            StartGame();
+            Press(RoleDir.down, 3);
+            MenuClick(Panel_Main.Instance.verList[3]);
+            Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnSave"));
+            Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnBack"));
+            Click(Panel_Main.Instance.btnShow);
+            Press(RoleDir.up);
+            Press(RoleDir.down);
+            At(GameAreaType.TEST_T1_H1_L2, 134, 10);
+            MenuClick(Panel_Main.Instance.verList[3]);
+            Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnLoad"));
+            Accept("ui_load_ask");
+            Idle();
+            At(GameAreaType.TEST_T1, 134, 20);
+            Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
+            Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<MutableObjControl>().Length);
+            Assert.True(Panel_Money.Instance.root.activeSelf);
             NoErrors();
         }
     }
