@@ -1,5 +1,6 @@
 // Stand-in for NGUI's widgets (the NGUI asset is not on this machine). Nothing is drawn: each
 // widget holds its values (text, sprite name, texture, size, colour) for the game and its tests.
+using Newtonsoft.Json;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -20,9 +21,13 @@ public class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-    public string text = "";
+    [SerializeField, JsonProperty("text")]
+    string mText = "";
     public Font trueTypeFont;
     public int fontSize = 20;
+
+    /// <summary>As NGUI's: null is kept as "".</summary>
+    public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
 public class UISprite : UIWidget
