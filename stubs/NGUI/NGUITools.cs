@@ -1,6 +1,7 @@
 // Stand-in for NGUI's helpers: NGUITools.AddChild, NGUIText's colour codes, and Localization,
 // which reads its table from the files Resources/Localization/*.json ({"key": "text"}, one table
-// kept in parts); a missing key returns the key, as NGUI does.
+// kept in parts); a missing key returns the key, as NGUI does; and UILocalize, which puts its key's
+// text on its label.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -67,4 +68,15 @@ public static class Localization
     public static bool Exists(string key) { return Table.ContainsKey(key); }
 
     public static string Get(string key) { return key != null && Table.TryGetValue(key, out string v) ? v : key; }
+}
+
+/// <summary>NGUI's UILocalize: when enabled, the label it sits on shows its key's text.</summary>
+public class UILocalize : MonoBehaviour
+{
+    public string key;
+
+    void OnEnable()
+    {
+        GetComponent<UILabel>().text = Localization.Get(key);
+    }
 }
