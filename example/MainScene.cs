@@ -40,7 +40,7 @@ public static class MainScene
         Add<Panel_Money>(root);
         Add<Panel_Information>(root);
         Add<Panel_Control>(root);
-        Add<UITimeSpaceLayer>(root);
+        AddView(root, "UITimeSpaceLayer");
         AddView(root, "Panel_Main");
         return root;
     }
