@@ -56,7 +56,7 @@ public class Panel_Control : UISingleton<Panel_Control>
     /// </summary>
     private void Fish()
     {
-        if (PlayerControl.Instance == null || isInstanceFishingRod || !MapManager.Instance.AllowFishingAction())
+        if (PlayerControl.Instance == null || isInstanceFishingRod || !GameUIControl.Instance.allowControl || !MapManager.Instance.AllowFishingAction())
         {
             return;
         }

@@ -59,6 +59,7 @@ public class Panel_UseItems : MonoBehaviour
 
         if (result1 <= 0 && result2 <= 0 && result3 <= 0)
         {
+            Panel_Control.Instance.isInstanceFishingRod = false;
             GameUIControl.Instance.DeletePanel(this.gameObject);
             return;
         }
