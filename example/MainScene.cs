@@ -47,8 +47,8 @@ public static class MainScene
 
     /// <summary>
     /// The map's scene objects (without the managers): MapManager with its prefabs (Resources/MapManager),
-    /// the transfer manager, the screen wipe (its quad and its textures), doors, and FightManager with
-    /// its pokemons' places (Resources/FightManager).
+    /// the transfer manager, the screen wipe (its quad and its textures), doors, FightManager with
+    /// its pokemons' places (Resources/FightManager), and OutLog (the log in OutLog.txt under the save folder).
     /// </summary>
     public static MapManager BuildWorld()
     {
@@ -65,6 +65,7 @@ public static class MainScene
         new GameObject("DoorManager").AddComponent<DoorManager>();
         Object.Instantiate(Resources.Load<GameObject>("FightManager")).name = "FightManager";
         new GameObject("System_StartSetting").AddComponent<System_StartSetting>();
+        new GameObject("OutLog").AddComponent<OutLog>();
         return mapGo.GetComponent<MapManager>();
     }
 

@@ -38,7 +38,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Ends the running game: no scene, and the game's static registries empty, as a new run has them.
+        /// Ends the running game: no scene, and the game's static registries (and the log's callback) empty, as a new run has them.
         /// </summary>
         protected static void Restart()
         {
@@ -46,6 +46,7 @@ namespace Game.Tests
             ((IDictionary)typeof(AreaEventMgr).GetField("dictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             ((IList)typeof(EventManager).GetField("nodeList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             DoorPlateManager.currAreaStr = null;
+            Application.RegisterLogCallback(null);
         }
 
         public virtual void Dispose()
