@@ -1,7 +1,8 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The bag panel: the items in the bag with their amounts.
+/// The bag panel: the items in the bag with their amounts, and in the recipe mode the blending recipes.
 /// </summary>
 public class Panel_Backpack : MonoBehaviour
 {
@@ -23,11 +24,22 @@ public class Panel_Backpack : MonoBehaviour
     [SerializeField]
     private GameObject recRoot;
     [SerializeField]
+    private UITable recTable;
+    /// <summary>
+    /// A recipe row: "name" and "materials" labels; a click makes the recipe.
+    /// </summary>
+    [SerializeField]
+    private GameObject recPrefab;
+    [SerializeField]
     private GameObject btnBack;
+
+    private List<ItemCompositonInData> recipes;
 
     void Awake()
     {
         prefab.SetActive(false);
+        recPrefab.SetActive(false);
+        recipes = Resources.Load<ItemCompositonDataMgr>("ItemCompositonDataMgr").database;
         UIEventListener.Get(btnBack).onClick = go =>
         {
             GameUIControl.Instance.DeletePanel(gameObject);
@@ -68,5 +80,70 @@ public class Panel_Backpack : MonoBehaviour
             row.transform.Find("num").GetComponent<UILabel>().text = item.amount.ToString();
         }
         table.Reposition();
+
+        foreach (Transform row in recTable.transform)
+        {
+            Destroy(row.gameObject);
+        }
+        foreach (ItemCompositonInData rec in recipes)
+        {
+            GameObject row = NGUITools.AddChild(recTable.gameObject, recPrefab);
+            row.name = "rec" + rec.SuccessItemID;
+            row.SetActive(true);
+            row.transform.Find("name").GetComponent<UILabel>().text = ItemName(rec.SuccessItemID) + " x" + rec.amount;
+            string materials = string.Empty;
+            foreach (int[] need in Needs(rec))
+            {
+                if (need[0] > 0)
+                {
+                    materials += string.Format("{0} {1}/{2}  ", ItemName(need[0]), DataManager.I.currData.GetItemAmount(need[0]), need[1]);
+                }
+            }
+            row.transform.Find("materials").GetComponent<UILabel>().text = materials;
+            UIEventListener.Get(row).onClick = go => Make(rec);
+        }
+        recTable.Reposition();
+    }
+
+    /// <summary>
+    /// Makes the recipe: refused without its materials; else takes them and gives the result at its success rate.
+    /// </summary>
+    void Make(ItemCompositonInData rec)
+    {
+        GameData data = DataManager.I.currData;
+        int[][] needs = Needs(rec);
+        foreach (int[] need in needs)
+        {
+            if (data.GetItemAmount(need[0]) < need[1])
+            {
+                GetAwardsManager.Instance.SetMallTips(Localization.Get("ui_rec_lack"));
+                return;
+            }
+        }
+        foreach (int[] need in needs)
+        {
+            data.UpdateItemAmount(need[0], -need[1]);
+        }
+        bool made = Random.Range(0, 100) < rec.Successrate;
+        if (made)
+        {
+            data.UpdateItemAmount(rec.SuccessItemID, rec.amount);
+        }
+        DataManager.I.TrySaveGameData(null);
+        GetAwardsManager.Instance.SetMallTips(made ? string.Format(Localization.Get("ui_rec_made"), ItemName(rec.SuccessItemID), rec.amount) : Localization.Get("ui_rec_failed"));
+        UpdatePanel();
+    }
+
+    /// <summary>
+    /// The recipe's materials: {item id, count} (id 0 for none).
+    /// </summary>
+    static int[][] Needs(ItemCompositonInData rec)
+    {
+        return new[] { new[] { rec.ItemID1, rec.ItemCount1 }, new[] { rec.ItemId2, rec.ItemCount2 }, new[] { rec.ItemId3, rec.ItemCount3 } };
+    }
+
+    static string ItemName(int id)
+    {
+        return MonoSingleton<ItemMgr>.Instance.GetItem(id).GetName();
     }
 }

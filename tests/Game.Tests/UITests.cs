@@ -355,5 +355,23 @@ namespace Game.Tests
             Assert.Equal("BGM_TEST_T2", music.clip.name);
             Assert.True(music.isPlaying);
         }
+
+        [Fact]
+        public void BackpackRecipesAreMadeFromTheirMaterialsAndRefusedWithout()
+        {
+            // the blending key is given by play on the world branch (issue 15)
+            StartGame(g => g.UpdateItemAmount(3920, 1));
+            MenuClick(main.verList[6]);
+            Transform backpack = GameObject.Find("UI Root/Panel_Backpack").transform;
+            Assert.True(backpack.Find("recRoot").gameObject.activeSelf);
+            Click(backpack, "recRoot/Table/rec3140");
+            Assert.Equal((2, 1), (gd.GetItemAmount(3004), gd.GetItemAmount(3140)));
+            Assert.Equal("Made Great Ball x1.", Tip());
+            Assert.Equal("1", backpack.Find("Table/3140/num").GetComponent<UILabel>().text);
+            Click(backpack, "recRoot/Table/rec3032");
+            Assert.Equal("Not enough materials.", Tip());
+            Assert.Equal(0, gd.GetItemAmount(3032));
+            NoErrors();
+        }
     }
 }
