@@ -53,6 +53,7 @@ public class Panel_SaveOrLoad : MonoBehaviour
         UIConfirmationBox.Instance.Show(Localization.Get("ui_load_ask"), () =>
         {
             DataManager.I.Init();
+            MissionManager.Instance.Init();
             UpdatePanel();
             LogicHelper.ExcuteCB(loadOk);
             PlayerControl.Instance.LoadSave();

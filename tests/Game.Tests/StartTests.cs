@@ -121,14 +121,20 @@ namespace Game.Tests
             Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnSave"));
             Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnBack"));
             Click(Panel_Main.Instance.btnShow);
-            Press(RoleDir.up);
-            Press(RoleDir.down);
-            At(GameAreaType.TEST_T1_H1_L2, 134, 10);
+            // after the save, the sister's mission is played
+            Press(RoleDir.left, 8);
+            Press(RoleDir.up, 4);
+            Says("Good morning!");
+            Press(RoleDir.down, 2);
+            Says("was looking for you");
+            Idle();
+            Assert.Equal(Mission.Awarded, MissionManager.Instance.GetMission(2101).state);
             MenuClick(Panel_Main.Instance.verList[3]);
             Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnLoad"));
             Accept("ui_load_ask");
             Idle();
             At(GameAreaType.TEST_T1, 134, 20);
+            Assert.Equal(Mission.UnLocked, MissionManager.Instance.GetMission(2101).state);
             Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
             Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<MutableObjControl>().Length);
             Assert.True(Panel_Money.Instance.root.activeSelf);
