@@ -20,6 +20,8 @@ public class Mission_2_S_1_1 : Mission
 
     private void Procedure02()
     {
+        SetState(3);
+        GameUIControl.Instance.AllowControl();
     }
 
     private void Procedure03()

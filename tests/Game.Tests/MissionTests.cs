@@ -211,7 +211,7 @@ namespace Game.Tests
         [Fact]
         public void ChapterTwoStartsOnYanshisZone()
         {
-            StartAt(GameAreaType.YS_T1, 10, 8, RoleDir.down, g =>
+            StartAt(GameAreaType.YS_T1, 108, 61, RoleDir.down, g =>
             {
                 StoryAt(g, 2131);
                 Story(g, "k10040", GameAreaType.YS_T1);
@@ -222,7 +222,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => State(2131) == Mission.Awarded, 600));
             Idle();
             NPCBase teddy = RoleManager.Instance.GetNPCByNameKey("k10040");
-            Assert.Equal((11, 8, RoleDir.down), (teddy.tX, teddy.tY, teddy.roleDir));
+            Assert.Equal((109, 61, RoleDir.down), (teddy.tX, teddy.tY, teddy.roleDir));
             Assert.Equal(2132, gd.GetTaskNPCLoadData("k10003").missionId);
             Assert.Equal((Mission.UnLocked, 1), (State(2172), MissionManager.Instance.GetMission(2172).GetData().step));
             Assert.Equal(Mission.UnLocked, State(2132));

@@ -52,7 +52,7 @@ namespace Game.Tests
             Press(RoleDir.up, 2);
             Assert.True(Engine.RunUntil(() => !player.bTransfer, 900));
             Assert.Equal(MapAreaType.TM_Yanshi, MapManager.Instance.currMap.mapArea);
-            At(GameAreaType.YS_T1, 10, 6);
+            At(GameAreaType.YS_T1, 108, 59);
             Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_sailor"));
             Assert.Null(RoleManager.Instance.GetNPCByNameKey("k_world_guide"));
             // the file was written on the way, before the new map: the old map, the new gold
@@ -60,7 +60,7 @@ namespace Game.Tests
             GameData onDisk = Newtonsoft.Json.JsonConvert.DeserializeObject<GameData>(saved);
             Assert.Equal((MapAreaType.TM_TEST, GameAreaType.TEST_T1, 1234), (onDisk.mapType, onDisk.areaType, onDisk.gold));
             Press(RoleDir.up);
-            Assert.Equal((MapAreaType.TM_Yanshi, GameAreaType.YS_T1, 10, 7), (gd.mapType, gd.areaType, gd.x, gd.y));
+            Assert.Equal((MapAreaType.TM_Yanshi, GameAreaType.YS_T1, 108, 60), (gd.mapType, gd.areaType, gd.x, gd.y));
             NoErrors();
         }
 
@@ -291,7 +291,7 @@ namespace Game.Tests
         [Fact]
         public void TheTownMapFliesToAVisitedTown()
         {
-            StartAt(GameAreaType.YS_T1, 10, 10, RoleDir.down, g =>
+            StartAt(GameAreaType.YS_T1, 108, 62, RoleDir.down, g =>
             {
                 g.UpdateItemAmount(3915, 1);
                 g.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_TEST, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.TEST_T1 } });
