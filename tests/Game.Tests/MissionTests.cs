@@ -405,5 +405,164 @@ namespace Game.Tests
             Idle();
             NoErrors();
         }
+
+        /// <summary>Walks along x, then along y.</summary>
+        void Walk(int x, int y)
+        {
+            if (x != player.tX)
+            {
+                Press(x > player.tX ? RoleDir.right : RoleDir.left, Mathf.Abs(x - player.tX));
+            }
+            if (y != player.tY)
+            {
+                Press(y > player.tY ? RoleDir.up : RoleDir.down, Mathf.Abs(y - player.tY));
+            }
+        }
+
+        [Fact]
+        public void ChapterTwoPlaysFromYanshiToTheTunnelGate()
+        {
+            StartAt(GameAreaType.TEST_T1, 135, 44, RoleDir.up, g =>
+            {
+                StoryAt(g, 2131);
+                foreach (string key in new[] { "k10040", "k10003", "k10007", "k10006" })
+                {
+                    Story(g, key, GameAreaType.YS_T1);
+                }
+                g.GetPokemon(0).lv = 15;
+                g.GetPokemon(0).ResetHpAndPP();
+            });
+            // through the town's transfer onto Teddy's zone, then again for Darkelu and Martha
+            Press(RoleDir.up, 2);
+            Says("Welcome to Yanshi City!");
+            Press(RoleDir.right);
+            Says("Out of the way!", "Hmph.", "Stop them!", "You want a battle?");
+            Fight();
+            Says("They ran away!", "Talk to me when you are ready.");
+            Press(RoleDir.right);
+            PressA();
+            Says("Talk to me", "Those two are trouble.", "I know", "Be careful.", "I will keep watch.", "Let us go to the gym.");
+            // the assistant waits before Cline's house, then the leader is met inside
+            Walk(98, 84);
+            Press(RoleDir.right);
+            PressA();
+            Says("Talk to me", "Come with me.");
+            Walk(100, 87);
+            Says("I am the gym leader.", "We came to challenge you.", "Meet me in the field.", "Good luck.");
+            Walk(26, 11);
+            Press(RoleDir.down, 4);
+            // the gym is closed (side quest 30010) while its leader smashes the field's rock
+            Walk(98, 89);
+            Walk(112, 90);
+            Says("The gym is closed today.");
+            Idle();
+            Assert.Equal(Mission.Awarded, State(30010));
+            Press(RoleDir.down, 2);
+            Walk(126, 95);
+            Walk(126, 134);
+            Walk(193, 134);
+            Press(RoleDir.right);
+            PressA();
+            Says("Watch this rock.", "Smash!", "Now come to my gym.");
+            Walk(126, 134);
+            Walk(126, 89);
+            Walk(112, 90);
+            Press(RoleDir.up, 8);
+            PressA();
+            Says("Show me your strength!");
+            Fight();
+            // the rival beyond the rock, Caesar on the road, Darkelu and Hetty in its house
+            Press(RoleDir.down, 9);
+            Press(RoleDir.down);
+            Walk(126, 95);
+            Walk(126, 134);
+            Walk(194, 131);
+            Walk(195, 120);
+            Press(RoleDir.right);
+            PressA();
+            Says("I got stronger too!");
+            Fight();
+            Says("See you on the road!");
+            Walk(179, 111);
+            Press(RoleDir.left, 9);
+            Says("I am Caesar. Follow me.");
+            Walk(170, 115);
+            Press(RoleDir.left, 5);
+            Press(RoleDir.up, 2);
+            Says("You again!");
+            Fight();
+            Assert.True(Engine.RunUntil(() => State(2140) == Mission.Awarded, 600));
+            Walk(74, 20);
+            Press(RoleDir.down, 5);
+            Press(RoleDir.left, 10);
+            Press(RoleDir.up);
+            PressA();
+            Says("I am Hetty. Battle me!");
+            Fight();
+            Says("Thank you for the help.");
+            // back out: Caesar and Reim part, the champion, then the aide at the gate
+            Walk(74, 40);
+            Press(RoleDir.down, 8);
+            Press(RoleDir.left, 6);
+            Press(RoleDir.down, 2);
+            Says("We must part here.", "Goodbye, friend.", "Take care.");
+            Press(RoleDir.down, 7);
+            Says("I am the league champion.");
+            Press(RoleDir.down, 7);
+            Press(RoleDir.left, 13);
+            Press(RoleDir.right, 2);
+            Says("The Fighting Town is ahead.");
+            Idle();
+            Assert.All(Enumerable.Range(2131, 14), id => Assert.Equal(Mission.Awarded, State(id)));
+            Assert.Equal((Mission.Awarded, Mission.UnLocked, Mission.UnLocked), (State(2172), State(2173), State(2145)));
+            Assert.Equal(20, gd.GetDiamond());
+            NPCLoadData guaduo = gd.GetTaskNPCLoadData("k16004"), seller = gd.GetTaskNPCLoadData("k10042");
+            Assert.Equal((GameAreaType.GD_T2_DX_L2, 2145), (guaduo.areaType, guaduo.missionId));
+            Assert.Equal((GameAreaType.GD_T2_H3_L1, 30105), (seller.areaType, seller.missionId));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ChapterThreePlaysFromTheTunnelGateIntoTheFireTown()
+        {
+            StartAt(GameAreaType.Road1_TD_H1_L1, 93, 15, RoleDir.right, g =>
+            {
+                StoryAt(g, 2145);
+                Story(g, "k16004", GameAreaType.GD_T2_DX_L2, NPCBattleState.BattleAndSendMissionParam, 2145);
+                g.GetPokemon(0).lv = 15;
+                g.GetPokemon(0).ResetHpAndPP();
+            }, MapAreaType.TM_Yanshi);
+            // the gate's transfer to the Fighting Town's underground, where Guaduo leaves for his gym
+            Press(RoleDir.right, 12);
+            Assert.True(Engine.RunUntil(() => !player.bTransfer, 900));
+            At(GameAreaType.GD_T2_DX_L2, 81, 20);
+            Walk(91, 20);
+            Press(RoleDir.right);
+            PressA();
+            Says("Who are you?", "Come to my gym!");
+            Walk(104, 29);
+            Press(RoleDir.up, 5);
+            PressA();
+            Says("Welcome, challenger.", "Show me your fighting spirit!");
+            Fight();
+            Says("You win the third badge!");
+            // flown to Yanshi's harbour; the assistant on the road shows the way to the fire town
+            Assert.True(Engine.RunUntil(() => State(2146) == Mission.Awarded, 900));
+            At(GameAreaType.YS_T4, 163, 91);
+            Walk(177, 91);
+            Press(RoleDir.right, 9);
+            Says("The Fire Town is this way.");
+            Idle();
+            Assert.Equal((Mission.Awarded, Mission.Awarded, Mission.UnLocked), (State(2147), State(2173), State(2148)));
+            Assert.Equal(30, gd.GetDiamond());
+            NPCLoadData assistant = gd.GetTaskNPCLoadData("k10003");
+            Assert.Equal((GameAreaType.Huo_T1, 2148), (assistant.areaType, assistant.missionId));
+            Walk(199, 91);
+            Press(RoleDir.right);
+            Assert.True(Engine.RunUntil(() => !player.bTransfer, 900));
+            Assert.Equal(MapAreaType.TM_Fire, MapManager.Instance.currMap.mapArea);
+            At(GameAreaType.Huo_T1, 30, 24);
+            NoErrors();
+        }
     }
 }
