@@ -332,9 +332,9 @@ namespace Game.Tests
             PokemonData growlit = gd.GetPokemon(1);
             Assert.False(Panel_Control.Instance.btnBicycle.activeSelf);
             PressA();
-            Says("Bicycles! Fine bicycles!", "Bring me a level 8 Growlit");
+            Says("Bicycles! Fine bicycles!", "Bring me a level 8 Carpfin");
             PressA();
-            Says("Bicycles! Fine bicycles!", "No Growlit of level 8 yet?");
+            Says("Bicycles! Fine bicycles!", "No Carpfin of level 8 yet?");
             Assert.Equal(Mission.PickUped, State(30105));
             growlit.lv = 8;
             PressA();
