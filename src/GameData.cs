@@ -200,6 +200,12 @@ public class GameData
         {
             d = RoleManager.DefaultLoadData(nameKey, GameAreaType.Undefined);
             taskNPCLoadDatas.Add(d);
+            // an NPC placed by its area's record follows its new story record from now on
+            NPCBase placed = PlayerControl.Instance == null ? null : RoleManager.Instance.GetNPCByNameKey(nameKey);
+            if (placed != null)
+            {
+                placed.loadData = d;
+            }
         }
         return d;
     }
