@@ -381,7 +381,7 @@ namespace Game.Tests
         [Fact]
         public void TheExpTutorialPlaysItsTipsAtDanils()
         {
-            StartAt(GameAreaType.TEST_T3_H1_L1, 70, 9, RoleDir.up, g =>
+            StartAt(GameAreaType.TEST_T3_H1_L1, 69, 10, RoleDir.right, g =>
             {
                 StoryAt(g, 2115);
                 NPCLoadData danil = g.GetTaskNPCLoadData("k10104");
