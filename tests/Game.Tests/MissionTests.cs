@@ -405,5 +405,35 @@ namespace Game.Tests
             Idle();
             NoErrors();
         }
+
+        [Fact]
+        public void ChapterOneGoesOnFromRouteTwoToTheRunningShoes()
+        {
+            // 2106 done: the rival follows the player up Route 1 to Route 2, where Cline waits
+            StartAt(GameAreaType.TEST_F1_A1, 31, 63, RoleDir.up, g =>
+            {
+                StoryAt(g, 2107);
+                Story(g, "k10008", GameAreaType.TEST_F2_A1);
+                Story(g, "k10004", GameAreaType.TEST_F1_A1).loadState = LoadState.DoNotLoad;
+                g.henchmanData = new HenchmanLoadData() { key = "k10004", mapArea = MapAreaType.TM_TEST, gameArea = GameAreaType.TEST_F1_A1 };
+                g.mapActAreas.Add(new MapActNode() { mapArea = MapAreaType.TM_TEST, actionAreas = new System.Collections.Generic.List<GameAreaType>() { GameAreaType.TEST_T1, GameAreaType.TEST_T1_H4_L1, GameAreaType.TEST_F1_A1 } });
+            });
+            Press(RoleDir.up, 7);
+            Says("So you are the new trainers.", "The road ahead is dangerous.", "I have to go home now.", "Go back and rest first.");
+            // sent to the sister's house, she speaks and is armed with the next mission at once
+            Says("Be careful out there.");
+            Idle();
+            At(GameAreaType.TEST_T1_H4_L1, 107, 7);
+            Assert.Equal((Mission.Awarded, Mission.UnLocked), (State(2107), State(2108)));
+            Assert.Null(gd.henchmanData);
+            Press(RoleDir.right);
+            PressA();
+            Says("Be careful out there.", "Take these running shoes!");
+            Idle();
+            Assert.Equal(Mission.Awarded, State(2108));
+            Assert.True(Panel_Control.Instance.btnRun.activeSelf);
+            Assert.Equal((GameAreaType.TEST_T2, LoadState.LoadAndActive), (gd.GetTaskNPCLoadData("k10003").areaType, gd.GetTaskNPCLoadData("k10003").loadState));
+            NoErrors();
+        }
     }
 }
