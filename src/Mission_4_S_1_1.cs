@@ -20,6 +20,8 @@ public class Mission_4_S_1_1 : Mission
 
     private void Procedure02()
     {
+        SetState(3);
+        GameUIControl.Instance.AllowControl();
     }
 
     private void Procedure03()
