@@ -174,7 +174,8 @@ namespace Game.Tests
         [Fact]
         public void NamiCaveTrainersFightAgainAfterTheDailyResetByNetworkTime()
         {
-            StartGame(g =>
+            // the harbour town's way into the cave
+            StartAt(GameAreaType.Gang_T2, 95, 34, RoleDir.up, g =>
             {
                 g.event_k10098 = true;
                 NPCLoadData ld = g.GetNPCLoadData("k10099", GameAreaType.TC_naimeidongxue_dating);
@@ -182,21 +183,23 @@ namespace Game.Tests
                 ld.ignoreBlock = true;
                 // last refreshed yesterday: a reset time (08:00 or 18:00) has passed since
                 g.nami_cd = System.DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeMilliseconds().ToString();
-            });
+            }, MapAreaType.TM_Water);
             NPCLoadData trainer = gd.GetNPCLoadData("k10099", GameAreaType.TC_naimeidongxue_dating);
-            bool done = false;
-            AreaEventMgr.OnChange(GameAreaType.TEST_T1, GameAreaType.TC_naimeidongxue_dating, () => done = true);
-            Assert.True(Engine.RunUntil(() => done, 600));
+            Press(RoleDir.up);
+            At(GameAreaType.TC_naimeidongxue_dating, 96, 16);
             Assert.Equal(NPCBattleState.BattleAndGetAwards, trainer.battleState);
             Assert.False(trainer.ignoreBlock);
             long stamp = long.Parse(gd.nami_cd);
             Assert.InRange(System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - stamp, 0, 60000);
 
-            // beaten again, and back before the next reset time: no refresh
+            // beaten again, and back before the next reset time: out and in again, no refresh
             trainer.battleState = NPCBattleState.Normal;
-            done = false;
-            AreaEventMgr.OnChange(GameAreaType.TEST_T1, GameAreaType.TC_naimeidongxue_dating, () => done = true);
-            Assert.True(Engine.RunUntil(() => done, 600));
+            Press(RoleDir.up);
+            Press(RoleDir.down);
+            At(GameAreaType.Gang_T2, 95, 35);
+            Press(RoleDir.down);
+            Press(RoleDir.up);
+            At(GameAreaType.TC_naimeidongxue_dating, 96, 16);
             Assert.Equal(NPCBattleState.Normal, trainer.battleState);
             Assert.Equal(stamp.ToString(), gd.nami_cd);
             Assert.False(UIConfirmationBox.Instance.opening);

@@ -405,5 +405,120 @@ namespace Game.Tests
             Idle();
             NoErrors();
         }
+
+        [Fact]
+        public void ChapterFourPlaysThroughTheFireTownItsCaveAndItsGym()
+        {
+            // what 2147 leaves: the player come in by the road's transfer, the assistant in the town
+            StartAt(GameAreaType.Huo_T1, 30, 25, RoleDir.up, g =>
+            {
+                StoryAt(g, 2148);
+                Story(g, "k10003", GameAreaType.Huo_T1, NPCBattleState.Normal, 2148);
+                g.GetPokemon(0).lv = 20;
+                g.GetPokemon(0).ResetHpAndPP();
+            }, MapAreaType.TM_Fire);
+            Press(RoleDir.up, 5);
+            Says("Cline and Martha are in trouble.");
+            // over the pass line into the town's north part, onto its zone
+            Press(RoleDir.up, 14);
+            Says("Not you again!", "Leave us alone.", "Help!", "We are here!", "Battle then!", "Run!");
+            Fight();
+            Says("Thank you.");
+            At(GameAreaType.Huo_T2, 25, 49);
+            // the cave's door, up its levels to Hetty
+            Press(RoleDir.right, 15);
+            Press(RoleDir.up, 58);
+            At(GameAreaType.Huo_T2_DX_L4, 155, 79);
+            PressA();
+            Says("You followed me here?");
+            Fight();
+            Press(RoleDir.down, 12);
+            PressA();
+            Says("Let us rest in town.");
+            // out of the cave: Yanhao at its door, then his gym
+            Press(RoleDir.down, 40);
+            Says("I am Yanhao.", "Come to my gym.");
+            Press(RoleDir.right, 72);
+            Press(RoleDir.up, 42);
+            PressA();
+            Says("Face my fire!");
+            Fight();
+            Assert.True(Engine.RunUntil(() => State(2174) == Mission.Awarded, 600));
+            Assert.Equal(30, gd.GetDiamond());
+            NPCLoadData cline = gd.GetTaskNPCLoadData("k10008");
+            Assert.Equal((GameAreaType.Huo_T2, LoadState.LoadAndActive, 2154), (cline.areaType, cline.loadState, cline.missionId));
+            Assert.Equal(Mission.UnLocked, State(2154));
+            // the side quest its leader arms
+            PressA();
+            Says("Come back later.");
+            Idle();
+            Assert.Equal(Mission.Awarded, State(30020));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ChapterFivePlaysFromTheFireTownToTheHarboursGymAndTheStorysEnd()
+        {
+            // what 2153 leaves: the assistant and Cline below the fire gym's door
+            StartAt(GameAreaType.Huo_T2, 112, 92, RoleDir.down, g =>
+            {
+                StoryAt(g, 2154);
+                NPCLoadData assistant = Story(g, "k10003", GameAreaType.Huo_T2);
+                assistant.usePositionSettings = true;
+                assistant.x = 113;
+                assistant.y = 87;
+                Story(g, "k10008", GameAreaType.Huo_T2, NPCBattleState.Normal, 2154);
+                g.GetPokemon(0).lv = 20;
+                g.GetPokemon(0).ResetHpAndPP();
+            }, MapAreaType.TM_Fire);
+            Press(RoleDir.down);
+            Says("Listen.", "What is it?", "Darkelu is near.", "We must hurry.", "Follow me.", "Wait!", "Quick!", "Let us go.");
+            Idle();
+            At(GameAreaType.TEST_F1_A1, 13, 62);
+            Assert.Equal((Mission.UnLocked, Mission.UnLocked), (State(30005), State(30400)));
+            // Route 1 to the cave south of it: Darkelu, then the way out
+            Press(RoleDir.right, 50);
+            Press(RoleDir.down, 31);
+            Says("You will not pass!");
+            Fight();
+            Press(RoleDir.up, 7);
+            Says("The harbour town!", "Finally.", "Look!", "Your rival.", "Hm.", "Go on.", "Good luck.", "Farewell.");
+            Idle();
+            At(GameAreaType.TEST_DX1_L1, 166, 48);
+            // beside the cave's mouth, the harbour's way; the rival at the town's zone
+            Press(RoleDir.left, 94);
+            Press(RoleDir.down);
+            Press(RoleDir.up, 3);
+            Says("Battle me!");
+            Fight();
+            Says("You are strong.");
+            Press(RoleDir.left, 10);
+            Press(RoleDir.up, 20);
+            Press(RoleDir.left, 6);
+            Press(RoleDir.up);
+            PressA();
+            Says("I am Borg.", "Look over there.", "Follow me.", "The gym is here.");
+            // the cave north of the town, then the gym
+            Press(RoleDir.down, 11);
+            Press(RoleDir.right, 6);
+            Press(RoleDir.down, 2);
+            Press(RoleDir.right, 10);
+            Press(RoleDir.up, 27);
+            PressA();
+            Says("Welcome.", "Meet me in my gym.");
+            Press(RoleDir.down, 28);
+            Press(RoleDir.right, 10);
+            Press(RoleDir.up, 7);
+            PressA();
+            Says("My final battle!");
+            Fight();
+            Assert.True(Engine.RunUntil(() => State(2175) == Mission.Awarded, 600));
+            Assert.Equal((3000 + 2000, 50), (gd.GetGold(), gd.GetDiamond()));
+            // out of the gym: the story's end runs
+            Press(RoleDir.down, 8);
+            Assert.Same(MissionManager.Instance.GetMission(2161), Mission.storying);
+            Assert.Equal(Mission.UnLocked, State(2161));
+            NoErrors();
+        }
     }
 }
