@@ -476,19 +476,22 @@ namespace Game.Tests
             Idle();
             At(GameAreaType.TEST_F1_A1, 13, 62);
             Assert.Equal((Mission.UnLocked, Mission.UnLocked), (State(30005), State(30400)));
-            // Route 1 to the cave south of it: Darkelu, then the way out
+            // Route 1 to the cave south of it: Darkelu, then its tunnel to the harbour
             Press(RoleDir.right, 50);
             Press(RoleDir.down, 31);
             Says("You will not pass!");
             Fight();
-            Press(RoleDir.up, 7);
+            Assert.True(Engine.RunUntil(() => State(2155) == Mission.Awarded, 600));
+            Press(RoleDir.down, 11);
+            Press(RoleDir.right, 2);
+            Press(RoleDir.down);
+            Press(RoleDir.up, 9);
             Says("The harbour town!", "Finally.", "Look!", "Your rival.", "Hm.", "Go on.", "Good luck.", "Farewell.");
             Idle();
-            At(GameAreaType.TEST_DX1_L1, 166, 48);
-            // beside the cave's mouth, the harbour's way; the rival at the town's zone
-            Press(RoleDir.left, 94);
-            Press(RoleDir.down);
-            Press(RoleDir.up, 3);
+            Assert.Equal(MapAreaType.TM_Water, TransferManager.Instance.currMapArea);
+            At(GameAreaType.TEST_DX1_L1, 166, 18);
+            // out of the tunnel into the harbour town: the rival at its zone
+            Press(RoleDir.up, 14);
             Says("Battle me!");
             Fight();
             Says("You are strong.");
