@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Which of the game's functions are open.
+/// Which of the game's functions are open, and the screens that a dialog or a facility opens (FunctionUIs).
 /// </summary>
 public class FunctionOpen : MonoSingleton<FunctionOpen>
 {
@@ -13,5 +13,28 @@ public class FunctionOpen : MonoSingleton<FunctionOpen>
     public void Init()
     {
         MemorysBtnBack = false;
+        UIDialogMenu.openFunctionUI = OpenFunctionUI;
+    }
+
+    /// <summary>
+    /// The box (PokeStore): its pokemons, then back to the map.
+    /// </summary>
+    private static void OpenFunctionUI(FunctionUIs ui)
+    {
+        if (ui != FunctionUIs.PokeStore)
+        {
+            return;
+        }
+        GameUIControl.Instance.NotAllowControl();
+        GameUIControl.Instance.LoadUIToPoolNP(GameUIType.pnl_store, (GameObject go) =>
+        {
+            UISingleton<Panel_Money>.Instance.Show(true, 0f);
+            go.GetComponent<UIStoreSelectPkmInStore>().UpdatePanel(0);
+            go.GetComponent<UIStoreMain>().SetReturnBtnCallBack(() =>
+            {
+                UISingleton<Panel_Money>.Instance.Show(false, 0f);
+                GameUIControl.Instance.AllowControl();
+            });
+        });
     }
 }

@@ -331,5 +331,20 @@ namespace Game.Tests
             Assert.Equal(NPCBattleState.BattleAndGetAwards, RoleManager.Instance.GetNPCByNameKey("k_world_trainer").loadData.battleState);
             NoErrors();
         }
+
+        [Fact]
+        public void TheStoreTileOpensTheBox()
+        {
+            StartAt(GameAreaType.TEST_T1, 148, 43, RoleDir.up, g => g.store.Add(g.GetPokemon(0)));
+            PressA();
+            GameObject store = GameObject.Find("UI Root/pnl_store");
+            Assert.True(store.activeSelf);
+            Assert.StartsWith(gd.store[0].GetDatabase().GetName() + " Lv", store.GetComponent<UIStoreSelectPkmInStore>().listLab.text);
+            Assert.False(GameUIControl.Instance.allowControl);
+            Click(store.GetComponent<UIStoreMain>().returnBtn);
+            Assert.False(store.activeSelf);
+            Assert.True(GameUIControl.Instance.allowControl);
+            NoErrors();
+        }
     }
 }
