@@ -21,6 +21,7 @@ public enum GameAreaType
     TEST_F1_A1 = 15,
     TEST_F2_A1 = 16,
     TEST_F4_A1 = 17,
+    TEST_F3_A1 = 18,
     DX1_T1 = 20,
     DX1_T1_H1_L1 = 21,
     DX1_T2 = 22,

@@ -346,5 +346,25 @@ namespace Game.Tests
             Assert.True(GameUIControl.Instance.allowControl);
             NoErrors();
         }
+
+        [Fact]
+        public void ABridgeIsCrossedAboveTheRoadAndHeldToItsWay()
+        {
+            StartAt(GameAreaType.TEST_F3_A1, 233, 45, RoleDir.right);
+            Press(RoleDir.right);
+            Assert.Equal(11, player.inLayer);
+            Press(RoleDir.up);
+            At(GameAreaType.TEST_F3_A1, 234, 45);
+            // over the road's walls (235 and 238, layer 11) to the far end, back on the ground
+            Press(RoleDir.right, 5);
+            At(GameAreaType.TEST_F3_A1, 239, 45);
+            Assert.Equal(9, player.inLayer);
+            Press(RoleDir.left);
+            At(GameAreaType.TEST_F3_A1, 239, 45);
+            Press(RoleDir.right);
+            Press(RoleDir.left);
+            Assert.Equal(11, player.inLayer);
+            NoErrors();
+        }
     }
 }
