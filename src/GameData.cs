@@ -59,7 +59,7 @@ public class GameData
     public bool canChallangeThunderCelestialMonster;
     public int challangeCelestialMonsterCount;
     public int challangeWaterCelestialMonsterCount;
-    public int successChallangeWaterCelestialMonsterCount;
+    public int successChallangeWaterCelestialMonsterCount = 1;
     public int fireInspire;
     public int woodInspire;
     public int waterInspire;

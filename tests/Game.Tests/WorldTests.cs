@@ -366,5 +366,37 @@ namespace Game.Tests
             Assert.Equal(11, player.inLayer);
             NoErrors();
         }
+
+        [Fact]
+        public void EachAltarOpensOnceTheOneBeforeIsBeaten()
+        {
+            StartAt(GameAreaType.TEST_F3_A1, 218, 59, RoleDir.down);
+            // each panel shows its monster's level (the water monster's first fight is its level 60 one)
+            System.Action<string, System.Action, string, int> altar = (refusal, beat, title, lv) =>
+            {
+                if (refusal != null)
+                {
+                    PressA();
+                    Accept(refusal);
+                    beat();
+                }
+                PressA();
+                Panel_CelestialMonstersChallange cm = null;
+                Assert.True(Engine.RunUntil(() => (cm = Panel_CelestialMonstersChallange.Instance) != null, 30));
+                Engine.Run(2);
+                Assert.Equal(Localization.Get(title), cm.transform.Find("labTitle").GetComponent<UILabel>().text);
+                Assert.Equal("[b]" + lv + "[/b]", cm.transform.Find("celestialMonsterLevelLab").GetComponent<UILabel>().text);
+                Click(cm.transform.Find("closeBtn").gameObject);
+                Press(RoleDir.right, 2);
+                Press(RoleDir.down);
+            };
+            altar("k6077", () => gd.isChallangeWoodCelestialMonster = true, "k525", 100);
+            altar("k600080", () => gd.isChallangeSoilCelestialMonster = true, "k519", 100);
+            altar(null, null, "k521", 60);
+            altar("k600078", () => gd.isChallangeWaterCelestialMonster = true, "k523", 100);
+            PressA();
+            Says("The thunder altar is silent.");
+            NoErrors();
+        }
     }
 }
