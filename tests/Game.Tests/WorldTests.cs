@@ -398,5 +398,28 @@ namespace Game.Tests
             Says("The thunder altar is silent.");
             NoErrors();
         }
+
+        [Fact]
+        public void WindCityIsEnteredFromTheFieldAndItsLiftChangesFloors()
+        {
+            StartAt(GameAreaType.TEST_F3_A1, 247, 58, RoleDir.up);
+            Press(RoleDir.up);
+            Assert.True(Engine.RunUntil(() => !player.bTransfer, 900));
+            Assert.Equal(MapAreaType.TM_Wind, MapManager.Instance.currMap.mapArea);
+            At(GameAreaType.Feng_T1_H1_L1, 6, 1);
+            Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_clerk"));
+            Press(RoleDir.up, 10);
+            Panel_WindCityPlay lift = Object.FindObjectOfType<Panel_WindCityPlay>();
+            Click(lift.transform.Find("Floor3").gameObject);
+            Idle();
+            At(GameAreaType.Feng_T1_H1_L3, 46, 10);
+            Assert.Null(RoleManager.Instance.GetNPCByNameKey("k_world_clerk"));
+            // the same floor: the player steps back off the lift
+            Press(RoleDir.up);
+            Click(Object.FindObjectOfType<Panel_WindCityPlay>().transform.Find("Floor3").gameObject);
+            Idle();
+            At(GameAreaType.Feng_T1_H1_L3, 46, 10);
+            NoErrors();
+        }
     }
 }
