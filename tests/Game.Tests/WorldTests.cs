@@ -331,5 +331,95 @@ namespace Game.Tests
             Assert.Equal(NPCBattleState.BattleAndGetAwards, RoleManager.Instance.GetNPCByNameKey("k_world_trainer").loadData.battleState);
             NoErrors();
         }
+
+        [Fact]
+        public void TheStoreTileOpensTheBox()
+        {
+            StartAt(GameAreaType.TEST_T1, 148, 43, RoleDir.up, g => g.store.Add(g.GetPokemon(0)));
+            PressA();
+            GameObject store = GameObject.Find("UI Root/pnl_store");
+            Assert.True(store.activeSelf);
+            Assert.StartsWith(gd.store[0].GetDatabase().GetName() + " Lv", store.GetComponent<UIStoreSelectPkmInStore>().listLab.text);
+            Assert.False(GameUIControl.Instance.allowControl);
+            Click(store.GetComponent<UIStoreMain>().returnBtn);
+            Assert.False(store.activeSelf);
+            Assert.True(GameUIControl.Instance.allowControl);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ABridgeIsCrossedAboveTheRoadAndHeldToItsWay()
+        {
+            StartAt(GameAreaType.TEST_F3_A1, 233, 45, RoleDir.right);
+            Press(RoleDir.right);
+            Assert.Equal(11, player.inLayer);
+            Press(RoleDir.up);
+            At(GameAreaType.TEST_F3_A1, 234, 45);
+            // over the road's walls (235 and 238, layer 11) to the far end, back on the ground
+            Press(RoleDir.right, 5);
+            At(GameAreaType.TEST_F3_A1, 239, 45);
+            Assert.Equal(9, player.inLayer);
+            Press(RoleDir.left);
+            At(GameAreaType.TEST_F3_A1, 239, 45);
+            Press(RoleDir.right);
+            Press(RoleDir.left);
+            Assert.Equal(11, player.inLayer);
+            NoErrors();
+        }
+
+        [Fact]
+        public void EachAltarOpensOnceTheOneBeforeIsBeaten()
+        {
+            StartAt(GameAreaType.TEST_F3_A1, 218, 59, RoleDir.down);
+            // each panel shows its monster's level (the water monster's first fight is its level 60 one)
+            System.Action<string, System.Action, string, int> altar = (refusal, beat, title, lv) =>
+            {
+                if (refusal != null)
+                {
+                    PressA();
+                    Accept(refusal);
+                    beat();
+                }
+                PressA();
+                Panel_CelestialMonstersChallange cm = null;
+                Assert.True(Engine.RunUntil(() => (cm = Panel_CelestialMonstersChallange.Instance) != null, 30));
+                Engine.Run(2);
+                Assert.Equal(Localization.Get(title), cm.transform.Find("labTitle").GetComponent<UILabel>().text);
+                Assert.Equal("[b]" + lv + "[/b]", cm.transform.Find("celestialMonsterLevelLab").GetComponent<UILabel>().text);
+                Click(cm.transform.Find("closeBtn").gameObject);
+                Press(RoleDir.right, 2);
+                Press(RoleDir.down);
+            };
+            altar("k6077", () => gd.isChallangeWoodCelestialMonster = true, "k525", 100);
+            altar("k600080", () => gd.isChallangeSoilCelestialMonster = true, "k519", 100);
+            altar(null, null, "k521", 60);
+            altar("k600078", () => gd.isChallangeWaterCelestialMonster = true, "k523", 100);
+            PressA();
+            Says("The thunder altar is silent.");
+            NoErrors();
+        }
+
+        [Fact]
+        public void WindCityIsEnteredFromTheFieldAndItsLiftChangesFloors()
+        {
+            StartAt(GameAreaType.TEST_F3_A1, 247, 58, RoleDir.up);
+            Press(RoleDir.up);
+            Assert.True(Engine.RunUntil(() => !player.bTransfer, 900));
+            Assert.Equal(MapAreaType.TM_Wind, MapManager.Instance.currMap.mapArea);
+            At(GameAreaType.Feng_T1_H1_L1, 6, 1);
+            Assert.NotNull(RoleManager.Instance.GetNPCByNameKey("k_world_clerk"));
+            Press(RoleDir.up, 10);
+            Panel_WindCityPlay lift = Object.FindObjectOfType<Panel_WindCityPlay>();
+            Click(lift.transform.Find("Floor3").gameObject);
+            Idle();
+            At(GameAreaType.Feng_T1_H1_L3, 46, 10);
+            Assert.Null(RoleManager.Instance.GetNPCByNameKey("k_world_clerk"));
+            // the same floor: the player steps back off the lift
+            Press(RoleDir.up);
+            Click(Object.FindObjectOfType<Panel_WindCityPlay>().transform.Find("Floor3").gameObject);
+            Idle();
+            At(GameAreaType.Feng_T1_H1_L3, 46, 10);
+            NoErrors();
+        }
     }
 }
