@@ -11,5 +11,6 @@ public class Mission_M_End : Mission
     public override void HandleParam(MissionParam mp)
     {
         player = PlayerControl.Instance;
+        SetState(MissionState.Finish);
     }
 }

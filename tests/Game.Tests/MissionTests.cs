@@ -708,8 +708,8 @@ namespace Game.Tests
             Assert.Equal((3000 + 2000, 50), (gd.GetGold(), gd.GetDiamond()));
             // out of the gym: the story's end runs
             Press(RoleDir.down, 8);
-            Assert.Same(MissionManager.Instance.GetMission(2161), Mission.storying);
-            Assert.Equal(Mission.UnLocked, State(2161));
+            Assert.Equal(Mission.Awarded, State(2161));
+            Assert.Null(Mission.storying);
             NoErrors();
         }
     }
