@@ -13,14 +13,11 @@ namespace OnePF
     {
         public string Sku;
         public string OrderId;
-        public string DeveloperPayload;
     }
 
     /// <summary>The plugin's calls the game makes.</summary>
     public static class OpenIAB
     {
-        public static void init() { }
-
         /// <summary>Asks the store for the sku: the stand-in's store answers unpaid.</summary>
         public static void purchaseProduct(string sku, string developerPayload = "")
         {

@@ -11,32 +11,22 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T value);
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, OutBack, OutBounce }
+    public enum Ease { Linear, OutQuad, OutBounce }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { WorldAxisAdd }
 
     public class Tween
     {
-        internal float duration, elapsed, delay;
+        internal float duration, elapsed;
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
         internal Action<float> apply;
         internal bool killed;
 
-        public bool IsActive() { return !killed; }
-
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
-            if (complete) { apply(1f); if (onComplete != null) onComplete(); }
-            killed = true;
-        }
-
         internal void Advance(float dt)
         {
             elapsed += dt;
-            if (elapsed < delay) return;
-            float t = duration <= 0f ? 1f : Mathf.Clamp01((elapsed - delay) / duration);
+            float t = duration <= 0f ? 1f : Mathf.Clamp01(elapsed / duration);
             apply(Eased(t));
             if (t >= 1f)
             {
@@ -50,15 +40,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-                case Ease.InSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-                case Ease.OutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-                case Ease.InOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f;
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - (float)Math.Pow(-2f * t + 2f, 3) / 2f;
-                case Ease.OutBack: { float c = 1.70158f; return 1f + (c + 1f) * (t - 1f) * (t - 1f) * (t - 1f) + c * (t - 1f) * (t - 1f); }
                 case Ease.OutBounce:
                     if (t < 1f / 2.75f) return 7.5625f * t * t;
                     if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
@@ -74,8 +55,6 @@ namespace DG.Tweening
         public Tweener SetEase(Ease e) { ease = e; return this; }
 
         public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
-
-        public Tweener SetDelay(float seconds) { delay = seconds; return this; }
     }
 
     public static class DOTween
@@ -92,8 +71,6 @@ namespace DG.Tweening
             DOTweenComponent.Runner.tweens.Add(tw);
             return tw;
         }
-
-        public static void KillAll() { DOTweenComponent.Runner.tweens.Clear(); }
     }
 
     /// <summary>The runner object that advances the tweens each frame.</summary>
@@ -144,16 +121,10 @@ namespace DG.Tweening
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
             Quaternion from = target.rotation;
-            Vector3 fromEuler = target.eulerAngles;
-            return DOTween.Start(duration, t =>
-            {
-                if (!target) return;
-                if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd) target.rotation = Quaternion.Euler(endValue * t) * from;
-                else target.eulerAngles = Vector3.LerpUnclamped(fromEuler, endValue, t);
-            });
+            return DOTween.Start(duration, t => { if (target) target.rotation = Quaternion.Euler(endValue * t) * from; });
         }
 
         public static Tweener DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)

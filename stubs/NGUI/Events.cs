@@ -38,8 +38,6 @@ public class EventDelegate
     }
 
     public static void Set(List<EventDelegate> list, Callback call) { list.Clear(); list.Add(new EventDelegate(call)); }
-
-    public static void Add(List<EventDelegate> list, Callback call) { if (call != null) list.Add(new EventDelegate(call)); }
 }
 
 public class UIEventListener : MonoBehaviour

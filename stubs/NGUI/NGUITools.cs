@@ -45,8 +45,6 @@ public static class Localization
 {
     static Dictionary<string, string> table;
 
-    public static string language = "Chinese";
-
     static Dictionary<string, string> Table
     {
         get
@@ -63,8 +61,6 @@ public static class Localization
             return table;
         }
     }
-
-    public static bool Exists(string key) { return Table.ContainsKey(key); }
 
     public static string Get(string key) { return key != null && Table.TryGetValue(key, out string v) ? v : key; }
 }

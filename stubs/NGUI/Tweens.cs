@@ -13,11 +13,7 @@ public abstract class UITweener : MonoBehaviour
     bool begun;
     float startTime;
 
-    public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); Sample(factor); } }
-
     public void PlayForward() { Play(true); }
-
-    public void PlayReverse() { Play(false); }
 
     public void Play(bool playForward)
     {
@@ -35,8 +31,6 @@ public abstract class UITweener : MonoBehaviour
     public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 
     public void SetOnFinished(EventDelegate del) { onFinished.Clear(); onFinished.Add(del); }
-
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
     public void AddOnFinished(EventDelegate del) { if (del != null) onFinished.Add(del); }
 

@@ -22,7 +22,6 @@ public class UILabel : UIWidget
 {
     public string text = "";
     public Font trueTypeFont;
-    public int fontSize = 20;
 }
 
 public class UISprite : UIWidget
@@ -54,7 +53,7 @@ public class UIAtlas : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
-    public enum RenderQueue { Automatic, StartAt, Explicit }
+    public enum RenderQueue { Automatic, StartAt }
 
     public int depth;
     public float alpha = 1f;

@@ -24,13 +24,9 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys) { keyList.AddRange(keys); keyList.Sort((a, b) => a.time.CompareTo(b.time)); }
 
-        public Keyframe[] keys { get { return keyList.ToArray(); } set { keyList = new List<Keyframe>(value); } }
-
         public int length { get { return keyList.Count; } }
 
         public Keyframe this[int index] { get { return keyList[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
 
         public int AddKey(Keyframe key)
         {

@@ -23,18 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-
-        public static bool isEditor { get { return false; } }
-
-        public static bool isPlaying { get { return true; } }
-
-        public static string version { get { return "1.0"; } }
-
         /// <summary>Reachability as this machine sees it: NotReachable only when no network interface is up.</summary>
         public static NetworkReachability internetReachability
         {
@@ -48,10 +36,6 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
         public static void RegisterLogCallback(LogCallback handler) { logCallbacks = handler; }
-
-        public static event LogCallback logMessageReceived { add { logCallbacks += value; } remove { logCallbacks -= value; } }
-
-        public static void Quit() { Engine.quitRequested = true; }
 
         internal static void Report(string text, string stack, LogType type)
         {

@@ -19,8 +19,6 @@ namespace UnityEngine
 
         public Object LoadAsset(string assetName, Type type) { return Resources.Load(assetName, type); }
 
-        public T LoadAsset<T>(string assetName) where T : Object { return (T)LoadAsset(assetName, typeof(T)); }
-
         public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
     }
 

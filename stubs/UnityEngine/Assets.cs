@@ -66,9 +66,7 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-        public bool HasProperty(string name) { return true; }
         public void SetFloat(string name, float value) { props[name] = value; }
-        public float GetFloat(string name) { return props.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void SetColor(string name, Color value) { props[name] = value; }
         public Color GetColor(string name) { return props.TryGetValue(name, out object v) ? (Color)v : Color.white; }
         public void SetTexture(string name, Texture value) { props[name] = value; }

@@ -16,7 +16,5 @@ namespace UnityEngine
                     Engine.Call(mb, value ? "OnEnable" : "OnDisable");
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledSelf && gameObject.activeInHierarchy; } }
     }
 }

@@ -11,15 +11,7 @@ namespace UnityEngine
 
         public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
-        public bool CompareTag(string t) { return gameObject.CompareTag(t); }
-
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
@@ -29,16 +21,6 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessage(methodName, value, options);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.BroadcastMessage(methodName, value, options);
-        }
     }
 }

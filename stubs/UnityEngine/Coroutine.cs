@@ -30,8 +30,6 @@ namespace UnityEngine
             return a >= 0 && b > a ? n.Substring(a + 1, b - a - 1) : n;
         }
 
-        internal bool Runs(IEnumerator r) { return ReferenceEquals(routine, r); }
-
         /// <summary>Runs the routine to its next yield and records what it waits for.</summary>
         internal void Step()
         {

@@ -8,15 +8,9 @@ namespace UnityEngine
         public static bool quiet;
 
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception e) { Write(LogType.Exception, e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
 
         static void Write(LogType type, object message)
         {

@@ -1,6 +1,6 @@
 // The engine stand-in's player loop. Not part of Unity's API: the start (example/) and the tests
 // drive the game with Engine.Step / Run / RunUntil. Each frame, with a fixed time step:
-// Start (for scripts not yet started), Update, due Invokes, coroutines, LateUpdate,
+// Start (for scripts not yet started), Update, coroutines, LateUpdate,
 // end-of-frame coroutines, then the objects destroyed during the frame go.
 using System;
 using System.Collections;
@@ -18,23 +18,13 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by the game's scripts, logged as Unity logs them.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
 
-        internal static bool quitRequested;
-
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<InvokeCall> invokes = new List<InvokeCall>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly object mainThreadLock = new object();
         static readonly Queue<Action> mainThreadActions = new Queue<Action>();
-
-        class InvokeCall
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float at, repeat;
-        }
 
         /// <summary>Runs one frame.</summary>
         public static void Step()
@@ -49,13 +39,6 @@ namespace UnityEngine
                 }
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (Runs(mb) && mb.started) Call(mb, "Update");
-            foreach (InvokeCall call in invokes.ToArray())
-            {
-                if (Time.time + 1e-4f < call.at || !invokes.Contains(call)) continue;
-                if (call.repeat >= 0f) call.at += call.repeat; else invokes.Remove(call);
-                if (call.target) Call(call.target, call.method);
-                else invokes.Remove(call);
-            }
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && !c.endOfFrame && Ready(c)) c.Step();
             foreach (MonoBehaviour mb in behaviours.ToArray())
@@ -77,7 +60,7 @@ namespace UnityEngine
         /// <summary>Runs the given number of frames.</summary>
         public static void Run(int frames)
         {
-            for (int i = 0; i < frames && !quitRequested; i++) Step();
+            for (int i = 0; i < frames; i++) Step();
         }
 
         /// <summary>Runs frames until the condition holds (checked before each frame); false if it never did.</summary>
@@ -121,13 +104,11 @@ namespace UnityEngine
             roots.Clear();
             behaviours.Clear();
             coroutines.Clear();
-            invokes.Clear();
             destroyQueue.Clear();
             errors.Clear();
             lock (mainThreadLock) mainThreadActions.Clear();
             Time.time = 0f;
             Time.frameCount = 0;
-            quitRequested = false;
             Resources.ClearCache();
         }
 
@@ -228,7 +209,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb && mb.awoken)
             {
                 StopCoroutines(mb, x => true);
-                CancelInvoke(mb, null);
                 if (active && mb.enabled) Call(mb, "OnDisable");
                 Call(mb, "OnDestroy");
                 behaviours.Remove(mb);
@@ -236,7 +216,7 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -250,21 +230,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.ToArray())
                 if (c.owner == owner && !c.done && which(c)) c.done = true;
-        }
-
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
-        {
-            invokes.Add(new InvokeCall { target = target, method = method, at = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Any(i => ReferenceEquals(i.target, target) && i.method == method);
         }
 
         // ---- messages by reflection ----

@@ -87,11 +87,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-        }
-
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -120,13 +115,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         /// <summary>Calls the method on every script of the object; an inactive object gets no messages, as in Unity.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)

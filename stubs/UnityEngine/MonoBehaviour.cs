@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour: the base of the game's scripts. Awake, OnEnable, Start,
 // Update, LateUpdate, OnDisable and OnDestroy are called by the engine stand-in (Engine.cs) by
-// reflection; coroutines and Invoke run on its frame loop.
+// reflection; coroutines run on its frame loop.
 using System.Collections;
 using System.Reflection;
 
@@ -9,8 +9,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
-
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -28,24 +26,10 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
         }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.Runs(routine)); }
-
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -30,9 +30,9 @@ namespace UnityEngine
 
     public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
 
-    public enum MasterServerEvent { RegistrationFailedGameName = 0, RegistrationFailedGameType = 1, RegistrationFailedNoServer = 2, RegistrationSucceeded = 3, HostListReceived = 4 }
+    public enum MasterServerEvent { }
 
-    public enum RPCMode { Server = 0, Others = 1, OthersBuffered = 5, All = 2, AllBuffered = 6 }
+    public enum RPCMode { Server = 0, All = 2 }
 
     /// <summary>A peer of the session: the server is 0, clients are numbered from 1 as they join.</summary>
     public struct NetworkPlayer
@@ -68,7 +68,6 @@ namespace UnityEngine
     {
         public string ip;
         public int port;
-        public string guid;
     }
 
     public class NetworkView : Behaviour
@@ -77,7 +76,7 @@ namespace UnityEngine
 
         public void RPC(string name, RPCMode mode, params object[] args)
         {
-            Network.SendRPC(this, name, mode == RPCMode.Server ? "S" : "A", mode == RPCMode.All || mode == RPCMode.AllBuffered, args);
+            Network.SendRPC(this, name, mode == RPCMode.Server ? "S" : "A", mode == RPCMode.All, args);
         }
 
         public void RPC(string name, NetworkPlayer target, params object[] args)

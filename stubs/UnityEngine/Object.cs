@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() { return id; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && !this; }
@@ -45,14 +43,6 @@ namespace UnityEngine
             T copy = Instantiate(original);
             Transform t = TransformOf(copy);
             if (t != null) t.SetParent(parent, worldPositionStays);
-            return copy;
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = Instantiate(original);
-            Transform t = TransformOf(copy);
-            if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
         }
 
@@ -92,8 +82,6 @@ namespace UnityEngine
         }
 
         public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
         public static void DontDestroyOnLoad(Object target) { }
 

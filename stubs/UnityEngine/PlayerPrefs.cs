@@ -42,10 +42,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
 
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-
-        public static void DeleteAll() { Values.Clear(); Save(); }
-
         public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values)); }
     }
 }

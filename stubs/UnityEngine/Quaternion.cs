@@ -26,21 +26,6 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float sinX = 2f * (w * x - y * z);
-                float ex = Math.Abs(sinX) >= 1f ? Math.Sign(sinX) * 90f : (float)Math.Asin(sinX) * Mathf.Rad2Deg;
-                float ey = (float)Math.Atan2(2f * (w * y + x * z), 1f - 2f * (x * x + y * y)) * Mathf.Rad2Deg;
-                float ez = (float)Math.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z)) * Mathf.Rad2Deg;
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-            }
-            set { this = Euler(value); }
-        }
-
-        static float Wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
-
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
@@ -70,8 +55,6 @@ namespace UnityEngine
             float s2 = (float)Math.Sqrt(1f + f.z - r.x - u.y) * 2f;
             return new Quaternion((f.x + r.z) / s2, (f.y + u.z) / s2, 0.25f * s2, (r.y - u.x) / s2);
         }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return Slerp(a, b, t); }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {

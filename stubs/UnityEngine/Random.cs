@@ -7,8 +7,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
-        public static int seed { set { InitState(value); } }
-
         /// <summary>A float in [0, 1].</summary>
         public static float value { get { return (float)rng.NextDouble(); } }
 

@@ -8,7 +8,6 @@ namespace UnityEngine
         bool ownMaterial;
 
         public bool enabled = true;
-        public int sortingOrder;
 
         public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; } }
         /// <summary>The renderer's own copy of its material, made on first use (as Unity does).</summary>
@@ -23,7 +22,6 @@ namespace UnityEngine
             set { sharedMaterial = value; ownMaterial = true; }
         }
         public Material[] sharedMaterials { get { return mats; } set { mats = value ?? new Material[0]; } }
-        public Material[] materials { get { return mats; } set { sharedMaterials = value; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -39,8 +37,6 @@ namespace UnityEngine
         public float depth;
         public RenderTexture targetTexture;
         public Color backgroundColor = Color.black;
-
-        public static Camera main { get { return FindObjectOfType<Camera>(); } }
 
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -88,7 +84,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
 
         public bool isPlaying { get { return playedAt >= 0f && clip != null && (loop || Time.time - playedAt < clip.length); } }
 
@@ -97,16 +92,10 @@ namespace UnityEngine
         public void Pause() { playedAt = -1f; }
 
         public void Stop() { playedAt = -1f; }
-
-        public void PlayOneShot(AudioClip c) { }
-
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
-
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 

@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
-
         public static Object Load(string path, Type type)
         {
             if (type == typeof(Object)) type = typeof(GameObject);

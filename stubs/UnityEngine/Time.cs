@@ -6,10 +6,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
 
         public static float deltaTime { get { return Engine.deltaTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return Engine.deltaTime; } }
-        public static float fixedDeltaTime { get { return Engine.deltaTime; } }
         public static float time { get; internal set; }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
     }

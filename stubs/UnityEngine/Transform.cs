@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentT) return;
@@ -64,33 +62,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string path) { return Find(path); }
-
-        public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(System.Math.Min(index, parentT.children.Count), this);
-        }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT)
-                if (t == p) return true;
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
-        }
-
         public Vector3 position
         {
             get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
@@ -103,17 +74,7 @@ namespace UnityEngine
             set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
         public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
-
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
-        public Vector3 up { get { return rotation * Vector3.up; } }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -130,22 +91,6 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-        public void Translate(Vector3 d) { localPosition += localRotation * d; }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir);
-        }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
     }
 }

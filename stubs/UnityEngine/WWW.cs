@@ -26,8 +26,6 @@ namespace UnityEngine
         /// <summary>Asked while the request is pending, it waits up to a frame's time: frames pass in real time then, as in the engine.</summary>
         public bool isDone { get { return task.IsCompleted || task.Wait(TimeSpan.FromSeconds(Engine.deltaTime)); } }
 
-        public float progress { get { return isDone ? 1f : 0f; } }
-
         public string error { get { return isDone ? failure : null; } }
 
         public byte[] bytes { get { return isDone ? data ?? new byte[0] : new byte[0]; } }

@@ -45,6 +45,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get { return true; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }

@@ -8,6 +8,5 @@ namespace tk2dRuntime.TileMap
     {
         public int id;
         public int intVal;
-        public string stringVal = "";
     }
 }

@@ -9,7 +9,6 @@ using UnityEngine;
 public class tk2dBaseSprite : MonoBehaviour
 {
     public string spriteName = "";
-    public Color color = Color.white;
 
     public void SetSprite(string name) { spriteName = name; }
 }
@@ -43,10 +42,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
 
-    public bool Playing { get { return playing; } }
-
-    public int CurrentFrame { get { return frame; } }
-
     public void Play(string name)
     {
         current = clips.Find(c => c.name == name);
@@ -59,10 +54,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
         frameTime = 0f;
         playing = true;
     }
-
-    public void Play() { if (current != null) Play(current.name); }
-
-    public void Stop() { playing = false; }
 
     public void SetFrame(int f) { frame = f; frameTime = 0f; }
 
