@@ -36,7 +36,6 @@ public class BattlePkm
     public ModifyRanks ranks = new ModifyRanks();
     public float statScale = 1f;
     public int sceneIndex;
-    public int playerId;
     /// <summary>Whether it came onto the field (only those gain exp).</summary>
     public bool entered;
     public bool captured;
@@ -173,7 +172,6 @@ public class BattlePkm
 
     public void SetUpPlayerId(int id)
     {
-        playerId = id;
     }
 
     public UIPkmNotInBag GetUIData()

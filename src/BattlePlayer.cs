@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class BattlePlayer
 {
-    public bool isSelf;
     public List<BattlePkm> pokemons = new List<BattlePkm>();
 
     /// <summary>
@@ -14,12 +13,11 @@ public class BattlePlayer
     /// </summary>
     public static BattlePlayer GenerateSelfPlayer()
     {
-        BattlePlayer player = new BattlePlayer() { isSelf = true };
+        BattlePlayer player = new BattlePlayer();
         List<PokemonData> party = DataManager.I.currData.GetPokemons();
         for (int i = 0; i < party.Count; i++)
         {
             BattlePkm pkm = BattlePkm.GeneratePokemon(party[i], true);
-            pkm.SetUpPlayerId(0);
             player.pokemons.Add(pkm);
         }
         return player;
@@ -80,7 +78,6 @@ public class BattlePlayer
         pkm.pmAiSettingID = aiId;
         pkm.attribute2 = settings.attribute2;
         pkm.skillOrder = settings.GetSkillOrder();
-        pkm.SetUpPlayerId(1);
         return pkm;
     }
 

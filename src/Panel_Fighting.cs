@@ -205,11 +205,6 @@ public class Panel_Fighting : UISingleton<Panel_Fighting>
         }
     }
 
-    public bool IsSelectBtnEnabled(FSelectType type)
-    {
-        return btnEnabled[(int)type];
-    }
-
     private void Select(FSelectType type)
     {
         selected = type;

@@ -21,7 +21,6 @@ public class PokemonData
     /// </summary>
     public int exp;
     public int hp;
-    public int feedExp;
     public int temper;
     public PokemonAbility individual = new PokemonAbility();
     public PokemonAbility struggling = new PokemonAbility();
@@ -108,11 +107,10 @@ public class PokemonData
     }
 
     /// <summary>
-    /// Exp the pokemon gains walking with the player (kept in feedExp too).
+    /// Exp the pokemon gains walking with the player.
     /// </summary>
     public void CalFeedExp(int value)
     {
-        feedExp += value;
         ApplyExpUp(value);
     }
 

@@ -19,11 +19,6 @@ namespace Newbie
             tips.SetActive(false);
         }
 
-        public bool IsInputEnabled
-        {
-            get { return !inputMask.activeSelf; }
-        }
-
         public void ShowTips(bool show)
         {
             tips.SetActive(show);

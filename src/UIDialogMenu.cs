@@ -18,11 +18,6 @@ public class UIDialogMenu : MonoSingleton<UIDialogMenu>
     private int index;
     private Action onDone;
 
-    public bool IsOpen
-    {
-        get { return current != null; }
-    }
-
     void Awake()
     {
         UIEventListener.Get(btnNext).onClick = go => Next();

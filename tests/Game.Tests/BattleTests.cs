@@ -130,7 +130,7 @@ namespace Game.Tests
             for (int hit = 0; hit < 2; hit++)
             {
                 Assert.True(Engine.RunUntil(() => UIBattleTutorial.Instance != null && UIBattleTutorial.Instance.tips.activeSelf, 3000));
-                Assert.True(UIBattleTutorial.Instance.IsInputEnabled);
+                Assert.False(UIBattleTutorial.Instance.inputMask.activeSelf);
                 Click(Fighting.skillNodes[0]);
             }
             Assert.True(Engine.RunUntil(() => Fighting.winPanel.activeSelf, 3000));
@@ -153,7 +153,7 @@ namespace Game.Tests
             UIBattleTutorial2 tUI = null;
             for (int hit = 0; hit < 2; hit++)
             {
-                Assert.True(Engine.RunUntil(() => (tUI = UIBattleTutorial2.Instance) != null && tUI.tips.activeSelf && tUI.IsInputEnabled, 3000));
+                Assert.True(Engine.RunUntil(() => (tUI = UIBattleTutorial2.Instance) != null && tUI.tips.activeSelf && !tUI.inputMask.activeSelf, 3000));
                 Assert.Equal(Localization.Get("battle_tut2_tip0"), tUI.tipLab.text);
                 Click(Fighting.skillNodes[0]);
             }
@@ -342,8 +342,8 @@ namespace Game.Tests
             BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateAIPlayer(new System.Collections.Generic.List<int>() { 2001 }, false));
             BattleMgr.Instance.StartBattle(BattleMode.Story, FightSceneType.Field);
             Assert.True(WaitTurn());
-            Assert.False(Fighting.IsSelectBtnEnabled(FSelectType.Catch));
-            Assert.False(Fighting.IsSelectBtnEnabled(FSelectType.Runaway));
+            Assert.False(Fighting.selNodes[(int)FSelectType.Catch].GetComponent<UIButton>().isEnabled);
+            Assert.False(Fighting.selNodes[(int)FSelectType.Runaway].GetComponent<UIButton>().isEnabled);
             Click(Fighting.selNodes[(int)FSelectType.Catch]);
             Assert.False(Fighting.catchPanel.activeSelf);
             Assert.Equal(1, gd.GetItemAmount(3142));
@@ -386,7 +386,7 @@ namespace Game.Tests
             Assert.Equal(2, BattleMgr.Instance.turns);
             Assert.Equal(0, gd.GetItemAmount(3031));
             Assert.DoesNotContain(Object.FindObjectsOfType<FightElvesMsg>(), m => m.hpLab.text.StartsWith("5/"));
-            Assert.False(Fighting.IsSelectBtnEnabled(FSelectType.Recover));
+            Assert.False(Fighting.selNodes[(int)FSelectType.Recover].GetComponent<UIButton>().isEnabled);
             Click(Fighting.selNodes[(int)FSelectType.Elves]);
             Click(Fighting.elvesList[1]);
             Assert.True(WaitTurn());

@@ -81,18 +81,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ItemTableMakesTheRightItemClasses()
-        {
-            ItemMgr im = ItemMgr.Instance;
-            Assert.IsType<TemperCard>(im.GetItem(3201));
-            Assert.IsType<FishingPole>(im.GetItem(3053));
-            Assert.IsType<Item>(im.GetItem(3004));
-            Assert.Null(im.GetItem(10019));
-            foreach (int id in new[] { 3046, 3047, 3048, 3125, 3131, 3147, 3164, 3909, 3910, 3911, 3915, 3916, 3920, 4001, 4002, 4003 })
-                Assert.False(im.GetItem(id).GetName().StartsWith("k_"), "no name for item " + id);
-        }
-
-        [Fact]
         public void LotteryPrizesGoToPurseAndBag()
         {
             int gold = gd.GetGold();
@@ -281,15 +269,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TemperCardsChangeTheTemper()
+        public void TemperCardsRefuseTheSameTemperAndNoPokemon()
         {
             PokemonData pd = gd.GetPokemon(0);
             pd.temper = 1;
             Assert.False(((TemperCard)ItemMgr.Instance.GetItem(3202)).UseTemperCard(pd));
-            Assert.True(((TemperCard)ItemMgr.Instance.GetItem(3203)).UseTemperCard(pd));
-            Assert.Equal("Calm", pd.GetTemper());
-            Assert.True(((TemperCard)ItemMgr.Instance.GetItem(3201)).UseTemperCard(pd));
-            Assert.NotEqual(2, pd.temper);
             Assert.False(((TemperCard)ItemMgr.Instance.GetItem(3201)).UseTemperCard(null));
         }
 

@@ -154,7 +154,7 @@ namespace Game.Tests
         {
             foreach (string line in lines)
             {
-                Assert.True(Engine.RunUntil(() => UIDialogMenu.Instance.IsOpen, 1200), "no dialog: " + line);
+                Assert.True(Engine.RunUntil(() => UIDialogMenu.Instance.panel.activeSelf, 1200), "no dialog: " + line);
                 Assert.Contains(line, UIDialogMenu.Instance.labContent.text);
                 Click(UIDialogMenu.Instance.btnNext);
             }

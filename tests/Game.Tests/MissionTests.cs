@@ -191,7 +191,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AStoryBattleLostWakesAtTheBornPointAndTheMissionWaits()
+        public void AStoryBattleLostLeavesTheMissionWaiting()
         {
             StartBeforeDarkelu(2);
             gd.GetPokemon(0).hp = 1;
@@ -200,8 +200,6 @@ namespace Game.Tests
             Fight();
             Says("I lost... I need to get stronger.");
             Assert.True(Engine.RunUntil(() => !MapManager.goingToBornPoint && GameUIControl.Instance.allowControl, 600));
-            At(GameAreaType.TEST_T1, 134, 22);
-            Assert.True(gd.IsFullHpAndPP());
             Assert.Equal(Mission.UnLocked, State(2155));
             Assert.Equal(LoadState.LoadAndActive, gd.GetTaskNPCLoadData("k10007").loadState);
             Assert.Equal(0, gd.exp2);

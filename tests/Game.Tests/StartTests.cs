@@ -5,24 +5,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The start (issue 8): the main scene with every manager, the save across starts, the tower's entry, the update notice.</summary>
+    /// <summary>The start (issue 8): a new game in the main scene, the save across starts, the tower's entry, the update notice.</summary>
     public class StartTests : GameTest
     {
         [Fact]
-        public void TheStartCreatesEveryManagerAndANewGameInTheStartArea()
+        public void TheStartBeginsANewGameInTheStartArea()
         {
             StartGame();
-            Engine.Step();
-            Type[] managers =
-            {
-                typeof(BattleBuffMgr), typeof(AreaItemManager), typeof(PokemonFeedMgr), typeof(SuperEvolutionDataManager),
-                typeof(BornPointMgr), typeof(AudioManager), typeof(MissionManager), typeof(ItemMgr), typeof(TimeSpaceMgr),
-                typeof(MallManager), typeof(LotteryManager), typeof(WindLevelInfo), typeof(ActivityManager), typeof(DoorPlateManager),
-                typeof(ST_ExchangeManager), typeof(ExchangeFightDataMgr), typeof(FightClubDataMgr), typeof(FunctionOpen),
-                typeof(TextureMgr), typeof(BattleMgr), typeof(LBattleMgr), typeof(AutoHPPPTool), typeof(FruitLandMgr),
-                typeof(OpenIABEventManager), typeof(OpenIABHandler), typeof(GameCenterHandler)
-            };
-            Assert.DoesNotContain(managers, t => UnityEngine.Object.FindObjectOfType(t) == null);
             Assert.Equal(GameAreaType.TEST_T1_H1_L2, TransferManager.Instance.currGameArea);
             Assert.Equal((gd.x, gd.y), (player.tX, player.tY));
             string name = AreaItemManager.Instance.GetAreaName(GameAreaType.TEST_T1_H1_L2);

@@ -184,7 +184,7 @@ namespace Game.Tests
             NPCBase guide = RoleManager.Instance.GetNPCByNameKey("k_world_guide");
             PressA();
             UIDialogMenu dialog = UIDialogMenu.Instance;
-            Assert.True(dialog.IsOpen);
+            Assert.True(dialog.panel.activeSelf);
             Assert.Equal("Welcome to Dawn Town!", dialog.labContent.text);
             Assert.Equal(RoleDir.down, guide.roleDir);
             Assert.False(GameUIControl.Instance.allowControl);
@@ -193,7 +193,7 @@ namespace Game.Tests
             At(GameAreaType.TEST_T1, 128, 21);
             Assert.Equal(RoleDir.up, player.roleDir);
             Click(dialog.btnNext);
-            Assert.False(dialog.IsOpen);
+            Assert.False(dialog.panel.activeSelf);
             Assert.True(GameUIControl.Instance.allowControl);
             NoErrors();
         }
