@@ -24,8 +24,6 @@ public class UILabel : UIWidget
     [SerializeField, JsonProperty("text")]
     string mText = "";
     public Font trueTypeFont;
-    public int fontSize = 20;
-
     /// <summary>As NGUI's: null is kept as "".</summary>
     public string text { get { return mText; } set { mText = value ?? ""; } }
 }
@@ -59,7 +57,7 @@ public class UIAtlas : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
-    public enum RenderQueue { Automatic, StartAt, Explicit }
+    public enum RenderQueue { Automatic, StartAt }
 
     public int depth;
     public float alpha = 1f;
