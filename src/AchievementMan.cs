@@ -23,9 +23,6 @@ public class AchievementMan : MonoSingleton<AchievementMan>
         missionList = Read(table, "missionList");
     }
 
-    /// <summary>
-    /// A group's series; each row's award ids and amounts ("a#b") become its lists.
-    /// </summary>
     static List<List<Achievement>> Read(Dictionary<string, List<List<Achievement>>> table, string key)
     {
         List<List<Achievement>> lists;
@@ -44,9 +41,6 @@ public class AchievementMan : MonoSingleton<AchievementMan>
         return lists;
     }
 
-    /// <summary>
-    /// Every group, in the order the panel shows them.
-    /// </summary>
     public List<List<List<Achievement>>> GetAll()
     {
         return new List<List<List<Achievement>>> { pmList, eventList, fightList, missionList };

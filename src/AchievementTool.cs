@@ -13,14 +13,8 @@ public class AchievementTool : MonoSingleton<AchievementTool>
         public bool isGet;
     }
 
-    /// <summary>
-    /// The claimed achievements: the save's list (GameData.achiDatas).
-    /// </summary>
     public List<AchiData> achiDataList = new List<AchiData>();
 
-    /// <summary>
-    /// Points achiDataList at the save in use (a load replaces it).
-    /// </summary>
     GameData Sync()
     {
         GameData data = DataManager.I.currData;
@@ -28,9 +22,6 @@ public class AchievementTool : MonoSingleton<AchievementTool>
         return data;
     }
 
-    /// <summary>
-    /// Records the achievement's claim in the save and saves.
-    /// </summary>
     public void AddAchiData(Achievement achievement)
     {
         if (!IsGet(achievement.hashID))
@@ -40,18 +31,12 @@ public class AchievementTool : MonoSingleton<AchievementTool>
         DataManager.I.TrySaveGameData(null);
     }
 
-    /// <summary>
-    /// Whether the achievement's reward was claimed (the save says).
-    /// </summary>
     public bool IsGet(int hashID)
     {
         Sync();
         return achiDataList.Exists(a => a.hashID == hashID && a.isGet);
     }
 
-    /// <summary>
-    /// The achievement's progress: the save's count that its detail type reads.
-    /// </summary>
     public int ChooseAchievementType(Achievement achievement)
     {
         GameData data = Sync();
@@ -71,9 +56,6 @@ public class AchievementTool : MonoSingleton<AchievementTool>
         return 0;
     }
 
-    /// <summary>
-    /// Whether an achievement of the lists is reached and not yet claimed.
-    /// </summary>
     public bool CheckAchievementState(List<List<Achievement>> lists)
     {
         foreach (List<Achievement> list in lists)
@@ -89,17 +71,11 @@ public class AchievementTool : MonoSingleton<AchievementTool>
         return false;
     }
 
-    /// <summary>
-    /// Counts an opened treasure box.
-    /// </summary>
     public void GetBox()
     {
         Sync().openedBoxCount++;
     }
 
-    /// <summary>
-    /// Counts a time-space cooldown skipped with gold.
-    /// </summary>
     public void CatchTimeSpace()
     {
         Sync().timeSpaceSkipCount++;

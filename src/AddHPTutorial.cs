@@ -9,9 +9,6 @@ public class AddHPTutorial : MonoSingleton<AddHPTutorial>
     public bool isOpen;
     public Action callback;
 
-    /// <summary>
-    /// The player used the healer: the party is healed, the tips close and the tutorial's scene goes on.
-    /// </summary>
     public void ClickOne()
     {
         isOpen = false;

@@ -6,17 +6,11 @@ using UnityEngine;
 /// </summary>
 public class AudioManager : ResourceMgr<AudioClip, AudioManager>
 {
-    /// <summary>
-    /// The music (looping) and the sound effects; the music comes first, as System_StartSetting finds them.
-    /// </summary>
     private AudioSource music;
     private AudioSource sound;
 
     private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
-    /// <summary>
-    /// The area music that a battle's music replaces until BattleBGMStop.
-    /// </summary>
     private AudioClip areaMusic;
     private bool battleMusic;
 
@@ -32,9 +26,6 @@ public class AudioManager : ResourceMgr<AudioClip, AudioManager>
         }
     }
 
-    /// <summary>
-    /// The clip of the name (Resources/Audio/&lt;name&gt;), kept once loaded.
-    /// </summary>
     AudioClip GetClip(string name)
     {
         AudioClip clip;
@@ -74,9 +65,6 @@ public class AudioManager : ResourceMgr<AudioClip, AudioManager>
         PlayEffect(type.ToString());
     }
 
-    /// <summary>
-    /// The music of an area (a battle's music, if one plays, keeps on until it stops).
-    /// </summary>
     public void BGMAudioPlay(GameAreaType area)
     {
         areaMusic = GetClip("BGM_" + area);
@@ -92,9 +80,6 @@ public class AudioManager : ResourceMgr<AudioClip, AudioManager>
         PlayMusic(GetClip("Battle_" + sound));
     }
 
-    /// <summary>
-    /// Ends the battle's music and goes back to the area's.
-    /// </summary>
     public void BattleBGMStop()
     {
         Init();

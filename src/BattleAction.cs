@@ -11,13 +11,9 @@ public class BattleAction
     public LeftPairTarget target;
     public int skillId;
     public int itemId;
-    /// <summary>The party index of the pokemon to switch to.</summary>
     public int pkmIndex;
     public List<DmgTarget> dmgTargets = new List<DmgTarget>();
 
-    /// <summary>
-    /// The tutorial's scripted hit: the target takes exactly this damage.
-    /// </summary>
     public void CaculateSkillForTutorial(int damage)
     {
         dmgTargets.Clear();
@@ -26,12 +22,6 @@ public class BattleAction
         dmgTargets.Add(dt);
     }
 
-    /// <summary>
-    /// The hit of the skill on the target: from the skill's power and damage type (physical: attack against
-    /// defence; specific: special attack against special defence, each with its stage), the user's level,
-    /// the attributes (the table's effectiveness, more for the user's own attribute), a critical hit or a
-    /// dodge by their stages, and a little chance. A buff skill hurts nothing (its stages are applied apart).
-    /// </summary>
     public void CaculateSkill(BattlePkm user, BattlePkm targetPkm)
     {
         dmgTargets.Clear();

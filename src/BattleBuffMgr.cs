@@ -24,9 +24,6 @@ public class BattleBuffMgr : MonoSingleton<BattleBuffMgr>
         LogicHelper.ExcuteCB(done);
     }
 
-    /// <summary>
-    /// A new instance of a loaded effect, or null if it was not loaded.
-    /// </summary>
     public SkillFxAnim GetSkillFxAnim(string fxName)
     {
         GameObject prefab;

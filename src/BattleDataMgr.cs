@@ -20,23 +20,15 @@ public class BattleDataMgr : ScriptableObject
         }
     }
 
-    /// <summary>One row per attacking attribute; a missing row or column hits normally (1).</summary>
     public List<AttributeScale> attributeScales = new List<AttributeScale>();
-    /// <summary>Stat stage → stat scale (ATK, DEF, SATK, SDEF, SPE).</summary>
     public List<RankPairScale> rankScales = new List<RankPairScale>();
-    /// <summary>CRI stage → chance of a critical hit.</summary>
     public List<RankPairOdds> criticalOdds = new List<RankPairOdds>();
-    /// <summary>DEX stage → chance to dodge a hit.</summary>
     public List<RankPairOdds> dodgeOdds = new List<RankPairOdds>();
-    /// <summary>The stat stages of the buff skills.</summary>
     public List<SkillRanks> skillRanks = new List<SkillRanks>();
     public float criticalScale = 1.5f;
     public float sameAttributeScale = 1.5f;
     public int maxRank = 6;
 
-    /// <summary>
-    /// The tables are ready once loaded (Instance); nothing more to prepare.
-    /// </summary>
     public void Init()
     {
     }
@@ -73,10 +65,6 @@ public class BattleDataMgr : ScriptableObject
         return pair == null ? 0f : pair.odds;
     }
 
-    /// <summary>
-    /// The chance that a ball of this catch rate (its item's param) catches a pokemon with this health
-    /// rate: the ball's rate at no health, a third of it at full health.
-    /// </summary>
     public float GetCatchOdds(float ballRate, float healthRate)
     {
         return Mathf.Clamp01(ballRate * (3f - 2f * Mathf.Clamp01(healthRate)) / 3f);

@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Runs a turn-based battle between the added players and reports its result.
-/// The first player added is the left side (the player's), the second the right side.
-/// Each turn the player picks on Panel_Fighting, the AI by its skill order; non-skill actions go first,
-/// skills by speed; a fainted pokemon is replaced by the next one; the battle ends when a side has none
-/// left, a wild pokemon is caught, or the player runs away.
+/// Runs a turn-based battle between the added players (the first is the player's side) and reports its result.
 /// </summary>
 public class BattleMgr : MonoSingleton<BattleMgr>
 {
@@ -35,7 +31,6 @@ public class BattleMgr : MonoSingleton<BattleMgr>
     private Outcome outcome;
     private bool waitingChoice;
     private BattleAction choice;
-    /// <summary>The pokemon that used the protecting skill this turn (SkillMissHitDeal.isHitMiss).</summary>
     private BattlePkm protectedPkm;
 
     public void AddPlayer(BattlePlayer player)
@@ -118,9 +113,6 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         return info;
     }
 
-    /// <summary>
-    /// The six balls of a side: 1 a pokemon that can fight, 2 a fainted one, 3 none.
-    /// </summary>
     private int[] GetBalls(BattlePlayer player)
     {
         int[] balls = new int[6];
@@ -219,7 +211,6 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         panel.SetSelectBtnState(FSelectType.Fight, true, true);
     }
 
-    /// <summary>The item type of the balls (their param is the catch rate) and of the recover items (the health restored).</summary>
     private const string BallType = "Ball";
     private const string RecoverType = "Recover";
 
@@ -438,9 +429,6 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         outcome = Outcome.Escape;
     }
 
-    /// <summary>
-    /// The protection of 1271 lasts the turn; a pokemon resting after 1269/1277 acts again from the next turn.
-    /// </summary>
     private void EndTurn()
     {
         SkillMissHitDeal deal = SkillMissHitDeal.Instance;
@@ -547,10 +535,6 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         }
     }
 
-    /// <summary>
-    /// Each of the player's pokemons that fought and stands gains the exp and effort values of the beaten
-    /// ones, and may level up and learn skills.
-    /// </summary>
     private void GainExp(BattleResult result)
     {
         int exp = 0;
@@ -602,9 +586,6 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         result.CaculateExpInfos();
     }
 
-    /// <summary>
-    /// The drops of a won battle: a wild or god monster's by its AI settings, a copy boss's by its table.
-    /// </summary>
     private void GainDrops(BattleResult result)
     {
         switch (mode)

@@ -5,12 +5,8 @@ using System;
 /// </summary>
 public static class BattleMsg
 {
-    /// <summary>How long a message stays before done is called.</summary>
     public const float showTime = 0.6f;
 
-    /// <summary>
-    /// Shows a message of one side's doing (left: the player's).
-    /// </summary>
     public static void Log(bool left, string text, Action done)
     {
         Log(text, done);

@@ -14,7 +14,6 @@ public class BattlePkm
     public string pkmName;
     public string icon;
     public int level;
-    /// <summary>The exp the winner gains for beating it.</summary>
     public int exp;
     public float health;
     public float maxHealth;
@@ -22,24 +21,19 @@ public class BattlePkm
     public bool deaded;
     public bool actionAble = true;
     public bool playingHPBarAnim;
-    /// <summary>The effort values the winner gains for beating it.</summary>
     public PokemonAbility struggling = new PokemonAbility();
     public List<SkillData> skills = new List<SkillData>();
     public FightElvesControl controller;
 
-    /// <summary>The pokemon it stands for (the party's own, or the wild one made for the battle).</summary>
     public PokemonData data;
-    /// <summary>Its stats in this battle (health is its full health).</summary>
     public PokemonAbility ability;
     public int attribute;
     public int attribute2;
     public ModifyRanks ranks = new ModifyRanks();
     public float statScale = 1f;
     public int sceneIndex;
-    /// <summary>Whether it came onto the field (only those gain exp).</summary>
     public bool entered;
     public bool captured;
-    /// <summary>The AI's skill order (indexes into skills).</summary>
     public List<int> skillOrder = new List<int>();
     private int orderIndex;
 
@@ -71,17 +65,11 @@ public class BattlePkm
         return pkm;
     }
 
-    /// <summary>
-    /// Forgets the pokemons of the last battle.
-    /// </summary>
     public static void Clear()
     {
         pkms.Clear();
     }
 
-    /// <summary>
-    /// The number of pokemons of the last battle on the sides asked for (alive only if asked).
-    /// </summary>
     public static int GetPkmSize(bool left, bool right, bool aliveOnly)
     {
         return pkms.FindAll(p => (p.teamLeft ? left : right) && (!aliveOnly || !p.deaded)).Count;
@@ -92,9 +80,6 @@ public class BattlePkm
         return maxHealth <= 0 ? 0f : health / maxHealth;
     }
 
-    /// <summary>
-    /// Scales its stats (the celestial challenge's inspiration).
-    /// </summary>
     public void ScaleStats(float scale)
     {
         statScale = scale;
@@ -108,17 +93,11 @@ public class BattlePkm
         maxHealth = ability.health;
     }
 
-    /// <summary>
-    /// Its speed now, with its speed stage.
-    /// </summary>
     public float GetSpeed()
     {
         return ability.speed * BattleDataMgr.Instance.GetRankScale(ranks.SPE);
     }
 
-    /// <summary>
-    /// The index of the AI's next skill: the next of its skill order that has PP left, else the first with PP.
-    /// </summary>
     public int NextSkillIndex()
     {
         for (int i = 0; i < skillOrder.Count; i++)
@@ -133,9 +112,6 @@ public class BattlePkm
         return any >= 0 ? any : 0;
     }
 
-    /// <summary>
-    /// Adds stat stages, kept within the table's limits, and shows them.
-    /// </summary>
     public void AddRanks(ModifyRanks delta)
     {
         int max = BattleDataMgr.Instance.maxRank;
@@ -223,9 +199,6 @@ public class BattlePkm
         }
     }
 
-    /// <summary>
-    /// Brings it onto the field (its back faces the player on the left, its head on the right).
-    /// </summary>
     public void ApplyEnterRoom(Action done, Action started)
     {
         entered = true;
@@ -235,9 +208,6 @@ public class BattlePkm
         LogicHelper.ExcuteCB(started);
     }
 
-    /// <summary>
-    /// Takes it off the field without fainting (switched out).
-    /// </summary>
     public void ApplyLeaveRoom(Action done)
     {
         FightElvesControl ctrl = controller;

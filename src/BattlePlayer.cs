@@ -8,9 +8,6 @@ public class BattlePlayer
 {
     public List<BattlePkm> pokemons = new List<BattlePkm>();
 
-    /// <summary>
-    /// The player's party.
-    /// </summary>
     public static BattlePlayer GenerateSelfPlayer()
     {
         BattlePlayer player = new BattlePlayer();
@@ -23,9 +20,6 @@ public class BattlePlayer
         return player;
     }
 
-    /// <summary>
-    /// Wild pokemons, one for each AI setting id.
-    /// </summary>
     public static BattlePlayer GenerateAIPlayer(List<int> aiIds, bool rare)
     {
         BattlePlayer player = new BattlePlayer();
@@ -40,9 +34,6 @@ public class BattlePlayer
         return player;
     }
 
-    /// <summary>
-    /// The player's party for a celestial-monster challenge, its stats scaled by the inspiration.
-    /// </summary>
     public static BattlePlayer GenerateCelestialMonsterChallangeSelfPlayer(float statScale, string monsterName)
     {
         BattlePlayer player = GenerateSelfPlayer();
@@ -53,17 +44,11 @@ public class BattlePlayer
         return player;
     }
 
-    /// <summary>
-    /// The celestial monsters of these AI setting ids.
-    /// </summary>
     public static BattlePlayer GenerateCelestialMonsterPlayer(List<int> aiIds, bool rare)
     {
         return GenerateAIPlayer(aiIds, rare);
     }
 
-    /// <summary>
-    /// A pokemon of an AI setting: its species at the setting's level, with the setting's skills and skill order.
-    /// </summary>
     private static BattlePkm GenerateAIPokemon(int aiId)
     {
         PokemonAISettings settings = PokemonMgr.Instance.GetPokemonAISettings(aiId);
@@ -81,9 +66,6 @@ public class BattlePlayer
         return pkm;
     }
 
-    /// <summary>
-    /// The first of its pokemons that can still fight (not fainted, not caught), or null.
-    /// </summary>
     public BattlePkm NextAlive()
     {
         return pokemons.Find(p => !p.deaded && !p.captured);

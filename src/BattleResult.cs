@@ -11,9 +11,6 @@ public class BattleResult
     public List<UIInfo> baseInfo = new List<UIInfo>();
     public List<GetNewSkillUIInfo> newSkInfo = new List<GetNewSkillUIInfo>();
 
-    /// <summary>
-    /// Splits each pokemon's exp gain into one bar per level it went through, for the win panel.
-    /// </summary>
     public void CaculateExpInfos()
     {
         foreach (UIInfo info in baseInfo)

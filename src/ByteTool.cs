@@ -5,9 +5,6 @@ using System;
 /// </summary>
 public static class ByteTool
 {
-    /// <summary>
-    /// Reads the field at start into field; returns the index after it.
-    /// </summary>
     public static int PullBytesFromByteArr(byte[] src, int start, out byte[] field)
     {
         int len = src[start] << 24 | src[start + 1] << 16 | src[start + 2] << 8 | src[start + 3];

@@ -7,9 +7,6 @@ using UnityEngine;
 /// </summary>
 public class CustomMotion : MonoSingleton<CustomMotion>
 {
-    /// <summary>
-    /// Moves the target to movePos while it turns to face lookPos, over the duration.
-    /// </summary>
     public void MoveAndLookAt(Transform target, Vector3 movePos, Vector3 lookPos, float duration, Action fl)
     {
         Vector3 from = target.position;
@@ -28,9 +25,6 @@ public class CustomMotion : MonoSingleton<CustomMotion>
         StartCoroutine(Over(duration, t => target.position = Vector3.Lerp(from, to, t), fl));
     }
 
-    /// <summary>
-    /// Turns the target to face the point towards.
-    /// </summary>
     public void LinearLookAt(Transform target, Vector3 towards, float duration, Action fl)
     {
         Quaternion from = target.rotation;
@@ -38,9 +32,6 @@ public class CustomMotion : MonoSingleton<CustomMotion>
         StartCoroutine(Over(duration, t => target.rotation = Quaternion.Slerp(from, to, t), fl));
     }
 
-    /// <summary>
-    /// Calls back when the particle system has stopped playing.
-    /// </summary>
     public void WaitParticle(ParticleSystem target, Action fl)
     {
         LogicHelper.WaitUntil(() => target == null || !target.isPlaying, fl);
@@ -51,9 +42,6 @@ public class CustomMotion : MonoSingleton<CustomMotion>
         LogicHelper.WaitForSeconds(fl, time);
     }
 
-    /// <summary>
-    /// Moves the target along the path's points at an even speed, facing lookAt at the end.
-    /// </summary>
     public void LinearPathAndLookAt(Transform target, Vector3[] path, Vector3 lookAt, float duration, Action fl)
     {
         float length = 0f;
@@ -84,9 +72,6 @@ public class CustomMotion : MonoSingleton<CustomMotion>
         return path[path.Length - 1];
     }
 
-    /// <summary>
-    /// Calls step with the time's fraction (0..1) each frame over the duration, then fl.
-    /// </summary>
     IEnumerator Over(float duration, Action<float> step, Action fl)
     {
         float start = Time.time;

@@ -21,9 +21,6 @@ public class DataManager
         ObjectCreationHandling = ObjectCreationHandling.Replace,
     };
 
-    /// <summary>
-    /// The save file under Application.persistentDataPath.
-    /// </summary>
     public static string SavePath
     {
         get { return Path.Combine(Application.persistentDataPath, "GameData.sav"); }
@@ -51,9 +48,6 @@ public class DataManager
         }
     }
 
-    /// <summary>
-    /// Writes the save, then calls done (also when writing failed, as the game goes on).
-    /// </summary>
     public void TrySaveGameData(Action done)
     {
         MissionManager.UpdateSaveRecords();
@@ -72,9 +66,6 @@ public class DataManager
         }
     }
 
-    /// <summary>
-    /// A new game: the starting pokemon, some gold and balls, in the player's house.
-    /// </summary>
     private static GameData NewGame()
     {
         GameData gd = new GameData();

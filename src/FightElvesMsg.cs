@@ -17,10 +17,8 @@ public class FightElvesMsg : MonoBehaviour
     public UISprite attribute;
     public UISprite attribute2;
     public UISprite abnormal;
-    /// <summary>The stat-stage icons shown (ModifyRanks.GetIcons).</summary>
     public List<string> iconNames = new List<string>();
 
-    /// <summary>Seconds the HP bar takes to move over its whole length.</summary>
     public float hpBarTime = 0.5f;
 
     private bool shown;
@@ -30,9 +28,6 @@ public class FightElvesMsg : MonoBehaviour
         return hpBarSprite;
     }
 
-    /// <summary>
-    /// Shows the pokemon's name, level and attributes, and moves the HP bar to its health; done after.
-    /// </summary>
     public void Refresh(UIPkmNotInBag pkm, Action done)
     {
         nameLab.text = pkm.pkmName;
@@ -76,9 +71,6 @@ public class FightElvesMsg : MonoBehaviour
         transform.position = worldPos;
     }
 
-    /// <summary>
-    /// Slides the HUD to the position over the duration (x, its column in the game's screen layout, is not needed here).
-    /// </summary>
     public void Move(Vector3 worldPos, float duration, int x = 0)
     {
         transform.DOMove(worldPos, duration);

@@ -31,19 +31,12 @@ public class FruitLandMgr : MonoSingleton<FruitLandMgr>
         }
     }
 
-    /// <summary>
-    /// Keeps the fields (after a seed, water or fertilizer changed one).
-    /// </summary>
     public void Save()
     {
         List<string> lines = lands.ConvertAll(l => string.Join(",", l.landId, l.seedId, l.plantTime, l.humidity, l.usedFertilizer ? 1 : 0));
         PlayerPrefs.SetString(PrefsKey, string.Join(";", lines));
     }
 
-    /// <summary>
-    /// The A button at a fruit field: an empty field opens the seed picker (Panel_UseItems); a sown one
-    /// tells how it grows and opens the fertilizer picker.
-    /// </summary>
     public static bool TryClickFruitLand()
     {
         FruitLandData land;
@@ -64,9 +57,6 @@ public class FruitLandMgr : MonoSingleton<FruitLandMgr>
         return true;
     }
 
-    /// <summary>
-    /// The field before the player (a new empty one the first time).
-    /// </summary>
     public static void FindFruitLandData(out FruitLandData data)
     {
         int x, y;
@@ -80,9 +70,6 @@ public class FruitLandMgr : MonoSingleton<FruitLandMgr>
         }
     }
 
-    /// <summary>
-    /// Sows the seed (one is spent) on the field and tells the player.
-    /// </summary>
     public void toPlant(int itemId, string text, FruitLandData land)
     {
         land.seedId = itemId;

@@ -5,9 +5,6 @@ using UnityEngine;
 /// </summary>
 public class FunctionOpen : MonoSingleton<FunctionOpen>
 {
-    /// <summary>
-    /// The skill settings were opened from the memories screen: their back button only closes them.
-    /// </summary>
     public static bool MemorysBtnBack;
 
     public void Init()
@@ -16,9 +13,6 @@ public class FunctionOpen : MonoSingleton<FunctionOpen>
         UIDialogMenu.openFunctionUI = OpenFunctionUI;
     }
 
-    /// <summary>
-    /// The box (PokeStore): its pokemons, then back to the map.
-    /// </summary>
     private static void OpenFunctionUI(FunctionUIs ui)
     {
         if (ui != FunctionUIs.PokeStore)

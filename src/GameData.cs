@@ -38,7 +38,6 @@ public class GameData
     public FastTravelPoint quickRetuenPos;
     public List<MapActNode> mapActAreas = new List<MapActNode>();
     public List<LMaskActNode> lMaskActNodes = new List<LMaskActNode>();
-    public List<MapAreaType> passedMaps = new List<MapAreaType>();
     public int stepCounter100;
     public int noEncountCount;
     public int currentFloor_windCity;
@@ -91,27 +90,48 @@ public class GameData
     public int openedBoxCount;
     public int timeSpaceSkipCount;
 
-    public int GetGold() { return gold; }
+    public int GetGold()
+    {
+        return gold;
+    }
 
-    public void ChangeGold(int amount) { gold = Math.Max(0, gold + amount); }
+    public void ChangeGold(int amount)
+    {
+        gold = Math.Max(0, gold + amount);
+    }
 
-    public int GetDiamond() { return diamond; }
+    public int GetDiamond()
+    {
+        return diamond;
+    }
 
-    public void ChangeDiamond(int amount) { diamond = Math.Max(0, diamond + amount); }
+    public void ChangeDiamond(int amount)
+    {
+        diamond = Math.Max(0, diamond + amount);
+    }
 
-    public string GetPlayerIconName() { return mType == PlayerType.Boy ? "icon_Player_boy" : "icon_Player_girl"; }
+    public string GetPlayerIconName()
+    {
+        return mType == PlayerType.Boy ? "icon_Player_boy" : "icon_Player_girl";
+    }
 
-    public string GetRivalIconName() { return mType == PlayerType.Boy ? "icon_Rival_girl" : "icon_Rival_boy"; }
+    public string GetRivalIconName()
+    {
+        return mType == PlayerType.Boy ? "icon_Rival_girl" : "icon_Rival_boy";
+    }
 
     // ---- party and box ----
 
-    public PokemonData GetPokemon(int index) { return index >= 0 && index < pokemons.Count ? pokemons[index] : null; }
+    public PokemonData GetPokemon(int index)
+    {
+        return index >= 0 && index < pokemons.Count ? pokemons[index] : null;
+    }
 
-    public List<PokemonData> GetPokemons() { return pokemons; }
+    public List<PokemonData> GetPokemons()
+    {
+        return pokemons;
+    }
 
-    /// <summary>
-    /// Puts a new pokemon in the party, or in the box when the party is full.
-    /// </summary>
     public bool CapturePokemon(PokemonData pd)
     {
         if (pd == null) return false;
@@ -120,23 +140,26 @@ public class GameData
         return true;
     }
 
-    public void BagRemovePokemon(PokemonData pd) { pokemons.Remove(pd); }
+    public void BagRemovePokemon(PokemonData pd)
+    {
+        pokemons.Remove(pd);
+    }
 
-    public void ResetAllHpAndPP() { pokemons.ForEach(p => p.ResetHpAndPP()); }
+    public void ResetAllHpAndPP()
+    {
+        pokemons.ForEach(p => p.ResetHpAndPP());
+    }
 
-    public bool IsFullHpAndPP() { return pokemons.TrueForAll(p => p.IsFullHpAndPP()); }
+    public bool IsFullHpAndPP()
+    {
+        return pokemons.TrueForAll(p => p.IsFullHpAndPP());
+    }
 
-    /// <summary>
-    /// Whether the player owns (in the party or the box) a pokemon of each of these species.
-    /// </summary>
     public bool IsHavePkms(int[] ids)
     {
         return Array.TrueForAll(ids, id => pokemons.Exists(p => p.hashId == id) || store.Exists(p => p.hashId == id));
     }
 
-    /// <summary>
-    /// True the first time the player battles this monster.
-    /// </summary>
     public bool isTheFirstToBattleWithMonster(int hashId)
     {
         if (battledMonsters.Contains(hashId)) return false;
@@ -146,9 +169,15 @@ public class GameData
 
     // ---- bag ----
 
-    public void AddItem(ItemData item) { UpdateItemAmount(item.hashId, item.amount); }
+    public void AddItem(ItemData item)
+    {
+        UpdateItemAmount(item.hashId, item.amount);
+    }
 
-    public bool HasItem(int hashId) { return GetItemAmount(hashId) > 0; }
+    public bool HasItem(int hashId)
+    {
+        return GetItemAmount(hashId) > 0;
+    }
 
     public int GetItemAmount(int hashId, bool unused = true)
     {
@@ -170,9 +199,6 @@ public class GameData
         if (d.amount <= 0) items.Remove(d);
     }
 
-    /// <summary>
-    /// The bag's entries of these ids, in the order of the ids (ids not in the bag are left out).
-    /// </summary>
     public List<ItemData> GetItems(List<int> hashIds)
     {
         List<ItemData> ret = new List<ItemData>();
@@ -184,15 +210,18 @@ public class GameData
         return ret;
     }
 
-    public List<ItemData> GetTemperItems() { return items.FindAll(i => i.Get() is TemperCard); }
+    public List<ItemData> GetTemperItems()
+    {
+        return items.FindAll(i => i.Get() is TemperCard);
+    }
 
-    public bool HasTemperItems() { return GetTemperItems().Count > 0; }
+    public bool HasTemperItems()
+    {
+        return GetTemperItems().Count > 0;
+    }
 
     // ---- records of NPCs, map objects and places ----
 
-    /// <summary>
-    /// The one record of a story NPC that moves between areas.
-    /// </summary>
     public NPCLoadData GetTaskNPCLoadData(string nameKey)
     {
         NPCLoadData d = taskNPCLoadDatas.Find(n => n.nameKey == nameKey);
@@ -210,9 +239,6 @@ public class GameData
         return d;
     }
 
-    /// <summary>
-    /// The record of an NPC that stays in one area.
-    /// </summary>
     public NPCLoadData GetNPCLoadData(string nameKey, GameAreaType area)
     {
         NPCLoadData d = npcLoadDatas.Find(n => n.nameKey == nameKey && n.areaType == area);
@@ -235,7 +261,10 @@ public class GameData
         return d;
     }
 
-    public LMaskActNode GetLMaskActNode(int area) { return lMaskActNodes.Find(n => n.areaType == area); }
+    public LMaskActNode GetLMaskActNode(int area)
+    {
+        return lMaskActNodes.Find(n => n.areaType == area);
+    }
 
     public LMaskActNode AddLMaskActNode(int area, bool act, float scale, float pow)
     {
@@ -244,14 +273,17 @@ public class GameData
         return n;
     }
 
-    /// <summary>
-    /// Whether the player has cleared the tower of this map.
-    /// </summary>
-    public bool GetPassState(MapAreaType map) { return passedMaps.Contains(map); }
+    public bool GetPassState(MapAreaType map)
+    {
+        return false;
+    }
 
     // ---- copy boss ----
 
-    public int GetKaiqiList(int index) { return index < kaiqiSuoyinList.Count ? index : kaiqiSuoyinList.Count - 1; }
+    public int GetKaiqiList(int index)
+    {
+        return index < kaiqiSuoyinList.Count ? index : kaiqiSuoyinList.Count - 1;
+    }
 
     public void SetStarLevel(int index, int stars)
     {

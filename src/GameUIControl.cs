@@ -11,9 +11,6 @@ public class GameUIControl : MonoSingleton<GameUIControl>
     public Panel_Loading ldPanel;
     public GameObject loadMask;
 
-    /// <summary>
-    /// Whether the player's input moves the player (NotAllowControl / AllowControl).
-    /// </summary>
     public bool allowControl = true;
 
     private Dictionary<GameUIType, GameObject> pool = new Dictionary<GameUIType, GameObject>();
@@ -34,9 +31,6 @@ public class GameUIControl : MonoSingleton<GameUIControl>
         return LoadUI(type.ToString());
     }
 
-    /// <summary>
-    /// Builds the panel Resources/UI/&lt;name&gt; under the UI root.
-    /// </summary>
     public GameObject LoadUI(string name)
     {
         GameObject root = GameObject.Find("UI Root");
@@ -63,9 +57,6 @@ public class GameUIControl : MonoSingleton<GameUIControl>
         LoadUINP(type, done);
     }
 
-    /// <summary>
-    /// Like LoadUINP, but the panel is kept when deleted and shown again on the next call.
-    /// </summary>
     public void LoadUIToPoolNP(GameUIType type, Action<GameObject> done)
     {
         GameObject go;
@@ -135,9 +126,6 @@ public class GameUIControl : MonoSingleton<GameUIControl>
         allowControl = true;
     }
 
-    /// <summary>
-    /// Shows a tip (the toast that fades away by itself), or takes the shown one away.
-    /// </summary>
     public void ShowTips(bool show, string text)
     {
         if (tips != null)
@@ -168,9 +156,6 @@ public class GameUIControl : MonoSingleton<GameUIControl>
         ldPanel.PlayLoading(progress);
     }
 
-    /// <summary>
-    /// The cut-in shown when the player smashes a rock, cuts a tree or starts to surf; done when it ends.
-    /// </summary>
     public void PlayMutAnim(MutAnimType type, Action done)
     {
         LogicHelper.WaitForSeconds(done, 1f);

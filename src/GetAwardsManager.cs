@@ -8,9 +8,6 @@ using UnityEngine;
 /// </summary>
 public class GetAwardsManager : MonoSingleton<GetAwardsManager>
 {
-    /// <summary>
-    /// The popup: the award's icon, name and amount; a click on it takes it away.
-    /// </summary>
     public GameObject popup;
     public UISprite icon;
     public UILabel labName;

@@ -21,9 +21,6 @@ public class Item
         return Localization.Get(database.descKey);
     }
 
-    /// <summary>
-    /// Gives amount of this item as a prize: gold, exp and diamonds go to the purse, others to the bag.
-    /// </summary>
     public void ApplyUsingInLottery(int amount)
     {
         GameData gd = DataManager.I.currData;
@@ -44,11 +41,6 @@ public class Item
         }
     }
 
-    /// <summary>
-    /// Uses the item from the quick-use panel. A farm item works on the field before the player
-    /// (water, or fertilizer), from the next frame: the panel first takes its share from the bag
-    /// by the field's state before the use.
-    /// </summary>
     public virtual void ApplyUsingInPanel()
     {
         if (database.type != "Farm")

@@ -33,9 +33,6 @@ public class ItemMgr : MonoSingleton<ItemMgr>
         }
     }
 
-    /// <summary>
-    /// The item of this id, or null when the id is no item (a pokemon, say).
-    /// </summary>
     public Item GetItem(int hashId)
     {
         if (items == null)

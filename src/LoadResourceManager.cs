@@ -9,9 +9,6 @@ public class LoadResourceManager : MonoSingleton<LoadResourceManager>
 {
     private GameObject currMap;
 
-    /// <summary>
-    /// Replaces the shown map with the named one and points MapManager's map at its tile map.
-    /// </summary>
     public void LoadMapByAName(MapAreaType map, Action done)
     {
         if (currMap != null)
@@ -34,25 +31,16 @@ public class LoadResourceManager : MonoSingleton<LoadResourceManager>
         }
     }
 
-    /// <summary>
-    /// A new instance of the map object's prefab (the caller destroys it when done).
-    /// </summary>
     public void LoadMutObj(string name, Action<GameObject> done)
     {
         done(Instantiate(Resources.Load<GameObject>("MutObj/" + name)));
     }
 
-    /// <summary>
-    /// A new instance of an asset of a bundle (bundles are not on this machine: the asset is the prefab of that name).
-    /// </summary>
     public void LoadObject(string bundle, string asset, Action<GameObject> done)
     {
         done(Instantiate(Resources.Load<GameObject>(asset)));
     }
 
-    /// <summary>
-    /// Builds the battle scene (its backdrop is chosen by the scene itself), then calls done.
-    /// </summary>
     public void LoadFightScene(FightSceneType type, Action done)
     {
         Instantiate(Resources.Load<GameObject>("Fight/FightScene"));

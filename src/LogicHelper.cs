@@ -59,9 +59,6 @@ public static class LogicHelper
         ExcuteCB(cb);
     }
 
-    /// <summary>
-    /// Checks the condition each frame for up to timeOut seconds; cb(true) if it timed out.
-    /// </summary>
     public static void WaitForTimeOut(Func<bool> condition, float timeOut, Action<bool> cb)
     {
         Run(WaitForTimeOutIn(condition, timeOut, cb));
@@ -79,9 +76,6 @@ public static class LogicHelper
         cb(!done);
     }
 
-    /// <summary>
-    /// GETs the url; cb(body), or cb(null) on an error or after timeOutMs.
-    /// </summary>
     public static void WWWForTimeOut(string url, int timeOutMs, Action<string> cb)
     {
         Run(WWWForTimeOutIn(url, timeOutMs, cb));

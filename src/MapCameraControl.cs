@@ -24,9 +24,6 @@ public class MapCameraControl : MonoSingleton<MapCameraControl>
         return new Vector3(target.x, target.y, transform.position.z);
     }
 
-    /// <summary>
-    /// Shows or hides the map view (hidden while a battle is on).
-    /// </summary>
     public void ShowMap(bool show)
     {
         Camera cam = GetComponent<Camera>();
@@ -36,9 +33,6 @@ public class MapCameraControl : MonoSingleton<MapCameraControl>
         }
     }
 
-    /// <summary>
-    /// Pans to the tile and stays there; done when it arrives.
-    /// </summary>
     public void Come(int x, int y, Action done)
     {
         following = false;
@@ -52,9 +46,6 @@ public class MapCameraControl : MonoSingleton<MapCameraControl>
         });
     }
 
-    /// <summary>
-    /// Pans back to the player and follows it again; done when it arrives.
-    /// </summary>
     public void Back(Action done)
     {
         Vector3 target = CameraPos(PlayerControl.Instance.transform.position);

@@ -12,15 +12,8 @@ public class MissionManager : MonoSingleton<MissionManager>
     private MissionDataMgr table;
     private readonly List<Mission> missions = new List<Mission>();
     private readonly Dictionary<int, Mission> byId = new Dictionary<int, Mission>();
-    /// <summary>
-    /// The mark over each NPC's head, as the missions' states set them.
-    /// </summary>
     private readonly Dictionary<string, TaskSignType> signs = new Dictionary<string, TaskSignType>();
 
-    /// <summary>
-    /// Creates the missions of the table, links parents and children, loads their saved states,
-    /// and takes the map's task zones.
-    /// </summary>
     public void Init()
     {
         _instance = this;
@@ -66,9 +59,6 @@ public class MissionManager : MonoSingleton<MissionManager>
         }
     }
 
-    /// <summary>
-    /// The script of a mission id (a side quest's with the pokemons it asks for), else a plain mission.
-    /// </summary>
     private static Mission Create(int id)
     {
         switch (id)
@@ -197,17 +187,11 @@ public class MissionManager : MonoSingleton<MissionManager>
         return byId.TryGetValue(hashId, out m) ? m : null;
     }
 
-    /// <summary>
-    /// A new list of the missions of a type (only those shown in the mission log, when asked).
-    /// </summary>
     public List<Mission> GetMissions(MainType type, bool showInPanelOnly)
     {
         return missions.FindAll(m => m.mainType == type && (!showInPanelOnly || m.showInPanel));
     }
 
-    /// <summary>
-    /// Hands the param to its mission, which becomes the storying one.
-    /// </summary>
     public void SendParam(MissionParam mp)
     {
         Mission m = GetMission(mp.hashId);
@@ -235,18 +219,12 @@ public class MissionManager : MonoSingleton<MissionManager>
         return table.awards.Find(a => a.hashId == awardId);
     }
 
-    /// <summary>
-    /// Grants an award by id (a chest's, a task item's).
-    /// </summary>
     public void ApplyAwards(int awardId, int amount)
     {
         // an item id (gold 4001, exp 4002, diamonds 4003, other items): into the purse or the bag
         ItemMgr.Instance.GetItem(awardId).ApplyUsingInLottery(amount);
     }
 
-    /// <summary>
-    /// Counts a picked item toward the missions that collect it; true when one of them is complete.
-    /// </summary>
     public bool CollectItem(int itemId)
     {
         bool complete = false;
@@ -260,17 +238,11 @@ public class MissionManager : MonoSingleton<MissionManager>
         return complete;
     }
 
-    /// <summary>
-    /// Writes each mission's record into the save (before it is written).
-    /// </summary>
     public void UpdateRecords()
     {
         DataManager.I.currData.missions = missions.ConvertAll(m => m.GetData());
     }
 
-    /// <summary>
-    /// The save's mission records, current when a mission manager runs (DataManager calls it before writing).
-    /// </summary>
     public static void UpdateSaveRecords()
     {
         if (_instance != null && _instance.table != null)
@@ -279,10 +251,6 @@ public class MissionManager : MonoSingleton<MissionManager>
         }
     }
 
-    /// <summary>
-    /// A stepped-on task zone: its missions that are open (unlocked, not yet finished) get a param.
-    /// True when one did, and the step does no more.
-    /// </summary>
     private bool OnTaskZone(List<int> ids)
     {
         if (ids == null)
@@ -302,17 +270,11 @@ public class MissionManager : MonoSingleton<MissionManager>
         return sent;
     }
 
-    /// <summary>
-    /// Sets the mark over an NPC's head (shown when the NPC is placed).
-    /// </summary>
     public void SetSign(string npcKey, TaskSignType sign)
     {
         signs[npcKey] = sign;
     }
 
-    /// <summary>
-    /// The marks the loaded missions' states have set, in the order of the table.
-    /// </summary>
     private void LoadSigns()
     {
         signs.Clear();
@@ -330,9 +292,6 @@ public class MissionManager : MonoSingleton<MissionManager>
         }
     }
 
-    /// <summary>
-    /// Keeps the marks over the placed NPCs as set.
-    /// </summary>
     void LateUpdate()
     {
         if (signs.Count == 0 || MapManager.Instance == null)

@@ -7,9 +7,6 @@ public class MoveCtrlNode
 {
     public List<MoveCtrlData> moveDatas = new List<MoveCtrlData>();
 
-    /// <summary>
-    /// Turns the walk round: the legs in reverse order, each the other way.
-    /// </summary>
     public void Reverse()
     {
         moveDatas.Reverse();

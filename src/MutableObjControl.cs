@@ -56,9 +56,6 @@ public class MutableObjControl : MonoBehaviour
         return InFootprint(x, y);
     }
 
-    /// <summary>
-    /// Whether the object blocks the tile (an event node is stepped on, not blocked by).
-    /// </summary>
     public bool CheckCollision(int x, int y)
     {
         return fixedData.mType != MutObjType.EventNode && InFootprint(x, y);
@@ -69,17 +66,11 @@ public class MutableObjControl : MonoBehaviour
         return InFootprint(x, y);
     }
 
-    /// <summary>
-    /// An event node asked: its mission (taskID) gets a param.
-    /// </summary>
     public void AskEvent()
     {
         SendToTask();
     }
 
-    /// <summary>
-    /// An event node stepped on: its mission (taskID) gets a param.
-    /// </summary>
     public void TriggerEvent()
     {
         SendToTask();
@@ -93,18 +84,12 @@ public class MutableObjControl : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The object stops answering and is not placed again (the save's record says DoNotLoad).
-    /// </summary>
     public void Disable()
     {
         gone = true;
         SaveData();
     }
 
-    /// <summary>
-    /// Whether the object's mission (taskID) is over, so the object goes.
-    /// </summary>
     public bool IsDisappear()
     {
         if (fixedData.taskID <= 0)
@@ -115,9 +100,6 @@ public class MutableObjControl : MonoBehaviour
         return mission != null && mission.state >= Mission.Finished;
     }
 
-    /// <summary>
-    /// Slides the object by whole tiles (a pushed stone), then calls done.
-    /// </summary>
     public void Move(int dx, int dy, Action done)
     {
         StartCoroutine(Slide(tX + dx, tY + dy, done));
@@ -141,9 +123,6 @@ public class MutableObjControl : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Plays the object's clip named after its kind (a rock breaking, a door opening), then calls done.
-    /// </summary>
     public void PlayAnim(Action done)
     {
         tk2dSpriteAnimator anim = GetComponent<tk2dSpriteAnimator>();
@@ -162,9 +141,6 @@ public class MutableObjControl : MonoBehaviour
         anim.Play(fixedData.mType.ToString());
     }
 
-    /// <summary>
-    /// Writes the object's state into its save record.
-    /// </summary>
     public void SaveData()
     {
         if (gone)

@@ -9,9 +9,6 @@ public class NPCBase : RoleBase
     public string nameKey;
     public NPCLoadData loadData;
 
-    /// <summary>
-    /// Stands on the tile behind the player, facing the player's way (a follower after a transfer).
-    /// </summary>
     public void ApproachRole(PlayerControl player)
     {
         int x, y;
@@ -20,9 +17,6 @@ public class NPCBase : RoleBase
         SetDirection(player.roleDir);
     }
 
-    /// <summary>
-    /// Steps onto the tile the player leaves (a follower).
-    /// </summary>
     public void Follow(int x, int y, float seconds)
     {
         StopMove();
@@ -46,10 +40,6 @@ public class NPCBase : RoleBase
         }
     }
 
-    /// <summary>
-    /// The player talks to the NPC: it turns to the player and says its dialog, then its battleState decides:
-    /// a mission param to its mission, or a battle against its AI, or nothing.
-    /// </summary>
     public void Talk()
     {
         GameUIControl.Instance.NotAllowControl();
@@ -76,10 +66,6 @@ public class NPCBase : RoleBase
         }
     }
 
-    /// <summary>
-    /// A battle against the NPC's pokemons: won with awards, the awards are paid and the NPC goes back to
-    /// Normal; lost, the player wakes at the nearest born point.
-    /// </summary>
     private void Fight(NPCCData data, bool awards)
     {
         BattleMgr bMgr = BattleMgr.Instance;

@@ -18,10 +18,6 @@ public class NPCPairLoadData
     public int y;
     public RoleDir dir;
 
-    /// <summary>
-    /// Writes the records into the save (a task NPC's one record, else its record in the area); an NPC
-    /// placed now is shown or hidden as its record says.
-    /// </summary>
     public static void SetLoadDatas(List<NPCPairLoadData> datas)
     {
         GameData gd = DataManager.I.currData;

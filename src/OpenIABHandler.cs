@@ -7,9 +7,6 @@ using UnityEngine;
 /// </summary>
 public class OpenIABHandler : MonoSingleton<OpenIABHandler>
 {
-    /// <summary>
-    /// The sku being bought and what to do when the store answers (true: paid).
-    /// </summary>
     private string pendingSku;
     private Action<bool> pendingDone;
 
@@ -29,17 +26,11 @@ public class OpenIABHandler : MonoSingleton<OpenIABHandler>
         }
     }
 
-    /// <summary>
-    /// The store's product id of a mall entry.
-    /// </summary>
     public static string GetSku(Mall mall)
     {
         return "mall_" + mall.hashId;
     }
 
-    /// <summary>
-    /// Asks the store to buy the sku; done(true) once it is paid, done(false) when the store refuses.
-    /// </summary>
     public void Purchase(string sku, Action<bool> done)
     {
         pendingSku = sku;

@@ -6,28 +6,16 @@ using UnityEngine;
 /// </summary>
 public class Panel_Backpack : MonoBehaviour
 {
-    /// <summary>
-    /// Opened for the blending (tiaohe) recipes rather than the plain bag.
-    /// </summary>
     public static bool OpenBPrec;
 
     [SerializeField]
     private UITable table;
-    /// <summary>
-    /// A row: "name" and "num" labels.
-    /// </summary>
     [SerializeField]
     private GameObject prefab;
-    /// <summary>
-    /// The recipes' part, shown in the OpenBPrec mode.
-    /// </summary>
     [SerializeField]
     private GameObject recRoot;
     [SerializeField]
     private UITable recTable;
-    /// <summary>
-    /// A recipe row: "name" and "materials" labels; a click makes the recipe.
-    /// </summary>
     [SerializeField]
     private GameObject recPrefab;
     [SerializeField]
@@ -105,9 +93,6 @@ public class Panel_Backpack : MonoBehaviour
         recTable.Reposition();
     }
 
-    /// <summary>
-    /// Makes the recipe: refused without its materials; else takes them and gives the result at its success rate.
-    /// </summary>
     void Make(ItemCompositonInData rec)
     {
         GameData data = DataManager.I.currData;
@@ -134,9 +119,6 @@ public class Panel_Backpack : MonoBehaviour
         UpdatePanel();
     }
 
-    /// <summary>
-    /// The recipe's materials: {item id, count} (id 0 for none).
-    /// </summary>
     static int[][] Needs(ItemCompositonInData rec)
     {
         return new[] { new[] { rec.ItemID1, rec.ItemCount1 }, new[] { rec.ItemId2, rec.ItemCount2 }, new[] { rec.ItemId3, rec.ItemCount3 } };

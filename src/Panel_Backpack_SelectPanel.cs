@@ -9,9 +9,6 @@ public class Panel_Backpack_SelectPanel : MonoBehaviour
 {
     [SerializeField]
     private UITable table;
-    /// <summary>
-    /// A party slot: a button with a "name" label and a "selected" mark.
-    /// </summary>
     [SerializeField]
     private GameObject prefab;
     [SerializeField]
@@ -32,9 +29,6 @@ public class Panel_Backpack_SelectPanel : MonoBehaviour
         UIEventListener.Get(btnCancel).onClick = go => Close();
     }
 
-    /// <summary>
-    /// Lists the party; the player picks count pokemons and confirms, or cancels.
-    /// </summary>
     public void ShowUI(Action<List<PokemonData>, Action> onConfirm, int count, Action onCancel)
     {
         this.onConfirm = onConfirm;
@@ -62,9 +56,6 @@ public class Panel_Backpack_SelectPanel : MonoBehaviour
         table.Reposition();
     }
 
-    /// <summary>
-    /// Picks or unpicks a pokemon; past the count, the first picked one is dropped.
-    /// </summary>
     void ClickSlot(GameObject slot, PokemonData pd)
     {
         if (selected.Remove(pd))
@@ -98,9 +89,6 @@ public class Panel_Backpack_SelectPanel : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Closes the panel; the caller's cancel action runs.
-    /// </summary>
     void Close()
     {
         GameUIControl.Instance.DeletePanel(gameObject);

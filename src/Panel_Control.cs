@@ -1,9 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The movement controls: the D-pad (a click turns the player that way and steps one tile when the way
-/// is free), the A button (asks what is in front), the bicycle and running-shoes buttons (shown once
-/// the player has them, kept in PlayerPrefs), the fishing button, and the flags of the quick-use panels.
+/// The movement controls: the D-pad, the A button, the bicycle, running and fishing buttons.
 /// </summary>
 public class Panel_Control : UISingleton<Panel_Control>
 {
@@ -51,9 +49,6 @@ public class Panel_Control : UISingleton<Panel_Control>
         }
     }
 
-    /// <summary>
-    /// On the shore facing deep water, opens the fishing-rod picker.
-    /// </summary>
     private void Fish()
     {
         if (PlayerControl.Instance == null || isInstanceFishingRod || !GameUIControl.Instance.allowControl || !MapManager.Instance.AllowFishingAction())
@@ -80,27 +75,18 @@ public class Panel_Control : UISingleton<Panel_Control>
         Refresh();
     }
 
-    /// <summary>
-    /// Gives (or takes) the bicycle button.
-    /// </summary>
     public void ActionBicycle(bool enable)
     {
         PlayerPrefs.SetInt(BicycleKey, enable ? 1 : 0);
         Refresh();
     }
 
-    /// <summary>
-    /// Gives (or takes) the running-shoes button.
-    /// </summary>
     public void ActionRunShoes(bool enable)
     {
         PlayerPrefs.SetInt(RunShoesKey, enable ? 1 : 0);
         Refresh();
     }
 
-    /// <summary>
-    /// Gets on the bicycle (where the area allows it, not in the water) or off it.
-    /// </summary>
     public void ResetBicycleBtn(bool on)
     {
         PlayerControl player = PlayerControl.Instance;
@@ -118,9 +104,6 @@ public class Panel_Control : UISingleton<Panel_Control>
         }
     }
 
-    /// <summary>
-    /// Starts or stops running.
-    /// </summary>
     public void ResetRunBtn(bool on)
     {
         if (PlayerControl.Instance != null)

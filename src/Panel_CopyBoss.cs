@@ -13,9 +13,6 @@ public class Panel_CopyBoss : UISingleton<Panel_CopyBoss>
         _instance = this;
     }
 
-    /// <summary>
-    /// After a win over boss index: the first win opens the next boss.
-    /// </summary>
     public void IsTheFirstPassToBattle(int index)
     {
         List<int> opened = DataManager.I.currData.kaiqiSuoyinList;
@@ -25,9 +22,6 @@ public class Panel_CopyBoss : UISingleton<Panel_CopyBoss>
         }
     }
 
-    /// <summary>
-    /// Shows the stars of the bosses from..to (1-based).
-    /// </summary>
     public void UpdatePanel(int from, int to)
     {
         GameData gd = DataManager.I.currData;

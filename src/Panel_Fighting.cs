@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The fight panel: the action menu, the skill and catch lists, the message box, the HP bars and the win panel.
-/// The menu's buttons (selNodes, in FSelectType order) open their list; a click on a list's entry is the
-/// player's choice for the turn.
+/// The fight panel: the action menu, the skill, catch and item lists, the HP bars and the win panel.
 /// </summary>
 public class Panel_Fighting : UISingleton<Panel_Fighting>
 {
@@ -108,9 +106,6 @@ public class Panel_Fighting : UISingleton<Panel_Fighting>
         msgBox.SetActive(show);
     }
 
-    /// <summary>
-    /// Writes a message in the message box.
-    /// </summary>
     public void ShowMessage(string text)
     {
         msgBox.SetActive(true);
@@ -147,9 +142,6 @@ public class Panel_Fighting : UISingleton<Panel_Fighting>
         UpdateItemList(catchList, balls, icons);
     }
 
-    /// <summary>
-    /// The recover items the player may use.
-    /// </summary>
     public void UpdateRecoverList(List<ItemData> items, List<string> icons)
     {
         recovers = items;
@@ -169,9 +161,6 @@ public class Panel_Fighting : UISingleton<Panel_Fighting>
         }
     }
 
-    /// <summary>
-    /// The party for a switch: each entry's name, level and health.
-    /// </summary>
     public void UpdateElvesList(List<BattlePkm> pkms)
     {
         for (int i = 0; i < elvesList.Count; i++)
@@ -185,9 +174,6 @@ public class Panel_Fighting : UISingleton<Panel_Fighting>
         }
     }
 
-    /// <summary>
-    /// Enables or disables a menu button; a highlighted one opens its list.
-    /// </summary>
     public void SetSelectBtnState(FSelectType type, bool enable, bool highlight)
     {
         btnEnabled[(int)type] = enable;

@@ -22,17 +22,11 @@ public class Panel_Information : UISingleton<Panel_Information>
         labAreaName.text = name;
     }
 
-    /// <summary>
-    /// Shows the HUD again: the area name, the main menu and the controls.
-    /// </summary>
     public void Open_RootAll()
     {
         SetRoots(true);
     }
 
-    /// <summary>
-    /// Hides the HUD (while a full-screen scene such as the battle tutorial plays).
-    /// </summary>
     public void Close_RootAll()
     {
         SetRoots(false);

@@ -7,23 +7,14 @@ using UnityEngine;
 /// </summary>
 public class Panel_Mall : UISingleton<Panel_Mall>
 {
-    /// <summary>
-    /// A flag of the callers (the main menu clears it before the personal card); nothing here reads it.
-    /// </summary>
     public static bool openbg;
 
     [SerializeField]
     private UITable table;
-    /// <summary>
-    /// The row templates: an item bought with gold, diamonds or money, and a diamond pack bought with money.
-    /// </summary>
     [SerializeField]
     private UIMallItem itemPrefab;
     [SerializeField]
     private UIMallDiamondItem diamondPrefab;
-    /// <summary>
-    /// The group tabs, each named after its Mall.GroupType.
-    /// </summary>
     [SerializeField]
     private List<GameObject> btnTabs;
     [SerializeField]
@@ -49,9 +40,6 @@ public class Panel_Mall : UISingleton<Panel_Mall>
         Show(group, true);
     }
 
-    /// <summary>
-    /// Lists the group's entries (show), or closes the mall.
-    /// </summary>
     public void Show(Mall.GroupType group, bool show)
     {
         if (!show)
@@ -114,10 +102,6 @@ public class Panel_Mall : UISingleton<Panel_Mall>
         return ui.gameObject;
     }
 
-    /// <summary>
-    /// Buys an entry: gold or diamonds are paid from the save; a money entry goes through billing
-    /// and is given only once the store reports it paid.
-    /// </summary>
     public void Buy(Mall mall)
     {
         GameData data = DataManager.I.currData;
@@ -158,9 +142,6 @@ public class Panel_Mall : UISingleton<Panel_Mall>
         }
     }
 
-    /// <summary>
-    /// Puts the bought entry in the save (gold and diamonds go to the purse) and saves.
-    /// </summary>
     void Give(Mall mall)
     {
         Item item = mall.GetItem();

@@ -13,9 +13,6 @@ public class Panel_Money : UISingleton<Panel_Money>
         root.SetActive(false);
     }
 
-    /// <summary>
-    /// Shows (after the delay) or hides the bar.
-    /// </summary>
     public void Show(bool show = true, float delay = 0f)
     {
         if (delay > 0f)
@@ -27,9 +24,6 @@ public class Panel_Money : UISingleton<Panel_Money>
         Refresh();
     }
 
-    /// <summary>
-    /// Shows the save's gold and diamonds.
-    /// </summary>
     public void Refresh()
     {
         GameData data = DataManager.I.currData;

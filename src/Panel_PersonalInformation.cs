@@ -25,9 +25,6 @@ public class Panel_PersonalInformation : MonoBehaviour
         };
     }
 
-    /// <summary>
-    /// Shows the save's player: name, portrait, pokemons owned and achievement points.
-    /// </summary>
     public void GetData()
     {
         GameData data = DataManager.I.currData;

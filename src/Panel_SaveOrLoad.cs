@@ -6,9 +6,6 @@ using UnityEngine;
 /// </summary>
 public class Panel_SaveOrLoad : MonoBehaviour
 {
-    /// <summary>
-    /// Runs after a load (the caller clears the scene objects of the old save).
-    /// </summary>
     public Action loadOk;
 
     [SerializeField]
@@ -27,9 +24,6 @@ public class Panel_SaveOrLoad : MonoBehaviour
         UIEventListener.Get(btnBack).onClick = go => GameUIControl.Instance.DeletePanel(gameObject);
     }
 
-    /// <summary>
-    /// Shows the save in use: the player, the party's size, gold and diamonds.
-    /// </summary>
     public void UpdatePanel()
     {
         GameData data = DataManager.I.currData;
@@ -45,9 +39,6 @@ public class Panel_SaveOrLoad : MonoBehaviour
         });
     }
 
-    /// <summary>
-    /// Reads the saved game back in place of the one in use.
-    /// </summary>
     void ClickLoad(GameObject go)
     {
         UIConfirmationBox.Instance.Show(Localization.Get("ui_load_ask"), () =>

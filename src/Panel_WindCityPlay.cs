@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +11,6 @@ public class Panel_WindCityPlay : MonoBehaviour
     public GameObject btnClose;
 
     private Action onClose;
-    private readonly List<GameObject> floorBtns = new List<GameObject>();
 
     public void Show(Action onClose)
     {
@@ -30,7 +28,6 @@ public class Panel_WindCityPlay : MonoBehaviour
                 DataManager.I.currData.currentFloor_windCity = chosen;
                 Close();
             };
-            floorBtns.Add(btn);
         }
         UIEventListener.Get(btnClose).onClick = go => Close();
     }

@@ -21,16 +21,10 @@ public class PlayerControl : RoleBase
     public bool bBicycle;
     public Action moveFinish;
 
-    /// <summary>
-    /// The NPC that follows the player (SetHenchman).
-    /// </summary>
     public NPCBase henchman { get; private set; }
 
     public PlayState playState { get; private set; }
 
-    /// <summary>
-    /// True once the saved map, area, NPCs and objects are loaded and the player stands at the save's place.
-    /// </summary>
     public bool ready { get; private set; }
 
     void Awake()
@@ -55,9 +49,6 @@ public class PlayerControl : RoleBase
         LoadSave();
     }
 
-    /// <summary>
-    /// Loads the save's map, area, NPCs and map objects and stands at the save's place (at start and after a load).
-    /// </summary>
     public void LoadSave()
     {
         ready = false;
@@ -92,9 +83,6 @@ public class PlayerControl : RoleBase
         RecordPosition();
     }
 
-    /// <summary>
-    /// Keeps the save's place of the player current.
-    /// </summary>
     private void RecordPosition()
     {
         if (!ready)
@@ -112,10 +100,6 @@ public class PlayerControl : RoleBase
     }
 
     #region ---------input---------
-    /// <summary>
-    /// A direction pressed: turns that way and steps one tile if the way is free (leaving a transfer
-    /// tile in its direction transfers instead). False if no step started.
-    /// </summary>
     public bool Move(RoleDir dir)
     {
         if (!ready || moving || bTransfer || bPushing || !GameUIControl.Instance.allowControl)
@@ -143,10 +127,6 @@ public class PlayerControl : RoleBase
         return true;
     }
 
-    /// <summary>
-    /// Whether the player may step onto the tile ahead; a ledge moves the tile to where the jump lands.
-    /// Pushing a stone, or the refusal to swim, happens here.
-    /// </summary>
     private bool CanEnter(ref int x, ref int y)
     {
         MapManager map = MapManager.Instance;
@@ -207,10 +187,6 @@ public class PlayerControl : RoleBase
         return bRun && !bSwim ? RunSecPerTile : WalkSecPerTile;
     }
 
-    /// <summary>
-    /// What stepping onto the tile does: layer, area line, triggers, door plate, floor selector,
-    /// transfers, task zones, then grass and wild encounters.
-    /// </summary>
     private void Arrive()
     {
         MapManager map = MapManager.Instance;
@@ -245,10 +221,6 @@ public class PlayerControl : RoleBase
         }
     }
 
-    /// <summary>
-    /// The A button: talks to the NPC ahead (or behind a counter), else asks the map object, the water
-    /// or the facility ahead.
-    /// </summary>
     public void Ask()
     {
         if (!ready || moving || bTransfer || !GameUIControl.Instance.allowControl)
@@ -307,9 +279,6 @@ public class PlayerControl : RoleBase
         RecordPosition();
     }
 
-    /// <summary>
-    /// The NPC that follows the player (null: none).
-    /// </summary>
     public void SetHenchman(NPCBase npc)
     {
         henchman = npc;
@@ -335,9 +304,6 @@ public class PlayerControl : RoleBase
         y = tY - dy;
     }
 
-    /// <summary>
-    /// 9: on the ground, 11: on a bridge.
-    /// </summary>
     public void ChangeMoveLayer(int layer)
     {
         inLayer = layer;

@@ -7,18 +7,12 @@ using System.Collections.Generic;
 [Serializable]
 public class PokemonData
 {
-    /// <summary>
-    /// Most skills a pokemon takes into battle; the others it knows wait in skillLearned.
-    /// </summary>
     public const int MaxSkillEquiped = 4;
     public const int MaxIndividual = 31;
     public const int TemperCount = 6;
 
     public int hashId;
     public int lv = 1;
-    /// <summary>
-    /// Exp gained in the current level (GetExpNeed more makes the next level).
-    /// </summary>
     public int exp;
     public int hp;
     public int temper;
@@ -37,9 +31,6 @@ public class PokemonData
         return Localization.Get("k_data_temper" + temper);
     }
 
-    /// <summary>
-    /// The pokemon's stats now (health is its full health): from its species, level, individual values and effort values.
-    /// </summary>
     public PokemonAbility GetAbility()
     {
         PokemonAbility b = GetDatabase().baseAbility;
@@ -68,9 +59,6 @@ public class PokemonData
         return exp;
     }
 
-    /// <summary>
-    /// Exp from this level to the next (at the top level, that of the last level).
-    /// </summary>
     public int GetExpNeed()
     {
         ExpSettings es = GetExpSettings();
@@ -78,9 +66,6 @@ public class PokemonData
         return lv < maxLv ? es.GetExp(lv, lv + 1) : es.data[es.data.Count - 1];
     }
 
-    /// <summary>
-    /// Adds exp; each level reached raises the stats and restores health and PP.
-    /// </summary>
     public void ApplyExpUp(int value)
     {
         int maxLv = GetExpSettings().data.Count + 1;
@@ -106,9 +91,6 @@ public class PokemonData
         }
     }
 
-    /// <summary>
-    /// Exp the pokemon gains walking with the player.
-    /// </summary>
     public void CalFeedExp(int value)
     {
         ApplyExpUp(value);
@@ -132,9 +114,6 @@ public class PokemonData
         return hp >= GetAbility().health && skillEquiped.TrueForAll(sd => sd.times >= sd.GetDatabase().times);
     }
 
-    /// <summary>
-    /// Puts a learned skill in the place of an equiped one, which goes to the learned skills.
-    /// </summary>
     public void SwapSkill(int equipedId, int learnedId)
     {
         int e = skillEquiped.FindIndex(s => s.hashId == equipedId);
@@ -148,10 +127,6 @@ public class PokemonData
         skillLearned[l] = sd;
     }
 
-    /// <summary>
-    /// Learns the skills its species learns up to its level that it does not know yet; they are
-    /// equiped while there is room. Returns the new ones.
-    /// </summary>
     public List<SkillData> TryLearnNewSkill()
     {
         List<SkillData> ret = new List<SkillData>();
@@ -181,9 +156,6 @@ public class PokemonData
         return ret;
     }
 
-    /// <summary>
-    /// Keeps the PP the equiped skills have left after a battle.
-    /// </summary>
     public void SetSkillEquipedPP(List<SkillData> skills)
     {
         foreach (SkillData s in skills)

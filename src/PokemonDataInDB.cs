@@ -16,17 +16,8 @@ public class PokemonDataInDB
     public int attribute;
     public PokemonAbility baseAbility = new PokemonAbility();
     public ExpRare expRare = ExpRare.A;
-    /// <summary>
-    /// Exp a pokemon of this species gives per level when it is beaten.
-    /// </summary>
     public int baseExp = 10;
-    /// <summary>
-    /// Effort values a pokemon of this species gives when it is beaten.
-    /// </summary>
     public PokemonAbility struggling = new PokemonAbility();
-    /// <summary>
-    /// The skills the species learns, each from a level on.
-    /// </summary>
     public List<ActiveLearnSkill> skills = new List<ActiveLearnSkill>();
 
     public string GetName()
@@ -39,10 +30,6 @@ public class PokemonDataInDB
         return Localization.Get(descKey);
     }
 
-    /// <summary>
-    /// A new pokemon of this species at this level: random individual values and temper, the
-    /// skills it learns up to this level, full health and PP.
-    /// </summary>
     public PokemonData RandomPokemon(int lv)
     {
         PokemonData pd = new PokemonData();

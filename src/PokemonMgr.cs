@@ -42,9 +42,6 @@ namespace Pokemon
             return db == null ? string.Empty : db.GetName();
         }
 
-        /// <summary>
-        /// The head texture of a species (named like moster_head106 for 10106).
-        /// </summary>
         public string GetPkmHeadImage(int hashId)
         {
             return "moster_head" + (hashId - 10000);
@@ -60,10 +57,6 @@ namespace Pokemon
             return expSettings.Find(e => e.expRare == rare) ?? expSettings[0];
         }
 
-        /// <summary>
-        /// An AI id of the area's wild pokemons for this kind of place (FightCheckType), or of its
-        /// rare ones, picked by their weights; -1 when none comes.
-        /// </summary>
         public int GetPokemonAIInArea(GameAreaType area, bool rare, int fcType)
         {
             PokemonAreaSettings settings = areaSettings.Find(s => s.area == area);
@@ -94,18 +87,12 @@ namespace Pokemon
             return -1;
         }
 
-        /// <summary>
-        /// The AI id that bites on this rod in the area, or -1 when nothing bites.
-        /// </summary>
         public int GetFishingAIInArea(GameAreaType area, FishingPole.Enums pole)
         {
             FishingSettings settings = fishingSettings.Find(s => s.areaId == (int)area);
             return settings == null ? -1 : settings.GetAIId(pole);
         }
 
-        /// <summary>
-        /// The area's chance of a battle per step (0..1), or with rare, the percent chance of a rare pokemon.
-        /// </summary>
         public float GetOddsInArea(GameAreaType area, bool rare = false)
         {
             PokemonAreaSettings settings = areaSettings.Find(s => s.area == area);
@@ -116,9 +103,6 @@ namespace Pokemon
             return rare ? settings.rareOdds : settings.odds;
         }
 
-        /// <summary>
-        /// Whether the area's rare pokemons come on this day of the week (0 = Sunday; below 0, today).
-        /// </summary>
         public bool IsCurrentWeek(GameAreaType area, int date)
         {
             PokemonAreaSettings settings = areaSettings.Find(s => s.area == area);

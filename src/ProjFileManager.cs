@@ -12,9 +12,6 @@ public class ProjFileManager : MonoSingleton<ProjFileManager>
         fixedDataMar = Resources.Load<FixedDataMar>("FixedData");
     }
 
-    /// <summary>
-    /// The folder that downloaded (uncompressed) bundles are kept in.
-    /// </summary>
     public string pdPath
     {
         get
@@ -23,9 +20,6 @@ public class ProjFileManager : MonoSingleton<ProjFileManager>
         }
     }
 
-    /// <summary>
-    /// The version part of a downloaded bundle's file name; no bundle is downloaded here, so all are version 0.
-    /// </summary>
     public string GetFileRecord(string resName)
     {
         return "0";

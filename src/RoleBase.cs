@@ -7,9 +7,6 @@ using UnityEngine;
 /// </summary>
 public class RoleBase : MonoBehaviour
 {
-    /// <summary>
-    /// How high a role's sprite stands above its tile, in world units (a tile is one).
-    /// </summary>
     private const float RoleHeight = 1.5f;
 
     public int tX;
@@ -20,9 +17,6 @@ public class RoleBase : MonoBehaviour
     private Coroutine moveRoutine;
     private GameObject reflection;
 
-    /// <summary>
-    /// True while a step or a scripted walk is under way.
-    /// </summary>
     public bool moving { get; protected set; }
 
     public static RoleDir DirectionReverse(RoleDir dir)
@@ -37,9 +31,6 @@ public class RoleBase : MonoBehaviour
         return RoleDir.nullDir;
     }
 
-    /// <summary>
-    /// The tile offset of one step in a direction (up is +y, right is +x).
-    /// </summary>
     public static void DirectionOffset(RoleDir dir, out int dx, out int dy)
     {
         dx = dir == RoleDir.right ? 1 : dir == RoleDir.left ? -1 : 0;
@@ -51,9 +42,6 @@ public class RoleBase : MonoBehaviour
         return RoleHeight;
     }
 
-    /// <summary>
-    /// Walks the legs of the node over the frame loop (a leg of 0 tiles only turns), then calls done.
-    /// </summary>
     public void StartMove(MoveCtrlNode node, Action done = null)
     {
         StopMove();
@@ -82,16 +70,10 @@ public class RoleBase : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Called before each step of a scripted walk, with the tile the role goes to and the step's seconds.
-    /// </summary>
     protected virtual void OnScriptedStep(int x, int y, float seconds)
     {
     }
 
-    /// <summary>
-    /// Moves to the tile over the given seconds; the role holds the new tile from the start of the step.
-    /// </summary>
     protected IEnumerator StepTo(int x, int y, float seconds)
     {
         Vector3 from = transform.position;
@@ -130,9 +112,6 @@ public class RoleBase : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Faces the other role.
-    /// </summary>
     public void TowardToRole(RoleBase role)
     {
         int dx = role.tX - tX;
@@ -151,9 +130,6 @@ public class RoleBase : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Shows the role's mirror image (on ice and water floors).
-    /// </summary>
     public void AddRoleReflection()
     {
         if (reflection == null)
@@ -174,9 +150,6 @@ public class RoleBase : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Puts the role on the tile at once (a walk under way stops).
-    /// </summary>
     public virtual void SetRolePoint(int x, int y)
     {
         StopMove();

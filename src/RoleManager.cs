@@ -4,8 +4,6 @@ using UnityEngine;
 
 /// <summary>
 /// Places each area's NPCs from the NPC table and the save's records, and answers where they stand.
-/// A story NPC that has a task record (GameData.GetTaskNPCLoadData) stands in the area its record
-/// names; any other NPC has one record per area (GameData.GetNPCLoadData).
 /// </summary>
 public class RoleManager : MonoSingleton<RoleManager>
 {
@@ -22,9 +20,6 @@ public class RoleManager : MonoSingleton<RoleManager>
         return Table.Find(r => r.nameKey == nameKey && (area == GameAreaType.Undefined || r.gameArea == area));
     }
 
-    /// <summary>
-    /// A new save record for an NPC, from the NPC table's defaults (area Undefined: its first row's area).
-    /// </summary>
     public static NPCLoadData DefaultLoadData(string nameKey, GameAreaType area)
     {
         NPCLoadData d = new NPCLoadData() { nameKey = nameKey, areaType = area };
@@ -45,11 +40,6 @@ public class RoleManager : MonoSingleton<RoleManager>
         return d;
     }
 
-    /// <summary>
-    /// Places the area's NPCs: the table's rows of the area and the story NPCs whose records name it,
-    /// each unless its record says DoNotLoad (LoadAndInactive: placed hidden); at its record's place when
-    /// usePositionSettings, else at its row's; facing its record's way.
-    /// </summary>
     public void LoadAreaNPC(MapAreaType map, GameAreaType area, Action done)
     {
         GameData gd = DataManager.I.currData;
@@ -122,9 +112,6 @@ public class RoleManager : MonoSingleton<RoleManager>
         return npc;
     }
 
-    /// <summary>
-    /// An NPC outside the area's placing (the player's follower at start), by its story record.
-    /// </summary>
     public NPCBase CreateNPC(string nameKey, GameAreaType area)
     {
         NPCBase npc = Spawn(DataManager.I.currData.GetTaskNPCLoadData(nameKey));
@@ -132,9 +119,6 @@ public class RoleManager : MonoSingleton<RoleManager>
         return npc;
     }
 
-    /// <summary>
-    /// Takes the placed NPCs away (the player's follower stays); the map and area are the ones being left.
-    /// </summary>
     public void DestroyAreaNPC(MapAreaType map, GameAreaType area)
     {
         DestroyCurrAreaNPC();
@@ -157,26 +141,17 @@ public class RoleManager : MonoSingleton<RoleManager>
         }
     }
 
-    /// <summary>
-    /// Lets the loaded NPC prefab go (before a battle, to free memory); it is loaded again when needed.
-    /// </summary>
     public void ClearRolePres()
     {
         npcPre = null;
         Resources.UnloadUnusedAssets();
     }
 
-    /// <summary>
-    /// A placed NPC (shown or hidden) by its key.
-    /// </summary>
     public NPCBase GetNPCByNameKey(string nameKey)
     {
         return npcs.Find(n => n != null && n.nameKey == nameKey);
     }
 
-    /// <summary>
-    /// The NPC's row in the current area, else its first row (a story NPC away from its table area).
-    /// </summary>
     public NPCCData GetNPCDataInCurrArea(string nameKey)
     {
         return FindRow(nameKey, TransferManager.Instance.currGameArea) ?? FindRow(nameKey, GameAreaType.Undefined);
@@ -187,26 +162,17 @@ public class RoleManager : MonoSingleton<RoleManager>
         return Table.FindAll(r => r.mapArea == map && r.gameArea == area);
     }
 
-    /// <summary>
-    /// The shown NPC standing on the tile.
-    /// </summary>
     public NPCBase GetNPCInPoint(int x, int y)
     {
         return npcs.Find(n => n != null && n.gameObject.activeInHierarchy && n.tX == x && n.tY == y);
     }
 
-    /// <summary>
-    /// Whether the player or a shown NPC stands on the tile.
-    /// </summary>
     public bool CheckRoleInPoint(int x, int y)
     {
         PlayerControl player = PlayerControl.Instance;
         return (player != null && player.tX == x && player.tY == y) || GetNPCInPoint(x, y) != null;
     }
 
-    /// <summary>
-    /// Whether a shown NPC blocks the tile (not one that ignores blocking, nor the player's follower).
-    /// </summary>
     public bool CheckRoleCollision(int x, int y)
     {
         NPCBase npc = GetNPCInPoint(x, y);

@@ -30,9 +30,6 @@ public class SkillDataInDB
         return !string.IsNullOrEmpty(fxName);
     }
 
-    /// <summary>
-    /// A new skill of this kind with full PP.
-    /// </summary>
     public SkillData GetSkillData()
     {
         return new SkillData() { hashId = hashId, times = times };

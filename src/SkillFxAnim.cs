@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class SkillFxAnim : MonoBehaviour
 {
-    /// <summary>Seconds between the start, each hit and the end.</summary>
     public float hitInterval = 0.2f;
 
     private int maxHitTimes = 1;

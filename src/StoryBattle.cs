@@ -12,17 +12,11 @@ public class StoryBattle
     public System.Collections.Generic.List<int> aiIds = new System.Collections.Generic.List<int>();
     public FightSceneType sceneType = FightSceneType.Unknown;
 
-    /// <summary>
-    /// A story battle against this row's pokemons (AI ids); end gets whether the player won.
-    /// </summary>
     public void StartBattle(Action<bool> end)
     {
         Fight(aiIds, end);
     }
 
-    /// <summary>
-    /// A battle against the NPC's own pokemons (its row in the NPC table), else this row's.
-    /// </summary>
     public void StartSoloBattle(string npcKey, Action<bool> end)
     {
         NPCCData npc = RoleManager.Instance.GetNPCDataInCurrArea(npcKey);

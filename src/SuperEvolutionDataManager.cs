@@ -26,9 +26,6 @@ public class SuperEvolutionDataManager : MonoSingleton<SuperEvolutionDataManager
         database = JObject.Parse(text.text)["database"].ToObject<List<SuperEvolution>>();
     }
 
-    /// <summary>
-    /// The party's pokemons that can super-evolve now: of a species that does, at its level, with its item in the bag.
-    /// </summary>
     public static List<PokemonData> GetSuperEvolvablePkms()
     {
         if (Instance.database == null)

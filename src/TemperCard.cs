@@ -3,9 +3,6 @@
 /// </summary>
 public class TemperCard : Item
 {
-    /// <summary>
-    /// True when the pokemon's temper changed.
-    /// </summary>
     public bool UseTemperCard(PokemonData pkm)
     {
         if (pkm == null)

@@ -22,9 +22,6 @@ public class TimeSpaceMgr : MonoSingleton<TimeSpaceMgr>
         JsonConvert.PopulateObject(Resources.Load<TextAsset>("TimeSpaceMgr").text, this);
     }
 
-    /// <summary>
-    /// The cooldown after the given number of entries today.
-    /// </summary>
     public TimeSpaceCD GetCD(int layer, int inCount)
     {
         return cds[Mathf.Min(inCount, cds.Count - 1)];
@@ -36,9 +33,6 @@ public class TimeSpaceMgr : MonoSingleton<TimeSpaceMgr>
         GameUIControl.Instance.LoadUINP(GameUIType.pnl_timespace, null);
     }
 
-    /// <summary>
-    /// Takes the player to a layer reached before; false if it is not open yet.
-    /// </summary>
     public bool EnterLayer(int layer)
     {
         TSLayerData data = DataManager.I.currData.tsLayerData;
@@ -51,9 +45,6 @@ public class TimeSpaceMgr : MonoSingleton<TimeSpaceMgr>
         return true;
     }
 
-    /// <summary>
-    /// Takes the player to the god room, open once the last layer is reached.
-    /// </summary>
     public bool EnterGodRoom()
     {
         if (DataManager.I.currData.tsLayerData.maxLayer < MaxLayer)
@@ -66,9 +57,6 @@ public class TimeSpaceMgr : MonoSingleton<TimeSpaceMgr>
         return true;
     }
 
-    /// <summary>
-    /// The player asks at a gate of the tower: the up gate leads a layer up, the exit gate out.
-    /// </summary>
     public bool TryTriggerClickEvent(int x, RoleDir dir)
     {
         TSLayerData data = DataManager.I.currData.tsLayerData;

@@ -9,9 +9,6 @@ public class UIAbilityMenu : UISingleton<UIAbilityMenu>
 {
     public static PokemonData current;
 
-    /// <summary>
-    /// The ability fruit: a mall entry sells it for diamonds, one individual value point each.
-    /// </summary>
     public static int abilityFruitId = 3134;
 
     [SerializeField]
@@ -20,14 +17,8 @@ public class UIAbilityMenu : UISingleton<UIAbilityMenu>
     private UILabel labLevel;
     [SerializeField]
     private UILabel labTemper;
-    /// <summary>
-    /// Health, attack, defence, special attack, special defence, speed.
-    /// </summary>
     [SerializeField]
     private List<UILabel> labIndividuals;
-    /// <summary>
-    /// The buy buttons beside the six values (UIBuyPanel.Show(index)).
-    /// </summary>
     [SerializeField]
     private List<GameObject> btnAdds;
     [SerializeField]
@@ -73,9 +64,6 @@ public class UIAbilityMenu : UISingleton<UIAbilityMenu>
         }
     }
 
-    /// <summary>
-    /// Opens the skill settings for the pokemon in place of this panel (its back button reopens this one).
-    /// </summary>
     void ClickSkill(GameObject go)
     {
         UISkillSettings.SetCurrent(current);

@@ -7,21 +7,12 @@ using UnityEngine;
 /// </summary>
 public class UIAchievement : UISingleton<UIAchievement>
 {
-    /// <summary>
-    /// The reward id of achievement points (GameData.achiPoint).
-    /// </summary>
     public const int PointId = 4004;
 
     [SerializeField]
     private UITable table;
-    /// <summary>
-    /// The row template.
-    /// </summary>
     [SerializeField]
     private AchievementItem prefab;
-    /// <summary>
-    /// The group tabs, in AchievementMan.GetAll's order; each has a "mark" child for a claimable one.
-    /// </summary>
     [SerializeField]
     private List<GameObject> btnTabs;
     [SerializeField]
@@ -49,9 +40,6 @@ public class UIAchievement : UISingleton<UIAchievement>
         ShowGroup(tab);
     }
 
-    /// <summary>
-    /// Lists the group's achievements, each with its claim state read from the save.
-    /// </summary>
     public void ShowGroup(int index)
     {
         tab = index;
@@ -81,9 +69,6 @@ public class UIAchievement : UISingleton<UIAchievement>
         ChangeMark();
     }
 
-    /// <summary>
-    /// Pays a claimed achievement's rewards (points, gold, diamonds or items) and saves.
-    /// </summary>
     public void AddAchiPoint(List<int> awardIds, List<int> amounts)
     {
         GameData data = DataManager.I.currData;
@@ -108,9 +93,6 @@ public class UIAchievement : UISingleton<UIAchievement>
         DataManager.I.TrySaveGameData(null);
     }
 
-    /// <summary>
-    /// Highlights the clicked row's background.
-    /// </summary>
     public void ChangeItemSprite(UISprite back)
     {
         if (selectedBack != null)
@@ -121,9 +103,6 @@ public class UIAchievement : UISingleton<UIAchievement>
         back.spriteName = "achievement_bg_selected";
     }
 
-    /// <summary>
-    /// Marks each tab whose group has a reached, unclaimed achievement.
-    /// </summary>
     public void ChangeMark()
     {
         List<List<List<Achievement>>> all = AchievementMan.Instance.GetAll();

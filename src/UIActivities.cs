@@ -7,9 +7,6 @@ using UnityEngine;
 /// </summary>
 public class UIActivities : MonoBehaviour
 {
-    /// <summary>
-    /// A button per gift (gift id = its index + 1), with a "got" child shown once taken.
-    /// </summary>
     [SerializeField]
     private List<GameObject> btnGifts;
     [SerializeField]

@@ -26,10 +26,6 @@ namespace Newbie
             hpBarFrame.SetActive(false);
         }
 
-        /// <summary>
-        /// Shows the tip of a step (0: attack, 1: its health is low, 2: open the balls, 3: throw one);
-        /// the HP bar's frame goes with the tip about health.
-        /// </summary>
         public void ShowTips(int step)
         {
             tips.SetActive(true);

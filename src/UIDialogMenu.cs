@@ -45,9 +45,6 @@ public class UIDialogMenu : MonoSingleton<UIDialogMenu>
         ShowItem();
     }
 
-    /// <summary>
-    /// The dialog of an NPC of the current area (its row in the NPC table).
-    /// </summary>
     public void Open(NPCBase npc, Action done = null)
     {
         NPCCData data = RoleManager.Instance.GetNPCDataInCurrArea(npc.nameKey);

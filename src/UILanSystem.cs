@@ -5,9 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UILanSystem : UISingleton<UILanSystem>
 {
-    /// <summary>
-    /// Spends one of the node's item: it leaves the bag and the node shows what is left.
-    /// </summary>
     public void UseItem(UIItemNode node)
     {
         GameData data = DataManager.I.currData;

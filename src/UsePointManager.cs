@@ -14,9 +14,6 @@ public class UsePointManager : MonoSingleton<UsePointManager>
         points = Resources.Load<UsePointManager>("UsePointManager").points;
     }
 
-    /// <summary>
-    /// The floor of the tower that the area is (0: not a floor).
-    /// </summary>
     public int GetFloor(GameAreaType area)
     {
         return points.FindIndex(p => p.area == area) + 1;

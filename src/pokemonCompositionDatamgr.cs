@@ -19,15 +19,33 @@ public class pokemonCompositionDatamgr : MonoBehaviour
     [SerializeField]
     private int[] upComStoneMax = { 3, 5, 8 };
 
-    public int[] GetPokemonComLv1() { return comLv1; }
+    public int[] GetPokemonComLv1()
+    {
+        return comLv1;
+    }
 
-    public int[] GetPokemonComLv2() { return comLv2; }
+    public int[] GetPokemonComLv2()
+    {
+        return comLv2;
+    }
 
-    public float[] GetLvWeightedFactor() { return lvWeightedFactor; }
+    public float[] GetLvWeightedFactor()
+    {
+        return lvWeightedFactor;
+    }
 
-    public int[] GetUpComProbability() { return upComProbability; }
+    public int[] GetUpComProbability()
+    {
+        return upComProbability;
+    }
 
-    public int[] GetGoldConsume() { return goldConsume; }
+    public int[] GetGoldConsume()
+    {
+        return goldConsume;
+    }
 
-    public int[] GetUpComStoneMax() { return upComStoneMax; }
+    public int[] GetUpComStoneMax()
+    {
+        return upComStoneMax;
+    }
 }
