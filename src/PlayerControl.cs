@@ -52,6 +52,11 @@ public class PlayerControl : RoleBase
     public void LoadSave()
     {
         ready = false;
+        if (henchman != null)
+        {
+            Destroy(henchman.gameObject);
+            henchman = null;
+        }
         GameData gd = DataManager.I.currData;
         GameUIControl.Instance.NotAllowControl();
         LoadResourceManager.Instance.LoadMapByAName(gd.mapType, () =>

@@ -129,5 +129,23 @@ namespace Game.Tests
             Assert.True(Panel_Money.Instance.root.activeSelf);
             NoErrors();
         }
+
+        [Fact]
+        public void ALoadLeavesOneFollower()
+        {
+            StartAt(GameAreaType.TEST_F1_A1, 31, 63, RoleDir.up, g =>
+            {
+                StoryAt(g, 2107);
+                Story(g, "k10004", GameAreaType.TEST_F1_A1).loadState = LoadState.DoNotLoad;
+                g.henchmanData = new HenchmanLoadData() { key = "k10004", mapArea = MapAreaType.TM_TEST, gameArea = GameAreaType.TEST_F1_A1 };
+            });
+            MenuClick(Panel_Main.Instance.verList[3]);
+            Click(GameObject.Find("UI Root/Panel_SaveOrLoad/btnLoad"));
+            Accept("ui_load_ask");
+            Idle();
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<NPCBase>(), n => n.nameKey == "k10004");
+            Assert.Equal("k10004", player.henchman.nameKey);
+            NoErrors();
+        }
     }
 }
