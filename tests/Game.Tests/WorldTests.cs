@@ -421,5 +421,15 @@ namespace Game.Tests
             At(GameAreaType.Feng_T1_H1_L3, 46, 10);
             NoErrors();
         }
+
+        [Fact]
+        public void APlateBesideAHouseDoorShowsTheHousesName()
+        {
+            StartAt(GameAreaType.TEST_T3, 96, 143, RoleDir.left);
+            Press(RoleDir.left);
+            Engine.Run(10);
+            Assert.Equal("Training Hall", Object.FindObjectOfType<Panel_DoorPlateShow>().transform.Find("lab").GetComponent<UILabel>().text);
+            NoErrors();
+        }
     }
 }
