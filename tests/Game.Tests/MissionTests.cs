@@ -327,14 +327,14 @@ namespace Game.Tests
                 Story(g, "k10042", GameAreaType.GD_T2_H3_L1, NPCBattleState.BattleAndSendMissionParam, 30105);
                 g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10040).RandomPokemon(7));
             }, MapAreaType.TM_Gedou);
-            PokemonData growlit = gd.GetPokemon(1);
+            PokemonData carpfin = gd.GetPokemon(1);
             Assert.False(Panel_Control.Instance.btnBicycle.activeSelf);
             PressA();
             Says("Bicycles! Fine bicycles!", "Bring me a level 8 Carpfin");
             PressA();
             Says("Bicycles! Fine bicycles!", "No Carpfin of level 8 yet?");
             Assert.Equal(Mission.PickUped, State(30105));
-            growlit.lv = 8;
+            carpfin.lv = 8;
             PressA();
             Says("Bicycles! Fine bicycles!", "That is the one!");
             Panel_Backpack_SelectPanel select = null;
@@ -343,7 +343,7 @@ namespace Game.Tests
             Click(select.transform.Find("btnConfirm").gameObject);
             Says("Here is your bicycle!");
             Idle();
-            Assert.DoesNotContain(growlit, gd.GetPokemons());
+            Assert.DoesNotContain(carpfin, gd.GetPokemons());
             Assert.Equal(Mission.Awarded, State(30104));
             Assert.True(Panel_Control.Instance.btnBicycle.activeSelf);
             NoErrors();
