@@ -35,6 +35,7 @@ public class UIConfirmationBox : UISingleton<UIConfirmationBox>
         labContent.text = text;
         labAccept.text = acceptText;
         labCancel.text = cancelText;
+        btnCancel.SetActive(cancelText != null);
         accept = onAccept;
         cancel = onCancel;
         opening = true;
