@@ -126,7 +126,7 @@ namespace Game.Tests
             });
             PokemonData pd = gd.GetPokemon(0);
             PressA();
-            Says("Our first battle is coming!", "Ready?", "Both of you", "Here I come!");
+            Says("My pokemon and I will only get stronger!", "Ready?", "Both of you", "Here I come!");
             for (int hit = 0; hit < 2; hit++)
             {
                 Assert.True(Engine.RunUntil(() => UIBattleTutorial.Instance != null && UIBattleTutorial.Instance.tips.activeSelf, 3000));
@@ -135,7 +135,7 @@ namespace Game.Tests
             }
             Assert.True(Engine.RunUntil(() => Fighting.winPanel.activeSelf, 3000));
             Click(Fighting.winBtn);
-            Says("Not bad at all.", "Well fought", "Our first battle is coming!");
+            Says("Not bad at all.", "Well fought", "My pokemon and I will only get stronger!");
             Idle();
             Assert.Equal(Mission.Awarded, MissionManager.Instance.GetMission(2105).state);
             // the rival's 10046 at level 2: 12 exp a level
