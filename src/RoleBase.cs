@@ -62,6 +62,7 @@ public class RoleBase : MonoBehaviour
                 yield return StepTo(tX + dx, tY + dy, leg.secPerTile);
             }
         }
+        SetDirection(roleDir); // the walk ends facing its last way: the player records the tile it ends on
         moving = false;
         moveRoutine = null;
         if (done != null)

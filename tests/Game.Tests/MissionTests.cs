@@ -62,7 +62,7 @@ namespace Game.Tests
             At(GameAreaType.TEST_F1_A1, 128, 49);
             // talking to the assistant starts the next one
             PressA();
-            Says("Talk to me when you are ready.", "Take good care of your pokemon.", "Hey! Let our pokemons battle!", "Our first battle is coming!");
+            Says("Talk to me when you are ready.", "Take good care of your pokemon.", "Hey! Let our pokemons battle!", "My pokemon and I will only get stronger!");
             Idle();
             Assert.Equal(Mission.Awarded, State(2104));
             Assert.Equal(100, gd.exp2);
@@ -612,6 +612,7 @@ namespace Game.Tests
             Fight();
             Says("Thank you.");
             At(GameAreaType.Huo_T2, 25, 49);
+            Assert.Equal((25, 49), (gd.x, gd.y));
             // the cave's door, up its levels to Hetty
             Press(RoleDir.right, 15);
             Press(RoleDir.up, 58);
