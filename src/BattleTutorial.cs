@@ -334,7 +334,6 @@ public class BattleTutorial : MonoBehaviour
             if (bp.playingHPBarAnim)
             {
                 loop = true;
-                break;
             }
             if (loop)
                 yield return 1;

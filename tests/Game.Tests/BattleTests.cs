@@ -127,12 +127,18 @@ namespace Game.Tests
             PokemonData pd = gd.GetPokemon(0);
             PressA();
             Says("My pokemon and I will only get stronger!", "Ready?", "Both of you", "Here I come!");
+            Assert.True(Engine.RunUntil(() => UIBattleTutorial.Instance != null && UIBattleTutorial.Instance.tips.activeSelf, 3000));
+            FightElvesControl rival = Object.FindObjectsOfType<FightElvesControl>().Single(c => c.isUse && !c.uipkmData.teamLeft);
+            FightElvesMsg bar = Object.FindObjectsOfType<FightElvesMsg>().Single(m => m.nameLab.text == rival.uipkmData.pkmName);
             for (int hit = 0; hit < 2; hit++)
             {
                 Assert.True(Engine.RunUntil(() => UIBattleTutorial.Instance != null && UIBattleTutorial.Instance.tips.activeSelf, 3000));
                 Assert.False(UIBattleTutorial.Instance.inputMask.activeSelf);
                 Click(Fighting.skillNodes[0]);
             }
+            // the rival's pokemon leaves only once its HP bar has run down
+            Assert.True(Engine.RunUntil(() => !rival.isUse, 3000));
+            Assert.Equal(0f, bar.hpBar.value);
             Assert.True(Engine.RunUntil(() => Fighting.winPanel.activeSelf, 3000));
             Click(Fighting.winBtn);
             Says("Not bad at all.", "Well fought", "My pokemon and I will only get stronger!");
