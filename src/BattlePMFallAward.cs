@@ -125,7 +125,7 @@ public class BattlePMFallAward
             else if (hpRate > 0.3f && hpRate <= 0.4f) { awardsNum = 2; }
             else if (hpRate > 0.4f && hpRate < 0.5f) { awardsNum = 1; }
             else if (DataManager.I.currData.isTheFirstToBattleWithMonster(bP.hashId)) { awardsNum = 1; }
-            else { return; }
+            else { continue; }
 
             switch (bP.hashId)
             {
@@ -154,10 +154,7 @@ public class BattlePMFallAward
                     itemId = 3164;
                     break;
             }
-        }
 
-        for (int i = 0; i < br.awardIds.Count; ++i)
-        {
             gd.UpdateItemAmount(itemId, awardsNum);
 
             //界面

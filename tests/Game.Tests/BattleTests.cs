@@ -277,6 +277,24 @@ namespace Game.Tests
             NoErrors();
         }
 
+        [Fact]
+        public void AGodBattleGivesEachBossesItemOnce()
+        {
+            StartInGrass(g => g.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100));
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateCelestialMonsterChallangeSelfPlayer(1f, "Wood"));
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateCelestialMonsterPlayer(new System.Collections.Generic.List<int>() { 3001, 3005 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.GodMonster, FightSceneType.Caves);
+            while (WaitTurn())
+            {
+                Click(Fighting.skillNodes[1]);
+            }
+            Click(Fighting.winBtn);
+            Assert.True(Engine.RunUntil(() => !Battling, 3000));
+            // both fell to under a tenth of their health: seven of each one's item
+            Assert.Equal((7, 7), (gd.GetItemAmount(3150), gd.GetItemAmount(3148)));
+            NoErrors();
+        }
+
         static BattlePkm Pkm(int id, int lv, bool left)
         {
             return BattlePkm.GeneratePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(id).RandomPokemon(lv), left);
