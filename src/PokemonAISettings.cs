@@ -131,7 +131,7 @@ public class GoldFall
         int num = 0;
         if (UnityEngine.Random.value <= odds)
         {
-            num = UnityEngine.Random.Range(minCount, maxCount);
+            num = UnityEngine.Random.Range(minCount, maxCount + 1);
         }
         return num;
     }
@@ -163,7 +163,7 @@ public class ItemFall
         int num = 0;
         if (UnityEngine.Random.value <= odds/100f)
         {
-            num = UnityEngine.Random.Range(minCount, maxCount);
+            num = UnityEngine.Random.Range(minCount, maxCount + 1);
         }
         return num;
     }
@@ -187,7 +187,7 @@ public class ItemFall
             ItemFall itemFall = itemFallList[i];
             if (value >= itemFall.tempValueMin && value <= itemFall.tempValueMax)
             {
-                int lastValue = UnityEngine.Random.Range(itemFall.minCount, itemFall.maxCount);
+                int lastValue = UnityEngine.Random.Range(itemFall.minCount, itemFall.maxCount + 1);
                 itemFall.curRandomValue = lastValue;
                 return itemFall;
             }

@@ -378,6 +378,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DropsRollEachCountFromTheMinimumToTheMaximum()
+        {
+            GoldFall gold = new GoldFall(1f, 1, 2);
+            ItemFall item = new ItemFall(100, 3004, 1, 2);
+            System.Collections.Generic.List<ItemFall> weighted = new System.Collections.Generic.List<ItemFall>() { item };
+            int[] counts = { 1, 2 };
+            Assert.Equal(counts, Enumerable.Range(0, 50).Select(i => gold.GetGold()).Distinct().OrderBy(n => n));
+            Assert.Equal(counts, Enumerable.Range(0, 50).Select(i => item.GetItem()).Distinct().OrderBy(n => n));
+            Assert.Equal(counts, Enumerable.Range(0, 50).Select(i => ItemFall.GetItem(weighted).curRandomValue).Distinct().OrderBy(n => n));
+        }
+
+        [Fact]
         public void HyperBeamMakesItsUserRestTheNextTurn()
         {
             StartInGrass();
