@@ -179,12 +179,14 @@ public class ModifyRanks
         {
             if (!string.IsNullOrEmpty("dexterity_up") && !result.Contains("dexterity_up"))
             {
+                result.Add("dexterity_up");
             }
         }
         else if (DEX < 0)
         {
             if (!string.IsNullOrEmpty("dexterity_down") && !result.Contains("dexterity_down"))
             {
+                result.Add("dexterity_down");
             }
         }
         
@@ -192,12 +194,14 @@ public class ModifyRanks
         {
             if (!string.IsNullOrEmpty("critical_up") && !result.Contains("critical_up"))
             {
+                result.Add("critical_up");
             }
         }
         else if (CRI < 0)
         {
             if (!string.IsNullOrEmpty("critical_down") && !result.Contains("critical_down"))
             {
+                result.Add("critical_down");
             }
         }
         

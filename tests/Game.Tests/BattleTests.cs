@@ -350,6 +350,9 @@ namespace Game.Tests
                 wood.AddRanks(BattleDataMgr.Instance.GetSkillRanks(1002).target);
             }
             Assert.Equal(-6, wood.ranks.ATK);
+            // each raised or lowered stage shows its icon
+            wood.AddRanks(new ModifyRanks() { DEX = 1, CRI = -1 });
+            Assert.Equal(new[] { "atk_down", "dexterity_up", "critical_down" }, wood.ranks.GetIcons());
         }
 
         [Fact]
