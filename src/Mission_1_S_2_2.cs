@@ -78,9 +78,9 @@ public class Mission_1_S_2_2 : Mission
         if (bo1 == true || bo2 == true)
         {
             if (bo1 == true)
-                DataManager.I.currData.BagRemovePokemon(pokemon1);
+                DataManager.I.currData.BagRemovePokemon(list[0]);
             else if (bo2 == true)
-                DataManager.I.currData.BagRemovePokemon(pokemon2);
+                DataManager.I.currData.BagRemovePokemon(list[0]);
             SetState(3);
             //前往流程3D动画
             MissionParam mp = new MissionParam

@@ -93,6 +93,7 @@ namespace Game.Tests
         public void APokemonTradeTakesTheAskedPokemonOnlyAndGivesOneBack()
         {
             StartAtTheOldMan();
+            gd.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10020).RandomPokemon(4));
             NPCBase oldMan = RoleManager.Instance.GetNPCByNameKey("k10019");
             Engine.Run(2);
             Assert.NotNull(oldMan.transform.Find("TaskSign_AcceptS"));
@@ -112,21 +113,47 @@ namespace Game.Tests
             Click(slots.Find("0").gameObject);
             Click(select.transform.Find("btnConfirm").gameObject);
             Assert.Equal("That is not the pokemon asked for.", Tip());
-            Assert.Equal(2, gd.GetPokemons().Count);
+            Assert.Equal(3, gd.GetPokemons().Count);
             Assert.Equal(Mission.Locked, State(30002));
-            Click(slots.Find("1").gameObject);
+            // the second of the two Pidgees
+            Click(slots.Find("2").gameObject);
             Click(select.transform.Find("btnConfirm").gameObject);
             Says("Thank you. Please take this pokemon.");
             UICapturedTip tip = null;
             Assert.True(Engine.RunUntil(() => (tip = Object.FindObjectOfType<UICapturedTip>()) != null, 300));
             Assert.Equal(Localization.Get("k_pkm_10070"), tip.nameLab.text);
             Click(tip.closeBtn);
-            Assert.Equal(new[] { 10019, 10070 }, gd.GetPokemons().Select(p => p.hashId));
+            Assert.Equal(new[] { (10019, 5), (10020, 3), (10070, 1) }, gd.GetPokemons().Select(p => (p.hashId, p.lv)));
             Assert.Equal((Mission.Awarded, Mission.Awarded, Mission.Awarded), (State(30002), State(30003), State(30000)));
             Assert.Equal(3000 + 1000, gd.GetGold());
             Assert.Equal(10, gd.GetItemAmount(4003) + gd.GetDiamond());
             Assert.Equal(NPCBattleState.DoNotBattle, gd.GetTaskNPCLoadData("k10019").battleState);
             Assert.True(GameUIControl.Instance.allowControl);
+            NoErrors();
+        }
+
+        [Fact]
+        public void BossGruffTakesThePokemonPickedOfTwoThatWillDo()
+        {
+            StartAt(GameAreaType.TEST_T3_H3_L2, 50, 6, RoleDir.up, g =>
+            {
+                Story(g, "k12119", GameAreaType.TEST_T3_H3_L2, NPCBattleState.BattleAndSendMissionParam, 30005);
+                g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10021).RandomPokemon(5));
+                g.CapturePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10021).RandomPokemon(6));
+            });
+            PressA();
+            Says("Trade me a strong pokemon.", "Level 5 at least.");
+            PressA();
+            Says("That one will do!");
+            Panel_Backpack_SelectPanel select = null;
+            Assert.True(Engine.RunUntil(() => (select = Object.FindObjectOfType<Panel_Backpack_SelectPanel>()) != null, 100));
+            Click(select.transform.Cast<Transform>().First(t => t.Find("1") != null).Find("1").gameObject);
+            Click(select.transform.Find("btnConfirm").gameObject);
+            Says("A fair trade. Thank you.");
+            Idle();
+            // the level 5 one picked goes, the level 6 one stays
+            Assert.Equal(new[] { (10019, 5), (10021, 6) }, gd.GetPokemons().Select(p => (p.hashId, p.lv)));
+            Assert.Equal(Mission.Awarded, State(30006));
             NoErrors();
         }
 
