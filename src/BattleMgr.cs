@@ -387,7 +387,7 @@ public class BattleMgr : MonoSingleton<BattleMgr>
             yield break;
         }
         PokemonData caught = target.data;
-        caught.hp = Mathf.CeilToInt(target.health);
+        caught.hp = Mathf.Clamp(Mathf.CeilToInt(target.health / target.statScale), 0, caught.GetAbility().health);
         caught.SetSkillEquipedPP(target.skills);
         gd.CapturePokemon(caught);
         outcome = Outcome.Caught;
