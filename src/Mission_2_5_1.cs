@@ -40,7 +40,6 @@ public class Mission_2_5_1 : Mission
                 mc.PlayAnim(() => {
                     mc.Disable();
                     MapManager.Instance.DestroyMutObj(mo);
-                    GameUIControl.Instance.AllowControl();
                     Procedure03();
                 });
             });
