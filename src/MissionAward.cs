@@ -32,7 +32,10 @@ public class MissionAward
                 curr_amount = data[0];
             }
         }
-        MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(amount, icon, aWardName, curr_amount);
+        if (ret)
+        {
+            MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(amount, icon, aWardName, curr_amount);
+        }
         return ret;
     }
     public bool TryGetNoShowAward(int amount)
@@ -65,6 +68,10 @@ public class MissionAward
                     {
                         aWardName = ee.GetName();
                         DataManager.I.currData.UpdateItemAmount(itemId, amount);
+                    }
+                    else
+                    {
+                        return false;
                     }
                 }
                 break;
