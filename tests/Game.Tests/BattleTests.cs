@@ -127,12 +127,18 @@ namespace Game.Tests
             PokemonData pd = gd.GetPokemon(0);
             PressA();
             Says("My pokemon and I will only get stronger!", "Ready?", "Both of you", "Here I come!");
+            Assert.True(Engine.RunUntil(() => UIBattleTutorial.Instance != null && UIBattleTutorial.Instance.tips.activeSelf, 3000));
+            FightElvesControl rival = Object.FindObjectsOfType<FightElvesControl>().Single(c => c.isUse && !c.uipkmData.teamLeft);
+            FightElvesMsg bar = Object.FindObjectsOfType<FightElvesMsg>().Single(m => m.nameLab.text == rival.uipkmData.pkmName);
             for (int hit = 0; hit < 2; hit++)
             {
                 Assert.True(Engine.RunUntil(() => UIBattleTutorial.Instance != null && UIBattleTutorial.Instance.tips.activeSelf, 3000));
                 Assert.False(UIBattleTutorial.Instance.inputMask.activeSelf);
                 Click(Fighting.skillNodes[0]);
             }
+            // the rival's pokemon leaves only once its HP bar has run down
+            Assert.True(Engine.RunUntil(() => !rival.isUse, 3000));
+            Assert.Equal(0f, bar.hpBar.value);
             Assert.True(Engine.RunUntil(() => Fighting.winPanel.activeSelf, 3000));
             Click(Fighting.winBtn);
             Says("Not bad at all.", "Well fought", "My pokemon and I will only get stronger!");
@@ -271,6 +277,24 @@ namespace Game.Tests
             NoErrors();
         }
 
+        [Fact]
+        public void AGodBattleGivesEachBossesItemOnce()
+        {
+            StartInGrass(g => g.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10070).RandomPokemon(100));
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateCelestialMonsterChallangeSelfPlayer(1f, "Wood"));
+            BattleMgr.Instance.AddPlayer(BattlePlayer.GenerateCelestialMonsterPlayer(new System.Collections.Generic.List<int>() { 3001, 3005 }, false));
+            BattleMgr.Instance.StartBattle(BattleMode.GodMonster, FightSceneType.Caves);
+            while (WaitTurn())
+            {
+                Click(Fighting.skillNodes[1]);
+            }
+            Click(Fighting.winBtn);
+            Assert.True(Engine.RunUntil(() => !Battling, 3000));
+            // both fell to under a tenth of their health: seven of each one's item
+            Assert.Equal((7, 7), (gd.GetItemAmount(3150), gd.GetItemAmount(3148)));
+            NoErrors();
+        }
+
         static BattlePkm Pkm(int id, int lv, bool left)
         {
             return BattlePkm.GeneratePokemon(Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(id).RandomPokemon(lv), left);
@@ -326,6 +350,9 @@ namespace Game.Tests
                 wood.AddRanks(BattleDataMgr.Instance.GetSkillRanks(1002).target);
             }
             Assert.Equal(-6, wood.ranks.ATK);
+            // each raised or lowered stage shows its icon
+            wood.AddRanks(new ModifyRanks() { DEX = 1, CRI = -1 });
+            Assert.Equal(new[] { "atk_down", "dexterity_up", "critical_down" }, wood.ranks.GetIcons());
         }
 
         [Fact]
@@ -351,6 +378,18 @@ namespace Game.Tests
             Assert.False(Fighting.catchPanel.activeSelf);
             Assert.Equal(1, gd.GetItemAmount(3142));
             NoErrors();
+        }
+
+        [Fact]
+        public void DropsRollEachCountFromTheMinimumToTheMaximum()
+        {
+            GoldFall gold = new GoldFall(1f, 1, 2);
+            ItemFall item = new ItemFall(100, 3004, 1, 2);
+            System.Collections.Generic.List<ItemFall> weighted = new System.Collections.Generic.List<ItemFall>() { item };
+            int[] counts = { 1, 2 };
+            Assert.Equal(counts, Enumerable.Range(0, 50).Select(i => gold.GetGold()).Distinct().OrderBy(n => n));
+            Assert.Equal(counts, Enumerable.Range(0, 50).Select(i => item.GetItem()).Distinct().OrderBy(n => n));
+            Assert.Equal(counts, Enumerable.Range(0, 50).Select(i => ItemFall.GetItem(weighted).curRandomValue).Distinct().OrderBy(n => n));
         }
 
         [Fact]
