@@ -44,7 +44,7 @@ public class TCPManager : MonoBehaviour
     private byte[] bufData;
     private const int BUF_SIZE = 128;
     private bool bInit = false;
-    private bool isReading = false;
+    private volatile bool isReading = false;
     private float deftimeout = 10;
 
     public static TCPManager Instance {
@@ -120,12 +120,12 @@ public class TCPManager : MonoBehaviour
         if (rwStream.CanWrite && sendQueue.Count > 0) {
             try {
                 TCPSendNode node = sendQueue.Dequeue();
-                rwStream.Write(node.mData, 0, node.mData.Length);
-                node.mData = null;
-
                 if (node.useEvent || node.callback != null) {
                     handleList.Add(node);
                 }
+
+                rwStream.Write(node.mData, 0, node.mData.Length);
+                node.mData = null;
             }
             catch (Exception e) {
                 Debug.LogWarning("TCP写入错误：" + e);
@@ -138,27 +138,34 @@ public class TCPManager : MonoBehaviour
         }
 
         if (resQueue.Count > 0) {
-            byte[] bytArr = resQueue.Dequeue();
-
-            byte[] bytSdType;
-            int stIndex = ByteTool.PullBytesFromByteArr(bytArr, 0, out bytSdType);
-            string szSdType = Encoding.UTF8.GetString(bytSdType);
-
-            TCPSendNode node = GetAndRemoveSendNode(szSdType);
-            if (node != null) {
-                byte[] bytData;
-                ByteTool.PullBytesFromByteArr(bytArr, stIndex, out bytData);
-                if (node.useEvent) {
-                    EventManager.TriggerEvent(szSdType, null, new object[] { bytData });
-                }
-                else if (node.callback != null){
-                    node.callback(bytData);
-                }
-                node.Clear();
+            byte[] bytArr;
+            lock (resQueue) {
+                bytArr = resQueue.Dequeue();
             }
 
-            CheckTimeOut();
+            // 一次读取可能含有多条返回，逐条处理。
+            int stIndex = 0;
+            while (stIndex < bytArr.Length) {
+                byte[] bytSdType;
+                stIndex = ByteTool.PullBytesFromByteArr(bytArr, stIndex, out bytSdType);
+                string szSdType = Encoding.UTF8.GetString(bytSdType);
+
+                byte[] bytData;
+                stIndex = ByteTool.PullBytesFromByteArr(bytArr, stIndex, out bytData);
+                TCPSendNode node = GetAndRemoveSendNode(szSdType);
+                if (node != null) {
+                    if (node.useEvent) {
+                        EventManager.TriggerEvent(szSdType, null, new object[] { bytData });
+                    }
+                    else if (node.callback != null){
+                        node.callback(bytData);
+                    }
+                    node.Clear();
+                }
+            }
         }
+
+        CheckTimeOut();
     }
 
     /// <summary>
@@ -205,7 +212,9 @@ public class TCPManager : MonoBehaviour
                 AddArrToList(bufData, lsData, size);
             }
 
-            resQueue.Enqueue(lsData.ToArray());
+            lock (resQueue) {
+                resQueue.Enqueue(lsData.ToArray());
+            }
             bufData = null;
         }
         catch (Exception e) {

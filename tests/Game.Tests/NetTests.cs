@@ -27,10 +27,15 @@ namespace Game.Tests
                 EventManager.AddEventListener(t, (s, e) => events.Add(t + ":" + e.datas[0]));
         }
 
+        /// <summary>Runs frames, in real time as the engine does while the network answers, until the condition holds (at most 10 s).</summary>
         static bool Until(Func<bool> condition)
         {
             var clock = Stopwatch.StartNew();
-            while (!condition() && clock.ElapsedMilliseconds < 10000) Engine.Step();
+            while (!condition() && clock.ElapsedMilliseconds < 10000)
+            {
+                Engine.Step();
+                Thread.Sleep(TimeSpan.FromSeconds(Engine.deltaTime));
+            }
             return condition();
         }
 
@@ -209,7 +214,10 @@ namespace Game.Tests
             Assert.Empty(Engine.errors);
         }
 
-        /// <summary>A TCP peer answering "Echo" requests with [type][payload reversed]; other requests stay unanswered.</summary>
+        /// <summary>
+        /// A TCP peer answering "Echo" requests with [type][payload reversed]; "Later" requests are answered
+        /// so too, but only with the next "Echo" reply, in the same write; other requests stay unanswered.
+        /// </summary>
         static int EchoPeer()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -220,12 +228,15 @@ namespace Game.Tests
                 {
                     listener.Stop();
                     Stream s = c.GetStream();
+                    var held = new List<byte>();
                     while (true)
                     {
                         byte[] type = Field(s), payload = Field(s);
                         if (type == null) return;
+                        if (Encoding.UTF8.GetString(type) == "Later") held.AddRange(Pack(type, payload.Reverse().ToArray()));
                         if (Encoding.UTF8.GetString(type) != "Echo") continue;
-                        byte[] reply = Pack(type, payload.Reverse().ToArray());
+                        byte[] reply = held.Concat(Pack(type, payload.Reverse().ToArray())).ToArray();
+                        held.Clear();
                         s.Write(reply, 0, reply.Length);
                     }
                 }
@@ -273,11 +284,19 @@ namespace Game.Tests
             tcp.SendMsg("Echo", Request("Echo", "eevee!"), true);
             Assert.True(Until(() => evented != null));
             Assert.Equal("!eevee", evented);
+
+            // Two replies read in one chunk each reach their own callback.
+            string later = null;
+            answer = null;
+            tcp.SendMsg("Later", Request("Later", "onix"), data => later = Encoding.UTF8.GetString(data));
+            tcp.SendMsg("Echo", Request("Echo", "abra"), data => answer = Encoding.UTF8.GetString(data));
+            Assert.True(Until(() => later != null && answer != null));
+            Assert.Equal(("xino", "arba"), (later, answer));
             Assert.Empty(Engine.errors);
         }
 
         [Fact]
-        public void UnansweredTcpRequestTimesOutWhenTheNextReplyComes()
+        public void UnansweredTcpRequestTimesOut()
         {
             var tcp = new GameObject("Tcp").AddComponent<TCPManager>();
             tcp.ConnectToServer("127.0.0.1", EchoPeer());
@@ -285,14 +304,15 @@ namespace Game.Tests
             byte[] lost = new byte[1];
             string echo = null;
             tcp.SendMsg("Lost", Request("Lost", "?"), data => { lostCalled = true; lost = data; });
-            Engine.RunSeconds(11f);
+            Engine.RunSeconds(9f);
             Assert.False(lostCalled);
+            Engine.RunSeconds(2f);
+            Assert.True(lostCalled);
+            Assert.Null(lost);
 
             tcp.SendMsg("Echo", Request("Echo", "ab"), data => echo = Encoding.UTF8.GetString(data));
             Assert.True(Until(() => echo != null));
             Assert.Equal("ba", echo);
-            Assert.True(lostCalled);
-            Assert.Null(lost);
             Assert.Empty(Engine.errors);
         }
     }
