@@ -59,8 +59,19 @@ public class HttpManager : MonoBehaviour
             request.Timeout = timeout;
             request.Proxy = null;
             request.KeepAlive = false;
-            response = request.GetResponse() as HttpWebResponse;
-            reqing = false;
+            request.BeginGetResponse((IAsyncResult ar) =>
+            {
+                try
+                {
+                    response = request.EndGetResponse(ar) as HttpWebResponse;
+                }
+                catch (Exception cbError)
+                {
+                    Debug.LogWarning("Http请求错误：" + cbError);
+                    isgoon = false;
+                }
+                reqing = false;
+            }, null);
         }
         catch (Exception error)
         {
@@ -154,13 +165,21 @@ public class HttpManager : MonoBehaviour
         Stream receiveStream = rpsNode.rpsStream;
         List<byte> arrList = new List<byte>();
 
-        int count = receiveStream.EndRead(ar);
-        AddArrToList(rpsNode.buf, arrList, count);
-
-        while (count >= BUF_SIZE)
+        try
         {
-            count = receiveStream.Read(rpsNode.buf, 0, BUF_SIZE);
+            int count = receiveStream.EndRead(ar);
             AddArrToList(rpsNode.buf, arrList, count);
+
+            while (count > 0)
+            {
+                count = receiveStream.Read(rpsNode.buf, 0, BUF_SIZE);
+                AddArrToList(rpsNode.buf, arrList, count);
+            }
+        }
+        catch (Exception error)
+        {
+            Debug.LogWarning("Http响应错误：" + error);
+            arrList.Clear();
         }
 
         rpsNode.rpsStream.Close();

@@ -315,5 +315,68 @@ namespace Game.Tests
             Assert.Equal("ba", echo);
             Assert.Empty(Engine.errors);
         }
+
+        /// <summary>An HTTP peer: it reads one request's head, then answer writes to the connection.</summary>
+        static string HttpPeer(Action<Socket> answer)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (Socket c = listener.AcceptSocket())
+                {
+                    listener.Stop();
+                    var head = new StringBuilder();
+                    var b = new byte[1];
+                    while (!head.ToString().EndsWith("\r\n\r\n") && c.Receive(b) == 1) head.Append((char)b[0]);
+                    answer(c);
+                }
+            }) { IsBackground = true }.Start();
+            return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+        }
+
+        [Fact]
+        public void HttpGetAnswersWithTheWholeBodyWhileTheGameRuns()
+        {
+            var http = new GameObject("Http").AddComponent<HttpManager>();
+            var serve = new ManualResetEventSlim();
+            string body = string.Concat(Enumerable.Range(0, 30).Select(i => i + " pidgey\n"));
+            string url = HttpPeer(c =>
+            {
+                serve.Wait(10000);
+                c.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
+                for (int i = 0; i < body.Length; i += 100)
+                {
+                    Thread.Sleep(200);
+                    c.Send(Encoding.ASCII.GetBytes(body.Substring(i, Math.Min(100, body.Length - i))));
+                }
+            });
+            bool answered = false;
+            string got = null;
+            http.SendRequest(url, 5000, (string s) => { answered = true; got = s; });
+            Engine.Run(3);
+            Assert.False(answered);
+
+            serve.Set();
+            Assert.True(Until(() => answered));
+            Assert.Equal(body, got);
+        }
+
+        [Fact]
+        public void HttpGetBrokenOffInTheBodyAnswersNull()
+        {
+            var http = new GameObject("Http").AddComponent<HttpManager>();
+            string url = HttpPeer(c =>
+            {
+                c.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 300\r\nConnection: close\r\n\r\n"));
+                Thread.Sleep(200);
+                c.Send(Encoding.ASCII.GetBytes("only a part"));
+            });
+            bool answered = false;
+            string got = "";
+            http.SendRequest(url, 5000, (string s) => { answered = true; got = s; });
+            Assert.True(Until(() => answered));
+            Assert.Null(got);
+        }
     }
 }
