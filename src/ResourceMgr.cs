@@ -143,20 +143,23 @@ public class ResourceMgr<T, U> : MonoBehaviour where T : UnityEngine.Object wher
                     if (!string.IsNullOrEmpty(www.error))
                     {
                         Debug.LogWarning("[Error] not find assetbundle, resName = " + resName + ", url = " + this.url);
+                        www.Dispose();
                         continue;
                     }
                     ab = www.assetBundle;
+                    www.Dispose();
                 }
 
-                while (ab == null)
+                if (ab == null)
                 {
                     yield return 1;
                     Debug.LogWarning("[Error] not find assetbundle, resName = " + resName + ", url = " + this.url);
+                    continue;
                 }
 
                 AssetBundleRequest rq = ab.LoadAssetAsync(resName, typeof(T));
                 yield return rq;
-                while (rq.asset == null)
+                if (rq.asset == null)
                 {
                     yield return 1;
                     Debug.LogWarning("[Error] rq not asset in, resName = " + resName + ", url = " + this.url);
