@@ -72,7 +72,7 @@ public class UDPSearch : MonoBehaviour
     }
 
     public SearchNode[] searchNodeArr {
-		get { return searchNodeList.ToArray (); }
+		get { lock (searchNodeList) { return searchNodeList.ToArray (); } }
 	}
 
 	public static UDPSearch Instance
@@ -107,7 +107,9 @@ public class UDPSearch : MonoBehaviour
 	/// </summary>
 	public void SearchOfGame()
 	{
-		searchNodeList.Clear ();
+		lock (searchNodeList) {
+			searchNodeList.Clear ();
+		}
 		StartCoroutine (HandleSearch ("SearchGame"));
 	}
 
@@ -259,10 +261,15 @@ public class UDPSearch : MonoBehaviour
                             {
                                 Debug.LogWarning("[Info] 客戶端接收到房間信息, extraMsg:[" + node.extraMsg + "]");
                             }
-							searchNodeList.Add(node);
+							lock (searchNodeList) {
+								searchNodeList.Add(node);
+							}
 						}
 					}
 				}
+			}
+			catch (Exception e) when (e is FormatException || e is OverflowException) {
+				Debug.LogWarning ("[Error] 客戶端接收房間信息失敗：" + e);
 			}
 			catch {
 				break;
@@ -275,9 +282,11 @@ public class UDPSearch : MonoBehaviour
 	/// </summary>
 	private bool ReceiveMsgCheck(string ip, int port)
 	{
-		foreach (SearchNode node in searchNodeList) {
-			if (node.IP == ip && node.port == port) {
-				return false;
+		lock (searchNodeList) {
+			foreach (SearchNode node in searchNodeList) {
+				if (node.IP == ip && node.port == port) {
+					return false;
+				}
 			}
 		}
 		return true;
@@ -307,7 +316,12 @@ public class UDPSearch : MonoBehaviour
                     Debug.LogWarning("[Info] 服務器發送房間信息, extraMsg:[" + extraMsg + "]");
 
 					byte[] sendByte = Encoding.UTF8.GetBytes (sb.ToString ());
-					serClient.Send (sendByte, sendByte.Length, iep);
+					try {
+						serClient.Send (sendByte, sendByte.Length, iep);
+					}
+					catch (SocketException e) {
+						Debug.LogWarning ("UDP應答失敗：" + e);
+					}
 				}
 			}
 			catch {
@@ -338,7 +352,9 @@ public class UDPSearch : MonoBehaviour
 	public void CloseSearch()
 	{
 		ClearUDPClient ();
-		searchNodeList.Clear ();
+		lock (searchNodeList) {
+			searchNodeList.Clear ();
+		}
 		StopAllCoroutines ();
 	}
 }
