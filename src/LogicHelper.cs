@@ -90,5 +90,6 @@ public static class LogicHelper
             yield return null;
         }
         cb(www.isDone && string.IsNullOrEmpty(www.error) ? www.text : null);
+        www.Dispose();
     }
 }

@@ -143,6 +143,7 @@ public class MyHttpHandler : MonoBehaviour
             }
             else
             {
+                result = string.Empty;
                 if (reqState.RequestData.Length > 1)
                 {
                     result = reqState.RequestData.ToString();
