@@ -27,10 +27,15 @@ namespace Game.Tests
                 EventManager.AddEventListener(t, (s, e) => events.Add(t + ":" + e.datas[0]));
         }
 
+        /// <summary>Runs frames, in real time as the engine does while the network answers, until the condition holds (at most 10 s).</summary>
         static bool Until(Func<bool> condition)
         {
             var clock = Stopwatch.StartNew();
-            while (!condition() && clock.ElapsedMilliseconds < 10000) Engine.Step();
+            while (!condition() && clock.ElapsedMilliseconds < 10000)
+            {
+                Engine.Step();
+                Thread.Sleep(TimeSpan.FromSeconds(Engine.deltaTime));
+            }
             return condition();
         }
 
@@ -209,7 +214,10 @@ namespace Game.Tests
             Assert.Empty(Engine.errors);
         }
 
-        /// <summary>A TCP peer answering "Echo" requests with [type][payload reversed]; other requests stay unanswered.</summary>
+        /// <summary>
+        /// A TCP peer answering "Echo" requests with [type][payload reversed]; "Later" requests are answered
+        /// so too, but only with the next "Echo" reply, in the same write; other requests stay unanswered.
+        /// </summary>
         static int EchoPeer()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -220,12 +228,15 @@ namespace Game.Tests
                 {
                     listener.Stop();
                     Stream s = c.GetStream();
+                    var held = new List<byte>();
                     while (true)
                     {
                         byte[] type = Field(s), payload = Field(s);
                         if (type == null) return;
+                        if (Encoding.UTF8.GetString(type) == "Later") held.AddRange(Pack(type, payload.Reverse().ToArray()));
                         if (Encoding.UTF8.GetString(type) != "Echo") continue;
-                        byte[] reply = Pack(type, payload.Reverse().ToArray());
+                        byte[] reply = held.Concat(Pack(type, payload.Reverse().ToArray())).ToArray();
+                        held.Clear();
                         s.Write(reply, 0, reply.Length);
                     }
                 }
@@ -273,11 +284,19 @@ namespace Game.Tests
             tcp.SendMsg("Echo", Request("Echo", "eevee!"), true);
             Assert.True(Until(() => evented != null));
             Assert.Equal("!eevee", evented);
+
+            // Two replies read in one chunk each reach their own callback.
+            string later = null;
+            answer = null;
+            tcp.SendMsg("Later", Request("Later", "onix"), data => later = Encoding.UTF8.GetString(data));
+            tcp.SendMsg("Echo", Request("Echo", "abra"), data => answer = Encoding.UTF8.GetString(data));
+            Assert.True(Until(() => later != null && answer != null));
+            Assert.Equal(("xino", "arba"), (later, answer));
             Assert.Empty(Engine.errors);
         }
 
         [Fact]
-        public void UnansweredTcpRequestTimesOutWhenTheNextReplyComes()
+        public void UnansweredTcpRequestTimesOut()
         {
             var tcp = new GameObject("Tcp").AddComponent<TCPManager>();
             tcp.ConnectToServer("127.0.0.1", EchoPeer());
@@ -285,15 +304,79 @@ namespace Game.Tests
             byte[] lost = new byte[1];
             string echo = null;
             tcp.SendMsg("Lost", Request("Lost", "?"), data => { lostCalled = true; lost = data; });
-            Engine.RunSeconds(11f);
+            Engine.RunSeconds(9f);
             Assert.False(lostCalled);
+            Engine.RunSeconds(2f);
+            Assert.True(lostCalled);
+            Assert.Null(lost);
 
             tcp.SendMsg("Echo", Request("Echo", "ab"), data => echo = Encoding.UTF8.GetString(data));
             Assert.True(Until(() => echo != null));
             Assert.Equal("ba", echo);
-            Assert.True(lostCalled);
-            Assert.Null(lost);
             Assert.Empty(Engine.errors);
+        }
+
+        /// <summary>An HTTP peer: it reads one request's head, then answer writes to the connection.</summary>
+        static string HttpPeer(Action<Socket> answer)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (Socket c = listener.AcceptSocket())
+                {
+                    listener.Stop();
+                    var head = new StringBuilder();
+                    var b = new byte[1];
+                    while (!head.ToString().EndsWith("\r\n\r\n") && c.Receive(b) == 1) head.Append((char)b[0]);
+                    answer(c);
+                }
+            }) { IsBackground = true }.Start();
+            return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+        }
+
+        [Fact]
+        public void HttpGetAnswersWithTheWholeBodyWhileTheGameRuns()
+        {
+            var http = new GameObject("Http").AddComponent<HttpManager>();
+            var serve = new ManualResetEventSlim();
+            string body = string.Concat(Enumerable.Range(0, 30).Select(i => i + " pidgey\n"));
+            string url = HttpPeer(c =>
+            {
+                serve.Wait(10000);
+                c.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
+                for (int i = 0; i < body.Length; i += 100)
+                {
+                    Thread.Sleep(200);
+                    c.Send(Encoding.ASCII.GetBytes(body.Substring(i, Math.Min(100, body.Length - i))));
+                }
+            });
+            bool answered = false;
+            string got = null;
+            http.SendRequest(url, 5000, (string s) => { answered = true; got = s; });
+            Engine.Run(3);
+            Assert.False(answered);
+
+            serve.Set();
+            Assert.True(Until(() => answered));
+            Assert.Equal(body, got);
+        }
+
+        [Fact]
+        public void HttpGetBrokenOffInTheBodyAnswersNull()
+        {
+            var http = new GameObject("Http").AddComponent<HttpManager>();
+            string url = HttpPeer(c =>
+            {
+                c.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 300\r\nConnection: close\r\n\r\n"));
+                Thread.Sleep(200);
+                c.Send(Encoding.ASCII.GetBytes("only a part"));
+            });
+            bool answered = false;
+            string got = "";
+            http.SendRequest(url, 5000, (string s) => { answered = true; got = s; });
+            Assert.True(Until(() => answered));
+            Assert.Null(got);
         }
     }
 }
