@@ -699,7 +699,7 @@ public class Panel_lottery : MonoBehaviour
 
                 int countWeight = 0;        
 
-                currentList = new List<LotteryAward>();
+                List<LotteryAward> currentList = new List<LotteryAward>();
 
                 var isImpor = false;
                 for (int j = 0; j < 10; )
@@ -826,15 +826,15 @@ public class Panel_lottery : MonoBehaviour
                     {
                         lotteyItem.SetInfo(tex, 120, item.GetName() + xAmount, true);
                     }
-
-                    if (index != 0)
-                    {
-                        DataManager.I.TrySaveGameData(null);
-                    }
                 }
                 else
                 {
                     Debug.LogWarning("图片加载失败");
+                }
+
+                if (index != 0)
+                {
+                    DataManager.I.TrySaveGameData(null);
                 }
             });
 
@@ -868,15 +868,15 @@ public class Panel_lottery : MonoBehaviour
                             {
                                 lotteyItem.SetInfo(tex, 200, pd.GetName() + xAmount, true);
                             }
-
-                            if (index != 0)
-                            {
-                                DataManager.I.TrySaveGameData(null);
-                            }
                         }
                         else
                         {
                             Debug.LogWarning("加载失败");
+                        }
+
+                        if (index != 0)
+                        {
+                            DataManager.I.TrySaveGameData(null);
                         }
                     });
                 }

@@ -83,6 +83,16 @@ namespace Game.Tests
             Assert.Equal(0, (gd.GetDiamond() - 30) % 10);
             Assert.True(Owned() > owned || gd.GetDiamond() > 30);
 
+            // again clicked twice before the first ten draws end: both are paid and each gives its ten prizes
+            gd.diamond = 540;
+            System.Func<int> got = () => gd.pokemons.Count + gd.store.Count + (gd.GetItemAmount(3140) + gd.GetItemAmount(3032)) / 3
+                + gd.GetItemAmount(3910) + gd.GetItemAmount(3125) + gd.GetDiamond() / 10;
+            int before = got();
+            lottery.transform.Find("btn_pan2_again").gameObject.SendMessage("OnClick");
+            Click(lottery, "btn_pan2_again");
+            Engine.Run(30);
+            Assert.Equal(before - 54 + 20, got());
+
             NoErrors();
         }
 
