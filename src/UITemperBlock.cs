@@ -151,17 +151,18 @@ public class UITemperBlock : MonoSingleton<UITemperBlock>
                 if (item != null)
                 {
                     useSuccess = item.UseTemperCard(UIAbilityMenu.current);
-                    DataManager.I.currData.UpdateItemAmount(itemId, -1);
+                    if (useSuccess)
+                    {
+                        DataManager.I.currData.UpdateItemAmount(itemId, -1);
+                    }
                 }
 
                 List<ItemData> temperItemsInNewestData = DataManager.I.currData.GetTemperItems();
-                for (int i = 0, imax = temperItemsInNewestData.Count; i < imax; i++)
+                if (!temperItemsInNewestData.Exists(d => d.hashId == itemId && d.amount > 0))
                 {
-                    if (temperItemsInNewestData[i].amount <= 0)
-                    {
-                        Destroy(temp);
-                        items.Remove(temperitem);
-                    }
+                    Destroy(temp);
+                    items.Remove(temperitem);
+                    itemIds.RemoveAt(selected);
                 }
 
                 if (useSuccess)

@@ -216,6 +216,15 @@ namespace Game.Tests
             Assert.Equal(1, pd.temper);
             Assert.Equal(0, gd.GetItemAmount(3202));
             Assert.Contains(pd.GetTemper(), UIConfirmationBox.Instance.labContent.text);
+
+            // a card of the temper it already has changes nothing and is kept
+            gd.UpdateItemAmount(3202, 1);
+            Click(UIConfirmationBox.Instance.btnAccept);
+            Engine.Run(5);
+            Click(block.transform.Find("table").GetChild(0).Find("accept").gameObject);
+            Click(UIConfirmationBox.Instance.btnAccept);
+            Assert.Equal(1, pd.temper);
+            Assert.Equal(1, gd.GetItemAmount(3202));
             NoErrors();
         }
 
