@@ -38,6 +38,7 @@ public abstract class UISingleton<T> : MonoBehaviour where T : UISingleton<T>
             }
             if (item != null)
             {
+                item.transform.parent = null;
                 Destroy(item.gameObject);
             }
         }

@@ -155,6 +155,14 @@ namespace Game.Tests
             Assert.Contains("Bring the old man a Pidgee.", target.text);
             Assert.Contains("Old Man", log.transform.Find("labPickUpNPC").GetComponent<UILabel>().text);
             Assert.Equal("10", awards.Cast<Transform>().Last().Find("labAmount").GetComponent<UILabel>().text);
+
+            // refreshed with the quest done, then open again: its row is back
+            MissionManager.Instance.GetMission(30000).state = Mission.Awarded;
+            log.GetComponent<UIMissionMenu>().UpdateAllPanel();
+            Engine.Run(1);
+            MissionManager.Instance.GetMission(30000).state = Mission.PickUped;
+            log.GetComponent<UIMissionMenu>().UpdateAllPanel();
+            Assert.Equal((1, 30000), (side.childCount, side.GetChild(0).GetComponent<UIMissionItem>().missionId));
             NoErrors();
         }
 
