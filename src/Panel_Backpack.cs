@@ -52,6 +52,7 @@ public class Panel_Backpack : MonoBehaviour
         {
             if (row.gameObject != prefab)
             {
+                row.gameObject.SetActive(false);
                 Destroy(row.gameObject);
             }
         }
@@ -71,6 +72,7 @@ public class Panel_Backpack : MonoBehaviour
 
         foreach (Transform row in recTable.transform)
         {
+            row.gameObject.SetActive(false);
             Destroy(row.gameObject);
         }
         foreach (ItemCompositonInData rec in recipes)

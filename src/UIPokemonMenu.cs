@@ -28,6 +28,7 @@ public class UIPokemonMenu : UISingleton<UIPokemonMenu>
         {
             Destroy(row.gameObject);
         }
+        list.transform.DetachChildren();
         foreach (PokemonData pd in DataManager.I.currData.GetPokemons())
         {
             PokemonData pokemon = pd;

@@ -24,6 +24,8 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
+        public void DetachChildren() { foreach (Transform child in children.ToArray()) child.SetParent(null, true); }
+
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentT) return;

@@ -174,6 +174,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PartyPanelOpenedAgainListsThePartyAnew()
+        {
+            StartGame();
+            MenuClick(main.horList[1]);
+            Click(UIPokemonMenu.Instance.returnBtn);
+            MenuClick(main.horList[1]);
+            Transform row = UIPokemonMenu.Instance.list.transform.GetChild(0);
+            Assert.Equal(("row1", Vector3.zero), (row.name, row.localPosition));
+            NoErrors();
+        }
+
+        [Fact]
         public void SkillSwapNeedsTheSwapItem()
         {
             StartGame(g => g.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10019).RandomPokemon(50));
@@ -387,6 +399,7 @@ namespace Game.Tests
             Assert.Equal((2, 1), (gd.GetItemAmount(3004), gd.GetItemAmount(3140)));
             Assert.Equal("Made Great Ball x1.", Tip());
             Assert.Equal("1", backpack.Find("Table/3140/num").GetComponent<UILabel>().text);
+            Assert.Equal(new Vector3(0, -100, 0), backpack.Find("Table/3140").localPosition);
             Click(backpack, "recRoot/Table/rec3032");
             Assert.Equal("Not enough materials.", Tip());
             Assert.Equal(0, gd.GetItemAmount(3032));
