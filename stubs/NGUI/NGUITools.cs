@@ -1,7 +1,7 @@
-// Stand-in for NGUI's helpers: NGUITools.AddChild, NGUIText's colour codes, and Localization,
-// which reads its table from the files Resources/Localization/*.json ({"key": "text"}, one table
-// kept in parts); a missing key returns the key, as NGUI does; and UILocalize, which puts its key's
-// text on its label.
+// Stand-in for NGUI's helpers: NGUITools.AddChild and AddWidgetCollider, NGUIText's colour codes,
+// and Localization, which reads its table from the files Resources/Localization/*.json ({"key":
+// "text"}, one table kept in parts); a missing key returns the key, as NGUI does; and UILocalize,
+// which puts its key's text on its label.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -27,6 +27,15 @@ public static class NGUITools
         go.transform.SetParent(parent.transform, false);
         go.layer = parent.layer;
         return go;
+    }
+
+    /// <summary>As NGUI's: the object's box collider (added when missing), the size of its widget.</summary>
+    public static BoxCollider AddWidgetCollider(GameObject go)
+    {
+        BoxCollider box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
+        UIWidget w = go.GetComponent<UIWidget>();
+        if (w != null) box.size = new Vector3(w.width, w.height, 0f);
+        return box;
     }
 }
 
