@@ -12,7 +12,7 @@ public class UITips_panel : MonoBehaviour {
 	{
 		ta.ResetToBeginning();
 		tp.ResetToBeginning();
-		tp.SetOnFinished(
+		tp.AddOnFinished(
 			new EventDelegate(delegate() {
 			GameObject.Destroy(this.gameObject);
 		}));

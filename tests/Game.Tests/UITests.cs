@@ -372,6 +372,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATipRunsTheCallbackItIsGivenThenGoes()
+        {
+            StartGame();
+            bool done = false;
+            UITips_panel tips = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/UITips_panel")).GetComponent<UITips_panel>();
+            tips.SetContent("Saved.", new EventDelegate(() => done = true));
+            Assert.True(Engine.RunUntil(() => done, 300));
+            Engine.Run(1);
+            Assert.Null(Tip());
+            NoErrors();
+        }
+
+        [Fact]
         public void BattleMusicReplacesTheAreaMusicUntilItStops()
         {
             StartGame();
