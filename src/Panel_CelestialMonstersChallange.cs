@@ -266,7 +266,7 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 										this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName4);
 										this.celestialMonsterDes.text = string.Format(Localization.Get("k6044"), new object[0]);
 										this.SetBeginChallangeLab(true, false);
-										this.PlayEffect(this.Thunder);
+										this.PlayEffect(this.Soil);
 									}
 								}
 								else

@@ -35,8 +35,8 @@ public class Panel_Control : UISingleton<Panel_Control>
                 PlayerControl.Instance.Ask();
             }
         };
-        UIEventListener.Get(btnBicycle).onClick = go => ResetBicycleBtn(!PlayerControl.Instance.bBicycle);
-        UIEventListener.Get(btnRun).onClick = go => ResetRunBtn(!PlayerControl.Instance.bRun);
+        UIEventListener.Get(btnBicycle).onClick = go => ResetBicycleBtn(PlayerControl.Instance != null && !PlayerControl.Instance.bBicycle);
+        UIEventListener.Get(btnRun).onClick = go => ResetRunBtn(PlayerControl.Instance != null && !PlayerControl.Instance.bRun);
         UIEventListener.Get(btnFishing).onClick = go => Fish();
         Refresh();
     }

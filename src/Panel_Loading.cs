@@ -53,6 +53,7 @@ public class Panel_Loading : MonoBehaviour
 	public void PlayLoading(float v)
 	{
 		StopAllCoroutines();
+		isPlaying = false;
 
 		float rem = v - loadingCount.value;
 		if (rem > 0)

@@ -119,6 +119,7 @@ public class UITimeSpace : UISingleton<UITimeSpace> {
         connectOBJ.gameObject.SetActive(true);
         netLabel.text = Localization.Get("k900024");
         DateTimeHelper.GetTimeStamp(ba => GetURL1(ba));
+        StopCoroutine("SetActiveOne");
         StartCoroutine("SetActiveOne");
     }
 
