@@ -83,6 +83,16 @@ namespace Game.Tests
             Assert.Equal(0, (gd.GetDiamond() - 30) % 10);
             Assert.True(Owned() > owned || gd.GetDiamond() > 30);
 
+            // again clicked twice before the first ten draws end: both are paid and each gives its ten prizes
+            gd.diamond = 540;
+            System.Func<int> got = () => gd.pokemons.Count + gd.store.Count + (gd.GetItemAmount(3140) + gd.GetItemAmount(3032)) / 3
+                + gd.GetItemAmount(3910) + gd.GetItemAmount(3125) + gd.GetDiamond() / 10;
+            int before = got();
+            lottery.transform.Find("btn_pan2_again").gameObject.SendMessage("OnClick");
+            Click(lottery, "btn_pan2_again");
+            Engine.Run(30);
+            Assert.Equal(before - 54 + 20, got());
+
             NoErrors();
         }
 
@@ -164,6 +174,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PartyPanelOpenedAgainListsThePartyAnew()
+        {
+            StartGame();
+            MenuClick(main.horList[1]);
+            Click(UIPokemonMenu.Instance.returnBtn);
+            MenuClick(main.horList[1]);
+            Transform row = UIPokemonMenu.Instance.list.transform.GetChild(0);
+            Assert.Equal(("row1", Vector3.zero), (row.name, row.localPosition));
+            NoErrors();
+        }
+
+        [Fact]
         public void SkillSwapNeedsTheSwapItem()
         {
             StartGame(g => g.pokemons[0] = Pokemon.PokemonMgr.Instance.GetPokemonDataInDB(10019).RandomPokemon(50));
@@ -206,6 +228,15 @@ namespace Game.Tests
             Assert.Equal(1, pd.temper);
             Assert.Equal(0, gd.GetItemAmount(3202));
             Assert.Contains(pd.GetTemper(), UIConfirmationBox.Instance.labContent.text);
+
+            // a card of the temper it already has changes nothing and is kept
+            gd.UpdateItemAmount(3202, 1);
+            Click(UIConfirmationBox.Instance.btnAccept);
+            Engine.Run(5);
+            Click(block.transform.Find("table").GetChild(0).Find("accept").gameObject);
+            Click(UIConfirmationBox.Instance.btnAccept);
+            Assert.Equal(1, pd.temper);
+            Assert.Equal(1, gd.GetItemAmount(3202));
             NoErrors();
         }
 
@@ -341,6 +372,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATipRunsTheCallbackItIsGivenThenGoes()
+        {
+            StartGame();
+            bool done = false;
+            UITips_panel tips = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("UI/UITips_panel")).GetComponent<UITips_panel>();
+            tips.SetContent("Saved.", new EventDelegate(() => done = true));
+            Assert.True(Engine.RunUntil(() => done, 300));
+            Engine.Run(1);
+            Assert.Null(Tip());
+            NoErrors();
+        }
+
+        [Fact]
         public void BattleMusicReplacesTheAreaMusicUntilItStops()
         {
             StartGame();
@@ -368,6 +412,7 @@ namespace Game.Tests
             Assert.Equal((2, 1), (gd.GetItemAmount(3004), gd.GetItemAmount(3140)));
             Assert.Equal("Made Great Ball x1.", Tip());
             Assert.Equal("1", backpack.Find("Table/3140/num").GetComponent<UILabel>().text);
+            Assert.Equal(new Vector3(0, -100, 0), backpack.Find("Table/3140").localPosition);
             Click(backpack, "recRoot/Table/rec3032");
             Assert.Equal("Not enough materials.", Tip());
             Assert.Equal(0, gd.GetItemAmount(3032));
