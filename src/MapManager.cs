@@ -353,6 +353,7 @@ public class MapManager : MonoBehaviour
                     ResourceMgr<AudioClip, AudioManager>.Instance.PlaySound(SoundType.OpenColorDoor);
                     int dn = mo.doorNumber;
                     List<MutableObjBase> moblist = new List<MutableObjBase>();
+                    bool opened = false;
                     foreach (MutableObjControl moc in mutObjList)
                     {
                         MutableObjBase m = moc.fixedData;
@@ -376,6 +377,11 @@ public class MapManager : MonoBehaviour
                                         }
                                     }
                                     DestroyMutObj(m);
+                                    if (opened)
+                                    {
+                                        return;
+                                    }
+                                    opened = true;
 
                                     DataManager.I.currData.UpdateItemAmount(item_id, -1);
                                     uiControl.AllowControl();
@@ -409,6 +415,7 @@ public class MapManager : MonoBehaviour
                     ResourceMgr<AudioClip, AudioManager>.Instance.PlaySound(SoundType.OpenColorDoor);
                     int dn = mo.doorNumber;
                     List<MutableObjBase> moblist = new List<MutableObjBase>();
+                    bool opened = false;
                     foreach (MutableObjControl moc in mutObjList)
                     {
                         MutableObjBase m = moc.fixedData;
@@ -432,6 +439,11 @@ public class MapManager : MonoBehaviour
                                         }
                                     }
                                     DestroyMutObj(m);
+                                    if (opened)
+                                    {
+                                        return;
+                                    }
+                                    opened = true;
 
                                     DataManager.I.currData.UpdateItemAmount(item_id, -1);
                                     uiControl.AllowControl();
@@ -465,6 +477,7 @@ public class MapManager : MonoBehaviour
                     ResourceMgr<AudioClip, AudioManager>.Instance.PlaySound(SoundType.OpenColorDoor);
                     int dn = mo.doorNumber;
                     List<MutableObjBase> moblist = new List<MutableObjBase>();
+                    bool opened = false;
                     foreach (MutableObjControl moc in mutObjList)
                     {
                         MutableObjBase m = moc.fixedData;
@@ -488,6 +501,11 @@ public class MapManager : MonoBehaviour
                                         }
                                     }
                                     DestroyMutObj(m);
+                                    if (opened)
+                                    {
+                                        return;
+                                    }
+                                    opened = true;
 
                                     DataManager.I.currData.UpdateItemAmount(item_id, -1);
                                     uiControl.AllowControl();
@@ -2347,6 +2365,7 @@ public class MapManager : MonoBehaviour
         else
         {
             Debug.LogWarning("[Error] find nearest born point failed...");
+            GameUIControl.Instance.AllowControl();
         }
     }
 

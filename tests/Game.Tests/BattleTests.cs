@@ -115,6 +115,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWildBattleLostBeforeAnyBornPointLeavesThePlayerFree()
+        {
+            // the grass of Maple Town's road; no born point reached yet
+            StartAt(GameAreaType.TEST_T2, 105, 77, RoleDir.right, g => g.GetPokemon(0).hp = 1);
+            WalkInGrass();
+            while (WaitTurn())
+            {
+                Click(Fighting.skillNodes[0]);
+            }
+            Assert.True(Engine.RunUntil(() => !Battling && GameUIControl.Instance.allowControl, 3000));
+            Assert.Equal(GameAreaType.TEST_T2, TransferManager.Instance.currGameArea);
+            NoErrors();
+        }
+
+        [Fact]
         public void TheBattleTutorialWinsInTwoHits()
         {
             // the rival waits on Route 1 to battle in mission 2105

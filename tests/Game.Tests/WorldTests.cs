@@ -121,6 +121,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AKeyDoorOfTwoShownPartsSpendsOneKey()
+        {
+            // the town's key door with its second part shown
+            Resources.Load<FixedDataMar>("FixedData").mutObjDatas[0].areaDatas[0].mutObjList.Single(m => m.x == 122 && m.y == 31).Hide = false;
+            StartAt(GameAreaType.TEST_T1, 123, 30, RoleDir.left, g => g.UpdateItemAmount(3913, 2));
+            PressA();
+            Accept("k111020");
+            Assert.True(Engine.RunUntil(() => gd.GetItemAmount(3913) < 2, 100));
+            Engine.Run(2);
+            Assert.Equal(1, gd.GetItemAmount(3913));
+            NoErrors();
+        }
+
+        [Fact]
         public void AStoneIsPushedOnlyWithThePushItem()
         {
             StartAt(GameAreaType.TEST_T1, 129, 30, RoleDir.right);
