@@ -44,7 +44,10 @@ public class DataManager
         if (currData == null)
         {
             currData = NewGame();
-            TrySaveGameData(null);
+            if (!File.Exists(SavePath))
+            {
+                TrySaveGameData(null);
+            }
         }
     }
 

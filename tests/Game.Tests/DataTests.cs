@@ -57,6 +57,7 @@ namespace Game.Tests
             File.WriteAllText(DataManager.SavePath, "not a save");
             DataManager.I.Init();
             Assert.Equal(3000, DataManager.I.currData.GetGold());
+            Assert.Equal("not a save", File.ReadAllText(DataManager.SavePath));
         }
 
         [Fact]
