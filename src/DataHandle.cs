@@ -207,7 +207,10 @@ public class DataHandle
             {
                 using (CryptoStream cs = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read))
                 {
-                    cs.Read(datas, 0, cipherText.Length);
+                    int count = 0, read;
+                    while ((read = cs.Read(datas, count, datas.Length - count)) > 0)
+                        count += read;
+                    Array.Resize(ref datas, count);
                 }
             }
         }

@@ -14,6 +14,9 @@ namespace Game.Tests
             Assert.DoesNotContain("gold", cipher);
             Assert.Matches("^[0-9A-F]+$", cipher);
             Assert.Equal(plain, DataHandle.Instance.DecryptString(cipher));
+            // bytes come back as they were, without the padding's room
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(plain), key = System.Text.Encoding.UTF8.GetBytes("0123456789abcdef");
+            Assert.Equal(bytes, DataHandle.Instance.DecryptSFromB2B(DataHandle.Instance.EncryptBToB(bytes, key, key), key, key));
         }
 
         [Fact]
