@@ -124,8 +124,11 @@ public class LightMaskCtrl : CustomEffectBase
     {
         DOTween.To(() => scale, x => scale = x, toScale, duration);
         DOTween.To(() => pow, x => pow = x, toPow, duration);
-        hdNode.lmScale = toScale;
-        hdNode.lmPow = toPow;
+        if (hdNode != null)
+        {
+            hdNode.lmScale = toScale;
+            hdNode.lmPow = toPow;
+        }
     }
 
     void OnRenderImage(RenderTexture source, RenderTexture destination)
