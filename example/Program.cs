@@ -6,6 +6,7 @@
 //   screen           prints what the screen shows: the active labels' text, then the buttons
 //   quit
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -32,9 +33,9 @@ public static class Program
                 else button.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
                 Engine.RunSeconds(1f);
             }
-            else if (cmd[0] == "run" && cmd.Length > 1)
+            else if (cmd[0] == "run" && cmd.Length > 1 && float.TryParse(cmd[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
             {
-                Engine.RunSeconds(float.Parse(cmd[1]));
+                Engine.RunSeconds(seconds);
             }
             else if (cmd[0] == "screen")
             {

@@ -154,12 +154,15 @@ public class DevelopTest : MonoBehaviour
 
         iData.hashId = 3148;
         iData.amount = 30;
+        DataManager.I.currData.AddItem(iData);
 
         iData.hashId = 3149;
         iData.amount = 30;
+        DataManager.I.currData.AddItem(iData);
 
         iData.hashId = 3164;
         iData.amount = 30;
+        DataManager.I.currData.AddItem(iData);
     }
 
     private void AddTimeGateShard() {

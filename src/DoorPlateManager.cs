@@ -30,12 +30,9 @@ public class DoorPlateItem
         {
             name = name.Replace(PlayerNameKey, DataManager.I.currData.playerName);
         }
-        else
+        if (name.Contains(RivalNameKey))
         {
-            if (name.Contains(RivalNameKey))
-            {
-                name = name.Replace(RivalNameKey, DataManager.I.currData.rivalName);
-            }
+            name = name.Replace(RivalNameKey, DataManager.I.currData.rivalName);
         }
         return name;
     }

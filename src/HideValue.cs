@@ -164,10 +164,10 @@ public class HideValue
             return value == (obj as HideValue).value;
         if (otp == typeof(int))
             return value == (int)obj;
-        return this == (obj as HideValue);
+        return obj is HideValue && this == (HideValue)obj;
     }
     public override int GetHashCode() {
-        return base.GetHashCode();
+        return value.GetHashCode();
     }
 
     int value {

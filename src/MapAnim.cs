@@ -24,6 +24,7 @@ public class MapAnim : MapAnimBase
                 break;
             case PlayStyle.PingPong:
                 Debug.LogWarning("不支持PingPong模式，可以使用12345432的Loop模式代替。");
+                this.isPlaying = false;
                 break;
         }
     }
