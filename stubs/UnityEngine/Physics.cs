@@ -1,12 +1,9 @@
-// Stand-in for UnityEngine's colliders: a BoxCollider holds its centre and size. Nothing casts
+// Stand-in for UnityEngine's BoxCollider: it holds its size. Nothing casts
 // rays at it; a click comes as SendMessage("OnClick") (see stubs/NGUI).
 namespace UnityEngine
 {
-    public class Collider : Component { }
-
-    public class BoxCollider : Collider
+    public class BoxCollider : Component
     {
-        public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.zero;
     }
 }
