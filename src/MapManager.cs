@@ -999,17 +999,17 @@ public class MapManager : MonoBehaviour
     #region ---------Others---------
     public GrassEFControl GetGrassEffect()
     {
-        return UnityEngine.Object.Instantiate(grassEffectPre) as GrassEFControl;
+        return UnityEngine.Object.Instantiate(grassEffectPre);
     }
 
     public ExcalmatoryMark GetExcalmatoryMark()
     {
-        return UnityEngine.Object.Instantiate(excalmatoryMarkPre) as ExcalmatoryMark;
+        return UnityEngine.Object.Instantiate(excalmatoryMarkPre);
     }
 
     public TreasureChestEF GetTreasureChestEF()
     {
-        return UnityEngine.Object.Instantiate(treasureChestEFPre) as TreasureChestEF;
+        return UnityEngine.Object.Instantiate(treasureChestEFPre);
     }
 
     public Transform GetTaskSign(TaskSignType type)
@@ -1018,7 +1018,7 @@ public class MapManager : MonoBehaviour
         {
             return null;
         }
-        Transform instance = UnityEngine.Object.Instantiate(taskSign) as Transform;
+        Transform instance = UnityEngine.Object.Instantiate(taskSign);
         tk2dSprite ctrl = instance.GetComponent<tk2dSprite>();
 
         switch (type)
