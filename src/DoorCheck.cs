@@ -9,7 +9,7 @@ public class DoorCheck : MonoBehaviour
         for (int i = 0; i < missions.Count; i++)
         {
             MissionData mission = missions[i];
-            if (mission.hashId == 2175 && mission.state >= 3)
+            if (mission.hashId == 2175 && mission.state >= Mission.Finished)
             {
                 gameObject.SetActive(false);
             }
