@@ -46,9 +46,9 @@ public class InstanceHolder : MonoSingleton<InstanceHolder>
         DontDestroyOnLoad(itemMgr.gameObject);
         itemMgr.Init();
 
-        TimeSpaceMgr mgr2 = new GameObject("TimeSpaceMgr").AddComponent<TimeSpaceMgr>();
-        DontDestroyOnLoad(mgr2.gameObject);
-        mgr2.Init();
+        TimeSpaceMgr timeSpaceMgr = new GameObject("TimeSpaceMgr").AddComponent<TimeSpaceMgr>();
+        DontDestroyOnLoad(timeSpaceMgr.gameObject);
+        timeSpaceMgr.Init();
 
         MallManager mallMgr = new GameObject("MallManager").AddComponent<MallManager>();
         DontDestroyOnLoad(mallMgr.gameObject);
