@@ -41,8 +41,8 @@ public static class UnifiedChange
 
         if (target != null)
         {
-            int count2 = target.childCount;
-            for (int i = 0; i < count2; i++)
+            int count = target.childCount;
+            for (int i = 0; i < count; i++)
                 ResetShader(target.GetChild(i));
         }
     }
