@@ -106,18 +106,18 @@ public static class UnifiedChange
             else
                 datas.Add(key, 1);
 
-            bool flag = true;
+            bool noFontScript = true;
             if (panel.GetComponent<RecordLabelType>() != null)
             {
                 datas["RecordLabelType"]++;
-                flag = false;
+                noFontScript = false;
             }
             if (panel.GetComponent<SetLabelFont>() != null)
             {
                 datas["SetLabelFont"]++;
-                flag = false;
+                noFontScript = false;
             }
-            if (flag)
+            if (noFontScript)
                 Debug.Log(path + "没有使用脚本设置字体。");
         }
 
