@@ -1421,13 +1421,13 @@ public class MapManager : MonoBehaviour
 
     public bool MoveAbleInBridge(int eventID)
     {
-        bool b = PlayerControl.Instance.inLayer == 11;
+        bool onBridge = PlayerControl.Instance.inLayer == 11;
         RoleDir dir = PlayerControl.Instance.roleDir;
 
         switch (eventID)
         {
             case 13:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.up || dir == RoleDir.down)
                     {
@@ -1436,7 +1436,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 14:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.up || dir == RoleDir.down)
                     {
@@ -1452,7 +1452,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 15:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.up || dir == RoleDir.down)
                     {
@@ -1468,7 +1468,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 16:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.left || dir == RoleDir.right)
                     {
@@ -1477,7 +1477,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 17:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.left || dir == RoleDir.right)
                     {
@@ -1493,7 +1493,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 18:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.left || dir == RoleDir.right)
                     {
