@@ -949,22 +949,22 @@ public class MapManager : MonoBehaviour
 
             if (p != null)
             {
-                MutableObjControl ta = UnityEngine.Object.Instantiate(p).AddComponent<MutableObjControl>();
-                ta.transform.parent = moContainer;
+                MutableObjControl moc = UnityEngine.Object.Instantiate(p).AddComponent<MutableObjControl>();
+                moc.transform.parent = moContainer;
                 if (rcCurrMutObjs.ContainsKey(mo))
                 {
-                    rcCurrMutObjs[mo] = ta;
+                    rcCurrMutObjs[mo] = moc;
                 }
                 else
                 {
-                    rcCurrMutObjs.Add(mo, ta);
+                    rcCurrMutObjs.Add(mo, moc);
                 }
 
-                ta.fixedData = mo;
-                ta.loadData = ld;
-                ta.Init(mutLoadSave);
+                moc.fixedData = mo;
+                moc.loadData = ld;
+                moc.Init(mutLoadSave);
 
-                mutObjList.Add(ta);
+                mutObjList.Add(moc);
             }
             else
             {
