@@ -2215,8 +2215,8 @@ public class MapManager : MonoBehaviour
 
     public void AskWaterToSwim(int x, int y)
     {
-        int event2 = GetNodeEvent(x, y, 7);
-        if (event2 == 26)
+        int water = GetNodeEvent(x, y, 7);
+        if (water == 26)
         {
             PlayerControl player = PlayerControl.Instance;
 
