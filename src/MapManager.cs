@@ -2349,7 +2349,7 @@ public class MapManager : MonoBehaviour
                 tMgr.SetArea(toMap, toArea);
                 rMgr.LoadAreaNPC(toMap, toArea, loadNPCEnd);
             };
-            Action c = () =>
+            Action fadeInEnd = () =>
             {
                 rMgr.DestroyAreaNPC(curMap, curArea);
                 DestroyAreaMutObj(curMap, curArea);
@@ -2360,7 +2360,7 @@ public class MapManager : MonoBehaviour
             };
 
             at.ShowPanel(true);
-            at.Play(TranTexType.Accsee, true, c);
+            at.Play(TranTexType.Accsee, true, fadeInEnd);
         }
         else
         {
