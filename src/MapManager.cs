@@ -1620,13 +1620,13 @@ public class MapManager : MonoBehaviour
 
         Destroy(obj);
 		
-        Action func2 = () =>
+        Action okCall = () =>
         {
 
             GameUIControl.Instance.AllowControl();
         };
 
-        UISingleton<UIConfirmationBox>.Instance.Show(Localization.Get("k8012"), func2);
+        UISingleton<UIConfirmationBox>.Instance.Show(Localization.Get("k8012"), okCall);
     }
 
     private void Zhiliaoyiqi()
