@@ -88,17 +88,17 @@ public class BornPointDataMgr: ScriptableObject
     }
 
     //查询 GameAreaType 区域名称
-    private int GetCost(GameAreaType a)
+    private int GetCost(GameAreaType area)
     {
-        int _index = areas.IndexOf(a.ToString());
+        int _index = areas.IndexOf(area.ToString());
         return _index < 0 ? -1 : costs[_index];
     }
 
     //对比两个区域距离
-    private int GetDistance(GameAreaType x, GameAreaType y)
+    private int GetDistance(GameAreaType area1, GameAreaType area2)
     {
-        int _x = this.GetCost(x);
-        int _y = this.GetCost(y);
-        return _x == -1 || _y == -1 ? -1 : Mathf.Abs(_x - _y);
+        int cost1 = this.GetCost(area1);
+        int cost2 = this.GetCost(area2);
+        return cost1 == -1 || cost2 == -1 ? -1 : Mathf.Abs(cost1 - cost2);
     }
 }
