@@ -9,11 +9,11 @@ public class loopscript : MonoBehaviour
     public static int UpupComStoneCount;//合成最大值
     pokemonCompositionDatamgr dataMgr;
 
-    pokemonUImgr compo_uimgr2;
+    pokemonUImgr uiMgr;
 
     void Start()
     {
-        compo_uimgr2 = GetComponent<pokemonUImgr>();
+        uiMgr = GetComponent<pokemonUImgr>();
         dataMgr = transform.GetComponent<pokemonCompositionDatamgr>();
     }
     public void loopBiao()
@@ -51,7 +51,7 @@ public class loopscript : MonoBehaviour
 
             }
         }
-        compo_uimgr2.EnableProbabilty();
+        uiMgr.EnableProbabilty();
     
     }
 }
