@@ -949,22 +949,22 @@ public class MapManager : MonoBehaviour
 
             if (p != null)
             {
-                MutableObjControl ta = UnityEngine.Object.Instantiate(p).AddComponent<MutableObjControl>();
-                ta.transform.parent = moContainer;
+                MutableObjControl moc = UnityEngine.Object.Instantiate(p).AddComponent<MutableObjControl>();
+                moc.transform.parent = moContainer;
                 if (rcCurrMutObjs.ContainsKey(mo))
                 {
-                    rcCurrMutObjs[mo] = ta;
+                    rcCurrMutObjs[mo] = moc;
                 }
                 else
                 {
-                    rcCurrMutObjs.Add(mo, ta);
+                    rcCurrMutObjs.Add(mo, moc);
                 }
 
-                ta.fixedData = mo;
-                ta.loadData = ld;
-                ta.Init(mutLoadSave);
+                moc.fixedData = mo;
+                moc.loadData = ld;
+                moc.Init(mutLoadSave);
 
-                mutObjList.Add(ta);
+                mutObjList.Add(moc);
             }
             else
             {
@@ -999,17 +999,17 @@ public class MapManager : MonoBehaviour
     #region ---------Others---------
     public GrassEFControl GetGrassEffect()
     {
-        return UnityEngine.Object.Instantiate(grassEffectPre) as GrassEFControl;
+        return UnityEngine.Object.Instantiate(grassEffectPre);
     }
 
     public ExcalmatoryMark GetExcalmatoryMark()
     {
-        return UnityEngine.Object.Instantiate(excalmatoryMarkPre) as ExcalmatoryMark;
+        return UnityEngine.Object.Instantiate(excalmatoryMarkPre);
     }
 
     public TreasureChestEF GetTreasureChestEF()
     {
-        return UnityEngine.Object.Instantiate(treasureChestEFPre) as TreasureChestEF;
+        return UnityEngine.Object.Instantiate(treasureChestEFPre);
     }
 
     public Transform GetTaskSign(TaskSignType type)
@@ -1018,7 +1018,7 @@ public class MapManager : MonoBehaviour
         {
             return null;
         }
-        Transform instance = UnityEngine.Object.Instantiate(taskSign) as Transform;
+        Transform instance = UnityEngine.Object.Instantiate(taskSign);
         tk2dSprite ctrl = instance.GetComponent<tk2dSprite>();
 
         switch (type)
@@ -1421,13 +1421,13 @@ public class MapManager : MonoBehaviour
 
     public bool MoveAbleInBridge(int eventID)
     {
-        bool b = PlayerControl.Instance.inLayer == 11;
+        bool onBridge = PlayerControl.Instance.inLayer == 11;
         RoleDir dir = PlayerControl.Instance.roleDir;
 
         switch (eventID)
         {
             case 13:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.up || dir == RoleDir.down)
                     {
@@ -1436,7 +1436,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 14:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.up || dir == RoleDir.down)
                     {
@@ -1452,7 +1452,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 15:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.up || dir == RoleDir.down)
                     {
@@ -1468,7 +1468,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 16:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.left || dir == RoleDir.right)
                     {
@@ -1477,7 +1477,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 17:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.left || dir == RoleDir.right)
                     {
@@ -1493,7 +1493,7 @@ public class MapManager : MonoBehaviour
                 }
                 break;
             case 18:
-                if (b)
+                if (onBridge)
                 {
                     if (dir == RoleDir.left || dir == RoleDir.right)
                     {
@@ -1620,13 +1620,13 @@ public class MapManager : MonoBehaviour
 
         Destroy(obj);
 		
-        Action func2 = () =>
+        Action okCall = () =>
         {
 
             GameUIControl.Instance.AllowControl();
         };
 
-        UISingleton<UIConfirmationBox>.Instance.Show(Localization.Get("k8012"), func2);
+        UISingleton<UIConfirmationBox>.Instance.Show(Localization.Get("k8012"), okCall);
     }
 
     private void Zhiliaoyiqi()
@@ -2215,8 +2215,8 @@ public class MapManager : MonoBehaviour
 
     public void AskWaterToSwim(int x, int y)
     {
-        int event2 = GetNodeEvent(x, y, 7);
-        if (event2 == 26)
+        int water = GetNodeEvent(x, y, 7);
+        if (water == 26)
         {
             PlayerControl player = PlayerControl.Instance;
 
@@ -2349,7 +2349,7 @@ public class MapManager : MonoBehaviour
                 tMgr.SetArea(toMap, toArea);
                 rMgr.LoadAreaNPC(toMap, toArea, loadNPCEnd);
             };
-            Action c = () =>
+            Action fadeInEnd = () =>
             {
                 rMgr.DestroyAreaNPC(curMap, curArea);
                 DestroyAreaMutObj(curMap, curArea);
@@ -2360,7 +2360,7 @@ public class MapManager : MonoBehaviour
             };
 
             at.ShowPanel(true);
-            at.Play(TranTexType.Accsee, true, c);
+            at.Play(TranTexType.Accsee, true, fadeInEnd);
         }
         else
         {
