@@ -191,7 +191,7 @@ public class Mission_M_17_1 : Mission
         ld.loadState = LoadState.LoadAndActive;
         ld.missionId = GetNextMainMissionId();
         ld.battleState = NPCBattleState.BattleAndSendMissionParam;
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
 
     }
@@ -225,7 +225,7 @@ public class Mission_M_17_2 : Mission
         {
             ld.battleState = NPCBattleState.DoNotBattle;
             AddStep();
-            if (state >= 3)
+            if (state >= Finished)
             {
                 Procedure02();
                 return;
@@ -244,7 +244,7 @@ public class Mission_M_17_2 : Mission
         NPCLoadData ld = ko.loadData;
         ld.missionId = GetNextMainMissionId();
         ld.battleState = NPCBattleState.BattleAndSendMissionParam;
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }
@@ -293,7 +293,7 @@ public class Mission_M_17_3 : Mission
         NPCLoadData ld = zoe.loadData;
         ld.missionId = GetNextMainMissionId();
         ld.battleState = NPCBattleState.DoNotBattle;
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
 
     }

@@ -205,7 +205,7 @@ public class Mission_M_2_1 : Mission
         ld.loadState = LoadState.LoadAndActive;
         ld.battleState = NPCBattleState.BattleAndSendMissionParam;
         ld.missionId = GetNextMainMissionId();
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
         UIDialogMenu.Instance.Open(assistant, null);
     }
@@ -268,7 +268,7 @@ public class Mission_M_2_2 : Mission
         ld.areaType = GameAreaType.TEST_F1_A1;
         ld.battleState = NPCBattleState.BattleAndSendMissionParam;
         ld.missionId = GetNextMainMissionId();
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
         UIDialogMenu.Instance.Open(rival, null);
     }
@@ -381,7 +381,7 @@ public class Mission_M_20_1 : Mission
         ld.areaType = GameAreaType.DX1_F1_A1;
         ld.loadState = LoadState.LoadAndActive;
         ld.missionId = GetNextMainMissionId();
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 

@@ -145,7 +145,7 @@ public class Mission_M_3_1 : Mission
         ld = gameData.GetTaskNPCLoadData("k10003");
         ld.areaType = GameAreaType.TEST_F1_A1;
         ld.loadState = LoadState.DoNotLoad;
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
         UIDialogMenu.Instance.Open(rival, null);
     }
@@ -256,7 +256,7 @@ public class Mission_M_4_1 : Mission
         hld.gameArea = TransferManager.Instance.currGameArea;
         gameData.henchmanData = hld;
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
 
 

@@ -69,7 +69,7 @@ public class Mission_M_10_1 : Mission
         ld = gd.GetTaskNPCLoadData("k10004");
         ld.loadState = LoadState.DoNotLoad;
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

@@ -80,7 +80,7 @@ public class Mission_M_11_1 : Mission
         nPCLoadData.loadState = LoadState.LoadAndActive;
         nPCLoadData.battleState = NPCBattleState.DoNotBattle;
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
         Debug.Log("播放結束了！");
     }

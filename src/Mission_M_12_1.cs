@@ -184,7 +184,7 @@ public class Mission_M_12_1 : Mission
         nPCLoadData = gameData.GetTaskNPCLoadData("k10007");
         nPCLoadData.areaType = GameAreaType.TEST_T3_H3_L1;
         nPCLoadData.loadState = LoadState.LoadAndActive;
-        SetState(3);
+        SetState(Finished);
         Procedure11();
     }
 

@@ -288,7 +288,7 @@ public class Mission_M_13_1 : Mission
         NPCLoadData nPCLoadData = gameData.GetTaskNPCLoadData("k12112");//克
         nPCLoadData.areaType = GameAreaType.TEST_T3_H3_L1;
         nPCLoadData.battleState = NPCBattleState.DoNotBattle;
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 

@@ -48,7 +48,7 @@ public class Mission_M_14_1 : Mission
         nPCLoadData = gameData.GetTaskNPCLoadData("k12119");
         nPCLoadData.areaType = GameAreaType.TEST_T3_H3_L2;
         nPCLoadData.battleState = NPCBattleState.DoNotBattle;
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
         Panel_Main.Instance.horList[3].transform.Find("mask").gameObject.SetActive(false);
         Debug.Log("播放結束了！");

@@ -69,7 +69,7 @@ public class Mission_M_15_1 : Mission
         nPCLoadData.loadState = LoadState.LoadAndActive;
         nPCLoadData.battleState = NPCBattleState.BattleAndSendMissionParam;
         nPCLoadData.missionId = GetNextMainMissionId(0);
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 

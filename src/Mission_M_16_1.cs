@@ -74,7 +74,7 @@ public class Mission_M_16_1 : Mission
         nPCLoadData.usePositionSettings = true;
         nPCLoadData.missionId = GetNextMainMissionId(0);
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 

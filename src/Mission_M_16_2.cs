@@ -154,7 +154,7 @@ public class Mission_M_16_2 : Mission
         nPCLoadData.loadState = LoadState.LoadAndActive;
         nPCLoadData.missionId = GetNextMainMissionId(0);
         nPCLoadData.battleState = NPCBattleState.BattleAndSendMissionParam;
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 

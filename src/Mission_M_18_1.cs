@@ -169,7 +169,7 @@ public class Mission_M_18_1 : Mission
         ld.dir = RoleDir.up;
         ld.usePositionSettings = true;
         ld.missionId = GetNextMainMissionId();
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
 
     }

@@ -79,7 +79,7 @@ public class Mission_M_19_1 : Mission
         ld.areaType = GameAreaType.TEST_F4_A1;
         ld.loadState = LoadState.LoadAndActive;
         ld.missionId = GetNextMainMissionId();
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 

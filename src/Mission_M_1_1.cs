@@ -159,7 +159,7 @@ public class Mission_M_1_1 : Mission
             Debug.Log("ld=null");
         }
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
         Debug.Log("任務1結束");
     }

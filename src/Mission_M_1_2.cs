@@ -88,7 +88,7 @@ public class Mission_M_1_2 : Mission
         ld.areaType = GameAreaType.TEST_T1;
         ld.loadState = LoadState.LoadAndActive;
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

@@ -19,12 +19,12 @@ public class Mission_R2_S_1_1 : Mission
         Debug.Log("Mission_R2_S_1_1");
         FindNPCInCurrArea(npc => { zhihui_oldman = npc; }, "k10106");
         GameUIControl.Instance.NotAllowControl();
-        if (state == 1)
+        if (state == UnLocked)
         {
             //讲话
             MonoSingleton<UIDialogMenu>.Instance.Open(pickUpDialogIds[0], Procedure01);
         }
-        else if (state == 2)
+        else if (state == PickUped)
         {
             Procedure02();
         }
@@ -33,7 +33,7 @@ public class Mission_R2_S_1_1 : Mission
 
     private void Procedure01()
     {
-        SetState(2);
+        SetState(PickUped);
         MapManager.Instance.GetExcalmatoryMark().Play(zhihui_oldman, Procedure01N);
     }
 

@@ -13,14 +13,14 @@ public class Mission_R2_S_1_2 : Mission
 
     private void Procedure01()
     {
-        SetState(3);
+        SetState(Finished);
         Procedure02();
     }
 
     private void Procedure02()
     {
         if (immediately)
-            SetState(4);
+            SetState(Awarded);
         gameData = DataManager.I.currData;
         NPCLoadData taskNpc = gameData.GetTaskNPCLoadData("k10106");
         taskNpc.areaType = GameAreaType.Road3_T5_H1_L1;

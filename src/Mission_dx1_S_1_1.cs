@@ -9,7 +9,7 @@ public class Mission_dx1_S_1_1 : Mission
 
     public override void HandleParam(MissionParam mp)
     {
-        if (state == 1)
+        if (state == UnLocked)
         {
             player = PlayerControl.Instance;
             GameUIControl.Instance.NotAllowControl();
@@ -79,7 +79,7 @@ public class Mission_dx1_S_1_1 : Mission
 
     private void Procedure04()
     {
-        SetState(3);
+        SetState(Finished);
         MissionParam mp = new MissionParam
         {
             hashId = hashId + 1

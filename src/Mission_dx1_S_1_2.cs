@@ -69,7 +69,7 @@ public class Mission_dx1_S_1_2 : Mission
         NPCLoadData taskNpc = gameData.GetTaskNPCLoadData("k10038");
         taskNpc.areaType = GameAreaType.DX1_T1_H1_L1;
         taskNpc.loadState = LoadState.DoNotLoad;
-        SetState(3);
+        SetState(Finished);
         MissionParam mp = new MissionParam
         {
             hashId = hashId + 1

@@ -49,10 +49,10 @@ public class Mission_dx1_S_1_3 : Mission
 
     private void Procedure04()
     {
-        SetState(3);
+        SetState(Finished);
         if (immediately)
         {
-            SetState(4);
+            SetState(Awarded);
         }
         gameData = DataManager.I.currData;
         NPCLoadData taskNpc = gameData.GetTaskNPCLoadData("k10038");

@@ -11,9 +11,9 @@ public class Mission_dx1_S_2_1 : Mission
     public override void HandleParam(MissionParam mp)
     {
         Debug.Log("Mission_dx1_S_2_1=" + state);
-        if (state == 1)
+        if (state == UnLocked)
         {
-            SetState(2);
+            SetState(PickUped);
             player = PlayerControl.Instance;
             GameUIControl.Instance.NotAllowControl();
             FindNPCInCurrArea(npc => { treeManager = npc; }, "k10105", Procedure01);
@@ -127,10 +127,10 @@ public class Mission_dx1_S_2_1 : Mission
     private void Procedure09()
     {
         treeManager.SetDirection(RoleDir.right);
-        SetState(3);
+        SetState(Finished);
         if (immediately)
         {
-            SetState(4);
+            SetState(Awarded);
         }
         gameData = DataManager.I.currData;
         NPCLoadData taskNpc = gameData.GetTaskNPCLoadData("k10105");

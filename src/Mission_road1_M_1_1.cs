@@ -70,7 +70,7 @@ public class Mission_road1_M_1_1 : Mission
         ld.missionId = GetNextMainMissionId(0);
 
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

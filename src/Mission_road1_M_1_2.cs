@@ -89,7 +89,7 @@ public class Mission_road1_M_1_2 : Mission
         ld.battleState = NPCBattleState.BattleAndSendMissionParam;
         ld.missionId = GetNextMainMissionId(0);
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

@@ -172,7 +172,7 @@ public class Mission_road1_M_1_3 : Mission
         ld.areaType = GameAreaType.Road1_T2;
         ld.loadState = LoadState.LoadAndActive;
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

@@ -79,7 +79,7 @@ public class Mission_road1_M_1_4 : Mission
         ld.loadState = LoadState.DoNotLoad;
 
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

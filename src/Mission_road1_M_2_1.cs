@@ -76,7 +76,7 @@ public class Mission_road1_M_2_1 : Mission
         ld.missionId = GetNextMainMissionId(0);
 
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

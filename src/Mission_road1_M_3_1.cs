@@ -69,7 +69,7 @@ public class Mission_road1_M_3_1 : Mission
         ld.missionId = 30105;
         ld.battleState = NPCBattleState.BattleAndSendMissionParam;
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

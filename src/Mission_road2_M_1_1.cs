@@ -60,7 +60,7 @@ public class Mission_road2_M_1_1 : Mission {
         task_npc_ld.loadState = LoadState.LoadAndActive;
         task_npc_ld.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
 
         GameUIControl.Instance.AllowControl();
     }
