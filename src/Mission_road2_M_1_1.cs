@@ -39,7 +39,7 @@ public class Mission_road2_M_1_1 : Mission {
     }
 
     void Procedure03() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure04);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure04);
     }
 
     void Procedure04() {
