@@ -25,8 +25,7 @@ public class Mission_M_1_1 : Mission
             {
                 if (st == 0 && TransferManager.Instance.currGameArea == GameAreaType.TEST_T1_H4_L1)
                 {
-                    int a = player.tY;
-                    if (a > 8)
+                    if (player.tY > 8)
                     {
                         GameUIControl.Instance.NotAllowControl();
                         Procedure01();
@@ -38,8 +37,7 @@ public class Mission_M_1_1 : Mission
                 }
                 else if (st == 1 && TransferManager.Instance.currGameArea == GameAreaType.TEST_T1_H4_L1)
                 {
-                    int a = player.tY;
-                    if (a < 8)
+                    if (player.tY < 8)
                     {
                         GameUIControl.Instance.NotAllowControl();
                         ProcedureB1();

@@ -29,8 +29,7 @@ public class Mission_M_1_2 : Mission
     void Procedure02()
     {
         node = new MoveCtrlNode();
-        int a = player.tY - rival.tY;
-        if (a > 0)
+        if (player.tY - rival.tY > 0)
         {
             node.moveDatas.Add(new MoveCtrlData(RoleDir.left, rival.tX - player.tX, 0.1f));
         }
@@ -51,11 +50,9 @@ public class Mission_M_1_2 : Mission
         node = new MoveCtrlNode();
         int xx = 172;
         int yy = 39;
-        int b = rival.tX - xx;
-        if (b > 0)
+        if (rival.tX - xx > 0)
         {
-            int a = player.tY - rival.tY;
-            if (a == 0)
+            if (player.tY - rival.tY == 0)
             {
                 node.moveDatas.Add(new MoveCtrlData(RoleDir.up, 1, 0.1f));
                 node.moveDatas.Add(new MoveCtrlData(RoleDir.left, 1, 0.1f));

@@ -51,8 +51,7 @@ public class Mission_R2_S_1_1 : Mission
     {
         #region 检查精灵是否符合
         List<PokemonData> pks = DataManager.I.currData.GetPokemons();
-        int temp = pks.Count;
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < pks.Count; i++)
         {
             if (pks[i].hashId == pokemonId)
             {

@@ -33,8 +33,7 @@ public class Mission_road1_M_1_1 : Mission
     void Procedure02()
     {
         MoveCtrlNode node = new MoveCtrlNode();
-        int x2 = player.tX - caesar.tX;
-        node.moveDatas.Add(new MoveCtrlData(RoleDir.right, x2, 0.1f));
+        node.moveDatas.Add(new MoveCtrlData(RoleDir.right, player.tX - caesar.tX, 0.1f));
         node.moveDatas.Add(new MoveCtrlData(RoleDir.down, 0, 0.1f));
         caesar.StartMove(node, Procedure03);
     }

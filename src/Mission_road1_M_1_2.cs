@@ -32,8 +32,7 @@ public class Mission_road1_M_1_2 : Mission
     {
         MoveCtrlNode node = new MoveCtrlNode();
 
-        int x2 = player.tX - darkelu.tX;
-        node.moveDatas.Add(new MoveCtrlData(RoleDir.right, x2, 0.1f));
+        node.moveDatas.Add(new MoveCtrlData(RoleDir.right, player.tX - darkelu.tX, 0.1f));
         node.moveDatas.Add(new MoveCtrlData(RoleDir.down, 1, 0.1f));
 
         darkelu.StartMove(node, Procedure03);

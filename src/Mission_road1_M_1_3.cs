@@ -53,8 +53,7 @@ public class Mission_road1_M_1_3 : Mission
     {
         MoveCtrlNode node = new MoveCtrlNode();
 
-        int y2 = hetty.tY - player.tY;
-        if (y2 > 0)
+        if (hetty.tY - player.tY > 0)
         {
             node.moveDatas.Add(new MoveCtrlData(RoleDir.right, 1, 0.1f));
             node.moveDatas.Add(new MoveCtrlData(RoleDir.down, 3, 0.1f));
