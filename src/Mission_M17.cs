@@ -240,8 +240,8 @@ public class Mission_M_17_2 : Mission
 
     private void Procedure02()
     {
-        NPCBase ko = RoleManager.Instance.GetNPCByNameKey("k10013");
-        NPCLoadData ld = ko.loadData;
+        NPCBase zoe = RoleManager.Instance.GetNPCByNameKey("k10013");
+        NPCLoadData ld = zoe.loadData;
         ld.missionId = GetNextMainMissionId();
         ld.battleState = NPCBattleState.BattleAndSendMissionParam;
         SetState(Finished);

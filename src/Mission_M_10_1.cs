@@ -32,13 +32,13 @@ public class Mission_M_10_1 : Mission
     {
         MoveCtrlNode node = new MoveCtrlNode();
 
-        int y2 = rival.tY - player.tY - 1;
-        int x2 = player.tX - rival.tX;
-        if (x2 > 0)
+        int yGap = rival.tY - player.tY - 1;
+        int xGap = player.tX - rival.tX;
+        if (xGap > 0)
         {
-            node.moveDatas.Add(new MoveCtrlData(RoleDir.right, x2, 0.1f));
+            node.moveDatas.Add(new MoveCtrlData(RoleDir.right, xGap, 0.1f));
         }
-        node.moveDatas.Add(new MoveCtrlData(RoleDir.down, y2, 0.1f));
+        node.moveDatas.Add(new MoveCtrlData(RoleDir.down, yGap, 0.1f));
 
         rival.StartMove(node, Procedure03);
     }

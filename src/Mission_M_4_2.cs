@@ -75,10 +75,10 @@ public class Mission_M_4_2 : Mission
     {
         MoveCtrlNode mcn = new MoveCtrlNode();
         mcn.moveDatas.Add(new MoveCtrlData(RoleDir.up, 1, 0.1f));
-        int r = cline.tX - player.tX;
-        if (r > 0)
+        int xGap = cline.tX - player.tX;
+        if (xGap > 0)
         {
-            mcn.moveDatas.Add(new MoveCtrlData(RoleDir.right, r, 0.1f));
+            mcn.moveDatas.Add(new MoveCtrlData(RoleDir.right, xGap, 0.1f));
         }
         player.StartMove(mcn, Procedure06);
     }
@@ -88,10 +88,10 @@ public class Mission_M_4_2 : Mission
         player.TowardToRole(cline);
  
         MoveCtrlNode mcn = new MoveCtrlNode();
-        int r = player.tX - rival.tX - 1;
-        if (r > 0)
+        int xGap = player.tX - rival.tX - 1;
+        if (xGap > 0)
         {
-            mcn.moveDatas.Add(new MoveCtrlData(RoleDir.right, r, 0.1f));
+            mcn.moveDatas.Add(new MoveCtrlData(RoleDir.right, xGap, 0.1f));
         }
         mcn.moveDatas.Add(new MoveCtrlData(RoleDir.up, 3, 0.1f));
         rival.StartMove(mcn, Procedure07);

@@ -163,7 +163,7 @@ public class Mission_M_7_1 : Mission
         Debug.Log("精靈恢復");
         assistant.SetDirection(RoleDir.up);
         player.SetDirection(RoleDir.up);
-        GameUIControl.Instance.LoadUINP(GameUIType.pnl_AddHP_tutorial, (GameObject gu) =>
+        GameUIControl.Instance.LoadUINP(GameUIType.pnl_AddHP_tutorial, (GameObject go) =>
         {
            Panel_Control.Instance.ShowUI(true);
            MonoSingleton<AddHPTutorial>.Instance.isOpen = true;

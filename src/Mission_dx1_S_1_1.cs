@@ -28,9 +28,9 @@ public class Mission_dx1_S_1_1 : Mission
         MoveCtrlNode node = new MoveCtrlNode();
         node.moveDatas.Add(new MoveCtrlData(RoleDir.left, 1, 0.1f));
         node.moveDatas.Add(new MoveCtrlData(RoleDir.up, 0, 0.1f));
-        int temp = amy.tX - player.tX;
-        Debug.Log("tX=" + temp);
-        if (temp > 0)
+        int xGap = amy.tX - player.tX;
+        Debug.Log("tX=" + xGap);
+        if (xGap > 0)
         {
             MoveCtrlNode playerNode = new MoveCtrlNode();
             playerNode.moveDatas.Add(new MoveCtrlData(RoleDir.down, 1, 0.1f));
@@ -61,18 +61,17 @@ public class Mission_dx1_S_1_1 : Mission
         #endregion
 
         MoveCtrlNode node = new MoveCtrlNode();
-        int temp = 79 - player.tX;
-        if (temp < 0)
+        int xGap = 79 - player.tX;
+        if (xGap < 0)
         {
-            temp = Mathf.Abs(temp);
-            node.moveDatas.Add(new MoveCtrlData(RoleDir.left, temp, 0.1f));
+            xGap = Mathf.Abs(xGap);
+            node.moveDatas.Add(new MoveCtrlData(RoleDir.left, xGap, 0.1f));
         }
-        else if (temp > 0)
+        else if (xGap > 0)
         {
-            node.moveDatas.Add(new MoveCtrlData(RoleDir.right, temp, 0.1f));
+            node.moveDatas.Add(new MoveCtrlData(RoleDir.right, xGap, 0.1f));
         }
-        int temp4 = 110 - player.tY + 1;
-        node.moveDatas.Add(new MoveCtrlData(RoleDir.up, temp4, 0.1f));
+        node.moveDatas.Add(new MoveCtrlData(RoleDir.up, 110 - player.tY + 1, 0.1f));
         player.StartMove(node, Procedure04);
         #endregion
     }

@@ -32,12 +32,12 @@ public class Mission_road1_M_2_1 : Mission
         MoveCtrlNode node = new MoveCtrlNode();
         node.moveDatas.Add(new MoveCtrlData(RoleDir.up, 3, 0.1f));
 
-        int x2 = player.tX - leagueChampion.tX;
-        if (x2 > 0)
+        int xGap = player.tX - leagueChampion.tX;
+        if (xGap > 0)
         {
             node.moveDatas.Add(new MoveCtrlData(RoleDir.right, 1, 0.1f));
         }
-        else if (x2 < 0)
+        else if (xGap < 0)
         {
             node.moveDatas.Add(new MoveCtrlData(RoleDir.left, 1, 0.1f));
         }
