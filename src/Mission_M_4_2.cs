@@ -36,10 +36,10 @@ public class Mission_M_4_2 : Mission
 
     private void Procedure02N2()
     {
-        MapManager.Instance.StartCoroutine(Procedure05N());
+        MapManager.Instance.StartCoroutine(Procedure02N3());
     }
 
-    private IEnumerator Procedure05N()
+    private IEnumerator Procedure02N3()
     {
         yield return new WaitForSeconds(2f);
         MapCameraControl.Instance.Back(delegate

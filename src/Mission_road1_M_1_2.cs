@@ -59,13 +59,13 @@ public class Mission_road1_M_1_2 : Mission
         MoveCtrlNode node = new MoveCtrlNode();
 
         node.moveDatas.Add(new MoveCtrlData(RoleDir.left, 1, 0.1f));
-        darkelu.StartMove(node, Procedure04N1);
+        darkelu.StartMove(node, Procedure06N1);
     }
-    void Procedure04N1()
+    void Procedure06N1()
     {
-        MapManager.Instance.StartCoroutine(Procedure04N2());
+        MapManager.Instance.StartCoroutine(Procedure06N2());
     }
-    IEnumerator Procedure04N2()
+    IEnumerator Procedure06N2()
     {
         yield return new WaitForSeconds(0.2f);
         darkelu.SetDirection(RoleDir.right);
