@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The save and the game's data: the jobs of issue 3.</summary>
+    /// <summary>The save and the game's data.</summary>
     public class DataTests : GameTest
     {
         public DataTests()

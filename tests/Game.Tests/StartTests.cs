@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The start (issue 8): a new game in the main scene, the save across starts, the tower's entry, the update notice, a load (issue 16).</summary>
+    /// <summary>The start: a new game in the main scene, the save across starts, the tower's entry, the update notice, a load.</summary>
     public class StartTests : GameTest
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The world (issue 5): each job from the start, by walking the player on the start map.</summary>
+    /// <summary>The world: each job from the start, by walking the player on the start map.</summary>
     public class WorldTests : GameTest
     {
         [Fact]
