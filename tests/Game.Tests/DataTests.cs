@@ -15,7 +15,7 @@ namespace Game.Tests
         }
 
         /// <summary>Clicks the award popup away until it is gone; returns the names it showed.</summary>
-        static List<string> ClickAwaysAll()
+        static List<string> ClickAllAway()
         {
             GetAwardsManager ga = GetAwardsManager.Instance;
             var names = new List<string>();
@@ -127,7 +127,7 @@ namespace Game.Tests
             int goldWon = Enumerable.Range(0, result.awardIds.Count).Where(i => result.awardIds[i] == 4001).Sum(i => result.awardAmounts[i]);
             Assert.Equal(gold + goldWon, gd.GetGold());
             Assert.True(gd.GetItemAmount(3140) > greatBalls);
-            List<string> shown = ClickAwaysAll();
+            List<string> shown = ClickAllAway();
             Assert.Equal(result.awardIds.Count, shown.Count);
             Assert.StartsWith("Gold x", shown[0]);
             Assert.Empty(Engine.errors);
@@ -142,7 +142,7 @@ namespace Game.Tests
             BattlePMFallAward.PMFallAwards(result);
             BattlePMFallAward.GodPMFallAwards(result, god);
             Assert.Equal(7, gd.GetItemAmount(3149));
-            Assert.Equal(new[] { "Gold", "Pyronix Shard x7" }, ClickAwaysAll().Select(s => s.StartsWith("Gold") ? "Gold" : s));
+            Assert.Equal(new[] { "Gold", "Pyronix Shard x7" }, ClickAllAway().Select(s => s.StartsWith("Gold") ? "Gold" : s));
 
             // A first battle left above half health still gives one shard.
             var healthy = new List<BattlePkm>() { new BattlePkm() { hashId = 10070, pmAiSettingID = 3002, health = 90, maxHealth = 100 } };
@@ -173,7 +173,7 @@ namespace Game.Tests
             PokemonData got = gd.GetPokemons().Last();
             Assert.Equal(10046, got.hashId);
             Assert.Equal(1, got.lv);
-            Assert.Equal(new[] { "Gold x200", "Exp x30", "Diamond x7", "Skill Swap Card x2", "Splashfin x1", "Achievement points x15" }, ClickAwaysAll());
+            Assert.Equal(new[] { "Gold x200", "Exp x30", "Diamond x7", "Skill Swap Card x2", "Splashfin x1", "Achievement points x15" }, ClickAllAway());
         }
 
         static PokemonData Make(int species, int lv)
@@ -188,10 +188,10 @@ namespace Game.Tests
         public void StatsComeFromSpeciesLevelIndividualAndEffortValues()
         {
             PokemonData pd = Make(10019, 5);
-            PokemonAbility a = pd.GetAbility();
-            Assert.Equal(19, a.health);
-            Assert.Equal(10, a.attack);
-            Assert.Equal(11, a.specificAttack);
+            PokemonAbility ability = pd.GetAbility();
+            Assert.Equal(19, ability.health);
+            Assert.Equal(10, ability.attack);
+            Assert.Equal(11, ability.specificAttack);
             pd.individual.attack = 31;
             pd.struggling.attack = 100;
             Assert.Equal(13, pd.GetAbility().attack);
