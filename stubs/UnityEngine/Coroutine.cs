@@ -25,9 +25,9 @@ namespace UnityEngine
 
         static string MethodName(IEnumerator routine)
         {
-            string n = routine.GetType().Name;
-            int a = n.IndexOf('<'), b = n.IndexOf('>');
-            return a >= 0 && b > a ? n.Substring(a + 1, b - a - 1) : n;
+            string name = routine.GetType().Name;
+            int open = name.IndexOf('<'), close = name.IndexOf('>');
+            return open >= 0 && close > open ? name.Substring(open + 1, close - open - 1) : name;
         }
 
         /// <summary>Runs the routine to its next yield and records what it waits for.</summary>
@@ -51,8 +51,7 @@ namespace UnityEngine
                 done = true;
                 return;
             }
-            object y = routine.Current;
-            switch (y)
+            switch (routine.Current)
             {
                 case WaitForSeconds w:
                     resumeAt = Time.time + w.seconds;

@@ -34,8 +34,7 @@ namespace UnityEngine
                 if (Runs(mb) && !mb.started)
                 {
                     mb.started = true;
-                    object r = Call(mb, "Start");
-                    if (r is IEnumerator e) StartCoroutine(mb, e);
+                    if (Call(mb, "Start") is IEnumerator e) StartCoroutine(mb, e);
                 }
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (Runs(mb) && mb.started) Call(mb, "Update");
@@ -87,13 +86,13 @@ namespace UnityEngine
         {
             while (true)
             {
-                Action a;
+                Action action;
                 lock (mainThreadLock)
                 {
                     if (mainThreadActions.Count == 0) return;
-                    a = mainThreadActions.Dequeue();
+                    action = mainThreadActions.Dequeue();
                 }
-                try { a(); } catch (Exception e) { Report(e); }
+                try { action(); } catch (Exception e) { Report(e); }
             }
         }
 
