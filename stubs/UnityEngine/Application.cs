@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-        static LogCallback logCallbacks;
+        static LogCallback logCallback;
 
         public static string persistentDataPath
         {
@@ -35,11 +35,11 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
-        public static void RegisterLogCallback(LogCallback handler) { logCallbacks = handler; }
+        public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 
         internal static void Report(string text, string stack, LogType type)
         {
-            LogCallback cb = logCallbacks;
+            LogCallback cb = logCallback;
             if (cb != null) cb(text, stack, type);
         }
     }
