@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The UI frame and the screens: the jobs of issue 4, each from the main menu's button.</summary>
+    /// <summary>The UI frame and the screens, each from the main menu's button.</summary>
     public class UITests : GameTest
     {
         static Panel_Main main { get { return Panel_Main.Instance; } }
@@ -403,7 +403,7 @@ namespace Game.Tests
         [Fact]
         public void BackpackRecipesAreMadeFromTheirMaterialsAndRefusedWithout()
         {
-            // the blending key is given by play on the world branch (issue 15)
+            // the blending key is given by play (a chest of the field TEST_F3_A1)
             StartGame(g => g.UpdateItemAmount(3920, 1));
             MenuClick(main.verList[6]);
             Transform backpack = GameObject.Find("UI Root/Panel_Backpack").transform;
