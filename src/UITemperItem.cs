@@ -16,9 +16,9 @@ public class UITemperItem : MonoBehaviour
 
         string icon = ItemMgr.Instance.GetItem(itemId).database.icon;
         TextureMgr texMgr = ResourceMgr<Texture, TextureMgr>.Instance;
-        if (texMgr.Has(icon, 503))
+        if (texMgr.Has(icon, UITemperBlock.ItemIconGroup))
         {
-            texIcon.mainTexture = texMgr.Get(icon, 503);
+            texIcon.mainTexture = texMgr.Get(icon, UITemperBlock.ItemIconGroup);
         }
         else
         {
