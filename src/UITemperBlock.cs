@@ -133,7 +133,7 @@ public class UITemperBlock : MonoSingleton<UITemperBlock>
     /// </summary>
     void ClickBtnAccept(GameObject go)
     {
-        GameObject temp = go.transform.parent.gameObject;
+        GameObject row = go.transform.parent.gameObject;
         UITemperItem temperitem = go.transform.parent.GetComponent<UITemperItem>();
         int selected = items.IndexOf(temperitem);
         if (selected < 0)
@@ -157,10 +157,9 @@ public class UITemperBlock : MonoSingleton<UITemperBlock>
                     }
                 }
 
-                List<ItemData> temperItemsInNewestData = DataManager.I.currData.GetTemperItems();
-                if (!temperItemsInNewestData.Exists(d => d.hashId == itemId && d.amount > 0))
+                if (!DataManager.I.currData.GetTemperItems().Exists(d => d.hashId == itemId && d.amount > 0))
                 {
-                    Destroy(temp);
+                    Destroy(row);
                     items.Remove(temperitem);
                     itemIds.RemoveAt(selected);
                 }
