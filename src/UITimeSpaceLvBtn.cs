@@ -22,9 +22,9 @@ public class UITimeSpaceLvBtn : MonoBehaviour {
         spIcon.MakePixelPerfect();
     }
 
-    private void OnPress(bool flag) {
+    private void OnPress(bool isPressed) {
         if (locked) { return; }
-        spIcon.spriteName = flag ? "timespace_9" : "timespace_7";
+        spIcon.spriteName = isPressed ? "timespace_9" : "timespace_7";
         spIcon.MakePixelPerfect();
     }
 
