@@ -55,9 +55,9 @@ public class UITimeSpace : UISingleton<UITimeSpace> {
     }
 
     private void ClickBtnExchange(GameObject go) {
-        GameUIControl.Instance.LoadUINoMaskNP(GameUIType.Panel_ST_Exchange, go1 => {
+        GameUIControl.Instance.LoadUINoMaskNP(GameUIType.Panel_ST_Exchange, panel => {
             UISingleton<Panel_Money>.Instance.Show();
-            go1.GetComponent<Panel_ST_Exchange>().Show();
+            panel.GetComponent<Panel_ST_Exchange>().Show();
         });
         GameUIControl.Instance.DeletePanel(GameUIType.pnl_timespace);
         GameUIControl.Instance.AllowControl();
@@ -118,7 +118,7 @@ public class UITimeSpace : UISingleton<UITimeSpace> {
         curUseTime = 1;
         connectOBJ.gameObject.SetActive(true);
         netLabel.text = Localization.Get("k900024");
-        DateTimeHelper.GetTimeStamp(ba => GetURL1(ba));
+        DateTimeHelper.GetTimeStamp(response => GetURL1(response));
         StopCoroutine("SetActiveOne");
         StartCoroutine("SetActiveOne");
     }
@@ -146,13 +146,12 @@ public class UITimeSpace : UISingleton<UITimeSpace> {
         }
     }
 
-    private void GetURL1(string ba) {
-        if (ba == null) {
+    private void GetURL1(string response) {
+        if (response == null) {
             refreshBtnActive = true;
             return;
         }
-        string str = ba;
-        netTimeStr = str.Substring(2);
+        netTimeStr = response.Substring(2);
         GetURL3();
     }
 
@@ -191,15 +190,14 @@ public class UITimeSpace : UISingleton<UITimeSpace> {
     /// <summary>
     /// 方式二 解析引号后的16位时间
     /// </summary>
-    /// <param name="ba"></param>
-    private void GetURL2(string ba) {
-        if (ba == null) {
+    /// <param name="response"></param>
+    private void GetURL2(string response) {
+        if (response == null) {
             refreshBtnActive = true;
             return;
         }
-        string str = ba;
-        int index = str.IndexOf("\"");
-        netTimeStr = str.Substring(index + 1, 16);
+        int index = response.IndexOf("\"");
+        netTimeStr = response.Substring(index + 1, 16);
         GetURL3();
     }
 
@@ -286,8 +284,7 @@ public class UITimeSpace : UISingleton<UITimeSpace> {
 
     private TimeSpan DecomposeTime(string str, string addStr) {
         long timeL = long.Parse(str + addStr);      // 给定的一段时间的刻度数（以 100 毫微秒为一个刻度）
-        TimeSpan tsTmp = new TimeSpan(timeL);
-        return tsTmp;
+        return new TimeSpan(timeL);
     }
 
     private IEnumerator AddWaitTime() {
