@@ -13,9 +13,9 @@ public class UISkillSettings : UISingleton<UISkillSettings>
     /// <summary>
     /// set pokemon to operate
     /// </summary>
-    public static void SetCurrent(PokemonData _current)
+    public static void SetCurrent(PokemonData pokemon)
     {
-        current = _current;
+        current = pokemon;
     }
 
     /// <summary>
