@@ -34,51 +34,51 @@ public class UISkillSettingsItem : MonoBehaviour
             skillId = 0;
             return;
         }
-        SkillDataInDB type = sd.GetDatabase();
-        skillId = type.hashId;
+        SkillDataInDB db = sd.GetDatabase();
+        skillId = db.hashId;
 
-        switch (type.damageType)
+        switch (db.damageType)
         {
             case DamageType.Buff:
                 {
-                    labName.text = type.GetName() + "[FFED00]" + Localization.Get("k4048") + "[-]";
+                    labName.text = db.GetName() + "[FFED00]" + Localization.Get("k4048") + "[-]";
                 }
                 break;
             case DamageType.Physical:
                 {
-                    labName.text = type.GetName() + "[FFED00]" + Localization.Get("k4046") + "[-]";
+                    labName.text = db.GetName() + "[FFED00]" + Localization.Get("k4046") + "[-]";
                 }
                 break;
             case DamageType.Specific:
                 {
-                    labName.text = type.GetName() + "[FFED00]" + Localization.Get("k4047") + "[-]";
+                    labName.text = db.GetName() + "[FFED00]" + Localization.Get("k4047") + "[-]";
                 }
                 break;
             default:
                 {
-                    labName.text = type.GetName();
+                    labName.text = db.GetName();
                 }
                 break;
         }
 
-        if (type.power == 0)
+        if (db.power == 0)
         {
             labPower.text = "-";
         }
         else
         {
-            labPower.text = type.power.ToString();
+            labPower.text = db.power.ToString();
         }
-        labPP.text = sd.times.ToString() + "/" + type.times.ToString();
+        labPP.text = sd.times.ToString() + "/" + db.times.ToString();
 
         spIcon.alpha = 1f;
-        if (type.attribute > 0)
+        if (db.attribute > 0)
         {
-            spIcon.spriteName = BattleAttributeUtil.GetIconName(type.attribute);
+            spIcon.spriteName = BattleAttributeUtil.GetIconName(db.attribute);
         }
         else
         {
-            Debug.LogWarning("[Error] forget to setup skill's attribute ? skill.hashId = " + type.hashId);
+            Debug.LogWarning("[Error] forget to setup skill's attribute ? skill.hashId = " + db.hashId);
         }
     }
 }
