@@ -130,8 +130,7 @@ public class UIMissionMenu : UISingleton<UIMissionMenu>
 
 		for (int i = 0, imax = mission.awards.Count; i < imax; ++i)
 		{
-			GameObject obj = NGUITools.AddChild(tabAwards.gameObject, awardPrefab);
-			UIAwardItem item = obj.GetComponent<UIAwardItem>();
+			UIAwardItem item = NGUITools.AddChild(tabAwards.gameObject, awardPrefab).GetComponent<UIAwardItem>();
 			if (item != null)
 			{
 				item.UpdatePanel(mission.awards[i], mission.awardsAmount[i]);
