@@ -91,7 +91,7 @@ public class UITemperBlock : MonoSingleton<UITemperBlock>
         for (int i = 0, imax = temperItemsInBag.Count; i < imax; i++)
         {
             items.Add(NGUITools.AddChild(table.gameObject, prefab).GetComponent<UITemperItem>());
-            UITemperItem item = items[i].GetComponent<UITemperItem>();
+            UITemperItem item = items[i];
             UIEventListener.Get(item.accept).onClick = ClickBtnAccept;
             item.num.text = Convert.ToString(temperItemsInBag[i].amount);
             item.temperName.text = temperItemsInBag[i].Get().GetName();
