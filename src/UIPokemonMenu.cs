@@ -31,14 +31,13 @@ public class UIPokemonMenu : UISingleton<UIPokemonMenu>
         list.transform.DetachChildren();
         foreach (PokemonData pd in DataManager.I.currData.GetPokemons())
         {
-            PokemonData pokemon = pd;
             GameObject row = NGUITools.AddChild(list.gameObject);
             row.name = "row" + list.transform.childCount;
             row.AddComponent<UILabel>().text = string.Format("{0} Lv{1} {2}/{3}", pd.GetDatabase().GetName(), pd.lv, pd.hp, pd.GetAbility().health);
             NGUITools.AddWidgetCollider(row);
             UIEventListener.Get(row).onClick = go =>
             {
-                UIAbilityMenu.current = pokemon;
+                UIAbilityMenu.current = pd;
                 GameUIControl.Instance.LoadUINP(GameUIType.Panel_Details, null);
             };
         }
