@@ -110,13 +110,13 @@ public class SyncManager : MonoBehaviour
     {
         SyncDataNode node = syncDataList[cType];
 
-        Transform t = Instantiate(node.preNode.syncObject) as Transform;
+        Transform t = Instantiate(node.preNode.syncObject);
         SyncObject so = t.GetComponent<SyncObject>();
         so.GetComponent<NetworkView>().viewID = viewID;
 
         node.syncObjList.Add(so);
 
-        t = Instantiate(node.preNode.showObject) as Transform;
+        t = Instantiate(node.preNode.showObject);
         ShowObject shobj = t.GetComponent<ShowObject>();
 
         node.showObjList.Add(shobj);
