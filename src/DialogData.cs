@@ -81,7 +81,7 @@ public class DialogItem
         return LocalizationEx.Get(contentKey);
     }
 
-    public Texture GetImage(int groupId) { return ResourceMgr<Texture, TextureMgr>.Instance.Get2(GetImageName(), groupId); }
+    public Texture GetImage(int groupId) { return ResourceMgr<Texture, TextureMgr>.Instance.GetOrNull(GetImageName(), groupId); }
 
     public string GetImageName()
     {

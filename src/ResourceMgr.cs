@@ -50,7 +50,7 @@ public class ResourceMgr<T, U> : MonoBehaviour where T : UnityEngine.Object wher
         return resData[resGroup][resName];
     }
 
-    public T Get2(string resName, int resGroup)
+    public T GetOrNull(string resName, int resGroup)
     {
         return Has(resName, resGroup) ? resData[resGroup][resName] : null;
     }
@@ -190,7 +190,7 @@ public class ResourceMgr<T, U> : MonoBehaviour where T : UnityEngine.Object wher
 
         if (callback2 != null && resNames[0] != null)
         {
-            callback2(Get2(resNames[0], resGroup));
+            callback2(GetOrNull(resNames[0], resGroup));
         }
 
         if (callback3 != null)
@@ -198,7 +198,7 @@ public class ResourceMgr<T, U> : MonoBehaviour where T : UnityEngine.Object wher
             List<T> r = new List<T>();
             for (int i = 0, max = resNames.Count; i < max; i++)
             {
-                r.Add(Get2(resNames[i], resGroup));
+                r.Add(GetOrNull(resNames[i], resGroup));
             }
             callback3(r);
         }
