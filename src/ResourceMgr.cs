@@ -101,7 +101,7 @@ public class ResourceMgr<T, U> : MonoBehaviour where T : UnityEngine.Object wher
     }
 
     //加载资源
-    IEnumerator LoadResource(List<string> resNames, int resGroup, bool uncompressed, Action callback1, Action<T> callback2, Action<List<T>> callback3)
+    IEnumerator LoadResource(List<string> resNames, int resGroup, bool uncompressed, Action callback, Action<T> resCallback, Action<List<T>> resListCallback)
     {
         while (loading)
         {
@@ -183,24 +183,24 @@ public class ResourceMgr<T, U> : MonoBehaviour where T : UnityEngine.Object wher
 
         yield return 1;
 
-        if (callback1 != null)
+        if (callback != null)
         {
-            callback1();
+            callback();
         }
 
-        if (callback2 != null && resNames[0] != null)
+        if (resCallback != null && resNames[0] != null)
         {
-            callback2(GetOrNull(resNames[0], resGroup));
+            resCallback(GetOrNull(resNames[0], resGroup));
         }
 
-        if (callback3 != null)
+        if (resListCallback != null)
         {
             List<T> r = new List<T>();
             for (int i = 0, max = resNames.Count; i < max; i++)
             {
                 r.Add(GetOrNull(resNames[i], resGroup));
             }
-            callback3(r);
+            resListCallback(r);
         }
 
         if (onEnd != null)
