@@ -25,23 +25,23 @@ public class HttpManager : MonoBehaviour
         Instance = null;
     }
 
-    public void SendRequest(string uri, int timeout, Action<string> fl)
+    public void SendRequest(string uri, int timeout, Action<string> callback)
     {
         StartCoroutine(SendRequest_Get(uri, timeout, (byte[] data) =>
         {
-            if (null != fl)
+            if (null != callback)
             {
-                fl(null != data ? Encoding.UTF8.GetString(data) : null);
+                callback(null != data ? Encoding.UTF8.GetString(data) : null);
             }
         }));
     }
 
-    public void SendRequest(string uri, int timeout, Action<byte[]> fl)
+    public void SendRequest(string uri, int timeout, Action<byte[]> callback)
     {
-        StartCoroutine(SendRequest_Get(uri, timeout, fl));
+        StartCoroutine(SendRequest_Get(uri, timeout, callback));
     }
 
-    IEnumerator SendRequest_Get(string uri, int timeout, Action<byte[]> fl)
+    IEnumerator SendRequest_Get(string uri, int timeout, Action<byte[]> callback)
     {
         HttpWebRequest request = null;
         HttpWebResponse response = null;
@@ -97,20 +97,20 @@ public class HttpManager : MonoBehaviour
 
             if(isgoon)
             {
-                StartCoroutine(SendReq_Read(response, fl));
+                StartCoroutine(SendReq_Read(response, callback));
             }
             else
             {
-                CallBakeValue(fl, null);
+                CallBakeValue(callback, null);
             }
         }
         else
         {
-            CallBakeValue(fl, null);
+            CallBakeValue(callback, null);
         }
     }
 
-    IEnumerator SendReq_Read(HttpWebResponse response, Action<byte[]> fl)
+    IEnumerator SendReq_Read(HttpWebResponse response, Action<byte[]> callback)
     {
         byte[] result = null;
         bool reqing = true;
@@ -149,11 +149,11 @@ public class HttpManager : MonoBehaviour
                 yield return null;
             }
 
-            CallBakeValue(fl, result);
+            CallBakeValue(callback, result);
         }
         else
         {
-            CallBakeValue(fl, result);
+            CallBakeValue(callback, result);
         }
     }
 
@@ -198,12 +198,12 @@ public class HttpManager : MonoBehaviour
         return errors == SslPolicyErrors.None;
     }
 
-    public void SendRequest(byte[] sendData, string uri, int timeout, Action<byte[]> fl)
+    public void SendRequest(byte[] sendData, string uri, int timeout, Action<byte[]> callback)
     {
-        StartCoroutine(SendRequest_Post(sendData, uri, timeout, fl));
+        StartCoroutine(SendRequest_Post(sendData, uri, timeout, callback));
     }
 
-    IEnumerator SendRequest_Post(byte[] sendData, string uri, int timeout, Action<byte[]> fl)
+    IEnumerator SendRequest_Post(byte[] sendData, string uri, int timeout, Action<byte[]> callback)
     {
         if (null == sendData)   // 这句没有的话，则长度为0的空数组无法发送出去
         {
@@ -286,16 +286,16 @@ public class HttpManager : MonoBehaviour
 
             if (isgoon)
             {
-                StartCoroutine(SendReq_Read(response, fl));
+                StartCoroutine(SendReq_Read(response, callback));
             }
             else
             {
-                CallBakeValue(fl, null);
+                CallBakeValue(callback, null);
             }
         }
         else
         {
-            CallBakeValue(fl, null);
+            CallBakeValue(callback, null);
         }
     }
 
