@@ -125,12 +125,12 @@ public class UDPSearch : MonoBehaviour
 			yield return StartCoroutine (CreateCliClient ());
 		}
 
-		int mPort = stPort;
+		int port = stPort;
 		byte[] sendByte = Encoding.UTF8.GetBytes (msg);
 		for (int i = 0; i < maxServerNum; i++) {
-			IPEndPoint iep = new IPEndPoint (searchIPAddress, mPort);
+			IPEndPoint iep = new IPEndPoint (searchIPAddress, port);
 			cliClient.Send (sendByte, sendByte.Length, iep);
-			mPort++;
+			port++;
 			yield return null;
 		}
 	}
