@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Battles (issue 7): each job through the fight panel's buttons, then the rules they rest on.</summary>
+    /// <summary>Battles: each job through the fight panel's buttons, then the rules they rest on.</summary>
     public class BattleTests : GameTest
     {
         /// <summary>Starts the game in the town's grass, facing right (setUp changes the save further).</summary>
