@@ -45,7 +45,7 @@ public class AchievementTool : MonoSingleton<AchievementTool>
             case AchiDetailsType.pmNum:
                 return data.pokemons.Count + data.store.Count;
             case AchiDetailsType.missionNum:
-                return data.missions.FindAll(m => m.state == (int)Mission.State.Awarded).Count;
+                return data.missions.FindAll(m => m.state == Mission.Awarded).Count;
             case AchiDetailsType.boxNum:
                 return data.openedBoxCount;
             case AchiDetailsType.timeSpaceNum:

@@ -161,9 +161,9 @@ public class BattleTutorial : MonoBehaviour
                     bI.iconName = bpL.icon;
                     PokemonData curData = gd.GetPokemon(0);
                     bI.abilitiesUp = curData.struggling.Clone();
-                    bI.oldLevel = (int)curData.lv;
-                    bI.oldHealth = (int)curData.hp;
-                    bI.oldExp = (int)curData.exp;
+                    bI.oldLevel = curData.lv;
+                    bI.oldHealth = curData.hp;
+                    bI.oldExp = curData.exp;
                     bI.expMaxOld = curData.GetExpNeed();
                     result.baseInfo.Add(bI);
 
@@ -185,8 +185,8 @@ public class BattleTutorial : MonoBehaviour
                     bI.abilitiesUp.specificAttack = curA.specificAttack - bI.abilitiesUp.specificAttack;
                     bI.abilitiesUp.specificDefence = curA.specificDefence - bI.abilitiesUp.specificDefence;
                     bI.abilitiesUp.speed = curA.speed - bI.abilitiesUp.speed;
-                    bI.newLevel = (int)curData.lv;
-                    bI.newHealth = (int)curData.hp;
+                    bI.newLevel = curData.lv;
+                    bI.newHealth = curData.hp;
                     bI.curExp = curData.GetExp();
                     bI.expMax = curData.GetExpNeed();
                     if (!bI.LevelUped())

@@ -26,7 +26,7 @@ public class FightCameraCtrl : CustomEffectBase
     {
         Instance = this;
 
-        maskBG = Instantiate(maskBG) as GameObject;
+        maskBG = Instantiate(maskBG);
         maskBG.transform.parent = transform;
         maskBG.transform.localPosition = new Vector3(0, 0, 0.5f);
         maskBG.SetActive(false);

@@ -321,7 +321,7 @@ public class FightScenes : MonoBehaviour
     [ContextMenu("ResetFocalLenght")]
     public void ResetFocalLenght()
     {
-        float curWHScale = (float)Screen.height / (float)Screen.width;
+        float curWHScale = (float)Screen.height / Screen.width;
         const float tgScale = 0.6f;           //目标高/宽
         const float startValue = -0.3f;      //起始值 a * x^2 + b * x + c
         const float paramB = 15;             //参数b
