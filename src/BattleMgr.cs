@@ -64,7 +64,7 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         ResourceMgr<AudioClip, AudioManager>.Instance.BattleBGMPlay(BattleSound.CombatMusic);
         yield return Await(cb => FightManager.Instance.EnterFighting(sceneType, 1, 1, cb));
         panel = Panel_Fighting.Instance;
-        panel.skillClick = (skillId, l, index) => Choose(new BattleAction() { mainAction = MainAction.Skill, skillId = skillId });
+        panel.skillClick = (skillId, teamLeft, sceneIndex) => Choose(new BattleAction() { mainAction = MainAction.Skill, skillId = skillId });
         panel.catchClick = itemId => Choose(new BattleAction() { mainAction = MainAction.Catch, itemId = itemId });
         panel.recoverClick = itemId => Choose(new BattleAction() { mainAction = MainAction.Recover, itemId = itemId });
         panel.runawayClick = () => Choose(new BattleAction() { mainAction = MainAction.Runaway });
@@ -180,14 +180,14 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         {
             actions.Reverse();
         }
-        foreach (BattleAction a in actions)
+        foreach (BattleAction action in actions)
         {
-            BattlePkm user = a.actioner.left ? leftActive : rightActive;
+            BattlePkm user = action.actioner.left ? leftActive : rightActive;
             if (user.deaded || user.captured)
             {
                 continue;
             }
-            yield return DoAction(a, user);
+            yield return DoAction(action, user);
             if (outcome != Outcome.None)
             {
                 yield break;
@@ -245,21 +245,21 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         Choose(new BattleAction() { mainAction = MainAction.Switch, pkmIndex = index });
     }
 
-    private IEnumerator DoAction(BattleAction a, BattlePkm user)
+    private IEnumerator DoAction(BattleAction action, BattlePkm user)
     {
-        switch (a.mainAction)
+        switch (action.mainAction)
         {
             case MainAction.Skill:
-                yield return UseSkill(a, user);
+                yield return UseSkill(action, user);
                 break;
             case MainAction.Catch:
-                yield return Catch(a);
+                yield return Catch(action);
                 break;
             case MainAction.Recover:
-                yield return Recover(a, user);
+                yield return Recover(action, user);
                 break;
             case MainAction.Switch:
-                yield return Switch(a);
+                yield return Switch(action);
                 break;
             case MainAction.Runaway:
                 yield return Runaway();
@@ -267,11 +267,11 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         }
     }
 
-    private IEnumerator UseSkill(BattleAction a, BattlePkm user)
+    private IEnumerator UseSkill(BattleAction action, BattlePkm user)
     {
-        BattlePkm target = a.target.left ? leftActive : rightActive;
-        SkillDataInDB sk = SkillDataMgr.Instance.GetData(a.skillId);
-        SkillData own = user.skills.Find(s => s.hashId == a.skillId);
+        BattlePkm target = action.target.left ? leftActive : rightActive;
+        SkillDataInDB sk = SkillDataMgr.Instance.GetData(action.skillId);
+        SkillData own = user.skills.Find(s => s.hashId == action.skillId);
         if (own != null && own.times > 0)
         {
             own.times--;
@@ -280,7 +280,7 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         yield return Await(cb => user.controller.PlayAtkAnim(target.controller, cb));
         if (sk.damageType == DamageType.Buff)
         {
-            SkillRanks sr = BattleDataMgr.Instance.GetSkillRanks(a.skillId);
+            SkillRanks sr = BattleDataMgr.Instance.GetSkillRanks(action.skillId);
             if (sr != null)
             {
                 yield return ChangeRanks(user, sr.self);
@@ -289,8 +289,8 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         }
         else
         {
-            a.CaculateSkill(user, target);
-            SkillDmg dmg = a.dmgTargets[0].skDmgs[0];
+            action.CaculateSkill(user, target);
+            SkillDmg dmg = action.dmgTargets[0].skDmgs[0];
             if (SkillMissHitDeal.Instance.isHitMiss && protectedPkm == target)
             {
                 dmg.missed = true;
@@ -301,7 +301,7 @@ public class BattleMgr : MonoSingleton<BattleMgr>
             }
             else
             {
-                yield return PlayHit(sk, a, target, dmg);
+                yield return PlayHit(sk, action, target, dmg);
                 if (dmg.critical)
                 {
                     yield return Log(Localization.Get("battle_critical"));
@@ -321,15 +321,15 @@ public class BattleMgr : MonoSingleton<BattleMgr>
                 }
             }
         }
-        SkillMissHitDeal.Instance.HitMissDeal(a.skillId, user);
-        if (a.skillId == 1271)
+        SkillMissHitDeal.Instance.HitMissDeal(action.skillId, user);
+        if (action.skillId == 1271)
         {
             protectedPkm = user;
             yield return Log(Format("battle_protect", user.pkmName));
         }
     }
 
-    private IEnumerator PlayHit(SkillDataInDB sk, BattleAction a, BattlePkm target, SkillDmg dmg)
+    private IEnumerator PlayHit(SkillDataInDB sk, BattleAction action, BattlePkm target, SkillDmg dmg)
     {
         SkillFxAnim fx = null;
         if (sk.HasFx())
@@ -344,7 +344,7 @@ public class BattleMgr : MonoSingleton<BattleMgr>
                 .SetMaxHitTimes(1)
                 .SetOnHitTarget(() => target.ApplyDamage(dmg))
                 .SetOnFinished(cb)
-                .SetInfo(a.GetSkillFxInfo())
+                .SetInfo(action.GetSkillFxInfo())
                 .Play());
         }
         else
@@ -370,12 +370,12 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         yield return Log(Format(down ? "battle_rank_down" : "battle_rank_up", pkm.pkmName));
     }
 
-    private IEnumerator Catch(BattleAction a)
+    private IEnumerator Catch(BattleAction action)
     {
         GameData gd = DataManager.I.currData;
         BattlePkm target = rightActive;
-        Item ball = ItemMgr.Instance.GetItem(a.itemId);
-        gd.UpdateItemAmount(a.itemId, -1);
+        Item ball = ItemMgr.Instance.GetItem(action.itemId);
+        gd.UpdateItemAmount(action.itemId, -1);
         panel.currEBallTex = Resources.Load<Texture>(ball.database.icon);
         yield return Log(Format("battle_throw", ball.GetName()));
         float odds = BattleDataMgr.Instance.GetCatchOdds(ball.database.param, target.GetHealthRate());
@@ -398,10 +398,10 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         }));
     }
 
-    private IEnumerator Recover(BattleAction a, BattlePkm user)
+    private IEnumerator Recover(BattleAction action, BattlePkm user)
     {
-        Item item = ItemMgr.Instance.GetItem(a.itemId);
-        DataManager.I.currData.UpdateItemAmount(a.itemId, -1);
+        Item item = ItemMgr.Instance.GetItem(action.itemId);
+        DataManager.I.currData.UpdateItemAmount(action.itemId, -1);
         int before = Mathf.CeilToInt(user.health);
         user.ChangeHealth((int)item.database.param);
         while (user.playingHPBarAnim)
@@ -411,9 +411,9 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         yield return Log(Format("battle_recover", user.pkmName, Mathf.CeilToInt(user.health) - before));
     }
 
-    private IEnumerator Switch(BattleAction a)
+    private IEnumerator Switch(BattleAction action)
     {
-        BattlePkm next = left.pokemons[a.pkmIndex];
+        BattlePkm next = left.pokemons[action.pkmIndex];
         yield return Log(Format("battle_back", leftActive.pkmName));
         yield return Await(cb => leftActive.ApplyLeaveRoom(cb));
         leftActive.ranks = new ModifyRanks();
