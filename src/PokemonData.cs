@@ -33,15 +33,15 @@ public class PokemonData
 
     public PokemonAbility GetAbility()
     {
-        PokemonAbility b = GetDatabase().baseAbility;
-        PokemonAbility a = new PokemonAbility();
-        a.health = Stat(b.health, individual.health, struggling.health) + lv + 5;
-        a.attack = Stat(b.attack, individual.attack, struggling.attack);
-        a.defence = Stat(b.defence, individual.defence, struggling.defence);
-        a.specificAttack = Stat(b.specificAttack, individual.specificAttack, struggling.specificAttack);
-        a.specificDefence = Stat(b.specificDefence, individual.specificDefence, struggling.specificDefence);
-        a.speed = Stat(b.speed, individual.speed, struggling.speed);
-        return a;
+        PokemonAbility baseAbility = GetDatabase().baseAbility;
+        PokemonAbility ability = new PokemonAbility();
+        ability.health = Stat(baseAbility.health, individual.health, struggling.health) + lv + 5;
+        ability.attack = Stat(baseAbility.attack, individual.attack, struggling.attack);
+        ability.defence = Stat(baseAbility.defence, individual.defence, struggling.defence);
+        ability.specificAttack = Stat(baseAbility.specificAttack, individual.specificAttack, struggling.specificAttack);
+        ability.specificDefence = Stat(baseAbility.specificDefence, individual.specificDefence, struggling.specificDefence);
+        ability.speed = Stat(baseAbility.speed, individual.speed, struggling.speed);
+        return ability;
     }
 
     private int Stat(int baseValue, int iv, int ev)
@@ -116,20 +116,20 @@ public class PokemonData
 
     public void SwapSkill(int equipedId, int learnedId)
     {
-        int e = skillEquiped.FindIndex(s => s.hashId == equipedId);
-        int l = skillLearned.FindIndex(s => s.hashId == learnedId);
-        if (e < 0 || l < 0)
+        int equipedIndex = skillEquiped.FindIndex(s => s.hashId == equipedId);
+        int learnedIndex = skillLearned.FindIndex(s => s.hashId == learnedId);
+        if (equipedIndex < 0 || learnedIndex < 0)
         {
             return;
         }
-        SkillData sd = skillEquiped[e];
-        skillEquiped[e] = skillLearned[l];
-        skillLearned[l] = sd;
+        SkillData sd = skillEquiped[equipedIndex];
+        skillEquiped[equipedIndex] = skillLearned[learnedIndex];
+        skillLearned[learnedIndex] = sd;
     }
 
     public List<SkillData> TryLearnNewSkill()
     {
-        List<SkillData> ret = new List<SkillData>();
+        List<SkillData> learned = new List<SkillData>();
         foreach (ActiveLearnSkill ls in GetDatabase().skills)
         {
             if (ls.levelNeed > lv || skillEquiped.Exists(s => s.hashId == ls.skillId) || skillLearned.Exists(s => s.hashId == ls.skillId))
@@ -151,9 +151,9 @@ public class PokemonData
             {
                 skillLearned.Add(sd);
             }
-            ret.Add(sd);
+            learned.Add(sd);
         }
-        return ret;
+        return learned;
     }
 
     public void SetSkillEquipedPP(List<SkillData> skills)
