@@ -125,9 +125,9 @@ public class BattleTutorial : MonoBehaviour
             ba.target = bpR.GetLeftPairTarget();
             ba.skillId = skillId;
             {
-                int h = (int)bpR.health;
-                int mh = (int)bpR.maxHealth;
-                ba.CaculateSkillForTutorial(h == mh ? Mathf.RoundToInt(mh * 0.5F) : h);
+                int health = (int)bpR.health;
+                int maxHealth = (int)bpR.maxHealth;
+                ba.CaculateSkillForTutorial(health == maxHealth ? Mathf.RoundToInt(maxHealth * 0.5F) : health);
             }
             SkillDataInDB sk = SkillDataMgr.Instance.GetData(ba.skillId);
 
@@ -197,7 +197,7 @@ public class BattleTutorial : MonoBehaviour
                     {
                         if (result.IsGetNewSkill())
                         {
-                            Action<GameObject> LoadUINPCallback = go =>
+                            Action<GameObject> showSkillUI = go =>
                             {
                                 Panel_GetNewSkill skUI = go.GetComponent<Panel_GetNewSkill>();
                                 Action skUIClosed = () =>
@@ -207,7 +207,7 @@ public class BattleTutorial : MonoBehaviour
                                 };
                                 skUI.Show(result.newSkInfo, skUIClosed);
                             };
-                            GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetSkill, LoadUINPCallback);
+                            GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetSkill, showSkillUI);
                             return;
                         }
                         release();
@@ -307,10 +307,10 @@ public class BattleTutorial : MonoBehaviour
             vsaInfo.leftPokemonBall = new int[6];
             List<PokemonData> curList = gd.GetPokemons();
             int k = 0;
-            int t = curList.Count;
+            int count = curList.Count;
             for (; k < 6; k++)
             {
-                vsaInfo.leftPokemonBall[k] = k < t ? 1 : 3;
+                vsaInfo.leftPokemonBall[k] = k < count ? 1 : 3;
             }
             vsaInfo.rightPokemonBall = new int[] { 1, 3, 3, 3, 3, 3 };
             vsaInfo.leftName = gd.playerName;
@@ -447,8 +447,8 @@ public class BattleTutorial : MonoBehaviour
                             {
                                 steps = 2;
                                 tUI.ShowTips(steps);
-                                UIEventListener cap = null;
-                                UIEventListener hpI = null;
+                                UIEventListener catchBtnListener = null;
+                                UIEventListener ballListener = null;
                                 Action clickCaptureBtn = () =>
                                 {
                                     tUI.EnableInput(false);
@@ -460,18 +460,18 @@ public class BattleTutorial : MonoBehaviour
 
                                     bUI.SetSelectBtnState(FSelectType.Fight, false, true);
 
-                                    PokemonData captrued = null;
-                                    Action<GameObject> showCaptureUI = g =>
+                                    PokemonData captured = null;
+                                    Action<GameObject> showCaptureUI = go =>
                                     {
-                                        g.GetComponent<UICapturedTip>().Open(CapturedTitle.CapANewPkm, captrued, release, false);
+                                        go.GetComponent<UICapturedTip>().Open(CapturedTitle.CapANewPkm, captured, release, false);
                                     };
                                     Action loadCaptureUI = () =>
                                     {
                                         tUI.EnableInput(true);
                                         bUI.ShowMsgBoxPanel(false);
                                         PokemonMgr pmgr = PokemonMgr.Instance;
-                                        PokemonDataInDB tpdb = pmgr.GetPokemonDataInDB(bpR.hashId);
-                                        captrued = tpdb.RandomPokemon(bpR.level);
+                                        PokemonDataInDB pkmDB = pmgr.GetPokemonDataInDB(bpR.hashId);
+                                        captured = pkmDB.RandomPokemon(bpR.level);
                                         GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetCeleMonsterData, showCaptureUI);
                                     };
                                     Action captureAnimEnd = () =>
@@ -487,23 +487,23 @@ public class BattleTutorial : MonoBehaviour
                                         bpR.ApplyCaptured(true, captureAnimEnd);
                                     };
 
-                                    hpI = UIEventListener.Get(bUI.catchList[0].gameObject);
-                                    hpI.onClick = (xx) =>
+                                    ballListener = UIEventListener.Get(bUI.catchList[0].gameObject);
+                                    ballListener.onClick = go =>
                                     {
                                         tUI.HideTips();
                                         tUI.EnableInput(false);
                                         tUI.EnableInput(true);
                                         useBall(0);
-                                        if (hpI != null)
-                                            Destroy(hpI);
+                                        if (ballListener != null)
+                                            Destroy(ballListener);
                                     };
                                     bUI.SetSelectBtnState(FSelectType.Catch, true, true);
                                     tUI.EnableInput(true);
-                                    if (cap != null)
-                                        Destroy(cap);
+                                    if (catchBtnListener != null)
+                                        Destroy(catchBtnListener);
                                 };
-                                cap = UIEventListener.Get(bUI.selNodes[0].gameObject);
-                                cap.onClick = (yy) =>
+                                catchBtnListener = UIEventListener.Get(bUI.selNodes[0].gameObject);
+                                catchBtnListener.onClick = go =>
                                 {
                                     clickCaptureBtn();
                                 };
@@ -569,12 +569,12 @@ public class BattleTutorial : MonoBehaviour
         Action pkLEnterAnimEnd = () =>
         {
             BattleMsg.Log(true, Localization.Get("k5126"), null);
-            List<string> balls = new List<string>();
+            List<string> ballIcons = new List<string>();
             for (int i = 0, len = this.balls.Count; i < len; i++)
             {
-                balls.Add(this.balls[i].GetItemIconName());
+                ballIcons.Add(this.balls[i].GetItemIconName());
             }
-            bUI.UpdateCatchList(this.balls, balls);
+            bUI.UpdateCatchList(this.balls, ballIcons);
             bUI.UpdateSkillList(bpL, bpL.skills);
             bUI.SetSelectBtnState(FSelectType.Catch, true, false);
             bUI.SetSelectBtnState(FSelectType.Recover, true, false);
