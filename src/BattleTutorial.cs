@@ -612,7 +612,6 @@ public class BattleTutorial : MonoBehaviour
             vsaInfo.leftPlayer = "icon_Assistant";
             vsaInfo.rightPlayer = bpR.icon;
 
-            vsaInfo.leftPokemonBall = new int[6];
             vsaInfo.leftPokemonBall = new int[] { 1, 3, 3, 3, 3, 3 };
             vsaInfo.rightPokemonBall = new int[] { 1, 3, 3, 3, 3, 3 };
             vsaInfo.leftName = Localization.Get("k10003");
