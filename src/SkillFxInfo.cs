@@ -3,12 +3,12 @@ using UnityEngine;
 
 public class SkillFxInfo
 {
-    public SkillFxInfo(LeftPairTarget u, List<LeftPairTarget> d, List<LeftPairTarget> b, List<LeftPairTarget> a)
+    public SkillFxInfo(LeftPairTarget user, List<LeftPairTarget> dmgTargets, List<LeftPairTarget> bufTargets, List<LeftPairTarget> abnTargets)
     {
-        user = u;
-        dmgTargets = d;
-        bufTargets = b;
-        abnTargets = a;
+        this.user = user;
+        this.dmgTargets = dmgTargets;
+        this.bufTargets = bufTargets;
+        this.abnTargets = abnTargets;
     }
 
     public LeftPairTarget user { get; private set; }
