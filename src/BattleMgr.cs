@@ -55,7 +55,7 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         turns = 0;
         outcome = Outcome.None;
         protectedPkm = null;
-        SkillMissHitDeal.Instance.DataRest();
+        SkillMissHitDeal.Instance.DataReset();
         StartCoroutine(Run(sceneType, end));
     }
 

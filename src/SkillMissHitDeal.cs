@@ -11,7 +11,7 @@ public class SkillMissHitDeal
     [NonSerialized]
     public bool isMove = false;
     [NonSerialized]
-    public bool haxiBOOL = false;
+    public bool leftDontMove = false;
     [NonSerialized]
     public int skill = 0;
     [NonSerialized]
@@ -44,7 +44,7 @@ public class SkillMissHitDeal
         }
     }
 
-    public void DataRest()
+    public void DataReset()
     {
         dontMoveTurn = 0;
         isMove = false;
@@ -67,7 +67,7 @@ public class SkillMissHitDeal
             case 1277:
                 if (lastSkillActioner.actionAble == true)
                 {
-                    dontMoveTurn = Convert.ToInt32(BattleMgr.Instance.turns);
+                    dontMoveTurn = BattleMgr.Instance.turns;
                     lastSkillActioner.actionAble = false;
                     isMove = true;
                     if (!lastSkillActioner.teamLeft)
@@ -76,7 +76,7 @@ public class SkillMissHitDeal
                     }
                     if (lastSkillActioner.teamLeft)
                     {
-                        haxiBOOL = true;
+                        leftDontMove = true;
                     }
                     //不允许动
                 }
