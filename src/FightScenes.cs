@@ -129,30 +129,28 @@ public class FightScenes : MonoBehaviour
         catchBall.gameObject.SetActive(true);
         catchBall.position = throwPoint.position;
         catchBall.localScale = cbScale;
-        Vector3 pos1 = elves.GetElvesTopPos();
-        Vector3 pos2 = elves.GetElvesBottomPos();
-        float height = (pos1.y - pos2.y);
-        Vector3 pos4 = pos2;
-        pos4.y += height * 0.7f;
-        pos4.z -= 0.1f;
+        Vector3 topPos = elves.GetElvesTopPos();
+        Vector3 bottomPos = elves.GetElvesBottomPos();
+        float height = (topPos.y - bottomPos.y);
+        Vector3 jumpPos = bottomPos;
+        jumpPos.y += height * 0.7f;
+        jumpPos.z -= 0.1f;
         float time = 0.9f;
         catchBall.DORotate(new Vector3(0f, 0f, -360f * 5f), time, RotateMode.WorldAxisAdd).SetEase(Ease.Linear);
-        var tweener2 = catchBall.DOJump(pos4, 0.5f, 1, time).SetEase(Ease.Linear);
-        tweener2.OnComplete(() =>
+        catchBall.DOJump(jumpPos, 0.5f, 1, time).SetEase(Ease.Linear).OnComplete(() =>
         {
             catchEffect.transform.position = catchBall.position;
             catchEffect.Play();
             ResourceMgr<AudioClip, AudioManager>.Instance.PlaySound(SoundType.ReleaseBall);
             var elvImg = elves.elvesImg;
-            var tweener3 = elvImg.DOScale(0f, 0.6f);
-            elvImg.DOMove(pos4, 0.6f);
-            tweener3.OnComplete(() =>
+            var shrink = elvImg.DOScale(0f, 0.6f);
+            elvImg.DOMove(jumpPos, 0.6f);
+            shrink.OnComplete(() =>
             {
-                Vector3 lc = catchBall.localScale;
-                pos2.y += lc.y * 0.5f;
-                var tweener4 = catchBall.DOMove(pos2, 1.35f);
-                tweener4.SetEase(Ease.OutBounce);
-                tweener4.OnComplete(() =>
+                bottomPos.y += catchBall.localScale.y * 0.5f;
+                var drop = catchBall.DOMove(bottomPos, 1.35f);
+                drop.SetEase(Ease.OutBounce);
+                drop.OnComplete(() =>
                 {
                     StartCoroutine(CatchElvesFollowUp(elves, bSuccess, fl));
                 });
@@ -174,19 +172,19 @@ public class FightScenes : MonoBehaviour
         else
         {
             ResourceMgr<AudioClip, AudioManager>.Instance.PlaySound(SoundType.CaptureFailure);
-            float pt = catchLoseEF.duration * 0.5f;
+            float halfTime = catchLoseEF.duration * 0.5f;
             catchLoseEF.transform.position = catchBall.position;
             catchLoseEF.Play();
-            yield return new WaitForSeconds(pt);
-            catchBall.DOScale(0f, pt);
+            yield return new WaitForSeconds(halfTime);
+            catchBall.DOScale(0f, halfTime);
             elves.Reset();
             var elvImg = elves.elvesImg;
-            var les = elvImg.localScale;
+            var imgScale = elvImg.localScale;
             elvImg.localScale = Vector3.zero;
-            var v31 = elvImg.position;
+            var imgPos = elvImg.position;
             elvImg.position = catchBall.position;
-            elvImg.DOScale(les, pt);
-            elvImg.DOMove(v31, pt);
+            elvImg.DOScale(imgScale, halfTime);
+            elvImg.DOMove(imgPos, halfTime);
             while (catchLoseEF.isPlaying) yield return null;
             if (fl != null) fl();
         }
@@ -201,8 +199,7 @@ public class FightScenes : MonoBehaviour
             pos.z -= 0.1f;
         else
             pos.z += 0.1f;
-        var t1 = enterEffect.transform;
-        t1.position = pos;
+        enterEffect.transform.position = pos;
         enterEffect.Play();
     }
 
@@ -237,8 +234,8 @@ public class FightScenes : MonoBehaviour
     {
         Vector3 scPos1 = mCamera.WorldToScreenPoint(pos1);
         Vector3 scPos2 = mCamera.WorldToScreenPoint(pos2);
-        Vector3 vec3 = scPos2 - scPos1;
-        return Mathf.Atan2(vec3.y, vec3.x);
+        Vector3 delta = scPos2 - scPos1;
+        return Mathf.Atan2(delta.y, delta.x);
     }
 
     /// <summary>
@@ -276,11 +273,11 @@ public class FightScenes : MonoBehaviour
     /// <returns></returns>
     public int GetUsingFENumber(bool bEnemy)
     {
-        int c = 0;
+        int count = 0;
         List<FightElvesControl> fecs = bEnemy ? enemyFightElves : ourFightElves;
         foreach (var fec in fecs)
-            if (fec.isUse) c++;
-        return c;
+            if (fec.isUse) count++;
+        return count;
     }
 
     public List<string> GetFightElvesCtrlNames(bool bEnemy)
