@@ -41,10 +41,10 @@ public class FightElvesControl : MonoBehaviour
     private void SetMaskTexture(SkillMaskType type)
     {
         var list = FightManager.Instance.maskTexList;
-        int num = (int)type;
-        if (list != null && list.Count > num)
+        int index = (int)type;
+        if (list != null && list.Count > index)
         {
-            maskControl.SetMaskTexture(list[num]);
+            maskControl.SetMaskTexture(list[index]);
         }
     }
 
@@ -147,13 +147,13 @@ public class FightElvesControl : MonoBehaviour
         {
             dir = Vector3.forward;
         }
-        Vector3 tb = elvesImg.position;
+        Vector3 startPos = elvesImg.position;
         //播放攻击动作
-        elvesImg.DOMove(tb + dir * 0.25f, 0.15f)
+        elvesImg.DOMove(startPos + dir * 0.25f, 0.15f)
             .SetEase(Ease.Linear)
             .OnComplete(() =>
             {
-                elvesImg.DOMove(tb, 0.15f)
+                elvesImg.DOMove(startPos, 0.15f)
                     .SetEase(Ease.Linear)
                     .OnComplete(() =>
                     {
@@ -192,30 +192,30 @@ public class FightElvesControl : MonoBehaviour
 
     private void PlayEnterAnim(bool bOur, System.Action fl)
     {
-        Vector3 s1 = elvesImg.localScale;
-        Vector3 s2 = batholith.localScale;
-        Vector3 p1 = elvesImg.localPosition;
-        Vector3 p2 = new Vector3(p1.x, 1, p1.z);
-        Vector3 p3 = GetElvesTopPos();
+        Vector3 imgScale = elvesImg.localScale;
+        Vector3 baseScale = batholith.localScale;
+        Vector3 imgPos = elvesImg.localPosition;
+        Vector3 startPos = new Vector3(imgPos.x, 1, imgPos.z);
+        Vector3 topPos = GetElvesTopPos();
          
         elvesImg.localScale = Vector3.zero;
         batholith.localScale = Vector3.zero;
-        elvesImg.localPosition = p2;
+        elvesImg.localPosition = startPos;
 
         //播放精灵进场效果
-        FightScenes.Instance.PlayEnterEffect(transform.TransformPoint(p2), bOur);
+        FightScenes.Instance.PlayEnterEffect(transform.TransformPoint(startPos), bOur);
         //播放出场动画
-        elvesImg.DOScale(s1, enterTime)
+        elvesImg.DOScale(imgScale, enterTime)
             .OnComplete(() =>
             {
-                elvesImg.DOLocalMove(p1, enterTime * 0.5f)
+                elvesImg.DOLocalMove(imgPos, enterTime * 0.5f)
                     .SetEase(Ease.OutQuad)
                     .OnComplete(() => 
                     {
-                        feMsgNode.Move(p3, enterTime * 0.5f, bOur ? 130 : 330);
+                        feMsgNode.Move(topPos, enterTime * 0.5f, bOur ? 130 : 330);
                     });
 
-                batholith.DOScale(s2, enterTime)
+                batholith.DOScale(baseScale, enterTime)
                     .OnComplete(() =>
                     {
                         if (fl != null) { fl(); }
@@ -245,7 +245,7 @@ public class FightElvesControl : MonoBehaviour
     {
         FightScenes.Instance.PlayRunAwayEffect(GetElvesBottomPos());
         Vector3 pos = elvesImg.transform.position;
-        Vector3 rcp = pos;
+        Vector3 startPos = pos;
         pos.y += 0.2f;
         elvesImg.DOMove(pos, 0.5f)
             .SetEase(Ease.Linear)
@@ -266,7 +266,7 @@ public class FightElvesControl : MonoBehaviour
                 }
                 else
                 {
-                    elvesImg.DOJump(rcp, 0.2f, 2, 1f)
+                    elvesImg.DOJump(startPos, 0.2f, 2, 1f)
                         .SetEase(Ease.Linear)
                         .OnComplete(() =>
                         {
