@@ -17,18 +17,18 @@ public class NamiCaveDailyBattle
         }
     }
 
-    static List<int[]> _dts;
-    static List<int[]> dts
+    static List<int[]> _refreshTimes;
+    static List<int[]> refreshTimes
     {
         get
         {
-            if (null == _dts)
+            if (null == _refreshTimes)
             {
-                _dts = new List<int[]>();
-                _dts.Add(new int[] { 8, 0, 0 });
-                _dts.Add(new int[] { 18, 0, 0 });
+                _refreshTimes = new List<int[]>();
+                _refreshTimes.Add(new int[] { 8, 0, 0 });
+                _refreshTimes.Add(new int[] { 18, 0, 0 });
             }
-            return _dts;
+            return _refreshTimes;
         }
     }
 
@@ -154,12 +154,12 @@ public class NamiCaveDailyBattle
             loadData.battleState = NPCBattleState.BattleAndGetAwards;
         }
 
-        NPCLoadData lD = gameData.GetNPCLoadData("k10099", GameAreaType.TC_naimeidongxue_dating);
-        if (null != lD) lD.ignoreBlock = false;
-        lD = gameData.GetNPCLoadData("k10100", GameAreaType.TC_naimeidongxue_dating);
-        if (null != lD) lD.ignoreBlock = false;
-        lD = gameData.GetNPCLoadData("k10101", GameAreaType.TC_naimeidongxue_dating);
-        if (null != lD) lD.ignoreBlock = false;
+        NPCLoadData npcData = gameData.GetNPCLoadData("k10099", GameAreaType.TC_naimeidongxue_dating);
+        if (null != npcData) npcData.ignoreBlock = false;
+        npcData = gameData.GetNPCLoadData("k10100", GameAreaType.TC_naimeidongxue_dating);
+        if (null != npcData) npcData.ignoreBlock = false;
+        npcData = gameData.GetNPCLoadData("k10101", GameAreaType.TC_naimeidongxue_dating);
+        if (null != npcData) npcData.ignoreBlock = false;
     }
 
     static bool NeedRefreshNPCBattle(string timeStamp)
@@ -169,20 +169,20 @@ public class NamiCaveDailyBattle
             Debug.LogWarning("[Error] 获取到的时间戳失败！！来自http请求");
             return false;
         }
-        DateTime wordDate = DateTimeHelper.GetWorldDate(timeStamp);
+        DateTime worldDate = DateTimeHelper.GetWorldDate(timeStamp);
         DateTime gameDataDate = GetGameDataTime();
         bool needRefresh = false;
         if (string.IsNullOrEmpty(DataManager.I.currData.nami_cd))
         {
             needRefresh = true;
         }
-        else if (!DateTimeHelper.Cross(wordDate, gameDataDate, dts))
+        else if (!DateTimeHelper.Cross(worldDate, gameDataDate, refreshTimes))
         {
             needRefresh = true;
         }
         if (!needRefresh)
         {
-            Debug.LogWarning("[Info] 世界时间[" + wordDate.ToString() + "], 存档时间[" + gameDataDate.ToString() + "]");
+            Debug.LogWarning("[Info] 世界时间[" + worldDate.ToString() + "], 存档时间[" + gameDataDate.ToString() + "]");
         }
         else
         {
