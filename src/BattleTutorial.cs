@@ -155,17 +155,17 @@ public class BattleTutorial : MonoBehaviour
                     BattleResult result = new BattleResult();
                     result.leftWinner = true;
 
-                    UIInfo bI = new UIInfo();
-                    bI.pkmId = bpL.hashId;
-                    bI.pokemonName = bpL.pkmName;
-                    bI.iconName = bpL.icon;
+                    UIInfo info = new UIInfo();
+                    info.pkmId = bpL.hashId;
+                    info.pokemonName = bpL.pkmName;
+                    info.iconName = bpL.icon;
                     PokemonData curData = gd.GetPokemon(0);
-                    bI.abilitiesUp = curData.struggling.Clone();
-                    bI.oldLevel = curData.lv;
-                    bI.oldHealth = curData.hp;
-                    bI.oldExp = curData.exp;
-                    bI.expMaxOld = curData.GetExpNeed();
-                    result.baseInfo.Add(bI);
+                    info.abilitiesUp = curData.struggling.Clone();
+                    info.oldLevel = curData.lv;
+                    info.oldHealth = curData.hp;
+                    info.oldExp = curData.exp;
+                    info.expMaxOld = curData.GetExpNeed();
+                    result.baseInfo.Add(info);
 
                     curData.ApplyExpUp(bpR.exp);
                     curData.struggling.AddStruggling(bpR.struggling);
@@ -178,18 +178,18 @@ public class BattleTutorial : MonoBehaviour
                             skillLearned = newSkillLearned
                         });
 
-                    PokemonAbility curA = curData.struggling.Clone();
-                    bI.abilitiesUp.health = curA.health - bI.abilitiesUp.health;
-                    bI.abilitiesUp.attack = curA.attack - bI.abilitiesUp.attack;
-                    bI.abilitiesUp.defence = curA.defence - bI.abilitiesUp.defence;
-                    bI.abilitiesUp.specificAttack = curA.specificAttack - bI.abilitiesUp.specificAttack;
-                    bI.abilitiesUp.specificDefence = curA.specificDefence - bI.abilitiesUp.specificDefence;
-                    bI.abilitiesUp.speed = curA.speed - bI.abilitiesUp.speed;
-                    bI.newLevel = curData.lv;
-                    bI.newHealth = curData.hp;
-                    bI.curExp = curData.GetExp();
-                    bI.expMax = curData.GetExpNeed();
-                    if (!bI.LevelUped())
+                    PokemonAbility newEffort = curData.struggling.Clone();
+                    info.abilitiesUp.health = newEffort.health - info.abilitiesUp.health;
+                    info.abilitiesUp.attack = newEffort.attack - info.abilitiesUp.attack;
+                    info.abilitiesUp.defence = newEffort.defence - info.abilitiesUp.defence;
+                    info.abilitiesUp.specificAttack = newEffort.specificAttack - info.abilitiesUp.specificAttack;
+                    info.abilitiesUp.specificDefence = newEffort.specificDefence - info.abilitiesUp.specificDefence;
+                    info.abilitiesUp.speed = newEffort.speed - info.abilitiesUp.speed;
+                    info.newLevel = curData.lv;
+                    info.newHealth = curData.hp;
+                    info.curExp = curData.GetExp();
+                    info.expMax = curData.GetExpNeed();
+                    if (!info.LevelUped())
                         curData.SetSkillEquipedPP(bpL.skills);
                     result.CaculateExpInfos();
 
