@@ -69,7 +69,7 @@ public class FightCameraCtrl : CustomEffectBase
             enabled = true;
         }
     }
-    private void Resease()
+    private void Release()
     {
         if (bCreated == true)
         {
@@ -104,7 +104,7 @@ public class FightCameraCtrl : CustomEffectBase
             .SetEase(DG.Tweening.Ease.Linear)
             .OnComplete(() =>
             {                  
-                Resease();
+                Release();
                 if (fl != null)
                 {
                     fl();
