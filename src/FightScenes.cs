@@ -53,20 +53,20 @@ public class FightScenes : MonoBehaviour
     {
         FightManager fm = FightManager.Instance;
         if (ourCount > fm.ourPosCtrlNodes.Count) ourCount = fm.ourPosCtrlNodes.Count;
-        var n1 = fm.ourPosCtrlNodes[ourCount - 1];
+        var ourNode = fm.ourPosCtrlNodes[ourCount - 1];
         if (enemyCount > fm.enemyPosCtrlNodes.Count) enemyCount = fm.enemyPosCtrlNodes.Count;
-        var n2 = fm.enemyPosCtrlNodes[enemyCount - 1];
+        var enemyNode = fm.enemyPosCtrlNodes[enemyCount - 1];
         ourPosDatas = new List<Vector3>();
-        ourPosDatas.Add(Vector3.Lerp(nearPosL.position, nearPosR.position, n1.startPos));
+        ourPosDatas.Add(Vector3.Lerp(nearPosL.position, nearPosR.position, ourNode.startPos));
         for (int i = 1; i < ourCount; i++)
         {
-            ourPosDatas.Add(Vector3.Lerp(nearPosL.position, nearPosR.position, n1.startPos + i * n1.offest));
+            ourPosDatas.Add(Vector3.Lerp(nearPosL.position, nearPosR.position, ourNode.startPos + i * ourNode.offest));
         }
         enemyPosDatas = new List<Vector3>();
-        enemyPosDatas.Add(Vector3.Lerp(farPosL.position, farPosR.position, n2.startPos));
+        enemyPosDatas.Add(Vector3.Lerp(farPosL.position, farPosR.position, enemyNode.startPos));
         for (int i = 1; i < enemyCount; i++)
         {
-            enemyPosDatas.Add(Vector3.Lerp(farPosL.position, farPosR.position, n2.startPos - i * n2.offest));
+            enemyPosDatas.Add(Vector3.Lerp(farPosL.position, farPosR.position, enemyNode.startPos - i * enemyNode.offest));
         }
     }
 
