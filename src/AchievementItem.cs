@@ -168,11 +168,11 @@ public class AchievementItem : MonoBehaviour
         icon.mainTexture = texture;
     }
 
-    void ProcessAll(int num)
+    void ProcessAll(int curNum)
     {
-        if (!ShowState(num, achievement.totalNum))
+        if (!ShowState(curNum, achievement.totalNum))
         {
-            stateLabel.text = "(" + num + "/" + achievement.totalNum + ")";
+            stateLabel.text = "(" + curNum + "/" + achievement.totalNum + ")";
         }
     }
 
