@@ -3,25 +3,25 @@ using UnityEngine;
 
 public class BattlePMFallAward
 {
-    public static void GetGodPMAward(BattleResult battleResult, List<BattlePkm> bPMList)
+    public static void GetGodPMAward(BattleResult battleResult, List<BattlePkm> pokemons)
     {
         PokemonMgr pm = PokemonMgr.Instance;
-        for(int i = 0; i < bPMList.Count; ++i)
+        for(int i = 0; i < pokemons.Count; ++i)
         {
-            BattlePkm bP = bPMList[i];
-            PokemonAISettings settings = pm.GetPokemonAISettings(bP.pmAiSettingID);
+            BattlePkm pkm = pokemons[i];
+            PokemonAISettings settings = pm.GetPokemonAISettings(pkm.pmAiSettingID);
             Gold(settings, battleResult);
             Item(settings, battleResult);
         }
     }
 
-    public static void GetPMAward(BattleResult battleResult, List<BattlePkm> bPMList)
+    public static void GetPMAward(BattleResult battleResult, List<BattlePkm> pokemons)
     {
         PokemonMgr pm = PokemonMgr.Instance;
-        for (int i = 0; i < bPMList.Count; ++i)
+        for (int i = 0; i < pokemons.Count; ++i)
         {
-            BattlePkm bP = bPMList[i];
-            PokemonAISettings settings = pm.GetPokemonAISettings(bP.pmAiSettingID);
+            BattlePkm pkm = pokemons[i];
+            PokemonAISettings settings = pm.GetPokemonAISettings(pkm.pmAiSettingID);
             Gold(settings, battleResult);
             Item(settings, battleResult);
         }
@@ -73,15 +73,15 @@ public class BattlePMFallAward
         }
     }
 
-    public static void PMFallAwards(BattleResult br)
+    public static void PMFallAwards(BattleResult battleResult)
     {
         GameData gd = DataManager.I.currData;
         GetAwardsManager ga = MonoSingleton<GetAwardsManager>.Instance;
         ItemMgr im = MonoSingleton<ItemMgr>.Instance;
-        for (int i = 0; i < br.awardIds.Count; ++i)
+        for (int i = 0; i < battleResult.awardIds.Count; ++i)
         {
-            int id = br.awardIds[i];
-            int amount = br.awardAmounts[i];
+            int id = battleResult.awardIds[i];
+            int amount = battleResult.awardAmounts[i];
             if (id == 4001)
             {
                 gd.ChangeGold(amount);
@@ -103,31 +103,31 @@ public class BattlePMFallAward
         }
     }
 
-    public static void GodPMFallAwards(BattleResult br, List<BattlePkm> bPMList)
+    public static void GodPMFallAwards(BattleResult battleResult, List<BattlePkm> pokemons)
     {
         GameData gd = DataManager.I.currData;
         GetAwardsManager ga = MonoSingleton<GetAwardsManager>.Instance;
         ItemMgr im = MonoSingleton<ItemMgr>.Instance;
 
-        BattlePkm bP;
+        BattlePkm pkm;
         //个数
         int awardsNum = 0;
         //物品id
         int itemId = 0;
-        for(int j = 0; j < bPMList.Count; j++)
+        for(int j = 0; j < pokemons.Count; j++)
         {
-            bP = bPMList[j];
+            pkm = pokemons[j];
 
-            float hpRate = bP.GetHealthRate();
+            float hpRate = pkm.GetHealthRate();
             if (hpRate <= 0.1F) { awardsNum = 7; }
             else if (hpRate > 0.1F && hpRate <= 0.2f) { awardsNum = 5; }
             else if (hpRate > 0.2F && hpRate <= 0.3f) { awardsNum = 3; }
             else if (hpRate > 0.3f && hpRate <= 0.4f) { awardsNum = 2; }
             else if (hpRate > 0.4f && hpRate < 0.5f) { awardsNum = 1; }
-            else if (DataManager.I.currData.isTheFirstToBattleWithMonster(bP.hashId)) { awardsNum = 1; }
+            else if (DataManager.I.currData.isTheFirstToBattleWithMonster(pkm.hashId)) { awardsNum = 1; }
             else { continue; }
 
-            switch (bP.hashId)
+            switch (pkm.hashId)
             {
                 case 10070:
                     itemId = 3147;
@@ -168,7 +168,7 @@ public class BattlePMFallAward
         }
     }
 
-    public static void CopyBossFallAwards(List<BattlePkm> bPMList)
+    public static void CopyBossFallAwards(List<BattlePkm> pokemons)
     {
         GameData gd = DataManager.I.currData;
         GetAwardsManager ga = MonoSingleton<GetAwardsManager>.Instance;
