@@ -106,7 +106,7 @@ public class AchievementItem : MonoBehaviour
     /// 获得变更后的成就
     /// </summary>
     /// <param name="hashID"></param>
-    AchievementTool.AchiData GetChangAchevement(int hashID)
+    AchievementTool.AchiData GetChangedAchievement(int hashID)
     {
         List<AchievementTool.AchiData> tempList = AchievementTool.Instance.achiDataList;
         for (int i = 0; i < tempList.Count; i++)
