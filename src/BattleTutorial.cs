@@ -125,9 +125,9 @@ public class BattleTutorial : MonoBehaviour
             ba.target = bpR.GetLeftPairTarget();
             ba.skillId = skillId;
             {
-                int h = (int)bpR.health;
-                int mh = (int)bpR.maxHealth;
-                ba.CaculateSkillForTutorial(h == mh ? Mathf.RoundToInt(mh * 0.5F) : h);
+                int health = (int)bpR.health;
+                int maxHealth = (int)bpR.maxHealth;
+                ba.CaculateSkillForTutorial(health == maxHealth ? Mathf.RoundToInt(maxHealth * 0.5F) : health);
             }
             SkillDataInDB sk = SkillDataMgr.Instance.GetData(ba.skillId);
 
@@ -155,17 +155,17 @@ public class BattleTutorial : MonoBehaviour
                     BattleResult result = new BattleResult();
                     result.leftWinner = true;
 
-                    UIInfo bI = new UIInfo();
-                    bI.pkmId = bpL.hashId;
-                    bI.pokemonName = bpL.pkmName;
-                    bI.iconName = bpL.icon;
+                    UIInfo info = new UIInfo();
+                    info.pkmId = bpL.hashId;
+                    info.pokemonName = bpL.pkmName;
+                    info.iconName = bpL.icon;
                     PokemonData curData = gd.GetPokemon(0);
-                    bI.abilitiesUp = curData.struggling.Clone();
-                    bI.oldLevel = (int)curData.lv;
-                    bI.oldHealth = (int)curData.hp;
-                    bI.oldExp = (int)curData.exp;
-                    bI.expMaxOld = curData.GetExpNeed();
-                    result.baseInfo.Add(bI);
+                    info.abilitiesUp = curData.struggling.Clone();
+                    info.oldLevel = curData.lv;
+                    info.oldHealth = curData.hp;
+                    info.oldExp = curData.exp;
+                    info.expMaxOld = curData.GetExpNeed();
+                    result.baseInfo.Add(info);
 
                     curData.ApplyExpUp(bpR.exp);
                     curData.struggling.AddStruggling(bpR.struggling);
@@ -178,18 +178,18 @@ public class BattleTutorial : MonoBehaviour
                             skillLearned = newSkillLearned
                         });
 
-                    PokemonAbility curA = curData.struggling.Clone();
-                    bI.abilitiesUp.health = curA.health - bI.abilitiesUp.health;
-                    bI.abilitiesUp.attack = curA.attack - bI.abilitiesUp.attack;
-                    bI.abilitiesUp.defence = curA.defence - bI.abilitiesUp.defence;
-                    bI.abilitiesUp.specificAttack = curA.specificAttack - bI.abilitiesUp.specificAttack;
-                    bI.abilitiesUp.specificDefence = curA.specificDefence - bI.abilitiesUp.specificDefence;
-                    bI.abilitiesUp.speed = curA.speed - bI.abilitiesUp.speed;
-                    bI.newLevel = (int)curData.lv;
-                    bI.newHealth = (int)curData.hp;
-                    bI.curExp = curData.GetExp();
-                    bI.expMax = curData.GetExpNeed();
-                    if (!bI.LevelUped())
+                    PokemonAbility newEffort = curData.struggling.Clone();
+                    info.abilitiesUp.health = newEffort.health - info.abilitiesUp.health;
+                    info.abilitiesUp.attack = newEffort.attack - info.abilitiesUp.attack;
+                    info.abilitiesUp.defence = newEffort.defence - info.abilitiesUp.defence;
+                    info.abilitiesUp.specificAttack = newEffort.specificAttack - info.abilitiesUp.specificAttack;
+                    info.abilitiesUp.specificDefence = newEffort.specificDefence - info.abilitiesUp.specificDefence;
+                    info.abilitiesUp.speed = newEffort.speed - info.abilitiesUp.speed;
+                    info.newLevel = curData.lv;
+                    info.newHealth = curData.hp;
+                    info.curExp = curData.GetExp();
+                    info.expMax = curData.GetExpNeed();
+                    if (!info.LevelUped())
                         curData.SetSkillEquipedPP(bpL.skills);
                     result.CaculateExpInfos();
 
@@ -197,7 +197,7 @@ public class BattleTutorial : MonoBehaviour
                     {
                         if (result.IsGetNewSkill())
                         {
-                            Action<GameObject> LoadUINPCallback = go =>
+                            Action<GameObject> showSkillUI = go =>
                             {
                                 Panel_GetNewSkill skUI = go.GetComponent<Panel_GetNewSkill>();
                                 Action skUIClosed = () =>
@@ -207,7 +207,7 @@ public class BattleTutorial : MonoBehaviour
                                 };
                                 skUI.Show(result.newSkInfo, skUIClosed);
                             };
-                            GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetSkill, LoadUINPCallback);
+                            GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetSkill, showSkillUI);
                             return;
                         }
                         release();
@@ -307,10 +307,10 @@ public class BattleTutorial : MonoBehaviour
             vsaInfo.leftPokemonBall = new int[6];
             List<PokemonData> curList = gd.GetPokemons();
             int k = 0;
-            int t = curList.Count;
+            int count = curList.Count;
             for (; k < 6; k++)
             {
-                vsaInfo.leftPokemonBall[k] = k < t ? 1 : 3;
+                vsaInfo.leftPokemonBall[k] = k < count ? 1 : 3;
             }
             vsaInfo.rightPokemonBall = new int[] { 1, 3, 3, 3, 3, 3 };
             vsaInfo.leftName = gd.playerName;
@@ -447,8 +447,8 @@ public class BattleTutorial : MonoBehaviour
                             {
                                 steps = 2;
                                 tUI.ShowTips(steps);
-                                UIEventListener cap = null;
-                                UIEventListener hpI = null;
+                                UIEventListener catchBtnListener = null;
+                                UIEventListener ballListener = null;
                                 Action clickCaptureBtn = () =>
                                 {
                                     tUI.EnableInput(false);
@@ -460,18 +460,18 @@ public class BattleTutorial : MonoBehaviour
 
                                     bUI.SetSelectBtnState(FSelectType.Fight, false, true);
 
-                                    PokemonData captrued = null;
-                                    Action<GameObject> showCaptureUI = g =>
+                                    PokemonData captured = null;
+                                    Action<GameObject> showCaptureUI = go =>
                                     {
-                                        g.GetComponent<UICapturedTip>().Open(CapturedTitle.CapANewPkm, captrued, release, false);
+                                        go.GetComponent<UICapturedTip>().Open(CapturedTitle.CapANewPkm, captured, release, false);
                                     };
                                     Action loadCaptureUI = () =>
                                     {
                                         tUI.EnableInput(true);
                                         bUI.ShowMsgBoxPanel(false);
                                         PokemonMgr pmgr = PokemonMgr.Instance;
-                                        PokemonDataInDB tpdb = pmgr.GetPokemonDataInDB(bpR.hashId);
-                                        captrued = tpdb.RandomPokemon(bpR.level);
+                                        PokemonDataInDB pkmDB = pmgr.GetPokemonDataInDB(bpR.hashId);
+                                        captured = pkmDB.RandomPokemon(bpR.level);
                                         GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetCeleMonsterData, showCaptureUI);
                                     };
                                     Action captureAnimEnd = () =>
@@ -487,23 +487,23 @@ public class BattleTutorial : MonoBehaviour
                                         bpR.ApplyCaptured(true, captureAnimEnd);
                                     };
 
-                                    hpI = UIEventListener.Get(bUI.catchList[0].gameObject);
-                                    hpI.onClick = (xx) =>
+                                    ballListener = UIEventListener.Get(bUI.catchList[0].gameObject);
+                                    ballListener.onClick = go =>
                                     {
                                         tUI.HideTips();
                                         tUI.EnableInput(false);
                                         tUI.EnableInput(true);
                                         useBall(0);
-                                        if (hpI != null)
-                                            Destroy(hpI);
+                                        if (ballListener != null)
+                                            Destroy(ballListener);
                                     };
                                     bUI.SetSelectBtnState(FSelectType.Catch, true, true);
                                     tUI.EnableInput(true);
-                                    if (cap != null)
-                                        Destroy(cap);
+                                    if (catchBtnListener != null)
+                                        Destroy(catchBtnListener);
                                 };
-                                cap = UIEventListener.Get(bUI.selNodes[0].gameObject);
-                                cap.onClick = (yy) =>
+                                catchBtnListener = UIEventListener.Get(bUI.selNodes[0].gameObject);
+                                catchBtnListener.onClick = go =>
                                 {
                                     clickCaptureBtn();
                                 };
@@ -569,12 +569,12 @@ public class BattleTutorial : MonoBehaviour
         Action pkLEnterAnimEnd = () =>
         {
             BattleMsg.Log(true, Localization.Get("k5126"), null);
-            List<string> balls = new List<string>();
+            List<string> ballIcons = new List<string>();
             for (int i = 0, len = this.balls.Count; i < len; i++)
             {
-                balls.Add(this.balls[i].GetItemIconName());
+                ballIcons.Add(this.balls[i].GetItemIconName());
             }
-            bUI.UpdateCatchList(this.balls, balls);
+            bUI.UpdateCatchList(this.balls, ballIcons);
             bUI.UpdateSkillList(bpL, bpL.skills);
             bUI.SetSelectBtnState(FSelectType.Catch, true, false);
             bUI.SetSelectBtnState(FSelectType.Recover, true, false);
@@ -612,7 +612,6 @@ public class BattleTutorial : MonoBehaviour
             vsaInfo.leftPlayer = "icon_Assistant";
             vsaInfo.rightPlayer = bpR.icon;
 
-            vsaInfo.leftPokemonBall = new int[6];
             vsaInfo.leftPokemonBall = new int[] { 1, 3, 3, 3, 3, 3 };
             vsaInfo.rightPokemonBall = new int[] { 1, 3, 3, 3, 3, 3 };
             vsaInfo.leftName = Localization.Get("k10003");

@@ -26,7 +26,7 @@ public class FightCameraCtrl : CustomEffectBase
     {
         Instance = this;
 
-        maskBG = Instantiate(maskBG) as GameObject;
+        maskBG = Instantiate(maskBG);
         maskBG.transform.parent = transform;
         maskBG.transform.localPosition = new Vector3(0, 0, 0.5f);
         maskBG.SetActive(false);
@@ -69,7 +69,7 @@ public class FightCameraCtrl : CustomEffectBase
             enabled = true;
         }
     }
-    private void Resease()
+    private void Release()
     {
         if (bCreated == true)
         {
@@ -104,7 +104,7 @@ public class FightCameraCtrl : CustomEffectBase
             .SetEase(DG.Tweening.Ease.Linear)
             .OnComplete(() =>
             {                  
-                Resease();
+                Release();
                 if (fl != null)
                 {
                     fl();
