@@ -35,16 +35,16 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 		Panel_CelestialMonstersChallange.haveDiamond = DataManager.I.currData.GetDiamond();
 		if (Panel_CelestialMonstersChallange.haveDiamond >= 20)
 		{
-			if (Panel_CelestialMonstersChallange.inspiredCount < 10)
+			if (Panel_CelestialMonstersChallange.inspiredCount < Panel_CelestialMonstersChallange.inspireTotal)
 			{
 				ResourceMgr<AudioClip, AudioManager>.Instance.PlaySound(SoundType.Click);
 				this.canClick = false;
 				DataManager.I.currData.ChangeDiamond(-20);
 				Panel_CelestialMonstersChallange.inspiredCount++;
 				this.Inspire();
-				if (Panel_CelestialMonstersChallange.inspiredCount >= 10)
+				if (Panel_CelestialMonstersChallange.inspiredCount >= Panel_CelestialMonstersChallange.inspireTotal)
 				{
-					Panel_CelestialMonstersChallange.inspiredCount = 10;
+					Panel_CelestialMonstersChallange.inspiredCount = Panel_CelestialMonstersChallange.inspireTotal;
 				}
 				if (this.logCeleMonsterName == "Wood")
 				{
@@ -82,7 +82,7 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 				{
 					this.dataMgr.currData.timeSpaceInspire = Panel_CelestialMonstersChallange.inspiredCount;
 				}
-				if (Panel_CelestialMonstersChallange.inspiredCount == 10)
+				if (Panel_CelestialMonstersChallange.inspiredCount == Panel_CelestialMonstersChallange.inspireTotal)
 				{
 					this.inspireMask.SetActive(true);
 				}
@@ -416,7 +416,7 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 		this.currentUpAttributeLab.text = string.Format("[b]{0}[/b]", (Panel_CelestialMonstersChallange.inspiredCount * 5).ToString() + "%");
 		this.remainderInpserCountLab.text = string.Format("[b]{0}[/b]", (Panel_CelestialMonstersChallange.inspireTotal - Panel_CelestialMonstersChallange.inspiredCount).ToString());
 		this.haveDiamondLab.text = string.Format("[b]{0}[/b]", DataManager.I.currData.GetDiamond().ToString());
-		if (Panel_CelestialMonstersChallange.inspiredCount == 10)
+		if (Panel_CelestialMonstersChallange.inspiredCount == Panel_CelestialMonstersChallange.inspireTotal)
 		{
 			this.inspireMask.SetActive(true);
 		}
@@ -783,17 +783,17 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 
 	private void LoadTexture(string celMonName, string stageName, string labName, string titleBgName)
 	{
-		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(celMonName, 111, delegate(Texture tex1)
+		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(celMonName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex1)
 		{
 			this.celestialMonsterIcon.mainTexture = tex1;
 			this.celestialMonsterIcon.MakePixelPerfect();
 		});
-		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(stageName, 111, delegate(Texture tex2)
+		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(stageName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex2)
 		{
 			this.stage.mainTexture = tex2;
 			this.stage.MakePixelPerfect();
 		});
-		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(titleBgName, 111, delegate(Texture tex4)
+		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(titleBgName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex4)
 		{
 			this.challangeTitleBg.mainTexture = tex4;
 		});
@@ -812,7 +812,7 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 
 	private void SetInspireState()
 	{
-		if (Panel_CelestialMonstersChallange.inspiredCount == 10)
+		if (Panel_CelestialMonstersChallange.inspiredCount == Panel_CelestialMonstersChallange.inspireTotal)
 		{
 			this.inspireMask.SetActive(true);
 		}
@@ -838,7 +838,7 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 		this.challangeTitleBg.mainTexture = null;
 		if (ResourceMgr<Texture, TextureMgr>.Instance != null)
 		{
-			ResourceMgr<Texture, TextureMgr>.Instance.UnLoad(111);
+			ResourceMgr<Texture, TextureMgr>.Instance.UnLoad(Panel_CelestialMonstersChallange.iconGroup1);
 		}
 		this.dataMgr = null;
 		Panel_CelestialMonstersChallange.Instance = null;
