@@ -556,7 +556,7 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 	private void BattleStart(int aiIds)
 	{
 		BattleMgr mgr = global::MonoSingleton<BattleMgr>.Instance;
-		mgr.AddPlayer(BattlePlayer.GenerateCelestialMonsterChallangeSelfPlayer(1f + (float)Panel_CelestialMonstersChallange.inspiredCount * 0.05f, Panel_CelestialMonstersChallange.logChallangeName));
+		mgr.AddPlayer(BattlePlayer.GenerateCelestialMonsterChallangeSelfPlayer(1f + Panel_CelestialMonstersChallange.inspiredCount * 0.05f, Panel_CelestialMonstersChallange.logChallangeName));
 		mgr.AddPlayer(BattlePlayer.GenerateCelestialMonsterPlayer(new List<int>
 		{
 			aiIds

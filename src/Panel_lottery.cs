@@ -258,7 +258,7 @@ public class Panel_lottery : MonoBehaviour
             curLPos.x += SpWidth * r;
             curLPos.y -= SpWidth * c;
 
-            GameObject newAwdsIcon = UnityEngine.Object.Instantiate(TipsPreIcon, TipsObj1_Cont) as GameObject;
+            GameObject newAwdsIcon = UnityEngine.Object.Instantiate(TipsPreIcon, TipsObj1_Cont);
             newAwdsIcon.transform.localPosition = curLPos;
             var award = _lotteryAwardsList[i];
             int hashId = award.hashId;
