@@ -553,13 +553,13 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 		GameUIControl.Instance.DeletePanel(base.gameObject);
 	}
 
-	private void BattleStart(int aiIds)
+	private void BattleStart(int aiId)
 	{
 		BattleMgr mgr = global::MonoSingleton<BattleMgr>.Instance;
 		mgr.AddPlayer(BattlePlayer.GenerateCelestialMonsterChallangeSelfPlayer(1f + Panel_CelestialMonstersChallange.inspiredCount * 0.05f, Panel_CelestialMonstersChallange.logChallangeName));
 		mgr.AddPlayer(BattlePlayer.GenerateCelestialMonsterPlayer(new List<int>
 		{
-			aiIds
+			aiId
 		}, false));
 		FightSceneType fst = FightSceneType.Default;
 		string text = Panel_CelestialMonstersChallange.logChallangeName;
@@ -593,14 +593,14 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 			fst = FightSceneType.Indoor;
 			break;
 		}
-		Action f = delegate()
+		Action startBattle = delegate()
 		{
 			GameUIControl.Instance.ShowTips(false, string.Empty);
 			mgr.StartBattle(BattleMode.GodMonster, fst, new Action<BattleResult>(Panel_CelestialMonstersChallange.BattleEnd));
 			this.ReleaseResource();
 		};
 		GameUIControl.Instance.ShowTips(true, Localization.Get("k5016"));
-		DataManager.I.TrySaveGameData(f);
+		DataManager.I.TrySaveGameData(startBattle);
 	}
 
 	private void PlayEffect(ParticleSystem ps)
@@ -783,19 +783,19 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 
 	private void LoadTexture(string celMonName, string stageName, string labName, string titleBgName)
 	{
-		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(celMonName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex1)
+		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(celMonName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex)
 		{
-			this.celestialMonsterIcon.mainTexture = tex1;
+			this.celestialMonsterIcon.mainTexture = tex;
 			this.celestialMonsterIcon.MakePixelPerfect();
 		});
-		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(stageName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex2)
+		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(stageName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex)
 		{
-			this.stage.mainTexture = tex2;
+			this.stage.mainTexture = tex;
 			this.stage.MakePixelPerfect();
 		});
-		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(titleBgName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex4)
+		ResourceMgr<Texture, TextureMgr>.Instance.LoadUncompressed(titleBgName, Panel_CelestialMonstersChallange.iconGroup1, delegate(Texture tex)
 		{
-			this.challangeTitleBg.mainTexture = tex4;
+			this.challangeTitleBg.mainTexture = tex;
 		});
 	}
 
