@@ -212,9 +212,9 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 											if (text == "TimeSpace")
 											{
 												int timeSpaceId = CeleMonCahllange.TimeSpaceId;
-												string pkmName2 = PokemonMgr.Instance.GetPkmName(timeSpaceId);
-												string pkmHeadImage2 = PokemonMgr.Instance.GetPkmHeadImage(timeSpaceId);
-												this.LoadTexture(pkmHeadImage2, "ThunderStage", "NuleixiTitleLab", "ThunderTitleBg");
+												string pkmName = PokemonMgr.Instance.GetPkmName(timeSpaceId);
+												string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(timeSpaceId);
+												this.LoadTexture(pkmHeadImage, "ThunderStage", "NuleixiTitleLab", "ThunderTitleBg");
 												this.labTitle.text = Localization.Get((!this.isVersion2) ? "k524" : "k516");
 												Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.timeSpaceInspire;
 												this.bigBg.spriteName = "ThunderBigBg";
@@ -222,7 +222,7 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 												this.celestialMonsterLevelLab.text = string.Format("[b]{0}[/b]", 100);
 												this.celestialMonsterAttribute.spriteName = "icon_lei";
 												this.celestialMonsterAttribute2.spriteName = "icon_gedou";
-												this.celestialMonsterNameLab.text = pkmName2;
+												this.celestialMonsterNameLab.text = pkmName;
 												this.challangedGetNameLab.text = string.Empty;
 												this.celestialMonsterDes.text = string.Format(Localization.Get("k6046"), new object[0]);
 												this.SetBeginChallangeLab(true, false);
@@ -232,9 +232,9 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 										else
 										{
 											int wrestleId = CeleMonCahllange.WrestleId;
-											string pkmName3 = PokemonMgr.Instance.GetPkmName(wrestleId);
-											string pkmHeadImage3 = PokemonMgr.Instance.GetPkmHeadImage(wrestleId);
-											this.LoadTexture(pkmHeadImage3, "ThunderStage", "SoilTileBG", "ThunderTitleBg");
+											string pkmName = PokemonMgr.Instance.GetPkmName(wrestleId);
+											string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(wrestleId);
+											this.LoadTexture(pkmHeadImage, "ThunderStage", "SoilTileBG", "ThunderTitleBg");
 											this.labTitle.text = Localization.Get((!this.isVersion2) ? "k527" : "k527");
 											Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.WrestleInspire;
 											this.bigBg.spriteName = "ThunderBigBg";
@@ -242,8 +242,8 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 											this.celestialMonsterLevelLab.text = string.Format("[b]{0}[/b]", 100);
 											this.celestialMonsterAttribute.spriteName = "icon_gedou";
 											this.celestialMonsterAttribute2.spriteName = string.Empty;
-											this.celestialMonsterNameLab.text = pkmName3;
-											this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName3);
+											this.celestialMonsterNameLab.text = pkmName;
+											this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName);
 											this.celestialMonsterDes.text = string.Format(Localization.Get("k6166"), new object[0]);
 											this.SetBeginChallangeLab(true, false);
 											this.PlayEffect(this.Gedou);
@@ -252,9 +252,9 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 									else
 									{
 										int soilId = CeleMonCahllange.SoilId;
-										string pkmName4 = PokemonMgr.Instance.GetPkmName(soilId);
-										string pkmHeadImage4 = PokemonMgr.Instance.GetPkmHeadImage(soilId);
-										this.LoadTexture(pkmHeadImage4, "ThunderStage", "SoilTileBG", "ThunderTitleBg");
+										string pkmName = PokemonMgr.Instance.GetPkmName(soilId);
+										string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(soilId);
+										this.LoadTexture(pkmHeadImage, "ThunderStage", "SoilTileBG", "ThunderTitleBg");
 										this.labTitle.text = Localization.Get((!this.isVersion2) ? "k525" : "k517");
 										Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.soilInspire;
 										this.bigBg.spriteName = "ThunderBigBg";
@@ -262,8 +262,8 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 										this.celestialMonsterLevelLab.text = string.Format("[b]{0}[/b]", 100);
 										this.celestialMonsterAttribute.spriteName = "icon_tu";
 										this.celestialMonsterAttribute2.spriteName = string.Empty;
-										this.celestialMonsterNameLab.text = pkmName4;
-										this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName4);
+										this.celestialMonsterNameLab.text = pkmName;
+										this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName);
 										this.celestialMonsterDes.text = string.Format(Localization.Get("k6044"), new object[0]);
 										this.SetBeginChallangeLab(true, false);
 										this.PlayEffect(this.Soil);
@@ -272,9 +272,9 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 								else
 								{
 									int thunderId = CeleMonCahllange.ThunderId;
-									string pkmName5 = PokemonMgr.Instance.GetPkmName(thunderId);
-									string pkmHeadImage5 = PokemonMgr.Instance.GetPkmHeadImage(thunderId);
-									this.LoadTexture(pkmHeadImage5, "ThunderStage", "ThunderTitleLab", "ThunderTitleBg");
+									string pkmName = PokemonMgr.Instance.GetPkmName(thunderId);
+									string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(thunderId);
+									this.LoadTexture(pkmHeadImage, "ThunderStage", "ThunderTitleLab", "ThunderTitleBg");
 									this.labTitle.text = Localization.Get((!this.isVersion2) ? "k526" : "k518");
 									Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.thunderInspire;
 									this.bigBg.spriteName = "ThunderBigBg";
@@ -282,8 +282,8 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 									this.celestialMonsterLevelLab.text = string.Format("[b]{0}[/b]", 100);
 									this.celestialMonsterAttribute.spriteName = "icon_lei";
 									this.celestialMonsterAttribute2.spriteName = string.Empty;
-									this.celestialMonsterNameLab.text = pkmName5;
-									this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName5);
+									this.celestialMonsterNameLab.text = pkmName;
+									this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName);
 									this.celestialMonsterDes.text = string.Format(Localization.Get("k6147"), new object[0]);
 									this.SetBeginChallangeLab(true, false);
 									this.PlayEffect(this.Thunder);
@@ -292,9 +292,9 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 							else
 							{
 								int machineId = CeleMonCahllange.MachineId;
-								string pkmName6 = PokemonMgr.Instance.GetPkmName(machineId);
-								string pkmHeadImage6 = PokemonMgr.Instance.GetPkmHeadImage(machineId);
-								this.LoadTexture(pkmHeadImage6, "MachineStage", "MachineTitleLab", "MachineTitleBg");
+								string pkmName = PokemonMgr.Instance.GetPkmName(machineId);
+								string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(machineId);
+								this.LoadTexture(pkmHeadImage, "MachineStage", "MachineTitleLab", "MachineTitleBg");
 								this.labTitle.text = Localization.Get((!this.isVersion2) ? "k523" : "k515");
 								Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.machineInspire;
 								this.bigBg.spriteName = "MachineBigBg";
@@ -302,8 +302,8 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 								this.celestialMonsterLevelLab.text = string.Format("[b]{0}[/b]", 100);
 								this.celestialMonsterAttribute.spriteName = "icon_jixie";
 								this.celestialMonsterAttribute2.spriteName = string.Empty;
-								this.celestialMonsterNameLab.text = pkmName6;
-								this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName6);
+								this.celestialMonsterNameLab.text = pkmName;
+								this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName);
 								this.celestialMonsterDes.text = string.Format(Localization.Get("k6047"), new object[0]);
 								this.SetBeginChallangeLab(true, false);
 								if (!this.isVersion2)
@@ -315,9 +315,9 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 						else
 						{
 							int windId = CeleMonCahllange.WindId;
-							string pkmName7 = PokemonMgr.Instance.GetPkmName(windId);
-							string pkmHeadImage7 = PokemonMgr.Instance.GetPkmHeadImage(windId);
-							this.LoadTexture(pkmHeadImage7, "WindStage", "WindTitleLab", "WindTitleBg");
+							string pkmName = PokemonMgr.Instance.GetPkmName(windId);
+							string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(windId);
+							this.LoadTexture(pkmHeadImage, "WindStage", "WindTitleLab", "WindTitleBg");
 							this.labTitle.text = Localization.Get((!this.isVersion2) ? "k522" : "k514");
 							Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.windInspire;
 							this.bigBg.spriteName = "WindBigBg";
@@ -325,8 +325,8 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 							this.celestialMonsterLevelLab.text = string.Format("[b]{0}[/b]", 100);
 							this.celestialMonsterAttribute.spriteName = "icon_feng";
 							this.celestialMonsterAttribute2.spriteName = string.Empty;
-							this.celestialMonsterNameLab.text = pkmName7;
-							this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName7);
+							this.celestialMonsterNameLab.text = pkmName;
+							this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName);
 							this.celestialMonsterDes.text = string.Format(Localization.Get("k6046"), new object[0]);
 							this.SetBeginChallangeLab(true, false);
 							this.PlayEffect(this.Wind);
@@ -335,10 +335,10 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 					else
 					{
 						int waterId = CeleMonCahllange.WaterId;
-						string pkmName8 = PokemonMgr.Instance.GetPkmName(waterId);
+						string pkmName = PokemonMgr.Instance.GetPkmName(waterId);
 						int successChallangeWaterCelestialMonsterCount = this.dataMgr.currData.successChallangeWaterCelestialMonsterCount;
-						string pkmHeadImage8 = PokemonMgr.Instance.GetPkmHeadImage(waterId);
-						this.LoadTexture(pkmHeadImage8, "WaterStage", "WaterTitleLab", "WaterTitleBg");
+						string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(waterId);
+						this.LoadTexture(pkmHeadImage, "WaterStage", "WaterTitleLab", "WaterTitleBg");
 						Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.waterInspire;
 						this.bigBg.spriteName = "WaterBigBg";
 						this.smallBg.spriteName = "WaterSmallBg";
@@ -357,8 +357,8 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 						this.labTitle.text = Localization.Get((!this.isVersion2) ? "k521" : "k513");
 						this.celestialMonsterAttribute.spriteName = "icon_shui";
 						this.celestialMonsterAttribute2.spriteName = string.Empty;
-						this.celestialMonsterNameLab.text = pkmName8;
-						this.challangedGetNameLab.text = string.Format(Localization.Get("k6042"), pkmName8);
+						this.celestialMonsterNameLab.text = pkmName;
+						this.challangedGetNameLab.text = string.Format(Localization.Get("k6042"), pkmName);
 						this.celestialMonsterDes.text = string.Format(Localization.Get("k6044"), new object[0]);
 						this.SetBeginChallangeLab(false, true);
 						if (!this.dataMgr.currData.isChallangeWaterCelestialMonster)
@@ -376,9 +376,9 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 				else
 				{
 					int woodId = CeleMonCahllange.WoodId;
-					string pkmName9 = PokemonMgr.Instance.GetPkmName(woodId);
-					string pkmHeadImage9 = PokemonMgr.Instance.GetPkmHeadImage(woodId);
-					this.LoadTexture(pkmHeadImage9, "WoodStage", "WoodTitleLab", "WoodTitleBg");
+					string pkmName = PokemonMgr.Instance.GetPkmName(woodId);
+					string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(woodId);
+					this.LoadTexture(pkmHeadImage, "WoodStage", "WoodTitleLab", "WoodTitleBg");
 					Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.woodInspire;
 					this.labTitle.text = Localization.Get((!this.isVersion2) ? "k520" : "k512");
 					this.bigBg.spriteName = "WoodBigBg";
@@ -386,8 +386,8 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 					this.celestialMonsterLevelLab.text = string.Format("[b]{0}[/b]", 100);
 					this.celestialMonsterAttribute.spriteName = "icon_mu";
 					this.celestialMonsterAttribute2.spriteName = string.Empty;
-					this.celestialMonsterNameLab.text = pkmName9;
-					this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName9);
+					this.celestialMonsterNameLab.text = pkmName;
+					this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName);
 					this.celestialMonsterDes.text = string.Format(Localization.Get("k6044"), new object[0]);
 					this.SetBeginChallangeLab(true, false);
 					this.PlayEffect(this.isVersion2 ? this.Wood2 : this.Wood);
@@ -396,9 +396,9 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 			else
 			{
 				int fireId = CeleMonCahllange.FireId;
-				string pkmName10 = PokemonMgr.Instance.GetPkmName(fireId);
-				string pkmHeadImage10 = PokemonMgr.Instance.GetPkmHeadImage(fireId);
-				this.LoadTexture(pkmHeadImage10, "FireStage", "FireTitleLab", "FireTitleBg");
+				string pkmName = PokemonMgr.Instance.GetPkmName(fireId);
+				string pkmHeadImage = PokemonMgr.Instance.GetPkmHeadImage(fireId);
+				this.LoadTexture(pkmHeadImage, "FireStage", "FireTitleLab", "FireTitleBg");
 				this.labTitle.text = Localization.Get((!this.isVersion2) ? "k519" : "k511");
 				Panel_CelestialMonstersChallange.inspiredCount = this.dataMgr.currData.fireInspire;
 				this.bigBg.spriteName = "FireBigBg";
@@ -406,8 +406,8 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 				this.celestialMonsterLevelLab.text = string.Format("[b]{0}[/b]", 100);
 				this.celestialMonsterAttribute.spriteName = "icon_huo";
 				this.celestialMonsterAttribute2.spriteName = string.Empty;
-				this.celestialMonsterNameLab.text = pkmName10;
-				this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName10);
+				this.celestialMonsterNameLab.text = pkmName;
+				this.challangedGetNameLab.text = string.Format(Localization.Get("k6041"), pkmName);
 				this.celestialMonsterDes.text = string.Format(Localization.Get("k6043"), new object[0]);
 				this.SetBeginChallangeLab(true, false);
 				this.PlayEffect(this.isVersion2 ? this.Fire2 : this.Fire);
