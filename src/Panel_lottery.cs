@@ -170,8 +170,8 @@ public class Panel_lottery : MonoBehaviour
         UIEventListener.Get(TipsCheck10).onClick = OnClick_TipsCheck10;
         UIEventListener.Get(TipsBtnCoin).onClick = OnClick_TipsBtnCoin;
         UIEventListener.Get(TipsBtnDiamond).onClick = OnClick_TipsBtnDiamond;
-        GameObject k = TipsObjDetails.transform.Find("Close").gameObject;
-        UIEventListener.Get(k).onClick = OnClick_ClickTipsDetailsObj;
+        GameObject closeBtn = TipsObjDetails.transform.Find("Close").gameObject;
+        UIEventListener.Get(closeBtn).onClick = OnClick_ClickTipsDetailsObj;
         TipsDetails_Name = TipsObjDetails.transform.Find("name").GetComponent<UILabel>();
         TipsDetails_Desc = TipsObjDetails.transform.Find("desc").GetComponent<UILabel>();
 
@@ -238,8 +238,8 @@ public class Panel_lottery : MonoBehaviour
             }
         }
         List<LotteryAward> _lotteryAwardsList = new List<LotteryAward>();
-        int leg = TypeID.Length;
-        for (int k = 0; k < leg; k++)
+        int len = TypeID.Length;
+        for (int k = 0; k < len; k++)
         {
             var awards = lotterymgr.GetLotteryAward(TypeID[k]);
             _lotteryAwardsList.AddRange(awards);
@@ -480,14 +480,14 @@ public class Panel_lottery : MonoBehaviour
 
     private void LotteryOnce(Lottery_box box, LotteryPayType type)
     {
-        StartCoroutine(setTime0(box, type));
+        StartCoroutine(DrawOnce(box, type));
     }
     private void LotteryTen(Lottery_box box, LotteryPayType type)
     {
-        StartCoroutine(setTime1(box, type));
+        StartCoroutine(DrawTen(box, type));
     }
 
-    private IEnumerator setTime0(Lottery_box box,LotteryPayType type)
+    private IEnumerator DrawOnce(Lottery_box box,LotteryPayType type)
     {
         if (box != null)
         {
@@ -634,7 +634,7 @@ public class Panel_lottery : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
     }
 
-    private IEnumerator setTime1(Lottery_box box, LotteryPayType type)
+    private IEnumerator DrawTen(Lottery_box box, LotteryPayType type)
     {
         if (box != null)
         {
@@ -701,7 +701,7 @@ public class Panel_lottery : MonoBehaviour
 
                 List<LotteryAward> currentList = new List<LotteryAward>();
 
-                var isImpor = false;
+                var gotTopAward = false;
                 for (int j = 0; j < 10; )
                 {
                     yield return 1;
@@ -719,7 +719,7 @@ public class Panel_lottery : MonoBehaviour
                             if (awardList[i].boxAwardId == 4)
                             {
                                 balanceWeight = 0;
-                                isImpor = true;
+                                gotTopAward = true;
                                 if (awardList[i].hashId == 5000)
                                 {
                                     currentList.Add(new LotteryAward()
@@ -751,7 +751,7 @@ public class Panel_lottery : MonoBehaviour
 
                 if (currpaytype == LotteryPayType.Diamond)
                 {
-                    if (!isImpor)
+                    if (!gotTopAward)
                     {
                         balanceWeight += 150;
                     }
@@ -976,15 +976,15 @@ public class Panel_lottery : MonoBehaviour
         inputList.CopyTo(arry);
         List<T> list = new List<T>();
         list.AddRange(arry);
-        List<T> list2 = new List<T>();
+        List<T> shuffled = new List<T>();
         System.Random randomNo = new System.Random(DateTime.Now.Millisecond);
         while (list.Count > 0)
         {
             int randomIndex = randomNo.Next(0, list.Count);
             T t = list[randomIndex];
             list.Remove(t);
-            list2.Add(t);
+            shuffled.Add(t);
         }
-        return list2;
+        return shuffled;
     }
 }
