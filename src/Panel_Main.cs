@@ -124,8 +124,8 @@ public class Panel_Main : MonoBehaviour {
 			}
 			audioMgr.ClickPlay( SoundType.Click );
 			//ヘルプ
-			GameUIControl.Instance.LoadUINP( GameUIType.pnl_help, (GameObject gxxx)=>{
-				gxxx.GetComponent<UIUpdateNotice>().Open(() => GameUIControl.Instance.DeletePanel(gxxx));
+			GameUIControl.Instance.LoadUINP( GameUIType.pnl_help, (GameObject gu)=>{
+				gu.GetComponent<UIUpdateNotice>().Open(() => GameUIControl.Instance.DeletePanel(gu));
 				if( UISingleton<Panel_Money>.Instance != null )
 				{
 					UISingleton<Panel_Money>.Instance.Show( true, 0.0f );
@@ -139,7 +139,7 @@ public class Panel_Main : MonoBehaviour {
 			}
 			audioMgr.ClickPlay (SoundType.Click);
 			//実績
-			GameUIControl.Instance.LoadUIToPoolNP (GameUIType.Panel_Achievement, (GameObject go2) => {
+			GameUIControl.Instance.LoadUIToPoolNP (GameUIType.Panel_Achievement, (GameObject gu) => {
 			});
 		};
 		
@@ -186,7 +186,7 @@ public class Panel_Main : MonoBehaviour {
 				return ;
 			}
 			Panel_Backpack.OpenBPrec = true;
-			GameUIControl.Instance.LoadUINP(GameUIType.Panel_Backpack,  (GameObject gg) => {
+			GameUIControl.Instance.LoadUINP(GameUIType.Panel_Backpack,  (GameObject gu) => {
 				UISingleton<Panel_Money>.Instance.Show(true, 0.0f);
 			});
 		};
@@ -285,14 +285,14 @@ public class Panel_Main : MonoBehaviour {
 	public void SetAchiMarkState() {
 		System.Func<List<List<Achievement>>, bool> achiIsDone = MonoSingleton<AchievementTool>.Instance.CheckAchievementState;
 		AchievementMan ach = AchievementMan.Instance;
-		List<List<List<Achievement>>> BothTypes = new List<List<List<Achievement>>>()
+		List<List<List<Achievement>>> achiLists = new List<List<List<Achievement>>>()
     {
       ach.pmList, ach.eventList, ach.fightList,ach.missionList,
     };
 
 		achiMark.gameObject.SetActive(false);
-		for (int i = 0; i < BothTypes.Count; i++) {
-			if (achiIsDone(BothTypes[i])) {
+		for (int i = 0; i < achiLists.Count; i++) {
+			if (achiIsDone(achiLists[i])) {
 				achiMark.gameObject.SetActive(true);
 				return;
 			}
