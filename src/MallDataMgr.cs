@@ -22,11 +22,11 @@ public class MallDataMgr : ScriptableObject
 
     public Mall GetMallByItemId(int itemId)
     {
-        foreach (Mall item in mallList)
+        foreach (Mall mall in mallList)
         {
-            if (item.itemId == itemId)
+            if (mall.itemId == itemId)
             {
-                return item;
+                return mall;
             }
         }
 
@@ -55,10 +55,10 @@ public class MallDataMgr : ScriptableObject
         int count = mallList.Count;
         for (int i = 0, c = count; i < c; i++)
         {
-            Mall cvt = mallList[i];
-            if (cvt.hashId == mallId)
+            Mall mall = mallList[i];
+            if (mall.hashId == mallId)
             {
-                return cvt;
+                return mall;
             }
         }
 
