@@ -10,7 +10,7 @@ public class LotteryItem : MonoBehaviour
 
     string hideName;
 
-    public void SetInfo(Texture t, string name, int w, bool isShow = false, bool isItem = true)
+    public void SetInfo(Texture t, string name, int h, bool isShow = false, bool isItem = true)
     {
         tex.mainTexture = t;
         tex.MakePixelPerfect();
@@ -20,26 +20,26 @@ public class LotteryItem : MonoBehaviour
         if (!isItem)
         {
             float tWD = tex.height / (float)tex.width;
-            int maxW = w;
+            int maxH = h;
             if (tex.height <= 256)
             {
-                maxW = 170;
+                maxH = 170;
             }
             else if (tex.height <= 512)
             {
-                maxW = 200;
+                maxH = 200;
             }
-            int tW = Mathf.CeilToInt(maxW / tWD);
+            int tW = Mathf.CeilToInt(maxH / tWD);
             tex.width = tW;
-            tex.height = maxW;
+            tex.height = maxH;
         }
         else
         {
             float tWD = tex.height / (float)tex.width;
-            int maxW = 100;
-            int tW = Mathf.CeilToInt(maxW / tWD);
+            int maxH = 100;
+            int tW = Mathf.CeilToInt(maxH / tWD);
             tex.width = tW;
-            tex.height = maxW;
+            tex.height = maxH;
         }
 
         lab_name.text = this.hideName;
@@ -54,7 +54,7 @@ public class LotteryItem : MonoBehaviour
         lab_name.text = this.hideName;
     }
 
-    public void SetInfo(Texture t,int w,string name, bool isShow = false)
+    public void SetInfo(Texture t,int h,string name, bool isShow = false)
     {
         tex.mainTexture = t;
         tex.MakePixelPerfect();
@@ -62,21 +62,21 @@ public class LotteryItem : MonoBehaviour
 
         float tWD = tex.height / (float)tex.width;
 
-        int maxW = w;
+        int maxH = h;
         if (tex.height == 512)
         {
-            maxW = 350;
+            maxH = 350;
         }
         else if (tex.height == 256)
         {
-            maxW = 250;
+            maxH = 250;
         }
 
-        int tW = Mathf.CeilToInt(maxW / tWD);
+        int tW = Mathf.CeilToInt(maxH / tWD);
         
 
         tex.width = tW;
-        tex.height = maxW;
+        tex.height = maxH;
 
         this.hideName = name;
         lab_name.text = this.hideName;
