@@ -53,11 +53,11 @@ public class Panel_UseItems : MonoBehaviour
         int fishingRodId1 = 3051;
         int fishingRodId2 = 3052;
         int fishingRodId3 = 3053;
-        int result1 = DataManager.I.currData.GetItemAmount(fishingRodId1);
-        int result2 = DataManager.I.currData.GetItemAmount(fishingRodId2);
-        int result3 = DataManager.I.currData.GetItemAmount(fishingRodId3);
+        int amount1 = DataManager.I.currData.GetItemAmount(fishingRodId1);
+        int amount2 = DataManager.I.currData.GetItemAmount(fishingRodId2);
+        int amount3 = DataManager.I.currData.GetItemAmount(fishingRodId3);
 
-        if (result1 <= 0 && result2 <= 0 && result3 <= 0)
+        if (amount1 <= 0 && amount2 <= 0 && amount3 <= 0)
         {
             Panel_Control.Instance.isInstanceFishingRod = false;
             GameUIControl.Instance.DeletePanel(this.gameObject);
