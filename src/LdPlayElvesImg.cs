@@ -129,10 +129,10 @@ public class LdPlayElvesImg : MonoBehaviour
 			int len = arr.Count;
 			for (int i = (int)(len * 0.5f); i > 0; i--)
 			{
-				int ram = Random.Range(0, len);
-				string temp = arr[ram];
-				arr.RemoveAt(ram);
-				arr.Add(temp);
+				int index = Random.Range(0, len);
+				string picked = arr[index];
+				arr.RemoveAt(index);
+				arr.Add(picked);
 			}
 		}
 		else
