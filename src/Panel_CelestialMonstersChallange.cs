@@ -114,11 +114,11 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 		}
 		ResourceMgr<AudioClip, AudioManager>.Instance.PlaySound(SoundType.Click);
 		base.gameObject.SetActive(false);
-		GameUIControl.Instance.LoadUIToPoolNP(GameUIType.pnl_elves, delegate(GameObject gu1)
+		GameUIControl.Instance.LoadUIToPoolNP(GameUIType.pnl_elves, delegate(GameObject gu)
 		{
 			UISingleton<Panel_Money>.Instance.Show(true, 0f);
-			gu1.GetComponent<UIPokemonMenu>().OpenMenu();
-			gu1.GetComponent<UIPokemonMenu>().SetReturnBtnCallBack(delegate()
+			gu.GetComponent<UIPokemonMenu>().OpenMenu();
+			gu.GetComponent<UIPokemonMenu>().SetReturnBtnCallBack(delegate()
 			{
 				UISingleton<Panel_Money>.Instance.Show(false, 0f);
 				base.gameObject.SetActive(true);
@@ -156,11 +156,11 @@ public class Panel_CelestialMonstersChallange : MonoBehaviour
 		if (count > 0)
 		{
 			base.gameObject.SetActive(false);
-			GameUIControl.Instance.LoadUIToPoolNP(GameUIType.pnl_store, delegate(GameObject gu1)
+			GameUIControl.Instance.LoadUIToPoolNP(GameUIType.pnl_store, delegate(GameObject gu)
 			{
 				UISingleton<Panel_Money>.Instance.Show(true, 0f);
-				gu1.GetComponent<UIStoreSelectPkmInStore>().UpdatePanel(0);
-				gu1.GetComponent<UIStoreMain>().SetReturnBtnCallBack(delegate()
+				gu.GetComponent<UIStoreSelectPkmInStore>().UpdatePanel(0);
+				gu.GetComponent<UIStoreMain>().SetReturnBtnCallBack(delegate()
 				{
 					UISingleton<Panel_Money>.Instance.Show(false, 0f);
 					base.gameObject.SetActive(true);
