@@ -105,7 +105,7 @@ public class Panel_UseItems : MonoBehaviour
     /// <summary>
     /// 播种
     /// </summary>
-    public void UseSeed(string str,FruitLandData land)
+    public void UseSeed(string tips,FruitLandData land)
     {
         bg.SetActive(true);
         iconDes.gameObject.SetActive(true);
@@ -135,7 +135,7 @@ public class Panel_UseItems : MonoBehaviour
             UIEventListener.Get(go).onClick = (_go) =>
             {
                 audioMgr.ClickPlay(SoundType.Click);
-                MonoSingleton<FruitLandMgr>.Instance.toPlant(useItemId[btns.IndexOf(_go)],str,land);
+                MonoSingleton<FruitLandMgr>.Instance.toPlant(useItemId[btns.IndexOf(_go)],tips,land);
 
                 Panel_Control.Instance.isInstanceSeed = false;
                 GameUIControl.Instance.DeletePanel(this.gameObject);
