@@ -316,8 +316,8 @@ public class Panel_Main : MonoBehaviour {
 
 		float time;
 		int cnt;
-		GameObject go2;
-		Vector3 temp = btnShow.transform.localPosition;
+		GameObject btn;
+		Vector3 foldPos = btnShow.transform.localPosition;
 
 		if (bShow) {
 			if (btnActivities != null) {
@@ -331,21 +331,21 @@ public class Panel_Main : MonoBehaviour {
 			time = stepTime;
 			cnt = horList.Count-1;
 			for (int i = 0; i < cnt; ++i) {
-				go2 = horList[i];
-				TweenPosition.Begin(go2, time,hposs[i]);
-				TweenAlpha.Begin(go2, time, 1);
+				btn = horList[i];
+				TweenPosition.Begin(btn, time,hposs[i]);
+				TweenAlpha.Begin(btn, time, 1);
 				time+=stepTime;
 			}
-			go2 = horList[cnt];
-			TweenPosition.Begin(go2, time,hposs[cnt]).SetOnFinished(PlayFinish);
-			TweenAlpha.Begin(go2, time, 1);
+			btn = horList[cnt];
+			TweenPosition.Begin(btn, time,hposs[cnt]).SetOnFinished(PlayFinish);
+			TweenAlpha.Begin(btn, time, 1);
 			bPlaying = true;
 			time = stepTime;
 			cnt = verList.Count;
 			for (int i = 0; i < cnt; ++i) {
-				go2 = verList[i];
-				TweenPosition.Begin(go2, time,vposs[i]);
-				TweenAlpha.Begin(go2, time, 1);
+				btn = verList[i];
+				TweenPosition.Begin(btn, time,vposs[i]);
+				TweenAlpha.Begin(btn, time, 1);
 				time+=stepTime;
 			}
 			showIcon.spriteName = "Minus";
@@ -354,21 +354,21 @@ public class Panel_Main : MonoBehaviour {
 			time = stepTime;
 			cnt = horList.Count-1;
 			for (int i = 0; i < cnt; ++i) {
-				go2 = horList[i];
-				TweenPosition.Begin(go2, time,temp);
-				TweenAlpha.Begin(go2, time, 0);
+				btn = horList[i];
+				TweenPosition.Begin(btn, time,foldPos);
+				TweenAlpha.Begin(btn, time, 0);
 				time+=stepTime;
 			}
-			go2 = horList[cnt];
-			TweenPosition.Begin(go2, time,temp).SetOnFinished(PlayFinish);
-			TweenAlpha.Begin(go2, time, 0);
+			btn = horList[cnt];
+			TweenPosition.Begin(btn, time,foldPos).SetOnFinished(PlayFinish);
+			TweenAlpha.Begin(btn, time, 0);
 			bPlaying = true;
             time = stepTime;
 			cnt = verList.Count;
 			for (int i = 0; i < cnt; ++i) {
-				go2 = verList[i];
-				TweenPosition.Begin(go2, time,temp);
-				TweenAlpha.Begin(go2, time, 0);
+				btn = verList[i];
+				TweenPosition.Begin(btn, time,foldPos);
+				TweenAlpha.Begin(btn, time, 0);
 				time+=stepTime;
 			}
 			showIcon.spriteName = "Plus";
@@ -399,13 +399,13 @@ public class Panel_Main : MonoBehaviour {
 		if (bShowCtrl) {
 			Panel_Control.Instance.ShowUI( ! bShow );
 		}
-		Vector3 temp = btnShow.transform.localPosition;
+		Vector3 foldPos = btnShow.transform.localPosition;
 		foreach( GameObject go in horList ){
-			go.transform.localPosition = temp;
+			go.transform.localPosition = foldPos;
 			go.GetComponent <UISprite>().alpha = 0;
 		}
 		foreach( GameObject go in verList ){
-			go.transform.localPosition = temp;
+			go.transform.localPosition = foldPos;
 			go.GetComponent <UISprite>().alpha = 0;
 		}
 		showIcon.spriteName = "Plus";
