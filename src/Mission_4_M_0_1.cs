@@ -35,7 +35,7 @@ public class Mission_4_M_0_1 : Mission {
     }
 
     void Procedure03() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure04);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure04);
     }
 
     void Procedure04() {

@@ -52,7 +52,7 @@ public class Mission_4_M_1_1 : Mission {
 
     void Procedure03() {
         darkelu.TowardToRole(player);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure04);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure04);
     }
 
     void Procedure04() {
@@ -64,7 +64,7 @@ public class Mission_4_M_1_1 : Mission {
     }
 
     void Procedure05() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[1], Procedure06);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[1], Procedure06);
     }
 
     void Procedure06() {
@@ -73,7 +73,7 @@ public class Mission_4_M_1_1 : Mission {
     }
 
     void Procedure07() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[2], Procedure08);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[2], Procedure08);
     }
 
     void Procedure08() {
@@ -86,7 +86,7 @@ public class Mission_4_M_1_1 : Mission {
 
     void Procedure09() {
         darkelu.SetDirection(RoleDir.down);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[3], Procedure10);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[3], Procedure10);
     }
 
     void Procedure10() {
@@ -94,12 +94,12 @@ public class Mission_4_M_1_1 : Mission {
     }
 
     void Procedure11() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[4], Procedure12);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[4], Procedure12);
     }
 
     void Procedure12() {
         assistant.TowardToRole(player);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[5], Procedure13);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[5], Procedure13);
     }
 
     void Procedure13() {
@@ -133,7 +133,7 @@ public class Mission_4_M_1_1 : Mission {
 
     void Procedure16() {
         assistant.TowardToRole(player);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[6], Procedure17);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[6], Procedure17);
     }
 
     void Procedure17() {

@@ -21,7 +21,7 @@ public class Mission_4_M_2_1 : Mission {
     }
 
     void Procedure01() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure02);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure02);
     }
 
     void Procedure02() {

@@ -27,7 +27,7 @@ public class Mission_4_M_3_1 : Mission {
     void Procedure02() {
         assistant.TowardToRole(player);
         player.TowardToRole(assistant);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure03);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure03);
     }
 
     void Procedure03() {

@@ -33,7 +33,7 @@ public class Mission_4_M_4_1 : Mission {
     }
 
     void Procedure03() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure04N1);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure04N1);
     }
 
     void Procedure04N1() {
@@ -52,7 +52,7 @@ public class Mission_4_M_4_1 : Mission {
     }
 
     void Procedure04N4() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[1], Procedure04);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[1], Procedure04);
     }
 
     void Procedure04() {

@@ -18,7 +18,7 @@ public class Mission_4_M_5_1 : Mission {
     }
 
     void Procedure01() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure02);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure02);
     }
 
     void Procedure02() {

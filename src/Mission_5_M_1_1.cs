@@ -53,7 +53,7 @@ public class Mission_5_M_1_1 : Mission {
     void Procedure03() {
         player.TowardToRole(assistant);
         assistant.TowardToRole(player);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure04);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure04);
     }
 
     void Procedure04() {
@@ -64,7 +64,7 @@ public class Mission_5_M_1_1 : Mission {
 
     void Procedure05() {
         player.TowardToRole(cline);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[1], Procedure06);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[1], Procedure06);
     }
 
     void Procedure06() {
@@ -73,7 +73,7 @@ public class Mission_5_M_1_1 : Mission {
 
     void Procedure07() {
         player.TowardToRole(assistant);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[2], Procedure08);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[2], Procedure08);
     }
 
     void Procedure08() {
@@ -81,17 +81,17 @@ public class Mission_5_M_1_1 : Mission {
     }
 
     void Procedure09() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[3], Procedure10);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[3], Procedure10);
     }
 
     void Procedure10() {
         player.TowardToRole(cline);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[4], Procedure11);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[4], Procedure11);
     }
 
     void Procedure11() {
         player.TowardToRole(assistant);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[5], Procedure12);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[5], Procedure12);
     }
 
     void Procedure12() {
@@ -112,7 +112,7 @@ public class Mission_5_M_1_1 : Mission {
 
     void Procedure15() {
         player.TowardToRole(cline);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[6], Procedure16);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[6], Procedure16);
     }
 
     void Procedure16() {
@@ -124,7 +124,7 @@ public class Mission_5_M_1_1 : Mission {
     void Procedure17() {
         player.TowardToRole(assistant);
         cline.gameObject.SetActive(false);
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[7], Procedure18);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[7], Procedure18);
     }
 
     void Procedure18() {
