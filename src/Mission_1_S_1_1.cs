@@ -22,11 +22,11 @@ public class Mission_1_S_1_1 : Mission
         Debug.Log("Mission_1_S_1_1");
         GameUIControl.Instance.NotAllowControl();
 
-        if (state == 1)
+        if (state == UnLocked)
         {
             UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure01);
         }
-        else if(state == 2)
+        else if(state == PickUped)
         {
             Procedure02();
         }
@@ -37,7 +37,7 @@ public class Mission_1_S_1_1 : Mission
     private void Procedure01()
     {
         // 创建自定义状态2，表示对话已结束
-        SetState(2);
+        SetState(PickUped);
 
         GameUIControl.Instance.AllowControl();
     }

@@ -52,7 +52,7 @@ public class Mission_1_S_1_2 : Mission
         if (pokemon.hashId == list[0].hashId)
         {
             DataManager.I.currData.BagRemovePokemon(list[0]);
-            SetState(3);
+            SetState(Finished);
             MissionManager.Instance.SendParam(new MissionParam() { hashId = this.hashId+1 });
             if(Cancel != null)
             {

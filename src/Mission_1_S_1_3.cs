@@ -30,7 +30,7 @@ public class Mission_1_S_1_3 : Mission
             var pd = model.RandomPokemon(1);
             if (pd != null && DataManager.I.currData.CapturePokemon(pd))
             {                
-                SetState(3);
+                SetState(Finished);
                 LogicHelper.WaitForSeconds(() =>
                 {
                     GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetCeleMonsterData, (e) =>
@@ -48,7 +48,7 @@ public class Mission_1_S_1_3 : Mission
     {
         if (immediately)
         {
-            SetState(4);
+            SetState(Awarded);
         }
 
         NPCLoadData npcData = DataManager.I.currData.GetTaskNPCLoadData("k10019");

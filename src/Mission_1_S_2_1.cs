@@ -25,12 +25,12 @@ public class Mission_1_S_2_1 : Mission
         Debug.Log("Mission_3_S_2_1");
         FindNPCInCurrArea(npc => { boos1 = npc; }, "k12119");
         GameUIControl.Instance.NotAllowControl();
-        if (state == 1)
+        if (state == UnLocked)
         {
             //讲话
             MonoSingleton<UIDialogMenu>.Instance.Open(pickUpDialogIds[0], Procedure01);
         }
-        else if (state == 2)
+        else if (state == PickUped)
         {
             Procedure02();
         }
@@ -39,7 +39,7 @@ public class Mission_1_S_2_1 : Mission
 
     private void Procedure01()
     {
-        SetState(2);
+        SetState(PickUped);
         MapManager.Instance.GetExcalmatoryMark().Play(boos1, Procedure01N);
     }
 

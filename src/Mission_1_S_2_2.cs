@@ -81,7 +81,7 @@ public class Mission_1_S_2_2 : Mission
                 DataManager.I.currData.BagRemovePokemon(list[0]);
             else if (bo2 == true)
                 DataManager.I.currData.BagRemovePokemon(list[0]);
-            SetState(3);
+            SetState(Finished);
             //前往流程3D动画
             MissionParam mp = new MissionParam
             {

@@ -13,14 +13,14 @@ public class Mission_1_S_2_3 : Mission
 
     private void Procedure01()
     {
-        SetState(3);
+        SetState(Finished);
         Procedure02();
     }
 
     private void Procedure02()
     {
         if (immediately)
-            SetState(4);
+            SetState(Awarded);
         gameData = DataManager.I.currData;
         NPCLoadData taskNpc = gameData.GetTaskNPCLoadData("k12119");
         taskNpc.areaType = GameAreaType.TEST_T3_H3_L2;

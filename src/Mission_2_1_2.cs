@@ -198,7 +198,7 @@ public class Mission_2_1_2 : Mission
         npcData.battleState = NPCBattleState.BattleAndSendMissionParam;
         npcData.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
 
         assistant.TowardToRole(player);
         UIDialogMenu.Instance.Open(assistant);

@@ -117,7 +117,7 @@ public class Mission_2_2_1 : Mission
         npcData.usePositionSettings = true;
         npcData.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
 
         GameUIControl.Instance.AllowControl();
         Debug.Log("任務結束");

@@ -101,7 +101,7 @@ public class Mission_2_3_1 : Mission
         npcData.loadState = LoadState.LoadAndActive;
         npcData.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

@@ -128,7 +128,7 @@ public class Mission_2_4_1 : Mission
         npcData.battleState = NPCBattleState.BattleAndSendMissionParam;
         npcData.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

@@ -20,7 +20,7 @@ public class Mission_2_S_1_1 : Mission
 
     private void Procedure02()
     {
-        SetState(3);
+        SetState(Finished);
         GameUIControl.Instance.AllowControl();
     }
 

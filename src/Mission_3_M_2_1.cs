@@ -77,7 +77,7 @@ public class Mission_3_M_2_1 : Mission
             null,
             () =>
             {
-                SetState(3);
+                SetState(Finished);
                 GameUIControl.Instance.AllowControl();
             });
     }

@@ -20,12 +20,12 @@ public class Mission_3_S_2_1 : Mission
     {
         Debug.Log("Mission_3_S_2_1");
         GameUIControl.Instance.NotAllowControl();
-        if (state == 1)
+        if (state == UnLocked)
         {
             //讲话
             MonoSingleton<UIDialogMenu>.Instance.Open(pickUpDialogIds[0], Procedure01);
         }
-        else if (state == 2)
+        else if (state == PickUped)
         {
             Procedure02();
         }
@@ -34,7 +34,7 @@ public class Mission_3_S_2_1 : Mission
 
     private void Procedure01()
     {
-        SetState(2);
+        SetState(PickUped);
         GameUIControl.Instance.AllowControl();
     }
 

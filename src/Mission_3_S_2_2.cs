@@ -49,7 +49,7 @@ public class Mission_3_S_2_2 : Mission
         if (pokemon.hashId == list[0].hashId && list[0].lv >= pokemonLv)
         {
             DataManager.I.currData.BagRemovePokemon(pokemon);
-            SetState(3);
+            SetState(Finished);
             //前往流程3D动画
             MissionParam mp = new MissionParam
             {

@@ -13,14 +13,14 @@ public class Mission_3_S_2_3 : Mission
 
     private void Procedure01()
     {
-        SetState(3);
+        SetState(Finished);
         Procedure02();
     }
 
     private void Procedure02()
     {
         if (immediately)
-            SetState(4);
+            SetState(Awarded);
         gameData = DataManager.I.currData;
         NPCLoadData taskNpc = gameData.GetTaskNPCLoadData("k10042");
         taskNpc.areaType = GameAreaType.GD_T2_H3_L1;

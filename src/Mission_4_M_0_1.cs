@@ -64,7 +64,7 @@ public class Mission_4_M_0_1 : Mission {
         task_npc_ld.loadState = LoadState.LoadAndInactive;
         task_npc_ld.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
 
         GameUIControl.Instance.AllowControl();
     }

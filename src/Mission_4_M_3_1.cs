@@ -53,7 +53,7 @@ public class Mission_4_M_3_1 : Mission {
         task_npc_ld.loadState = LoadState.LoadAndActive;
         task_npc_ld.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
         
         GameUIControl.Instance.AllowControl();
     }

@@ -88,7 +88,7 @@ public class Mission_4_M_4_1 : Mission {
         task_npc_ld.battleState = NPCBattleState.BattleAndSendMissionParam;
         task_npc_ld.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
 
         GameUIControl.Instance.AllowControl();
     }

@@ -189,7 +189,7 @@ public class Mission_5_M_1_1 : Mission {
         ftp.x = 13;
         ftp.y = 62;
         MapManager.Instance.FastTravel(ftp, null, () => {
-            SetState(3);
+            SetState(Finished);
             GameUIControl.Instance.AllowControl();
         });
     }

@@ -9,12 +9,12 @@ public class Mission_5_S_2_1 : Mission
     {
         Debug.Log("Mission_5_S_2_1");
         GameUIControl.Instance.NotAllowControl();
-        if (state == 1)
+        if (state == UnLocked)
         {
             //讲话
             MonoSingleton<UIDialogMenu>.Instance.Open(pickUpDialogId, Procedure01);
         }
-        else if (state == 2)
+        else if (state == PickUped)
         {
             Procedure02();
         }
@@ -23,7 +23,7 @@ public class Mission_5_S_2_1 : Mission
 
     private void Procedure01()
     {
-        SetState(2);
+        SetState(PickUped);
         GameUIControl.Instance.AllowControl();
     }
 
@@ -52,7 +52,7 @@ public class Mission_5_S_2_1 : Mission
     {
         MonoSingleton<UIDialogMenu>.Instance.Open(successDialogId, null);
         if (immediately)
-            SetState(4);
+            SetState(Awarded);
         gameData = DataManager.I.currData;
         NPCLoadData taskNpc = gameData.GetTaskNPCLoadData("k10060");
         taskNpc.areaType = GameAreaType.Gang_T2_H5_L1;
