@@ -46,9 +46,8 @@ public class Mission_1_S_1_1 : Mission
     {
         List<PokemonData> ps = DataManager.I.currData.GetPokemons();
 
-        int ps_len = ps.Count;
         pd_data = null;
-        for (int i = 0; i < ps_len; i++)
+        for (int i = 0; i < ps.Count; i++)
         {
             if (ps[i].hashId == pokemonId)
             {

@@ -57,9 +57,8 @@ public class Mission_1_S_2_1 : Mission
     {
         #region 检查精灵是否符合
         List<PokemonData> pks = DataManager.I.currData.GetPokemons();
-        int temp = pks.Count;
         pd_data = null;
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < pks.Count; i++)
         {
             if ((pks[i].hashId == pokemonId1 && pks[i].lv >= lv1)
                 || (pks[i].hashId == pokemonId2 && pks[i].lv >= lv2))

@@ -27,8 +27,7 @@ public class Mission_1_S_2_2 : Mission
         Debug.Log("Mission_1_S_2_2");
         #region 拿到两个精灵的依赖
         List<PokemonData> pks = DataManager.I.currData.GetPokemons();
-        int temp = pks.Count;
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < pks.Count; i++)
         {
             if (pks[i].hashId == pokemonId1 && pks[i].lv >= lv1)
             {

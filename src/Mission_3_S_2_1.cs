@@ -42,8 +42,7 @@ public class Mission_3_S_2_1 : Mission
     {
         #region 检查选中的精灵是否符合
         List<PokemonData> pks = DataManager.I.currData.GetPokemons();
-        int temp = pks.Count;
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < pks.Count; i++)
         {
             if (pks[i].hashId == pokemonId && pks[i].lv >= pokemonLv)
             {
