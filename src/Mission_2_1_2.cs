@@ -60,26 +60,26 @@ public class Mission_2_1_2 : Mission
 
         MoveCtrlNode mcNode = new MoveCtrlNode();
 
-        int x2 = 68 - player.tY;
-        int y2 = 121 - player.tX;
+        int yGap = 68 - player.tY;
+        int xGap = 121 - player.tX;
 
-        if (y2 > 0)
+        if (xGap > 0)
         {
-            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.right, y2, 0.1f));
-            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.up, x2, 0.1f));
+            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.right, xGap, 0.1f));
+            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.up, yGap, 0.1f));
         }
-        else if (y2 == 0)
+        else if (xGap == 0)
         {
-            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.up, x2, 0.1f));
+            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.up, yGap, 0.1f));
         }
         else
         {
-            y2 = Mathf.Abs(y2);
-            if (x2 == 0)
+            xGap = Mathf.Abs(xGap);
+            if (yGap == 0)
             {
                 mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.down, 1, 0.1f));
             }
-            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.left, y2, 0.1f));
+            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.left, xGap, 0.1f));
             mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.up, 1, 0.1f));
         }
 

@@ -43,10 +43,10 @@ public class Mission_2_3_1 : Mission
         MoveCtrlNode mcNode = new MoveCtrlNode();
 
         // 1.横坐标
-        int x2 = (assistant.tX - player.tX) - 1;
-        int y2 = assistant.tY - player.tY;
+        int xGap = (assistant.tX - player.tX) - 1;
+        int yGap = assistant.tY - player.tY;
 
-        if (y2 < 0)
+        if (yGap < 0)
         {
             mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.right, 1, 0.1f));
             mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.down, 1, 0.1f));
@@ -54,8 +54,8 @@ public class Mission_2_3_1 : Mission
         }
         else
         {
-            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.right, x2, 0.1f));
-            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.up, y2, 0.1f));
+            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.right, xGap, 0.1f));
+            mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.up, yGap, 0.1f));
             mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.right, 0, 0.1f));
         }
 

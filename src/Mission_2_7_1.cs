@@ -57,12 +57,12 @@ public class Mission_2_7_1 : Mission
     {
         MoveCtrlNode mcNode = new MoveCtrlNode();
 
-        int v = player.tX - rival.tX;
-        if (v > 0)
+        int xGap = player.tX - rival.tX;
+        if (xGap > 0)
         {
             mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.left, 2, 0.1f));
         }
-        else if(v == 0)
+        else if(xGap == 0)
         {
             mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.left, 1, 0.1f));
             mcNode.moveDatas.Add(new MoveCtrlData(RoleDir.down, 1, 0.1f));
