@@ -5,7 +5,7 @@ using DG.Tweening;
 public class Mission_1_S_2_1 : Mission
 {
     private GameData gameData;
-    private NPCBase boos1;
+    private NPCBase boss;
     private int pokemonId1;
     private int pokemonId2;
     private int lv1;
@@ -23,7 +23,7 @@ public class Mission_1_S_2_1 : Mission
     public override void HandleParam(MissionParam mp)
     {
         Debug.Log("Mission_3_S_2_1");
-        FindNPCInCurrArea(npc => { boos1 = npc; }, "k12119");
+        FindNPCInCurrArea(npc => { boss = npc; }, "k12119");
         GameUIControl.Instance.NotAllowControl();
         if (state == UnLocked)
         {
@@ -40,7 +40,7 @@ public class Mission_1_S_2_1 : Mission
     private void Procedure01()
     {
         SetState(PickUped);
-        MapManager.Instance.GetExcalmatoryMark().Play(boos1, Procedure01N);
+        MapManager.Instance.GetExcalmatoryMark().Play(boss, Procedure01N);
     }
 
     private void Procedure01N()
