@@ -68,17 +68,17 @@ public class Mission_1_S_2_2 : Mission
     private void Process(List<PokemonData> list, Action Cancel)
     {
         #region 检查精灵是否符合
-        bool bo1 = false;
-        bool bo2 = false;
+        bool matchesFirst = false;
+        bool matchesSecond = false;
         if (pokemon1 != null && list[0].hashId == pokemon1.hashId && list[0].lv >= lv1)
-            bo1 = true;
+            matchesFirst = true;
         if (pokemon2 != null && list[0].hashId == pokemon2.hashId && list[0].lv >= lv2)
-            bo2 = true;
-        if (bo1 == true || bo2 == true)
+            matchesSecond = true;
+        if (matchesFirst == true || matchesSecond == true)
         {
-            if (bo1 == true)
+            if (matchesFirst == true)
                 DataManager.I.currData.BagRemovePokemon(list[0]);
-            else if (bo2 == true)
+            else if (matchesSecond == true)
                 DataManager.I.currData.BagRemovePokemon(list[0]);
             SetState(Finished);
             //前往流程3D动画
