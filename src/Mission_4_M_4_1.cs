@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class Mission_4_M_4_1 : Mission {
     NPCBase yanhao;
-    NPCBase lanjienpc;
+    NPCBase worker;
     GameData gameData;
 
     public Mission_4_M_4_1() {
@@ -15,7 +15,7 @@ public class Mission_4_M_4_1 : Mission {
 
         GameUIControl.Instance.NotAllowControl();
 
-        FindNPCInCurrArea((npc) => {lanjienpc = npc;}, NPCIdName.k11053);
+        FindNPCInCurrArea((npc) => {worker = npc;}, NPCIdName.k11053);
 
         FindNPCInCurrArea((npc) => {
             yanhao = npc;
@@ -71,7 +71,7 @@ public class Mission_4_M_4_1 : Mission {
         task_npc_ld.areaType = GameAreaType.Huo_T2;
         task_npc_ld.loadState = LoadState.DoNotLoad;
 
-        lanjienpc.gameObject.SetActive(false);
+        worker.gameObject.SetActive(false);
 
         task_npc_ld = data.GetNPCLoadData("k11053", GameAreaType.Huo_T2);
         task_npc_ld.areaType = GameAreaType.Huo_T2;
