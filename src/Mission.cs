@@ -461,8 +461,7 @@ public class Mission
                     List<PokemonData> lst = DataManager.I.currData.pokemons;
                     for (int i = 0, imax = lst.Count; i < imax; i += 1)
                     {
-                        PokemonData tmp_pd = lst[i];
-                        if (tmp_pd.lv >= database.needPkmLevel)
+                        if (lst[i].lv >= database.needPkmLevel)
                         {
                             return true;
                         }
@@ -470,8 +469,7 @@ public class Mission
                     lst = DataManager.I.currData.store;
                     for (int i = 0, imax = lst.Count; i < imax; i += 1)
                     {
-                        PokemonData tmp_pd = lst[i];
-                        if (tmp_pd.lv >= database.needPkmLevel)
+                        if (lst[i].lv >= database.needPkmLevel)
                         {
                             return true;
                         }
@@ -480,10 +478,10 @@ public class Mission
                 break;
             case NotHideType.FinishedMission:
                 {
-                    Mission tmp = MonoSingleton<MissionManager>.Instance.GetMission(database.needFinishTask);
-                    if (null != tmp)
+                    Mission needed = MonoSingleton<MissionManager>.Instance.GetMission(database.needFinishTask);
+                    if (null != needed)
                     {
-                        return tmp.state >= Finished;
+                        return needed.state >= Finished;
                     }
                 }
                 break;
@@ -711,9 +709,9 @@ public class Mission
     /// <param name="c"></param>
     public string GetTitleWithState(Color c)
     {
-        Color _c = (PickUped == state ? (Color)new Color32(253, 56, 56, 255) : (Color)new Color32(50, 235, 50, 255));
+        Color stateColor = (PickUped == state ? (Color)new Color32(253, 56, 56, 255) : (Color)new Color32(50, 235, 50, 255));
         StringBuilder sb = new StringBuilder();
-        sb.Append(GetTitle(c)).Append("[").Append(NGUIText.EncodeColor(_c)).Append("](").Append(GetStateDesc()).Append(")[-]");
+        sb.Append(GetTitle(c)).Append("[").Append(NGUIText.EncodeColor(stateColor)).Append("](").Append(GetStateDesc()).Append(")[-]");
         return sb.ToString();
     }
     private string GetStateDesc()
@@ -801,10 +799,10 @@ public class Mission
         {
             return string.Empty;
         }
-        string tmp = target_mission.database.targetIcon;
-        if (false == string.IsNullOrEmpty(tmp))
+        string icon = target_mission.database.targetIcon;
+        if (false == string.IsNullOrEmpty(icon))
         {
-            return tmp;
+            return icon;
         }
         if (null == database)
         {
