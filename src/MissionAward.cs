@@ -63,10 +63,10 @@ public class MissionAward
             case AwardType.Item:
                 {
                     int itemId = data[0];
-                    Item ee = MonoSingleton<ItemMgr>.Instance.GetItem(itemId);
-                    if (null != ee)
+                    Item item = MonoSingleton<ItemMgr>.Instance.GetItem(itemId);
+                    if (null != item)
                     {
-                        aWardName = ee.GetName();
+                        aWardName = item.GetName();
                         DataManager.I.currData.UpdateItemAmount(itemId, amount);
                     }
                     else
@@ -78,13 +78,13 @@ public class MissionAward
             case AwardType.Pokemon:
                 {
                     int pkmId = data[0];
-                    PokemonDataInDB ee = PokemonMgr.Instance.GetPokemonDataInDB(pkmId);
-                    if (null != ee)
+                    PokemonDataInDB pkm = PokemonMgr.Instance.GetPokemonDataInDB(pkmId);
+                    if (null != pkm)
                     {
-                        aWardName = ee.GetName();
+                        aWardName = pkm.GetName();
                         for (int i = 0; i < amount; i += 1)
                         {
-                            PokemonData pd = ee.RandomPokemon(1);
+                            PokemonData pd = pkm.RandomPokemon(1);
                             if (null != pd)
                             {
                                 pd.TryLearnNewSkill();
