@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Story missions and side quests (issue 6), each started as the game starts it: a zone stepped on, an NPC talked to.</summary>
+    /// <summary>Story missions and side quests, each started as the game starts it: a zone stepped on, an NPC talked to.</summary>
     public class MissionTests : GameTest
     {
         static int State(int missionId)
