@@ -24,17 +24,17 @@ public class MissionAward
     public bool TryGet(int amount)
     {
         bool ret = TryGetNoShowAward(amount);
-        int curr_amount = 0;
+        int itemId = 0;
         if (null != data)
         {
             if (data.Count > 0)
             {
-                curr_amount = data[0];
+                itemId = data[0];
             }
         }
         if (ret)
         {
-            MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(amount, icon, aWardName, curr_amount);
+            MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(amount, icon, aWardName, itemId);
         }
         return ret;
     }
