@@ -19,7 +19,7 @@ public class MissionAward
     public string icon;
     public string titleKey;
 
-    private string aWardName = null;
+    private string awardName = null;
 
     public bool TryGet(int amount)
     {
@@ -34,7 +34,7 @@ public class MissionAward
         }
         if (ret)
         {
-            MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(amount, icon, aWardName, itemId);
+            MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(amount, icon, awardName, itemId);
         }
         return ret;
     }
@@ -45,19 +45,19 @@ public class MissionAward
             case AwardType.Gold:
                 {
                     DataManager.I.currData.ChangeGold(amount);
-                    aWardName = Localization.Get("k80001");
+                    awardName = Localization.Get("k80001");
                 }
                 break;
             case AwardType.Exp:
                 {
                     DataManager.I.currData.exp2 += amount;
-                    aWardName = Localization.Get("k80002");
+                    awardName = Localization.Get("k80002");
                 }
                 break;
             case AwardType.Diamond:
                 {
                     DataManager.I.currData.ChangeDiamond(amount);
-                    aWardName = Localization.Get("k80003");
+                    awardName = Localization.Get("k80003");
                 }
                 break;
             case AwardType.Item:
@@ -66,7 +66,7 @@ public class MissionAward
                     Item item = MonoSingleton<ItemMgr>.Instance.GetItem(itemId);
                     if (null != item)
                     {
-                        aWardName = item.GetName();
+                        awardName = item.GetName();
                         DataManager.I.currData.UpdateItemAmount(itemId, amount);
                     }
                     else
@@ -81,7 +81,7 @@ public class MissionAward
                     PokemonDataInDB pkm = PokemonMgr.Instance.GetPokemonDataInDB(pkmId);
                     if (null != pkm)
                     {
-                        aWardName = pkm.GetName();
+                        awardName = pkm.GetName();
                         for (int i = 0; i < amount; i += 1)
                         {
                             PokemonData pd = pkm.RandomPokemon(1);
@@ -96,7 +96,7 @@ public class MissionAward
                 break;
             case AwardType.AcPoint:
                 {
-                    aWardName = Localization.Get("k80004");
+                    awardName = Localization.Get("k80004");
                     DataManager.I.currData.achiPoint += amount;
                 }
                 break;
@@ -110,6 +110,6 @@ public class MissionAward
     }
     public string GetAwardName()
     {
-        return aWardName;
+        return awardName;
     }
 }
