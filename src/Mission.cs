@@ -1147,7 +1147,7 @@ public class Mission
             ResetStorying();
             if (true == win)
             {
-                Action e = delegate()
+                Action winEnd = delegate()
                 {
                     if (null != winner)
                     {
@@ -1160,16 +1160,16 @@ public class Mission
                 }
                 if (winDlgId > 0)
                 {
-                    MonoSingleton<UIDialogMenu>.Instance.Open(winDlgId, e);
+                    MonoSingleton<UIDialogMenu>.Instance.Open(winDlgId, winEnd);
                 }
                 else
                 {
-                    e();
+                    winEnd();
                 }
             } else 
                 {
                 Action back_to_born_point_or_not = delegate() {
-                    Action e = delegate()
+                    Action loseEnd = delegate()
                     {
                         if (null != loser)
                         {
@@ -1179,11 +1179,11 @@ public class Mission
                     };
                     if (toBornPointWhenLose)
                     {
-                        MapManager.Instance.ForceToBornPoint(e);
+                        MapManager.Instance.ForceToBornPoint(loseEnd);
                     }
                     else
                     {
-                        e();
+                        loseEnd();
                     }
                 };
                 if (loseDlgId < 0)
