@@ -19,22 +19,22 @@ public class MissionAward
     public string icon;
     public string titleKey;
 
-    private string aWardName = null;
+    private string awardName = null;
 
     public bool TryGet(int amount)
     {
         bool ret = TryGetNoShowAward(amount);
-        int curr_amount = 0;
+        int itemId = 0;
         if (null != data)
         {
             if (data.Count > 0)
             {
-                curr_amount = data[0];
+                itemId = data[0];
             }
         }
         if (ret)
         {
-            MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(amount, icon, aWardName, curr_amount);
+            MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(amount, icon, awardName, itemId);
         }
         return ret;
     }
@@ -45,28 +45,28 @@ public class MissionAward
             case AwardType.Gold:
                 {
                     DataManager.I.currData.ChangeGold(amount);
-                    aWardName = Localization.Get("k80001");
+                    awardName = Localization.Get("k80001");
                 }
                 break;
             case AwardType.Exp:
                 {
                     DataManager.I.currData.exp2 += amount;
-                    aWardName = Localization.Get("k80002");
+                    awardName = Localization.Get("k80002");
                 }
                 break;
             case AwardType.Diamond:
                 {
                     DataManager.I.currData.ChangeDiamond(amount);
-                    aWardName = Localization.Get("k80003");
+                    awardName = Localization.Get("k80003");
                 }
                 break;
             case AwardType.Item:
                 {
                     int itemId = data[0];
-                    Item ee = MonoSingleton<ItemMgr>.Instance.GetItem(itemId);
-                    if (null != ee)
+                    Item item = MonoSingleton<ItemMgr>.Instance.GetItem(itemId);
+                    if (null != item)
                     {
-                        aWardName = ee.GetName();
+                        awardName = item.GetName();
                         DataManager.I.currData.UpdateItemAmount(itemId, amount);
                     }
                     else
@@ -78,13 +78,13 @@ public class MissionAward
             case AwardType.Pokemon:
                 {
                     int pkmId = data[0];
-                    PokemonDataInDB ee = PokemonMgr.Instance.GetPokemonDataInDB(pkmId);
-                    if (null != ee)
+                    PokemonDataInDB pkm = PokemonMgr.Instance.GetPokemonDataInDB(pkmId);
+                    if (null != pkm)
                     {
-                        aWardName = ee.GetName();
+                        awardName = pkm.GetName();
                         for (int i = 0; i < amount; i += 1)
                         {
-                            PokemonData pd = ee.RandomPokemon(1);
+                            PokemonData pd = pkm.RandomPokemon(1);
                             if (null != pd)
                             {
                                 pd.TryLearnNewSkill();
@@ -96,7 +96,7 @@ public class MissionAward
                 break;
             case AwardType.AcPoint:
                 {
-                    aWardName = Localization.Get("k80004");
+                    awardName = Localization.Get("k80004");
                     DataManager.I.currData.achiPoint += amount;
                 }
                 break;
@@ -110,6 +110,6 @@ public class MissionAward
     }
     public string GetAwardName()
     {
-        return aWardName;
+        return awardName;
     }
 }

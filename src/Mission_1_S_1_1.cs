@@ -22,11 +22,11 @@ public class Mission_1_S_1_1 : Mission
         Debug.Log("Mission_1_S_1_1");
         GameUIControl.Instance.NotAllowControl();
 
-        if (state == 1)
+        if (state == UnLocked)
         {
             UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure01);
         }
-        else if(state == 2)
+        else if(state == PickUped)
         {
             Procedure02();
         }
@@ -37,7 +37,7 @@ public class Mission_1_S_1_1 : Mission
     private void Procedure01()
     {
         // 创建自定义状态2，表示对话已结束
-        SetState(2);
+        SetState(PickUped);
 
         GameUIControl.Instance.AllowControl();
     }
@@ -46,9 +46,8 @@ public class Mission_1_S_1_1 : Mission
     {
         List<PokemonData> ps = DataManager.I.currData.GetPokemons();
 
-        int ps_len = ps.Count;
         pd_data = null;
-        for (int i = 0; i < ps_len; i++)
+        for (int i = 0; i < ps.Count; i++)
         {
             if (ps[i].hashId == pokemonId)
             {

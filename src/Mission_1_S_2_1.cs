@@ -5,7 +5,7 @@ using DG.Tweening;
 public class Mission_1_S_2_1 : Mission
 {
     private GameData gameData;
-    private NPCBase boos1;
+    private NPCBase boss;
     private int pokemonId1;
     private int pokemonId2;
     private int lv1;
@@ -23,14 +23,14 @@ public class Mission_1_S_2_1 : Mission
     public override void HandleParam(MissionParam mp)
     {
         Debug.Log("Mission_3_S_2_1");
-        FindNPCInCurrArea(npc => { boos1 = npc; }, "k12119");
+        FindNPCInCurrArea(npc => { boss = npc; }, "k12119");
         GameUIControl.Instance.NotAllowControl();
-        if (state == 1)
+        if (state == UnLocked)
         {
             //讲话
             MonoSingleton<UIDialogMenu>.Instance.Open(pickUpDialogIds[0], Procedure01);
         }
-        else if (state == 2)
+        else if (state == PickUped)
         {
             Procedure02();
         }
@@ -39,8 +39,8 @@ public class Mission_1_S_2_1 : Mission
 
     private void Procedure01()
     {
-        SetState(2);
-        MapManager.Instance.GetExcalmatoryMark().Play(boos1, Procedure01N);
+        SetState(PickUped);
+        MapManager.Instance.GetExcalmatoryMark().Play(boss, Procedure01N);
     }
 
     private void Procedure01N()
@@ -57,9 +57,8 @@ public class Mission_1_S_2_1 : Mission
     {
         #region 检查精灵是否符合
         List<PokemonData> pks = DataManager.I.currData.GetPokemons();
-        int temp = pks.Count;
         pd_data = null;
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < pks.Count; i++)
         {
             if ((pks[i].hashId == pokemonId1 && pks[i].lv >= lv1)
                 || (pks[i].hashId == pokemonId2 && pks[i].lv >= lv2))

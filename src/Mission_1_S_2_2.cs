@@ -27,8 +27,7 @@ public class Mission_1_S_2_2 : Mission
         Debug.Log("Mission_1_S_2_2");
         #region 拿到两个精灵的依赖
         List<PokemonData> pks = DataManager.I.currData.GetPokemons();
-        int temp = pks.Count;
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < pks.Count; i++)
         {
             if (pks[i].hashId == pokemonId1 && pks[i].lv >= lv1)
             {
@@ -69,19 +68,19 @@ public class Mission_1_S_2_2 : Mission
     private void Process(List<PokemonData> list, Action Cancel)
     {
         #region 检查精灵是否符合
-        bool bo1 = false;
-        bool bo2 = false;
+        bool matchesFirst = false;
+        bool matchesSecond = false;
         if (pokemon1 != null && list[0].hashId == pokemon1.hashId && list[0].lv >= lv1)
-            bo1 = true;
+            matchesFirst = true;
         if (pokemon2 != null && list[0].hashId == pokemon2.hashId && list[0].lv >= lv2)
-            bo2 = true;
-        if (bo1 == true || bo2 == true)
+            matchesSecond = true;
+        if (matchesFirst == true || matchesSecond == true)
         {
-            if (bo1 == true)
+            if (matchesFirst == true)
                 DataManager.I.currData.BagRemovePokemon(list[0]);
-            else if (bo2 == true)
+            else if (matchesSecond == true)
                 DataManager.I.currData.BagRemovePokemon(list[0]);
-            SetState(3);
+            SetState(Finished);
             //前往流程3D动画
             MissionParam mp = new MissionParam
             {

@@ -21,7 +21,7 @@ public class Mission_4_M_2_1 : Mission {
     }
 
     void Procedure01() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure02);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure02);
     }
 
     void Procedure02() {
@@ -90,7 +90,7 @@ public class Mission_4_M_2_1 : Mission {
         task_npc_ld.battleState = NPCBattleState.BattleAndSendMissionParam;
         task_npc_ld.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
 
         GameUIControl.Instance.AllowControl();
     }

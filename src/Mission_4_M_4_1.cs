@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class Mission_4_M_4_1 : Mission {
     NPCBase yanhao;
-    NPCBase lanjienpc;
+    NPCBase worker;
     GameData gameData;
 
     public Mission_4_M_4_1() {
@@ -15,7 +15,7 @@ public class Mission_4_M_4_1 : Mission {
 
         GameUIControl.Instance.NotAllowControl();
 
-        FindNPCInCurrArea((npc) => {lanjienpc = npc;}, NPCIdName.k11053);
+        FindNPCInCurrArea((npc) => {worker = npc;}, NPCIdName.k11053);
 
         FindNPCInCurrArea((npc) => {
             yanhao = npc;
@@ -33,7 +33,7 @@ public class Mission_4_M_4_1 : Mission {
     }
 
     void Procedure03() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[0], Procedure04N1);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[0], Procedure04N1);
     }
 
     void Procedure04N1() {
@@ -52,7 +52,7 @@ public class Mission_4_M_4_1 : Mission {
     }
 
     void Procedure04N4() {
-        UIDialogMenu.Instance.Open((int)pickUpDialogIds[1], Procedure04);
+        UIDialogMenu.Instance.Open(pickUpDialogIds[1], Procedure04);
     }
 
     void Procedure04() {
@@ -71,7 +71,7 @@ public class Mission_4_M_4_1 : Mission {
         task_npc_ld.areaType = GameAreaType.Huo_T2;
         task_npc_ld.loadState = LoadState.DoNotLoad;
 
-        lanjienpc.gameObject.SetActive(false);
+        worker.gameObject.SetActive(false);
 
         task_npc_ld = data.GetNPCLoadData("k11053", GameAreaType.Huo_T2);
         task_npc_ld.areaType = GameAreaType.Huo_T2;
@@ -88,7 +88,7 @@ public class Mission_4_M_4_1 : Mission {
         task_npc_ld.battleState = NPCBattleState.BattleAndSendMissionParam;
         task_npc_ld.missionId = GetNextMainMissionId();
 
-        SetState(3);
+        SetState(Finished);
 
         GameUIControl.Instance.AllowControl();
     }
